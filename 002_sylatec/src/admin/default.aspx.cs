@@ -1,0 +1,60 @@
+using System;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using DataBaseAccess;
+
+namespace sylatec.admin
+{
+	/// <summary>
+	/// _default 的摘要说明。
+	/// </summary>
+	public class _default : System.Web.UI.Page
+	{	
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			//##chaeck logincookie
+			DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
+			if (Request.Cookies["login"]!=null)
+			{
+				HttpCookie cookie9 = Request.Cookies["login"];
+				string m=cookie9.Value.ToString();		
+				int f= access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(m))+"");
+				if (f>0)
+				{
+				}
+				else
+				{
+					Response.Redirect("admin_login.aspx");
+				}
+			}
+			else
+			{
+				Response.Redirect("admin_login.aspx");
+			}
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
