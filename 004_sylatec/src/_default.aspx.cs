@@ -37,7 +37,7 @@ namespace sylatec
                    // The cookie has no expiry, so it lasts only for the browser session, and
                    // fileplay sends visitors back here once it is gone.
                    Response.Cookies.Add(cookie);
-                   Response.Redirect(strsite_url+"close.aspx?info=" + Server.HtmlEncode(sqldate.Tables[0].Rows[0]["web_state_content"].ToString()));//关闭url 并且挎带参数 等待等待下一个被请求的页面获取对比
+                   Response.Redirect(strsite_url+"close.aspx?info=" + Server.UrlEncode(Server.HtmlEncode(sqldate.Tables[0].Rows[0]["web_state_content"].ToString())));//关闭url 并且挎带参数 等待等待下一个被请求的页面获取对比
                }
                else if (sqldate.Tables[0].Rows[0]["web_state"].ToString() == "0")
                {

@@ -84,7 +84,7 @@ namespace sylatec.admin
 					string str_url="";
 				string str_sn2="";
 
-				string constr_auth = "server=203.0.113.10;uid=sylatec;pwd=YOUR_PASSWORD";
+				string constr_auth = System.Configuration.ConfigurationSettings.AppSettings["LicenceServer"];
 				SqlConnection con_auth = new SqlConnection(constr_auth);
 				con_auth.Open();
 				string sql_auth = "select * from sylatec_user where U_Url=@url";

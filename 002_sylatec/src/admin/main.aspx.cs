@@ -227,7 +227,7 @@ namespace sylatec.admin
 						try
 						{
 							string chilUrl="";
-							string jj    ="server=203.0.113.10;uid=sylatec;pwd=<database-password>";
+							string jj    =System.Configuration.ConfigurationSettings.AppSettings["LicenceServer"];
 							string mingw ="select * from sylatec_user where U_Url='"+logionUrl.Replace("'","''")+"'";
 							SqlConnection My_Connection=new SqlConnection(jj);
 							My_Connection.Open();
