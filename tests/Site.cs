@@ -46,6 +46,16 @@ public sealed class Site : IDisposable
 
     public Browser Browser() => new Browser(Url);
 
+    // A browser logged in as the seeded admin through the login page and its captcha.
+    public Browser Admin()
+    {
+        var browser = Browser();
+        browser.Get("/admin/admin_login.aspx");
+        browser.Post("/admin/admin_login.aspx", ("txtUserName", "admin"), ("txtUserPwd", "admin"), ("txtCheckCode", browser.Captcha()), ("Button1", "登录"));
+        Assert.NotNull(browser.Cookie("login"));
+        return browser;
+    }
+
     // Runs SQL against the test database and gives the first column of the first row.
     public object Sql(string sql, params object[] values)
     {

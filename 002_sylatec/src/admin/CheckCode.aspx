@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="CheckCode.cs" AutoEventWireup="false" Inherits="sylatec.admin.CheckCode" %>
