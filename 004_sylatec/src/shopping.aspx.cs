@@ -216,7 +216,7 @@ namespace sylatec
 				strResult+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='shopping_font'>\n";
 				strResult+="<tr>\n";
 				strResult+="<td width='85' rowspan='3' align='center'><a href='"+picpath+"'><img src='"+imgPath+"' width='80' height='60' border='0'></a></td>\n";
-				strResult+="<td>【<a href='shopping.aspx?type="+dType+"' target='_blank'>"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_type"].ToString())+"</a>】<a href='shopping_read.aspx?id="+ds.Tables[0].Rows[i]["shop_id"].ToString()+"' target='_blank'><b>"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_name"].ToString().Replace("''","'"))+"</b></a><br>\n";
+				strResult+="<td>【<a href='shopping.aspx?type="+ds.Tables[0].Rows[i]["shop_class_id"].ToString()+"' target='_blank'>"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_type"].ToString())+"</a>】<a href='shopping_read.aspx?id="+ds.Tables[0].Rows[i]["shop_id"].ToString()+"' target='_blank'><b>"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_name"].ToString().Replace("''","'"))+"</b></a><br>\n";
 				strResult+="价格：<span class='font11_color'>"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_price"].ToString())+"￥"+Myf.stripHtml(ds.Tables[0].Rows[i]["shop_unit"].ToString())+"</span></td>\n";
 				strResult+="</tr>\n";				
 				strResult+="<tr>\n";

@@ -110,7 +110,7 @@ public class shopping_read : System.Web.UI.Page
             strPos = strPos +"&nbsp;<img src='"+strsite_url+imgsrc + "img/sp_price.gif'  align='absmiddle'>";
             strPos = strPos + myf.stripHtml(dsShopReadInfo.Tables[0].Rows[0]["shop_price"].ToString()) + "元/" + dsShopReadInfo.Tables[0].Rows[0]["shop_unit"].ToString();
             strPos = strPos + "&nbsp;<img src='" +strsite_url+ imgsrc + "img/sp_save.gif' align='absmiddle' style='CURSOR: hand' onclick=\"Recrid(" + intShop_id.ToString() + ");\">";
-            strPos = strPos + "&nbsp;<img src='" +strsite_url+ imgsrc + "img/sp_buy.gif' align='absmiddle' style='CURSOR: hand' onClick=\"window.location='shopping_information.aspx?shop_id=" + intShop_id.ToString() + "'\">&nbsp;</span></div>";
+            strPos = strPos + "&nbsp;<img src='" +strsite_url+ imgsrc + "img/sp_buy.gif' align='absmiddle' style='CURSOR: hand' onClick=\"window.location='shopping_information.aspx?id=" + intShop_id.ToString() + "'\">&nbsp;</span></div>";
             strPos += "<div class='shopping_detail_title'>商品详细信息</div>";
             strPos += "<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='shopping_page'>";
             strPos += "<tr><td valign='top'>";
