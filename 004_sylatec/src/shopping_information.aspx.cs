@@ -45,10 +45,7 @@ namespace sylatec
 			{
 				if(Request.QueryString["id"]!=null)
 				{
-					if(Session["myCartTable"] == null)
-					{
-						Response.Redirect(strsite_url+"shopping_vehicle.aspx?shop_id="+Request.QueryString["id"].ToString());
-					}
+					Response.Redirect(strsite_url+"shopping_vehicle.aspx?shop_id="+Request.QueryString["id"].ToString());
 				}
 				Load_register();
 			}

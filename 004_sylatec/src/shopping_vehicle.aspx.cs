@@ -115,7 +115,7 @@ public class shopping_vehicle : System.Web.UI.Page
                 returnString += "<td width='30' align='center' class='table_style_color1'><div align='center'>\n";
                 returnString += "<input type='checkbox' name='checkbox6' value='checkbox' />\n";
                 returnString += "</div></td>\n";
-                returnString = returnString + "<td align='left' class='table_style_color1'><a href='shopping_read.aspx'>" + dt.Rows[i]["shop_name"].ToString() + "</a></td>\n"; 
+                returnString = returnString + "<td align='left' class='table_style_color1'><a href='shopping_read.aspx?id=" + dt.Rows[i]["shop_id"].ToString() + "'>" + dt.Rows[i]["shop_name"].ToString() + "</a></td>\n"; 
                 returnString += "<td width='70' align='center' valign='middle' class='table_style_color1'><div align='center'>\n";
                 returnString = returnString + "<input name='txtcount' type='text' class='box' value='" + dt.Rows[i]["ProdCount"].ToString() + "' size='4' onkeydown=\"shopCountSum(this.value," + dt.Rows[i]["shop_id"].ToString() + ")\"/>\n";
                 returnString += "</div></td>";
