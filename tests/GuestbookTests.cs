@@ -1,0 +1,80 @@
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Sylatec.Tests;
+
+[Collection("site")]
+public class GuestbookTests(Site site)
+{
+    // A visitor who came in through the home page (which sets the StateOpenClose cookie).
+    Browser Visitor()
+    {
+        var browser = site.Browser();
+        browser.Get("/");
+        return browser;
+    }
+
+    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
+
+    // Opens the guestbook and posts a message with the given captcha; extra fields override.
+    Browser PostMessage(string name, string captcha = null, params (string, object)[] extra)
+    {
+        var browser = Visitor();
+        browser.Get("/guestbook.aspx");
+        var code = browser.Captcha();
+        var fields = new List<(string, object)> { ("txtName", name), ("dropSex", "2"), ("dropStates", "1"),
+            ("txtInternate", "http://example.com/"), ("txtContent", "内容 " + name), ("txtYanzhenMa", captcha ?? code), ("btnOK", "提交留言") };
+        fields.AddRange(extra);
+        browser.Post("/guestbook.aspx", fields.ToArray());
+        return browser;
+    }
+
+    [Fact]
+    public void VisitorLeavesPublicMessage()
+    {
+        var browser = PostMessage("gb-public");
+        Assert.Contains("alert('添加留言成功')", browser.Html);
+        Assert.Equal(1, site.Count("select count(*) from sylatec_message where user_name='gb-public' and mess_user_ispwd=1 and mess_sex=2 and mess_user_pwd='' and mess_text='内容 gb-public' and user_homepage='http://example.com/' and is_mess=0 and mess_addtime is not null"));
+    }
+
+    [Fact]
+    public void VisitorLeavesPrivateMessageWithPassword()
+    {
+        var browser = Visitor();
+        browser.Get("/guestbook.aspx");
+        browser.Post("/guestbook.aspx", ("dropStates", "2"), ("__EVENTTARGET", "dropStates"));
+        var box = Regex.Match(browser.Html, "<input[^>]*name=\"txtMD5PWD\"[^>]*>").Value;
+        Assert.Contains("value=\"请在这里输入悄悄话密码\"", box);
+        Assert.DoesNotContain("disabled", box);
+        browser.Post("/guestbook.aspx", ("txtName", "gb-private"), ("dropSex", "1"), ("txtMD5PWD", "secret"),
+            ("txtContent", "悄悄话内容"), ("txtYanzhenMa", browser.Captcha()), ("btnOK", "提交留言"));
+        Assert.Contains("alert('添加留言成功')", browser.Html);
+        Assert.Equal(Md5("secret"), site.Sql("select mess_user_pwd from sylatec_message where user_name='gb-private' and mess_user_ispwd=2 and mess_sex=1"));
+    }
+
+    [Fact]
+    public void WrongCaptchaIsRefused()
+    {
+        var browser = PostMessage("gb-badcode", captcha: "xxxx");
+        Assert.Contains("alert('验证码错误，请输入正确的验证码。')", browser.Html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_message where user_name='gb-badcode'"));
+    }
+
+    [Fact]
+    public void EmptyMessageIsRefused()
+    {
+        var browser = PostMessage("gb-empty", null, ("txtContent", "  "));
+        Assert.Contains("alert('请输入您的留言内容')", browser.Html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_message where user_name='gb-empty'"));
+    }
+
+    [Fact]
+    public void HomepageMustStartWithHttp()
+    {
+        var browser = PostMessage("gb-homepage", null, ("txtInternate", "www.example.com"));
+        Assert.Contains("alert('主页网址必须以http://开头')", browser.Html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_message where user_name='gb-homepage'"));
+    }
+}
