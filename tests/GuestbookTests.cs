@@ -77,4 +77,62 @@ public class GuestbookTests(Site site)
         Assert.Contains("alert('主页网址必须以http://开头')", browser.Html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_message where user_name='gb-homepage'"));
     }
+
+    [Fact]
+    public void MessagesShowFifteenAPageNewestFirst()
+    {
+        for (int i = 0; i < 16; i++)
+            site.Sql("insert into sylatec_message (user_name, mess_user_ispwd, mess_user_pwd, mess_text, mess_sex, mess_addtime) values (@p0, 1, '', @p1, 1, @p2)",
+                $"gb-page-{i:00}", $"text-page-{i:00}", $"2099-01-01 00:00:{i:00}");
+        site.Sql("update sylatec_message set revert_mess='gb-reply' where user_name='gb-page-15'");
+        try
+        {
+            var browser = Visitor();
+            var page1 = browser.Get("/messages.aspx");
+            Assert.Contains("text-page-15", page1);
+            Assert.Contains("gb-reply", page1);
+            Assert.Contains("text-page-01", page1);
+            Assert.DoesNotContain("text-page-00", page1);
+            Assert.True(page1.IndexOf("text-page-15") < page1.IndexOf("text-page-14"));
+            Assert.Contains("MM_openBrWindow('/guestbook.aspx')", page1);
+            Assert.Contains("href=\"messages.aspx?&Page_1=2\"", page1);
+            var page2 = browser.Get("/messages.aspx?&Page_1=2");
+            Assert.Contains("text-page-00", page2);
+            Assert.DoesNotContain("text-page-01", page2);
+        }
+        finally { site.Sql("delete from sylatec_message where user_name like 'gb-page-%'"); }
+    }
+
+    // Seeds a private message (the newest, so on page 1) and returns its id.
+    long SeedPrivateMessage(string name)
+    {
+        site.Sql("insert into sylatec_message (user_name, mess_user_ispwd, mess_user_pwd, mess_text, mess_sex) values (@p0, 2, @p1, @p2, 2)",
+            name, Md5("open-sesame"), "secret text of " + name);
+        return site.Count("select mess_id from sylatec_message where user_name=@p0", name);
+    }
+
+    [Fact]
+    public void PrivateMessageShowsOnlyWithItsPassword()
+    {
+        var id = SeedPrivateMessage("gb-locked");
+        var browser = Visitor();
+        var html = browser.Get("/messages.aspx");
+        Assert.Contains("gb-locked 于", html);
+        Assert.Contains($"onclick=\"txtKeyPess1(this,'{id}')\"", html);
+        Assert.DoesNotContain("secret text of gb-locked", html);
+        html = browser.Post("/messages.aspx", ("txtmesspwd", "open-sesame"), ("txtmessid", id.ToString()));
+        Assert.Contains("secret text of gb-locked", html);
+        Assert.Contains("尚未回复", html);
+    }
+
+    [Fact]
+    public void PrivateMessageStaysClosedWithWrongPassword()
+    {
+        var id = SeedPrivateMessage("gb-wrongpwd");
+        var browser = Visitor();
+        browser.Get("/messages.aspx");
+        var html = browser.Post("/messages.aspx", ("txtmesspwd", "guess"), ("txtmessid", id.ToString()));
+        Assert.Contains("gb-wrongpwd 于", html);
+        Assert.DoesNotContain("secret text of gb-wrongpwd", html);
+    }
 }
