@@ -135,4 +135,41 @@ public class GuestbookTests(Site site)
         Assert.Contains("gb-wrongpwd 于", html);
         Assert.DoesNotContain("secret text of gb-wrongpwd", html);
     }
+
+    [Fact]
+    public void FriendSitesAndProductsArePagedByFifteen()
+    {
+        for (int i = 0; i < 16; i++)
+        {
+            site.Sql("insert into sylatec_circle (circle_nameboard, circle_sex, circle_internate) values (@p0, 1, @p1)", $"gb-site-{i:00}", $"http://site{i}.example/");
+            site.Sql("insert into sylatec_circle_shopping (circle_shopping_name, circle_shopping_price, circle_shopping_internate) values (@p0, 9.5, @p1)", $"gb-goods-{i:00}", $"http://goods{i}.example/");
+        }
+        try
+        {
+            long sites = site.Count("select count(*) from sylatec_circle"), goods = site.Count("select count(*) from sylatec_circle_shopping");
+            long lastSites = (sites + 14) / 15, lastGoods = (goods + 14) / 15;
+            var browser = Visitor();
+            var html = browser.Get("/friend.aspx");
+            Assert.Equal(15, Count(html, "img/friend_ico.gif"));
+            Assert.Equal(15, Count(html, "img/shopping_type_ico.gif"));
+            Assert.DoesNotContain("gb-site-15", html);
+            Assert.Contains("href=\"friend.aspx?&Page_1=2\"", html);
+            Assert.Contains("href=\"friend.aspx?&Page_2=2\"", html);
+            html = browser.Get($"/friend.aspx?&Page_1={lastSites}&Page_2={lastGoods}");
+            Assert.Equal(sites - 15 * (lastSites - 1), Count(html, "img/friend_ico.gif") + Count(html, "img/woman_ico.gif"));
+            Assert.Contains("<td width='200' >gb-site-15</td>", html);
+            Assert.Contains("<a href='http://site15.example/' class='link' target='_blank'>", html);
+            Assert.Contains("<td >gb-goods-15</td>", html);
+            Assert.Contains("9.5￥", html);
+            Assert.Contains($"href=\"friend.aspx?&Page_1=1&Page_2={lastGoods}\"", html);
+            Assert.Contains($"href=\"friend.aspx?&Page_1={lastSites}&Page_2=1\"", html);
+        }
+        finally
+        {
+            site.Sql("delete from sylatec_circle where circle_nameboard like 'gb-site-%'");
+            site.Sql("delete from sylatec_circle_shopping where circle_shopping_name like 'gb-goods-%'");
+        }
+    }
+
+    static int Count(string html, string text) => html.Split(text).Length - 1;
 }
