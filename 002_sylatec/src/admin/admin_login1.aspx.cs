@@ -29,7 +29,7 @@ namespace sylatec.admin
 			if(Request.QueryString["logout"] == "1")
 			{
 				//从cookie中移除
-				HttpCookie myCookie = Request.Cookies["login"];
+				HttpCookie myCookie = new HttpCookie("login");
 				myCookie.Expires = DateTime.Now.AddDays(-1);
 				myCookie.Values.Clear();
 				Response.Cookies.Set(myCookie);

@@ -16,10 +16,10 @@ namespace sylatec.admin.include
 		DataBaseAccess.AccessDataBase access=new DataBaseAccess.AccessDataBase();  //ACCESS数据库操作类不能删除
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			if(Session["logion"]!=null)
+			if(Request.Cookies["login"]!=null)
 			{
 				///SQL语句
-				string str="select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Session["logion"].ToString());
+				string str="select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(Request.Cookies["login"].Value));
 				//得到记录条数
 				int iRecordCount=access.ExceExecuteScalar(str);
 				if(iRecordCount>0)
@@ -28,12 +28,12 @@ namespace sylatec.admin.include
 				}
 				else
 				{
-					Response.Redirect("admin_login.aspx");
+					Response.Redirect("../admin_login.aspx");
 				}
 			}
 			else
 			{
-				Response.Redirect("admin_login.aspx");
+				Response.Redirect("../admin_login.aspx");
 			}
 		}
 
