@@ -144,4 +144,27 @@ public class MemberTests(Site site)
         Assert.Equal(1L, site.Count("select count(*) from sylatec_user where user_name=@p0 and user_sex=2 and user_truename='张三' and user_tel='010-1234' and user_city='深圳' and user_datatiem like '1980-01-02%'", renamed));
         Assert.Contains(renamed + " 欢迎您", browser.Get("/welcome.aspx"));
     }
+
+    [Fact]
+    public void MemberChangesPassword()
+    {
+        var name = Member("secret1");
+        var browser = Login(name, "secret1");
+        browser.Get("/changepasswd.aspx");
+        Assert.DoesNotContain("$copyright$", browser.Html);
+        var html = browser.Post("/changepasswd.aspx", ("actions", "1"), ("txtpwd1", "secret1"), ("txtpwd3", "secret9"));
+        Assert.Contains("alert('修改密码成功')", html);
+        Assert.Equal(Md5("secret9"), site.Sql("select user_pwd from sylatec_user where user_name=@p0", name));
+    }
+
+    [Fact]
+    public void WrongOldPasswordIsRefused()
+    {
+        var name = Member("secret1");
+        var browser = Login(name, "secret1");
+        browser.Get("/changepasswd.aspx");
+        var html = browser.Post("/changepasswd.aspx", ("actions", "1"), ("txtpwd1", "wrong"), ("txtpwd3", "secret9"));
+        Assert.Contains("alert('您输入的旧密码错误,请重新输入')", html);
+        Assert.Equal(Md5("secret1"), site.Sql("select user_pwd from sylatec_user where user_name=@p0", name));
+    }
 }

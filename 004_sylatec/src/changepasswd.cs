@@ -10,7 +10,7 @@ namespace sylatec
 {
 	public class changepasswd : System.Web.UI.Page
 	{
-		private static string username = "";
+		private string username = "";
 		DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase(); 
 		protected string strTitle = "";
 		protected string strName = "";
@@ -122,7 +122,7 @@ namespace sylatec
 			string sql = "select skin_aux from sylatec_skin where isdefault=1";
 			DataSet dsSkin = access.ExceExecuteNonQuery(sql,"sylatec_skin");
 			string skinHtml = dsSkin.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''","'");
-			strSkin_Temp = skinHtml.Replace("$content$",outHtmltemp);//将大范围分开
+			strSkin_Temp = skinHtml.Replace("$content$",outHtmltemp).Replace("$copyright$",access.strcopyrigh());//将大范围分开
 		}
 
 		/// <summary>
@@ -140,7 +140,7 @@ namespace sylatec
 				//修改密码
 				string safeName = username.Replace("'","''");
 				string sqltemp = "select * from sylatec_user where user_name='"+safeName+"' and user_pwd='"+System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(pwd1,"MD5").ToUpper()+"'";
-				if(!access.ExceExecuteNonQuery(sqltemp))
+				if(access.ExceExecuteScalar(sqltemp)>0)
 				{
 					string upsql = "update sylatec_user set user_pwd='"+System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(pwd3,"MD5").ToUpper()+"' where user_name='"+safeName+"'";
 					if(access.ExceExecuteNonQuery(upsql))
