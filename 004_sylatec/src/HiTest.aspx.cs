@@ -57,7 +57,7 @@ namespace sylatec
 			try
 			{
 				//在files目录里创建一个文档
-				Directory.CreateDirectory(Server.MapPath("files"));
+				Directory.CreateDirectory(Server.MapPath("files/uploadfiles"));
 
 				StreamWriter writer=File.CreateText(Server.MapPath("files/uploadfiles/text.txt"));
 				writer.Write("测试目录是否有创建读写权限");

@@ -58,7 +58,7 @@ namespace sylatec
             sqlsRead = accdb.DataReader(strSql);
             while (sqlsRead.Read())
             {
-                Response.Write("<a href='Show_PhotoList.aspx?Classid=" + sqlsRead["class_id"].ToString() + "'>");
+                Response.Write("<a href='/photo.aspx?typeidtemp=" + sqlsRead["class_id"].ToString() + "'>");
                 Response.Write(sqlsRead["class_name"].ToString());
                 Response.Write("</a>&nbsp;");
             }
@@ -76,7 +76,7 @@ namespace sylatec
             while (sqlsRead.Read())
             {
                 Response.Write("<li>");
-                Response.Write("<a href='Show_PhotoList.aspx?Classid=" + sqlsRead["class_id"].ToString() + "'>");
+                Response.Write("<a href='/photo.aspx?typeidtemp=" + sqlsRead["class_id"].ToString() + "'>");
                 Response.Write(sqlsRead["class_name"].ToString());
                 Response.Write("</a>");
                 Response.Write("</li>");

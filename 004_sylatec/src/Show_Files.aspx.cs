@@ -67,7 +67,7 @@ namespace sylatec
 
 			while(Reader.Read())
 			{				  
-				Response .Write ("<a href='Show_Files.aspx?Classid="+HttpUtility.HtmlAttributeEncode(Reader["class_id"].ToString ())+"'>");
+				Response .Write ("<a href='/files.aspx?typeidtemp="+HttpUtility.HtmlAttributeEncode(Reader["class_id"].ToString ())+"'>");
 				Response .Write (HttpUtility.HtmlEncode(Reader["class_name"].ToString ()));	
 				Response .Write ("</a>&nbsp;");
 			}
@@ -83,7 +83,7 @@ namespace sylatec
 			while(Reader.Read())
 			{			
 				Response .Write ("<li>");
-				Response .Write ("<a href='Show_Files.aspx?Classid="+HttpUtility.HtmlAttributeEncode(Reader["class_id"].ToString ())+"'>");
+				Response .Write ("<a href='/files.aspx?typeidtemp="+HttpUtility.HtmlAttributeEncode(Reader["class_id"].ToString ())+"'>");
 				Response .Write (HttpUtility.HtmlEncode(Reader["class_name"].ToString ()));	
 				Response .Write ("</a>");
 				Response .Write ("</li>");

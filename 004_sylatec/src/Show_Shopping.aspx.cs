@@ -159,11 +159,11 @@ namespace sylatec
                 Response.Write(" <td width='100'><div class='shop_pic'><span class='photo'><a href='" + AttributeEncode(d2.Tables[0].Rows[0]["file_path"].ToString()) + "'><img src='" + AttributeEncode(d2.Tables[0].Rows[0]["preview"].ToString()) + "' width='80' height='60' border='0' class='shop'></a></span></div></td>");
 
                 if (t4temp == 1)
-                { Response.Write(" <td valign='top'>【<a href='#'>商品分类</a>】<a href='shopping_read.asp'><span class='font11_black_bold'>" + Server.HtmlEncode(da.Tables[0].Rows[i]["shop_name"].ToString()) + "</span></a><br>"); }
+                { Response.Write(" <td valign='top'>【<a href='#'>商品分类</a>】<a href='shopping_read.aspx?id=" + da.Tables[0].Rows[i]["shop_id"].ToString() + "'><span class='font11_black_bold'>" + Server.HtmlEncode(da.Tables[0].Rows[i]["shop_name"].ToString()) + "</span></a><br>"); }
                 // The price and unit are shown only when t2 is 1.
                 if (t2temp == 1)
                     Response.Write("价格：<span class='font11_color'>" + Server.HtmlEncode(da.Tables[0].Rows[i]["shop_price"].ToString()) + "￥</span>/" + Server.HtmlEncode(da.Tables[0].Rows[i]["shop_unit"].ToString()) + "<br>");
-                Response.Write("说明：" + stripHtml(da.Tables[0].Rows[i]["shop_text"].ToString()) + "[<a href='shopping_read.asp'>详细信息</a>]</td>");
+                Response.Write("说明：" + stripHtml(da.Tables[0].Rows[i]["shop_text"].ToString()) + "[<a href='shopping_read.aspx?id=" + da.Tables[0].Rows[i]["shop_id"].ToString() + "'>详细信息</a>]</td>");
                 Response.Write("</tr>");
                 Response.Write("<tr>");
                 Response.Write(" <td height='10' colspan='2'><img src='images/gray_point.gif' width='100%' height='1'></td>");

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="HiTest.aspx.cs" AutoEventWireup="false" Inherits="sylatec.HiTest" %>

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="Shopping_Class.aspx.cs" AutoEventWireup="false" Inherits="sylatec.Shopping_Class" %>

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="Show_CFShopping.cs" AutoEventWireup="false" Inherits="sylatec.Show_CFShopping" %>
