@@ -16,7 +16,7 @@ public class HomeTests(Site site)
         Assert.Contains("function GetShowTags(element, url)", html);
         Assert.Contains("<div id=\"show_article\">", html);
         Assert.Contains("GetShowTags(document.getElementById(\"show_article\"),\"/show_article.aspx?t1=5&t2=30&t3=0&t4=1&t5=1&t6=111\");", html);
-        Assert.Equal(14, html.Split("GetShowTags(document").Length - 1);
+        Assert.Equal(15, html.Split("GetShowTags(document").Length - 1);
         Assert.Contains("POWERED BY", html);
         Assert.DoesNotContain("$copyright$", html);
     }

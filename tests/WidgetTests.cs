@@ -288,4 +288,27 @@ public class WidgetTests(Site site)
             Directory.Move(aside, folder);
         }
     }
+
+    [Fact]
+    public void LoginBoxWidgetPostsAMemberLogin()
+    {
+        // login.aspx's markup belongs to the member pages; until it is there, serve its code-behind bare.
+        var login = Path.Combine(site.Root, "login.aspx");
+        if (!File.Exists(login)) File.WriteAllText(login, "<%@ Page language=\"c#\" AutoEventWireup=\"false\" Inherits=\"sylatec.login\" %>\n");
+        site.Sql("insert into sylatec_user (user_name, user_pwd) values ('w3member', '5D41402ABC4B2A76B9719D911017C592')");
+        try
+        {
+            var browser = site.Browser();
+            Assert.Contains("GetShowTags(document.getElementById(\"show_login\"),\"/show_login.aspx?t1=1&t2=1\");", browser.Get("/"));
+            Assert.Contains("<form method=\"post\" action=\"/login.aspx\">", browser.Get("/show_login.aspx?t1=1&t2=1"));
+            browser.Post("/login.aspx", ("userName", "w3member"), ("userPwd", "wrong"));
+            Assert.Null(browser.Cookie("loginname"));
+            browser.Get("/show_login.aspx?t1=1&t2=1");
+            browser.Post("/login.aspx", ("userName", "w3member"), ("userPwd", "hello"));
+            Assert.EndsWith("/welcome.aspx", browser.Location);
+            Assert.Equal("w3member", browser.Cookie("loginname"));
+            Assert.Equal(1L, site.Count("select user_logintimes from sylatec_user where user_name='w3member'"));
+        }
+        finally { site.Sql("delete from sylatec_user where user_name='w3member'"); }
+    }
 }
