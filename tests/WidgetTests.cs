@@ -292,9 +292,6 @@ public class WidgetTests(Site site)
     [Fact]
     public void LoginBoxWidgetPostsAMemberLogin()
     {
-        // login.aspx's markup belongs to the member pages; until it is there, serve its code-behind bare.
-        var login = Path.Combine(site.Root, "login.aspx");
-        if (!File.Exists(login)) File.WriteAllText(login, "<%@ Page language=\"c#\" AutoEventWireup=\"false\" Inherits=\"sylatec.login\" %>\n");
         site.Sql("insert into sylatec_user (user_name, user_pwd) values ('w3member', '5D41402ABC4B2A76B9719D911017C592')");
         try
         {
