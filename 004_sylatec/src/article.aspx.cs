@@ -81,6 +81,7 @@ namespace sylatec
                 {
                     if(Request.Form["type_id"].Length!=0)
                         inta_type_id=Convert.ToInt32(Request.Form["type_id"].ToString());
+                    if(inta_type_id!=0) SelectType.SelectedValue = inta_type_id.ToString();
                 }
                if (Request.Form["txtmesspwd"] != null)//点击密码图片获取密码与ID得到相应的文章
                 {
@@ -278,6 +279,7 @@ namespace sylatec
             }
             SelectType.Items.Add("未分类");
             SelectType.Items[i+1].Value = (Convert.ToInt32(type)+1).ToString();
+            if(dType==type+1) SelectType.SelectedIndex=i+1;
         }
 
         // 装载文章----------------------------------------------
@@ -613,7 +615,6 @@ namespace sylatec
              LoadSkin();
             LinkView0.NavigateUrl="article.aspx?view=0&type="+dType.ToString()+"&page="+dCurrentPage;
             LinkView1.NavigateUrl="article.aspx?view=1&type="+dType.ToString()+"&page="+dCurrentPage;
-            this.DataBind();
         }
 
         // 从SETUP数据库中装载网站的有关信息-----------------------------------
