@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Text;
 using Xunit;
 
 namespace Sylatec.Tests;
@@ -37,14 +39,15 @@ public class ArticleTests(Site site)
         var newer = Unique("newer");
         NewArticle(older, type, "2001-01-01 10:00:00");
         NewArticle(newer, type, "2001-01-02 10:00:00");
-        NewArticle(Unique("draft"), type);
-        site.Sql("update sylatec_article set a_isdraft=1 where a_topic like 'draft%' and a_type_id=@p0", type);
+        var draft = Unique("draft");
+        site.Sql("update sylatec_article set a_isdraft=1 where a_id=@p0", NewArticle(draft, type, "2001-01-03 10:00:00"));
         OneAPage(() =>
         {
             var browser = Visitor();
             var html = browser.Get("/article.aspx?typeidtemp=" + type);
             Assert.Contains(newer, html);
             Assert.DoesNotContain(older, html);
+            Assert.DoesNotContain(draft, html);
             Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
             Assert.Contains($"href=\"article.aspx?type={type}&view=0&page=2\"", html);
 
@@ -93,5 +96,137 @@ public class ArticleTests(Site site)
             Assert.Contains($"href=\"article.aspx?type={type}&view=0&page=2\"", html);
             Assert.Contains($"typeid({type})", html);
         });
+    }
+
+    [Fact]
+    public void VisitorOpensProtectedArticleWithItsPassword()
+    {
+        var type = NewClass(Unique("cat"));
+        var topic = Unique("secret");
+        var hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("pw-" + topic)));
+        var id = NewArticle(topic, type, hide: 1, password: hash);
+        var browser = Visitor();
+        var html = browser.Get("/article.aspx?typeidtemp=" + type);
+        Assert.Contains($"txtKeyPess1(this,'{id}')", html);
+        Assert.DoesNotContain($"article_read.aspx?id={id}&", html);
+
+        html = browser.Post("/article.aspx", ("txtmesspwd", "pw-" + topic), ("txtmessid", id.ToString()));
+        Assert.Contains($"article_read.aspx?id={id}&class_id={type}", html);
+        Assert.Equal(id.ToString(), browser.Cookie("acticleid"));
+        Assert.Contains("text of " + topic, browser.Get($"/article_read.aspx?id={id}&class_id={type}"));
+    }
+
+    [Fact]
+    public void WrongPasswordKeepsArticleLocked()
+    {
+        var topic = Unique("secret");
+        var id = NewArticle(topic, 0, hide: 1, password: Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("right"))));
+        var browser = Visitor();
+        browser.Get("/article.aspx?typeidtemp=0");
+        var html = browser.Post("/article.aspx", ("txtmesspwd", "wrong"), ("txtmessid", id.ToString()));
+        Assert.DoesNotContain($"article_read.aspx?id={id}&", html);
+        Assert.Null(browser.Cookie("acticleid"));
+        html = browser.Get($"/article_read.aspx?id={id}");
+        Assert.EndsWith("/article.aspx", browser.Location);
+        Assert.DoesNotContain("text of " + topic, html);
+    }
+
+    [Fact]
+    public void VisitorReadsArticleWithPagedCommentsAndAdverts()
+    {
+        var type = NewClass(Unique("cat"));
+        var topic = Unique("read");
+        var id = NewArticle(topic, type);
+        for (int n = 1; n <= 21; n++)
+            site.Sql("insert into sylatec_article_review (a_id, ar_name, ar_title, ar_content, ar_datatiem) values (@p0, 'reader', @p1, @p2, @p3)",
+                id, topic, "comment" + n + "x", $"2001-01-01 10:00:{n:00}");
+        var advert = Unique("advert");
+        var stopped = Unique("stopped");
+        site.Sql("insert into sylatec_advert (advert_top, advert_content, advert_star_stop) values (1, @p0, 1), (1, @p1, 2)", advert, stopped);
+        try
+        {
+            var browser = Visitor();
+            var html = browser.Get($"/article_read.aspx?id={id}&class_id={type}");
+            Assert.Contains("text of " + topic, html);
+            Assert.Contains("评论内容(21条)", html);
+            Assert.Contains("comment21x", html);
+            Assert.DoesNotContain("comment1x", html);
+            Assert.Contains($"href=\"article_read.aspx?id={id}&page=2\"", html);
+            Assert.Contains(advert, html);
+            Assert.DoesNotContain(stopped, html);
+            Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
+            Assert.Equal(1, site.Count("select a_view_num from sylatec_article where a_id=@p0", id));
+
+            html = browser.Get($"/article_read.aspx?id={id}&page=2");
+            Assert.Contains("comment1x", html);
+            Assert.DoesNotContain("comment21x", html);
+            Assert.Equal(2, site.Count("select a_view_num from sylatec_article where a_id=@p0", id));
+        }
+        finally { site.Sql("delete from sylatec_advert where advert_content in (@p0, @p1)", advert, stopped); }
+    }
+
+    [Fact]
+    public void CategoryDropdownOnArticleGoesToChosenCategory()
+    {
+        var type = NewClass(Unique("cat"));
+        var other = NewClass(Unique("cat"));
+        var id = NewArticle(Unique("read"), type);
+        var browser = Visitor();
+        browser.Get($"/article_read.aspx?id={id}&class_id={type}");
+        var html = browser.Post($"/article_read.aspx?id={id}&class_id={type}", ("SelectType", other.ToString()), ("__EVENTTARGET", "SelectType"));
+        Assert.Contains($"location.replace(\"article.aspx?view=0&type={other}\")", html);
+    }
+
+    // Posts a comment on a fresh article; gives the browser and the article id.
+    (Browser, long) Comment(params (string, object)[] fields)
+    {
+        var id = NewArticle(Unique("talk"), 0);
+        var browser = Visitor();
+        browser.Get($"/article_read.aspx?id={id}");
+        var captcha = browser.Captcha();
+        browser.Post($"/article_read.aspx?id={id}", [("txtYanzhenMa", captcha), ("BtnFaBiao", "发表评论"), .. fields]);
+        return (browser, id);
+    }
+
+    [Fact]
+    public void VisitorPostsCommentWithApostrophe()
+    {
+        var (browser, id) = Comment(("username", "Tom"), ("content", "it's-fine"));
+        Assert.Contains("评论已成功发表", browser.Html);
+        Assert.Equal("it's-fine", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='Tom'", id));
+        Assert.Equal(1, site.Count("select a_text_num from sylatec_article where a_id=@p0", id));
+    }
+
+    [Fact]
+    public void AnonymousCommentHasBadWordsStarred()
+    {
+        site.Sql("update sylatec_setup set max_badstr_num='darn|heck'");
+        try
+        {
+            var (browser, id) = Comment(("username", "Tom"), ("ifguest", "1"), ("content", "darn,what the heck"));
+            Assert.Equal("***,whatthe***", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='匿名'", id));
+        }
+        finally { site.Sql("update sylatec_setup set max_badstr_num=''"); }
+    }
+
+    [Fact]
+    public void CommentWithWrongCaptchaIsRefused()
+    {
+        var (browser, id) = Comment(("username", "Tom"), ("content", "hello"), ("txtYanzhenMa", "nope"));
+        Assert.Contains("验证码错误", browser.Html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_article_review where a_id=@p0", id));
+    }
+
+    [Fact]
+    public void OverlongCommentIsRefused()
+    {
+        site.Sql("update sylatec_setup set max_comment_word=5");
+        try
+        {
+            var (browser, id) = Comment(("username", "Tom"), ("content", "too long"));
+            Assert.Contains("评论内容字数请限制在5个字符之间", browser.Html);
+            Assert.Equal(0, site.Count("select count(*) from sylatec_article_review where a_id=@p0", id));
+        }
+        finally { site.Sql("update sylatec_setup set max_comment_word=500"); }
     }
 }

@@ -96,6 +96,8 @@ namespace sylatec
 
 				if(Request.QueryString["class_id"]!=null)
 					typeid = Convert.ToInt32(Request["class_id"].ToString());
+				if(Request.QueryString["page"]!=null)
+					dCurrentPage = Convert.ToInt32(Request["page"].ToString());
 
 				//判断是否允许评论
 				if(access.ExceExecuteScalar("select count(*) from sylatec_setup where is_comment=2")>0)
@@ -110,17 +112,16 @@ namespace sylatec
 					PageCount();
 					DivPinglun.InnerHtml = show_artical_ReviewTitle();
 					this.DataBind();
+					if(typeid==0)
+						SelectType.SelectedValue = (type+1).ToString();
+					else
+						SelectType.SelectedValue = typeid.ToString();
 				}
 				else
 				{
 					ViewPage();
 					LoadSkin();
 				}
-
-				if(typeid==0)
-					SelectType.SelectedValue = (type+1).ToString();
-				else
-					SelectType.SelectedValue = typeid.ToString();
 
 				if(max_comment_word==0)
 					Label1.Visible = false;
@@ -438,7 +439,7 @@ namespace sylatec
 					else
 							exesql +="'"+Myf.stripHtml(Request.Form["username"].ToString()).Replace("'","''")+"',";
 					exesql +="'"+str_top.Replace("'","''")+"',";//获取文章的title
-					exesql +="'"+Myf.filt_review(strtemp)+"',";
+					exesql +="'"+Myf.filt_review(strtemp).Replace("'","''")+"',";
 					exesql += a_id+",now())";
 					if(access.OleDbCommand(exesql)==1)
 					{
