@@ -157,10 +157,6 @@ namespace sylatec
         }
         private void ViewPage()
         {//3开始
-            DataSet ds1;
-            ds1 = access.ExceExecuteNonQuery("select photo_num from sylatec_setup where id=1", "sylatec_setup");
-            dPerPage = Convert.ToInt32(ds1.Tables[0].Rows[0]["photo_num"].ToString());
-
             if (dView == 0)
                 divContent.InnerHtml = show_photolist();
             else
@@ -215,12 +211,7 @@ namespace sylatec
                         StrSqlCount = "SELECT count(*) as RecordCound FROM sylatec_photo_log " + strSqlWhere;
 
                     else
-                    {
-                        if (strSqlWhere == "")
-                            StrSqlCount = "SELECT count(*) as RecordCound FROM sylatec_photo_log where photolog_type_id=0";
-                        else
-                            StrSqlCount = "SELECT count(*) as RecordCound FROM sylatec_photo_log " + strSqlWhere + sqlwhere;
-                    }
+                        StrSqlCount = "SELECT count(*) as RecordCound FROM sylatec_photo_log where 1=1" + sqlwhere;
                     break;
                 case 2:
                     break;
@@ -290,6 +281,8 @@ namespace sylatec
             }
             SelectType.Items.Add("未分类");
             SelectType.Items[j + 1].Value = (Convert.ToInt32(type) + 1).ToString();
+            if (dType == type + 1)
+                SelectType.SelectedIndex = j + 1;
 
 
         }//4结束
@@ -482,7 +475,9 @@ namespace sylatec
             switch (dView)
             {
                 case 0:
-                    if (SelectType.SelectedIndex != 0)
+                    if (SelectType.SelectedIndex == SelectType.Items.Count - 1)
+                        strSqlWhere = " AND photolog_type_id=0";
+                    else if (SelectType.SelectedIndex != 0)
                         strSqlWhere = " AND photolog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString();
                     else
                         strSqlWhere = "";

@@ -88,6 +88,7 @@ namespace sylatec
 					if(Request.QueryString["page"]==null)
 					{
 						a_view_num(a_id);
+						page1=0;
 					}
 					photo_Class();
 					show_DivAdvanse();//显示顶部广告
@@ -169,7 +170,7 @@ namespace sylatec
 		//分页切换
 		private void PageChenge()
 		{
-			if (Request.Form["actives"].ToString()=="Next")
+			if (Request.Form["actives"]=="Next")
 			{
 				if (page1<cPages-1)
 				{
@@ -179,7 +180,7 @@ namespace sylatec
 				ViewPage();
 				LoadSkin();
 			}
-			else if (Request.Form["actives"].ToString()=="Prv")
+			else if (Request.Form["actives"]=="Prv")
 			{
 				if (page1>0)
 				{
@@ -279,7 +280,7 @@ namespace sylatec
 				strHtml+="</table>";
 				strHtml+="</div >";
 			}
-			else
+			else if(ds2.Tables[0].Rows.Count > 0)
 			{
 				strHtml+="<div id='article_view' style='display:none;'>";
 				strHtml+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='table_width'>";
@@ -495,6 +496,8 @@ namespace sylatec
 						strCopyright = ds.Tables[0].Rows[0]["site_copyright"].ToString();
 				}
 				strWidth=Convert.ToInt32(ds.Tables[0].Rows[0]["show_imgw_num"].ToString());
+				max_comment_word = Convert.ToInt32(ds.Tables[0].Rows[0]["max_comment_word"].ToString());
+				Max_badstr_num = ds.Tables[0].Rows[0]["Max_badstr_num"].ToString();//敏感词汇
 			}
 		}
 		//影响浏览次数
