@@ -32,6 +32,16 @@ public class PhotoFileTests(Site site)
         Id("insert into sylatec_upfile (file_name, file_path, preview, file_ext, file_size, Isphoto, logid, addtime) values (@p0, @p1, @p2, '.jpg', 10, 1, @p3, @p4)",
             name, "/files/uploadfiles/t/max/" + name, "/files/uploadfiles/t/min/" + name, album, addtime);
 
+    long FileClass(string name) => Id("insert into sylatec_files_class (class_name, class_id_sort) values (@p0, 0)", name);
+
+    long Entry(string topic, long type, string addtime = "2020-01-01 00:00:00", int hide = 0, string password = null) =>
+        Id("insert into sylatec_files_log (fileslog_topic, fileslog_type_id, addtime, fileslog_ishide, fileslog_ispassword) values (@p0, @p1, @p2, @p3, @p4)",
+            topic, type, addtime, hide, password);
+
+    long File(long entry, string name) =>
+        Id("insert into sylatec_upfile (file_name, file_path, file_ext, file_size, Isphoto, logid) values (@p0, @p1, @p2, 3, 2, @p3)",
+            name, "/files/uploadfiles/t/files/" + name, Path.GetExtension(name), entry);
+
     // Sets sylatec_setup columns for the test body and puts the old values back afterwards.
     void WithSetup(string columns, object[] values, Action body)
     {
@@ -302,5 +312,99 @@ public class PhotoFileTests(Site site)
         html = browser.Get("/playphoto.aspx?id=" + album);
         Assert.Contains("bannerADlink[0]='/files/uploadfiles/t/max/" + a + "';", html);
         Assert.DoesNotContain("bannerAD[1]", html);
+    }
+
+    [Fact]
+    public void FileEntriesPageByCategoryWithTheirFiles()
+    {
+        var type = FileClass(Unique("软件"));
+        var oldest = Unique("最早");
+        Entry(oldest, type, "2020-01-01 00:00:00");
+        var entries = Enumerable.Range(1, 15).Select(i => Entry(Unique("条目"), type, $"2020-02-{i:00} 00:00:00")).ToArray();
+        var song = Unique("song") + ".mp3";
+        var zip = Unique("pack") + ".zip";
+        File(entries[14], song);
+        File(entries[14], zip);
+        var browser = Visitor();
+
+        var html = browser.Get($"/files.aspx?type={type}");
+        Assert.DoesNotContain(oldest, html);
+        Assert.Contains(song, html);
+        Assert.Contains($"MM_openBrWindow('fileplay.aspx?file=/files/uploadfiles/t/files/{song}')", html);
+        Assert.Contains($"<a href='/files/uploadfiles/t/files/{zip}' target='_blank'>", html);
+        Assert.Contains("play_no.gif", html);
+        Assert.Contains($"files.aspx?type={type}&view=1&page=2", Pages(html));
+
+        html = browser.Get($"/files.aspx?type={type}&view=1&page=2");
+        Assert.Contains(oldest, html);
+        Assert.DoesNotContain(song, html);
+    }
+
+    [Fact]
+    public void UnfilteredFileListCountsEveryEntry()
+    {
+        var type = FileClass(Unique("多"));
+        for (int i = 0; i < 16; i++) Entry(Unique("项"), type);
+        var pages = (site.Count("select count(*) from sylatec_files_log") + 14) / 15;
+        var html = Visitor().Get("/files.aspx");
+        Assert.Contains($"files.aspx?type=0&view=1&page={pages}\"", Pages(html));
+        Assert.DoesNotContain($"page={pages + 1}\"", Pages(html));
+    }
+
+    [Fact]
+    public void UncategorisedFileEntriesKeepTheirFilterOnLaterPages()
+    {
+        var last = Unique("未归类末");
+        Entry(last, 0, "2099-01-01 00:00:00");
+        for (int i = 0; i < 15; i++) Entry(Unique("未归类"), 0, "2099-01-02 00:00:00");
+        var classified = Unique("已归类");
+        Entry(classified, FileClass(Unique("类")), "2099-01-03 00:00:00");
+        var browser = Visitor();
+        var none = Unclassified(browser.Get("/files.aspx"));
+        var html = browser.Get($"/files.aspx?type={none}&view=1&page=2");
+        Assert.Contains(last, html);
+        Assert.DoesNotContain(classified, html);
+        Assert.Contains($"files.aspx?type={none}&view=1&page=1", Pages(html));
+    }
+
+    [Fact]
+    public void HiddenFileEntryOpensWithItsPassword()
+    {
+        var type = FileClass(Unique("私有"));
+        var entry = Entry(Unique("内部"), type, hide: 1, password: Md5("secret"));
+        var name = Unique("doc") + ".wmv";
+        File(entry, name);
+        var browser = Visitor();
+
+        var html = browser.Get($"/files.aspx?type={type}");
+        Assert.DoesNotContain(name, html);
+        html = browser.Post($"/files.aspx?type={type}", ("txtmesspwd", "wrong"), ("txtmessid", entry.ToString()));
+        Assert.DoesNotContain(name, html);
+        html = browser.Post($"/files.aspx?type={type}", ("txtmesspwd", "secret"), ("txtmessid", entry.ToString()));
+        Assert.Contains(name, html);
+    }
+
+    [Fact]
+    public void VisitorDownloadsAFile()
+    {
+        var type = FileClass(Unique("下载"));
+        var name = Unique("readme") + ".txt";
+        File(Entry(Unique("说明"), type), name);
+        Directory.CreateDirectory(Path.Combine(site.Root, "files/uploadfiles/t/files"));
+        System.IO.File.WriteAllText(Path.Combine(site.Root, "files/uploadfiles/t/files", name), "hello file");
+        var browser = Visitor();
+        var html = browser.Get($"/files.aspx?type={type}");
+        var link = Regex.Match(html, "<a href='([^']*" + Regex.Escape(name) + ")' target='_blank'><img[^>]*download.gif").Groups[1].Value;
+        Assert.Equal("hello file", browser.Get(link));
+    }
+
+    [Fact]
+    public void MediaFilePlaysInThePlayerPage()
+    {
+        var browser = Visitor();
+        var html = browser.Get("/fileplay.aspx?file=/files/uploadfiles/t/files/song.mp3");
+        Assert.Contains("<embed id=\"player\" src=\"/files/uploadfiles/t/files/song.mp3\"", html);
+        Assert.Contains("POWERED BY", html);
+        Assert.Contains("<title>sylatec-sylatec|sylatec V1.0</title>", html);
     }
 }

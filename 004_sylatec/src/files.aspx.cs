@@ -188,10 +188,10 @@ public class files : System.Web.UI.Page
         // This overrides the field's initial 36, so every count, offset and row number on this
         // page uses 15 per page.
         dPerPage = 15;
-        if (strSqlWhere == "")
-            strSQL = "SELECT count(*) as RecordCound FROM sylatec_files_log where fileslog_type_id=0";
+        if (typestr == "")
+            strSQL = "SELECT count(*) as RecordCound FROM sylatec_files_log " + strSqlWhere;
         else
-            strSQL = "SELECT count(*) as RecordCound FROM sylatec_files_log " + strSqlWhere + typestr;
+            strSQL = "SELECT count(*) as RecordCound FROM sylatec_files_log where 1=1" + typestr;
         dRecordCount = access.ExceExecuteScalar(strSQL);
         // The count is rounded up. For example, 31 records at 15 per page gives 3 pages, and 0
         // records gives 0 pages and an empty link list.
@@ -273,6 +273,8 @@ public class files : System.Web.UI.Page
         // The "unclassified" item's value is one more than the largest class_id, so it can never
         // collide with a real class.
         SelectType.Items[k + 1].Value = (Convert.ToInt32(type) + 1).ToString();
+        if (dType == type + 1)
+            SelectType.SelectedIndex = k + 1;
     }
 
     private string show_photologTitle()
