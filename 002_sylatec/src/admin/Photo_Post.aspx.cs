@@ -281,14 +281,14 @@ namespace sylatec.admin
 					if(Check_FileType(fileExtension))
 					{
 						string time=gettime();
-						pic_name=time+fileName.Substring(fileName.LastIndexOf("."),4);
+						pic_name=time+fileName.Substring(fileName.LastIndexOf("."));
                         
 						arrayfilename.Add(pic_name);
 						int filesize=Convert.ToInt32(objFile.FileSize.ToString())/1024;
 						arraysize.Add(filesize); 
 						string filepath=Server.MapPath("/files/uploadfiles/");
-						ServerFilePath =createfile("max",filepath+sqltime+"\\");
-						ServersmallFilePath=createfile("min",filepath+sqltime+"\\");
+						ServerFilePath =createfile("max",filepath+sqltime+"/");
+						ServersmallFilePath=createfile("min",filepath+sqltime+"/");
 
 						if(isworter!=1)
 						{

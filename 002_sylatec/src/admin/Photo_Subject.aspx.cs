@@ -207,8 +207,9 @@ namespace sylatec.admin
 			string sqlcom="delete * from sylatec_photo_class where class_id="+c_id;
 			string sqlcom1="update sylatec_photo_log set photolog_type_id=0 where photolog_type_id="+c_id+"";
 			bool sqlnum=accdb.ExceExecuteNonQuery(sqlcom); 
-			if (sqlnum && accdb.ExceExecuteNonQuery(sqlcom1))
+			if (sqlnum)
 			{
+				accdb.ExceExecuteNonQuery(sqlcom1);
 				uporder();
 				Page.RegisterStartupScript("Startup","<script>alert('删除成功!')</script>");
 			}

@@ -381,8 +381,8 @@ namespace sylatec.admin
                         arraysize.Add(size);//保存遍历的文件大小
 
                         string MainServerPath = this.Server.MapPath("/files/uploadfiles/"); //主路径文件夹路径
-                        ServerFilePath = createfile("max", MainServerPath + timecs + "\\");
-                        ServersmallFilePath = createfile("min", MainServerPath + timecs + "\\");
+                        ServerFilePath = createfile("max", MainServerPath + timecs + "/");
+                        ServersmallFilePath = createfile("min", MainServerPath + timecs + "/");
                         if (isworter == 1)
                         {
                             file.SaveAs(ServerFilePath + newFileName); //保存到服务器
