@@ -104,8 +104,11 @@ public class AdminMemberTests(Site site)
         browser.Post("/admin/admin_user_reg.aspx", MemberForm(name, "http://home.example/"));
         Assert.EndsWith("/admin/admin_user.aspx", browser.Location);
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_name=@p0 and user_sex=2 and user_province='北京' and user_city='海淀' and user_datatiem like '1980-01-31%' and user_logintimes=0", name));
-        // What the front login (login.aspx, not in this branch) checks: name + MD5 password, approved, not locked.
-        Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_name=@p0 and user_pwd=@p1 and user_Auditing=1 and user_ingear=0", name, Md5("secret1")));
+        var member = site.Browser();
+        member.Get("/");
+        member.Get("/login.aspx");
+        member.Post("/login.aspx", ("actions", "1"), ("userName", name), ("userPwd", "secret1"));
+        Assert.EndsWith("/welcome.aspx", member.Location);
     }
 
     [Fact]
@@ -183,8 +186,9 @@ public class AdminMemberTests(Site site)
             browser.Get("/admin/admin_link.aspx");
             var html = browser.Post("/admin/admin_link.aspx", ("x", links), ("btnok", "保存"));
             Assert.Contains("alert('保存友情链接成功!')", html);
-            // What the show_friends widget (not in this branch) writes out as is.
-            Assert.Equal(links, site.Sql("select upset_links from sylatec_setup where id=1"));
+            var visitor = site.Browser();
+            visitor.Get("/");
+            Assert.Equal(links, visitor.Get("/show_friends.aspx?t1=1"));
             Assert.Contains(links, System.Net.WebUtility.HtmlDecode(browser.Get("/admin/admin_link.aspx")));
         }
         finally { site.Sql("update sylatec_setup set upset_links=@p0 where id=1", old); }
@@ -226,8 +230,13 @@ public class AdminMemberTests(Site site)
             Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "a", "lbtnFettle"));
             var html = Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
             Assert.Equal([2L, 1L, 1L], ids.Select(id => (long)site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", id)));
-            // What the article page (article_read, not in this branch) shows: the active advert of position 1.
-            Assert.Equal("<i>" + prefix + "b</i>", site.Sql("select advert_content from sylatec_advert where advert_top=1 and advert_star_stop=1"));
+            var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", prefix);
+            var visitor = site.Browser();
+            visitor.Get("/");
+            var front = visitor.Get("/article_read.aspx?id=" + article + "&class_id=0");
+            site.Sql("delete from sylatec_article where a_id=@p0", article);
+            Assert.Contains("<i>" + prefix + "b</i>", front);
+            Assert.DoesNotContain("<i>" + prefix + "a</i>", front);
             Assert.Contains("/admin/images/qy_ico.gif' border=\"0\" alt='启用'", html);
             Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
             Assert.Equal(2L, site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", ids[1]));
