@@ -386,7 +386,7 @@ namespace sylatec
 							if(access.ExceExecuteNonQuery("delete * from sylatec_shop where shop_id="+Convert.ToInt32(DataGrid1.DataKeys[row.ItemIndex].ToString())+""))
 							{
 								string sql="select * from sylatec_shop";
-								string file_name=Server.MapPath("\\files\\localfiles\\shop.xml");
+								string file_name=Server.MapPath("/files/localfiles/shop.xml");
 								this.FileXml(file_name);
 								DataSet dsProduct=access.ExceExecuteNonQuery(sql,"ss");
 								dsProduct.WriteXml(file_name,XmlWriteMode.WriteSchema);
@@ -397,7 +397,7 @@ namespace sylatec
 							if(access.ExceExecuteNonQuery("delete * from sylatec_shop where shop_id="+Convert.ToInt32(DataGrid1.DataKeys[row.ItemIndex].ToString())+""))
 							{
 								string sql="select * from sylatec_shop";
-								string file_name=Server.MapPath("\\files\\localfiles\\shop.xml");
+								string file_name=Server.MapPath("/files/localfiles/shop.xml");
 								this.FileXml(file_name);
 								DataSet dsProduct=access.ExceExecuteNonQuery(sql,"ss");
 								dsProduct.WriteXml(file_name,XmlWriteMode.WriteSchema);
@@ -516,7 +516,7 @@ namespace sylatec
 					if(access.ExceExecuteNonQuery(sql))
 					{
 						string sql1="select * from sylatec_shop";
-						string file_name=Server.MapPath("\\UploadFiles\\xml\\shop.xml");
+						string file_name=Server.MapPath("/files/localfiles/shop.xml");
 						this.FileXml(file_name);
 						DataSet dsProduct=access.ExceExecuteNonQuery(sql1,"ss");
 						dsProduct.WriteXml(file_name,XmlWriteMode.WriteSchema);

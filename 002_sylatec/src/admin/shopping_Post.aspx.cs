@@ -132,7 +132,7 @@ namespace sylatec.admin
 					}
 					Message.Text="<script language='javascript'>alert('添加商品信息成功');</script>";
 					string sql2="select * from sylatec_shop";
-					string file_name=Server.MapPath("\\files\\localfiles\\shop.xml");
+					string file_name=Server.MapPath("/files/localfiles/shop.xml");
 					FileXml(file_name);
 					DataSet ds=db.ExceExecuteNonQuery(sql2,"ss");
 					ds.WriteXml(file_name,XmlWriteMode.WriteSchema);
@@ -142,6 +142,7 @@ namespace sylatec.admin
 					this.textprice.Text="";
 					this.x.Text="";
 					this.DropDownList1.SelectedIndex=this.DropDownList2.SelectedIndex=0;
+					arrayfileMaxfile_id.Clear();
                     }
                     else Message.Text = "<script language='javascript'>alert('添加商品信息失败');</script>";
 				}
@@ -244,9 +245,9 @@ namespace sylatec.admin
 				if(Check_FileType(fileExtension))
 				{
 					//创建目录 一级
-					string   ficonname=createfile("max",sbasepath+directory+"\\");//原始路径
+					string   ficonname=createfile("max",sbasepath+directory+"/");//原始路径
 					//创建目录 二级
-					string   fminname= createfile("min",sbasepath+directory+"\\");//缩略图路径
+					string   fminname= createfile("min",sbasepath+directory+"/");//缩略图路径
 					//原图和缩略命名
 					string ystm=System.DateTime.Now.ToString("yyyyMMddHHmmss");
 					fileYuanShiName= ystm+fileExtension;

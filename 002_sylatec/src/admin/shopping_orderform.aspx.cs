@@ -243,6 +243,7 @@ namespace sylatec.admin
 
 		private void DataGrid1_ItemDataBound(object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)
 		{
+			if(e.Item.ItemType==ListItemType.Header) return;//Mono 重新绑定时表头先于清空旧行绑定
 			foreach(DataGridItem obj in DataGrid1.Items)
 			{	
 				//finecontrol算法类DropDownList1的状态

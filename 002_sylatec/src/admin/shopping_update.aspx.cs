@@ -204,7 +204,7 @@ namespace sylatec.admin
 					Message.Text="<script language='javascript'>alert('更新商品信息成功');</script>";
                     //写入商品列表给前台读取
 					string strnewssql="select * from sylatec_shop";
-					string file_name=Server.MapPath("\\files\\localfiles\\shop.xml");//xml文件名
+					string file_name=Server.MapPath("/files/localfiles/shop.xml");//xml文件名
 					FileXml(file_name);
 					DataSet newsds = new DataSet();
 					newsds=db.ExceExecuteNonQuery(strnewssql,"ss");
@@ -318,8 +318,8 @@ namespace sylatec.admin
 					size=Convert.ToInt32(upfile.FileSize.ToString())/1024;
 
 
-					string fullPath =createfile("max",serverpath+CreateFilePath+"\\"); 
-					string fullPaths =createfile("min",serverpath+CreateFilePath+"\\"); 
+					string fullPath =createfile("max",serverpath+CreateFilePath+"/"); 
+					string fullPaths =createfile("min",serverpath+CreateFilePath+"/"); 
 
 					string yid=DateTime.Now.ToString("yyyyMMddHHmmss");
 

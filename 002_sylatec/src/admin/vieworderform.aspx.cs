@@ -116,7 +116,7 @@ namespace sylatec.admin
 					dr1["or_shopprice"].ToString() +
 					"</div></td>"+
 					"</tr>";
-				countsum=countsum+float.Parse(dr1["or_shopprice"].ToString());
+				countsum=countsum+float.Parse(dr1["or_shopprice"].ToString())*Convert.ToInt32(dr1["or_shopsum"].ToString());
 			}
 		}
 	}
