@@ -310,12 +310,12 @@ public class AdminPhotoTests(Site site)
         // Moving the last photo out of an album deletes the empty album.
         html = browser.Post("/admin/Photo_List.aspx", ("actions", "1"), ("selectid", a2.id.ToString()), ("movetoid", b.ToString()));
         Assert.Contains("alert('移动成功!')", html);
-        Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where logid=@p0", b));
+        Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=1 and logid=@p0", b));
         Assert.Equal(0, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0", a));
 
         html = browser.Post("/admin/Photo_List.aspx", ("actions", "0"), ("selectid", a2.id + "," + b1.id));
         Assert.Contains("alert('删除成功!')", html);
-        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where logid=@p0", b));
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where Isphoto=1 and logid=@p0", b));
         Assert.Equal(0, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0", b));
         Assert.False(File.Exists(site.Root + b1.max));
     }
