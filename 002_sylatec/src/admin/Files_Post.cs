@@ -217,14 +217,14 @@ namespace sylatec.admin
 
 
                     string newtime = gettime();
-                    string ServerName = newtime + fileName.Substring(fileName.LastIndexOf("."), 4);
+                    string ServerName = newtime + fileExtensioncs;
                     arrayfilename.Add(ServerName);
 
                     int l = Convert.ToInt32(u.FileSize.ToString()) / 1024;
                     arraysize.Add(l);
 
                     string serverpath = Server.MapPath("/files/uploadfiles/");
-                    ServerFilePath = createfile("files", serverpath + time + "\\");
+                    ServerFilePath = createfile("files", serverpath + time + "/");
 
                     u.SaveAs(ServerFilePath + ServerName);
 

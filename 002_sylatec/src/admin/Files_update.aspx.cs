@@ -150,7 +150,7 @@ namespace sylatec.admin
                     else 
                         this.Checkbox3.Checked = false;
                    this.txtTime.Text = dsnews.Tables["sylatec_files_log"].Rows[0]["addtime"].ToString();
-                   string strupfile = "select * from sylatec_upfile where logid=" + id;
+                   string strupfile = "select * from sylatec_upfile where Isphoto=2 and logid=" + id;
                    DataSet dsupfile = accdb.ExceExecuteNonQuery(strupfile, "sylatec_upfile");
                    if (dsupfile.Tables["sylatec_upfile"].Rows.Count > 0)
                    {
@@ -271,7 +271,7 @@ namespace sylatec.admin
                     arraysize.Add(fileSize);
 
                     string serverpath = Server.MapPath("/files/uploadfiles/");
-                    ServerFilePath = createfile("files", serverpath + dataFile + "\\");
+                    ServerFilePath = createfile("files", serverpath + dataFile + "/");
                     file.SaveAs(ServerFilePath + newFileName);
                     sub_imageupfile_show(dataFile);
                     sub_imageupfile_save(dataFile, newFileName, fileSize, fileExtension);
