@@ -271,6 +271,7 @@ namespace sylatec.admin
 				{
 					string str2=access.ExceExecuteScalar2("select circle_name from sylatec_circle where circle_id="+Convert.ToInt32(dd.Tables[0].Rows[0]["circle_id"].ToString()));
 					dropQuanyuan.SelectedValue=str2;
+					static_circle_internate=access.ExceExecuteScalar2("select circle_internate from sylatec_circle where circle_id="+Convert.ToInt32(dd.Tables[0].Rows[0]["circle_id"].ToString()));
 					txtShopName.Text           =dd.Tables[0].Rows[0]["circle_shopping_name"].ToString();
 					txtShopAddress.Text        =dd.Tables[0].Rows[0]["circle_shopping_internate"].ToString();
 					Button1.Text                = "确认修改";

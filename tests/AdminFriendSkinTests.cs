@@ -1,0 +1,219 @@
+using System.Data;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Sylatec.Tests;
+
+// Admin: friend sites (圈友), their products, and skins (模板).
+[Collection("site")]
+public class AdminFriendSkinTests(Site site)
+{
+    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
+
+    static string Row(Browser browser, string text) =>
+        Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+
+    // The __doPostBack target of the link named `control` in the grid row that shows `text`.
+    static string RowTarget(Browser browser, string text, string control) =>
+        Regex.Match(Row(browser, text), "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
+
+    static string RowCheckbox(Browser browser, string text) =>
+        Regex.Match(Row(browser, text), "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
+
+    // The <input> tag of the field named `name`.
+    static string Field(string html, string name) => Regex.Match(html, "<input[^>]*name=\"" + name + "\"[^>]*>").Value;
+
+    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
+        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
+
+    // A visitor who came in through the home page (which sets the StateOpenClose cookie).
+    Browser Visitor()
+    {
+        var browser = site.Browser();
+        browser.Get("/");
+        return browser;
+    }
+
+    long AddFriend(string name, string url) =>
+        (long)site.Sql("insert into sylatec_circle (circle_name, circle_nameboard, circle_sex, circle_remark, circle_internate, circle_sort) " +
+            "values (@p0, @p0 || '站', 1, '', @p1, (select ifnull(max(circle_sort),0)+1 from sylatec_circle)); select last_insert_rowid()", name, url);
+
+    long Sort(string table, string key, long id) => (long)site.Sql($"select {table}_sort from sylatec_{table} where {key}=@p0", id);
+
+    // ---- friend sites ----
+
+    static (string, object)[] FriendForm(string name, string url) =>
+        [("txtName", name), ("txtNameboard", name + "站"), ("txtInternate", url), ("txtRemark", "备注"), ("sex", "raSexWom"), ("top", "raZhiDing"), ("popedom", "raHigh"), ("Button1", "添加圈友")];
+
+    [Fact]
+    public void AdminAddsFriendSiteShownOnFriendPageAndWidget()
+    {
+        var name = Unique("cf");
+        var browser = site.Admin();
+        browser.Get("/admin/Circle_Friend.aspx");
+        var html = browser.Post("/admin/Circle_Friend.aspx", FriendForm(name, "http://" + name + ".example/"));
+        Assert.Contains("alert('添加圈友成功')", html);
+        Assert.Contains(">" + name + "<", html);
+        Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_name=@p0 and circle_nameboard=@p1 and circle_internate=@p2 and circle_sex=2 and circle_top=1 and circle_popedom=1 and circle_remark='备注' and circle_sort=(select max(circle_sort) from sylatec_circle)",
+            name, name + "站", "http://" + name + ".example/"));
+        Assert.Contains("http://" + name + ".example/", Visitor().Get("/friend.aspx"));
+        Assert.Contains("<a href='http://" + name + ".example/'target='_blank'>" + name + "</a>", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));
+        Assert.Contains("show_cf.aspx", site.Browser().Get("/main.aspx"));
+    }
+
+    [Fact]
+    public void FriendSiteWithoutHttpIsRefused()
+    {
+        var name = Unique("cfbad");
+        var browser = site.Admin();
+        browser.Get("/admin/Circle_Friend.aspx");
+        var html = browser.Post("/admin/Circle_Friend.aspx", FriendForm(name, "www." + name + ".example"));
+        Assert.Contains("alert('圈友网址网址必须以http://开头')", html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_circle where circle_name=@p0", name));
+    }
+
+    [Fact]
+    public void AdminEditsMovesDeletesFriendSitesAndClearsTheForm()
+    {
+        var (a, b) = (Unique("cfa"), Unique("cfb"));
+        var (ida, idb) = (AddFriend(a, "http://a.example/"), AddFriend(b, "http://b.example/"));
+        var browser = site.Admin();
+        browser.Get("/admin/Circle_Friend.aspx");
+        var html = Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, a, "lbtnUpdate"));
+        Assert.Contains("value=\"修改圈友\"", html);
+        Assert.Contains("value=\"http://a.example/\"", Field(html, "txtInternate"));
+        html = browser.Post("/admin/Circle_Friend.aspx", ("txtNameboard", "改名站"), ("txtInternate", "http://a2.example/"), ("Button1", "修改圈友"));
+        Assert.Contains("alert('修改圈友成功')", html);
+        Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_id=@p0 and circle_nameboard='改名站' and circle_internate='http://a2.example/'", ida));
+        Assert.Contains("改名站", Visitor().Get("/friend.aspx"));
+
+        var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
+        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
+        Assert.Equal((sb, sa), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
+        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnDown"));
+        Assert.Equal((sa, sb), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
+
+        html = Click(browser, "/admin/Circle_Friend.aspx", "lBtnDel", (RowCheckbox(browser, a), "on"));
+        Assert.Equal(0, site.Count("select count(*) from sylatec_circle where circle_id=@p0", ida));
+        Assert.DoesNotContain(">" + a + "<", html);
+        Assert.Equal(site.Count("select count(*) from sylatec_circle"), site.Count("select max(circle_sort) from sylatec_circle"));
+        Assert.DoesNotContain("http://a2.example/", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));
+
+        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUpdate"));
+        html = browser.Post("/admin/Circle_Friend.aspx", ("Button2", "清空"));
+        Assert.DoesNotContain(b, Field(html, "txtName"));
+        Assert.DoesNotContain("http://b.example/", Field(html, "txtInternate"));
+    }
+
+    // ---- friend products ----
+
+    // This site's product list as the admin shop code publishes it for friends
+    // (DataSet of "select * from sylatec_shop" named ss, WriteXml with the schema).
+    string WriteShopXml(params (string name, double price, string unit)[] products)
+    {
+        var path = Path.Combine(site.Root, "files/localfiles/shop.xml");
+        var old = File.Exists(path) ? File.ReadAllText(path) : null;
+        var table = new DataTable("ss");
+        table.Columns.Add("shop_id", typeof(long));
+        table.Columns.Add("shop_name", typeof(string));
+        table.Columns.Add("shop_class_id", typeof(long));
+        table.Columns.Add("shop_price", typeof(double));
+        table.Columns.Add("shop_unit", typeof(string));
+        table.Columns.Add("shop_text", typeof(string));
+        table.Columns.Add("shop_addtime", typeof(DateTime));
+        for (int i = 0; i < products.Length; i++)
+            table.Rows.Add(i + 1, products[i].name, 0, products[i].price, products[i].unit, "text", new DateTime(2007, 5, 1));
+        var set = new DataSet();
+        set.Tables.Add(table);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        set.WriteXml(path, XmlWriteMode.WriteSchema);
+        return old;
+    }
+
+    void RestoreShopXml(string old)
+    {
+        var path = Path.Combine(site.Root, "files/localfiles/shop.xml");
+        if (old == null) File.Delete(path); else File.WriteAllText(path, old);
+    }
+
+    string PickFriend(Browser browser, string name)
+    {
+        browser.Get("/admin/friend_shopping.aspx");
+        return Click(browser, "/admin/friend_shopping.aspx", "dropQuanyuan", ("dropQuanyuan", name));
+    }
+
+    [Fact]
+    public void AdminAddsFriendProductFoundInFriendsShopXml()
+    {
+        var (friend, product) = (Unique("fs"), Unique("商品"));
+        var id = AddFriend(friend, site.Url);
+        var old = WriteShopXml((product, 12.5, "台"));
+        try
+        {
+            var browser = site.Admin();
+            Assert.DoesNotContain("disabled", Field(PickFriend(browser, friend), "txtShopName"));
+            var html = browser.Post("/admin/friend_shopping.aspx", ("txtShopName", product), ("txtShopAddress", "http://shop.example/" + product), ("Button1", "确认添加"));
+            Assert.Contains("alert('添加圈友商品成功')", html);
+            Assert.Contains(">" + product + "<", html);
+            Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=12.5 and circle_shopping_unit='台' and circle_shopping_internate=@p2",
+                id, product, "http://shop.example/" + product));
+            Assert.Contains(product, Visitor().Get("/friend.aspx"));
+            Assert.Contains(product + "12.5&nbsp;" + friend, site.Browser().Get("/show_cfshopping.aspx?t1=1000&t2=100"));
+        }
+        finally { RestoreShopXml(old); }
+    }
+
+    [Fact]
+    public void ProductMissingFromFriendsShopXmlIsRefused()
+    {
+        var (friend, product) = (Unique("fsno"), Unique("无此商品"));
+        AddFriend(friend, site.Url);
+        var old = WriteShopXml(("别的商品", 1, "个"));
+        try
+        {
+            var browser = site.Admin();
+            PickFriend(browser, friend);
+            var html = browser.Post("/admin/friend_shopping.aspx", ("txtShopName", product), ("txtShopAddress", "http://shop.example/x"), ("Button1", "确认添加"));
+            Assert.Contains("alert('该圈友不存在此商品')", html);
+            Assert.Equal(0, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_name=@p0", product));
+        }
+        finally { RestoreShopXml(old); }
+    }
+
+    long AddFriendProduct(long friend, string name) =>
+        (long)site.Sql("insert into sylatec_circle_shopping (circle_id, circle_shopping_name, circle_shopping_internate, circle_shopping_sort, circle_shopping_unit, circle_shopping_price) " +
+            "values (@p0, @p1, 'http://shop.example/', (select ifnull(max(circle_shopping_sort),0)+1 from sylatec_circle_shopping), '个', 1); select last_insert_rowid()", friend, name);
+
+    [Fact]
+    public void AdminEditsMovesAndDeletesFriendProducts()
+    {
+        var (friend, other, p1, p2, p3) = (Unique("fse"), Unique("fsx"), Unique("品一"), Unique("品二"), Unique("品三"));
+        var id = AddFriend(friend, site.Url);
+        AddFriend(other, "http://127.0.0.1:9");   // nothing answers there
+        var (id1, id2) = (AddFriendProduct(id, p1), AddFriendProduct(id, p2));
+        var old = WriteShopXml((p1, 1, "个"), (p2, 2, "个"), (p3, 33, "箱"));
+        try
+        {
+            var browser = site.Admin();
+            PickFriend(browser, other);   // the last friend picked is not the one of the edited product
+            var html = Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p1, "lbtnUpdate"));
+            Assert.Contains("value=\"确认修改\"", html);
+            Assert.Contains("value=\"" + p1 + "\"", Field(html, "txtShopName"));
+            browser.Post("/admin/friend_shopping.aspx", ("txtShopName", p3), ("txtShopAddress", "http://shop.example/3"), ("Button1", "确认修改"));
+            Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=33 and circle_shopping_unit='箱' and circle_shopping_internate='http://shop.example/3'", id1, p3));
+
+            var (s1, s2) = (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2));
+            Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnDown"));
+            Assert.Equal((s2, s1), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
+            Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnUp"));
+            Assert.Equal((s1, s2), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
+
+            html = Click(browser, "/admin/friend_shopping.aspx", "lBtnDel", (RowCheckbox(browser, p2), "on"));
+            Assert.Equal(0, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0", id2));
+            Assert.DoesNotContain(p2, html);
+            Assert.Equal(site.Count("select count(*) from sylatec_circle_shopping"), site.Count("select max(circle_shopping_sort) from sylatec_circle_shopping"));
+            Assert.DoesNotContain(p2, Visitor().Get("/friend.aspx"));
+        }
+        finally { RestoreShopXml(old); }
+    }
+}
