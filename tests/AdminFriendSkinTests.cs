@@ -216,4 +216,132 @@ public class AdminFriendSkinTests(Site site)
         }
         finally { RestoreShopXml(old); }
     }
+
+    // ---- skins ----
+
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
+
+    string SkinAux => (string)site.Sql("select skin_aux from sylatec_skin where id=1");
+
+    long AddSkin(string name, string main, string pic = "", string yuan = "") =>
+        (long)site.Sql("insert into sylatec_skin (skin_name, skin_author, skin_author_url, skin_pic_path, skin_yuan_path, skin_main, skin_aux, isdefault) " +
+            "values (@p0, 'tester', '', @p1, @p2, @p3, @p4, 0); select last_insert_rowid()", name, pic, yuan, main, SkinAux);
+
+    // Two image files under /files/skinphotos/, as the skin pages store them; gives (thumbnail, original) URLs.
+    (string pic, string yuan) SkinImages(string stamp)
+    {
+        foreach (var dir in new[] { "min", "max" })
+        {
+            Directory.CreateDirectory(Path.Combine(site.Root, "files/skinphotos", dir));
+            File.WriteAllBytes(Path.Combine(site.Root, "files/skinphotos", dir, stamp + ".gif"), Gif);
+        }
+        return ("/files/skinphotos/min/" + stamp + ".gif", "/files/skinphotos/max/" + stamp + ".gif");
+    }
+
+    string FileOf(string url) => Path.Combine(site.Root, url.TrimStart('/'));
+
+    [Fact]
+    public void AdminListsSkinsAndMakesOneTheDefault()
+    {
+        var name = Unique("skin");
+        var id = AddSkin(name, "<p>" + name + "首页</p>$copyright$");
+        var before = (long)site.Sql("select id from sylatec_skin where isdefault=1");
+        try
+        {
+            var browser = site.Admin();
+            var html = browser.Get("/admin/template.aspx");
+            Assert.Contains(">" + name + "<", html);
+            Assert.Contains("template_update.aspx?idtemp=" + id, html);
+            html = browser.Post("/admin/template.aspx", ("actions", "2"), ("selectid", id.ToString()));
+            Assert.Contains("alert('更新模板成功')", html);
+            Assert.Equal(id, (long)site.Sql("select id from sylatec_skin where isdefault=1"));
+            Assert.Equal(1, site.Count("select count(*) from sylatec_skin where isdefault=1"));
+            Assert.Contains("当前默认模板：" + name, html);
+            Assert.Contains(name + "首页", site.Browser().Get("/main.aspx"));
+        }
+        finally { site.Sql("update sylatec_skin set isdefault=(id=@p0)", before); }
+    }
+
+    [Fact]
+    public void AdminDeletesSkinWithItsImages()
+    {
+        var name = Unique("skindel");
+        var (pic, yuan) = SkinImages(name);
+        var id = AddSkin(name, "$copyright$", pic, yuan);
+        var browser = site.Admin();
+        browser.Get("/admin/template.aspx");
+        var html = browser.Post("/admin/template.aspx", ("actions", "1"), ("deleteid", id.ToString()));
+        Assert.Contains("alert('删除模板成功')", html);
+        Assert.DoesNotContain(name, html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_skin where id=@p0", id));
+        Assert.False(File.Exists(FileOf(pic)) || File.Exists(FileOf(yuan)));
+    }
+
+    static (string, object)[] SkinForm(string name, string main, string aux) =>
+        [("Textskin_name", name), ("Textskin_aux", "作者"), ("x1", main), ("x2", aux), ("Button1", "保存模板")];
+
+    [Fact]
+    public void AdminAddsSkinWithPreviewImage()
+    {
+        var (name, next) = (Unique("skinadd"), Unique("skinnext"));
+        var browser = site.Admin();
+        browser.Get("/admin/template_add.aspx");
+        var html = browser.Post("/admin/template_add.aspx", ("m_file", ("preview.gif", Gif)), ("Button2", "上传"));
+        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.gif)'").Groups[1].Value;
+        Assert.NotEqual("", yuan);
+        html = browser.Post("/admin/template_add.aspx", SkinForm(name, "<div class='main'>主</div>$copyright$", "<div>副</div>$copyright$"));
+        Assert.Contains("alert('保存模板成功')", html);
+        var pic = yuan.Replace("/max/", "/min/");
+        Assert.Equal(1, site.Count("select count(*) from sylatec_skin where skin_name=@p0 and skin_author='作者' and isdefault=0 and skin_pic_path=@p1 and skin_yuan_path=@p2 and skin_main=@p3",
+            name, pic, yuan, "<div class='main'>\n主</div>\n$copyright$"));
+        Assert.True(File.Exists(FileOf(yuan)) && File.Exists(FileOf(pic)));
+        Assert.Equal(System.Net.HttpStatusCode.OK, Status(pic));
+        Assert.Contains("src='" + pic + "'", browser.Get("/admin/template.aspx"));
+
+        // The next skin saved without an upload has no image (not the previous skin's one).
+        browser.Get("/admin/template_add.aspx");
+        browser.Post("/admin/template_add.aspx", SkinForm(next, "$copyright$", "$copyright$"));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_skin where skin_name=@p0 and skin_pic_path='' and skin_yuan_path=''", next));
+    }
+
+    System.Net.HttpStatusCode Status(string path)
+    {
+        var browser = site.Browser();
+        browser.Get(path);
+        return browser.Status;
+    }
+
+    [Fact]
+    public void SkinWithoutCopyrightTagIsRefused()
+    {
+        var name = Unique("skinno");
+        var browser = site.Admin();
+        browser.Get("/admin/template_add.aspx");
+        var html = browser.Post("/admin/template_add.aspx", SkinForm(name, "<p>主</p>", "$copyright$"));
+        Assert.Contains("alert('主模板内容没有版权标签,无法添加该主模板')", html);
+        html = browser.Post("/admin/template_add.aspx", SkinForm(name, "$copyright$", "<p>副</p>"));
+        Assert.Contains("alert('副模板内容没有版权标签,无法添加该副模板')", html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_skin where skin_name=@p0", name));
+    }
+
+    [Fact]
+    public void AdminEditsSkinAndReplacesItsImage()
+    {
+        var name = Unique("skinedit");
+        var (oldPic, oldYuan) = SkinImages(name);
+        var id = AddSkin(name, "<p>it''s</p>$copyright$", oldPic, oldYuan);
+        var browser = site.Admin();
+        var html = browser.Get("/admin/template_update.aspx?idtemp=" + id);
+        Assert.Contains("value=\"" + name + "\"", Field(html, "TextBox1"));
+        Assert.Contains("it&#39;s", html);
+        html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("m_file", ("new.png", Gif)), ("Button2", "上传"));
+        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.png)'").Groups[1].Value;
+        Assert.NotEqual("", yuan);
+        html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("TextBox1", name + "改"), ("btnUpdate", "保存修改"));
+        Assert.Contains("alert('修改模板成功')", html);
+        var pic = yuan.Replace("/max/", "/min/");
+        Assert.Equal(1, site.Count("select count(*) from sylatec_skin where id=@p0 and skin_name=@p1 and skin_pic_path=@p2 and skin_yuan_path=@p3 and skin_main=@p4", id, name + "改", pic, yuan, "<p>\nit's</p>\n$copyright$"));
+        Assert.True(File.Exists(FileOf(yuan)) && File.Exists(FileOf(pic)));
+        Assert.False(File.Exists(FileOf(oldPic)) || File.Exists(FileOf(oldYuan)));
+    }
 }

@@ -136,6 +136,7 @@ namespace sylatec.admin
 									{
 										Message.Text="<script language='javascript'>alert('保存模板成功');</script>";
 										Textskin_name.Text=Textskin_aux.Text=x1.Text=x2.Text="";
+										serverYuanShiPath=fileYuanShiName=serverSmallPath=fileSmallName="";
 									}
 									else
 									{
@@ -239,10 +240,10 @@ namespace sylatec.admin
 				fileExtension=Path.GetExtension(uploadfile.ClientFullPathName);
 				if(Check_FileType(fileExtension))
 				{
-					string destPath = createfile("max", serverpath + "\\");
+					string destPath = createfile("max", serverpath + "/");
 
 					//生成缩略图
-					string destThumbPath = createfile("min", serverpath + "\\");
+					string destThumbPath = createfile("min", serverpath + "/");
 					
 					string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss");
 					fileYuanShiName = newFileName+fileExtension;

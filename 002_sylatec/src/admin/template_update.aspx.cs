@@ -229,8 +229,8 @@ namespace sylatec.admin
 				
 				if(b == true)  //是
 				{
-					string serverPath  = createfile("max",argPath + "\\");
-					string serverpath2 = createfile("min",argPath + "\\");
+					string serverPath  = createfile("max",argPath + "/");
+					string serverpath2 = createfile("min",argPath + "/");
 
 					string datetime=System.DateTime.Now.ToString("yyyyMMddHHmmss");
 					fileYuanShiName=datetime+fileExtension;//原图的名字
