@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -13,28 +12,6 @@ public class AdminFileTests(Site site)
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..6];
 
     static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
-
-    // Browser.Post sends a file part without a Content-Type, which Mono then reads as a plain field
-    // (browsers always send one): the admin's browser here adds it. For the lead: mend Site.cs and drop this.
-    sealed class FileParts(HttpMessageHandler inner) : DelegatingHandler(inner)
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
-        {
-            if (request.Content is MultipartFormDataContent form)
-                foreach (var part in form)
-                    if (part.Headers.ContentDisposition?.FileName != null && part.Headers.ContentType == null)
-                        part.Headers.ContentType = new("application/octet-stream");
-            return base.SendAsync(request, token);
-        }
-    }
-
-    Browser Admin()
-    {
-        var browser = site.Admin();
-        typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(browser,
-            new HttpClient(new FileParts(new HttpClientHandler { CookieContainer = browser.Cookies, AllowAutoRedirect = false })));
-        return browser;
-    }
 
     static (string, byte[]) Upload(string name, string text) => (name, Encoding.UTF8.GetBytes(text));
 
@@ -76,7 +53,7 @@ public class AdminFileTests(Site site)
     {
         var first = Unique("类A");
         var second = Unique("类B");
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_Subject.aspx");
         browser.Post("/admin/files_Subject.aspx", ("textfiled", first), ("submit1", "增加新分类"));
         var html = browser.Post("/admin/files_Subject.aspx", ("textfiled", second), ("submit1", "增加新分类"));
@@ -113,7 +90,7 @@ public class AdminFileTests(Site site)
     {
         var name = Unique("重复类");
         FileClass(name);
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_Subject.aspx");
         var html = browser.Post("/admin/files_Subject.aspx", ("textfiled", name), ("submit1", "增加新分类"));
         Assert.Contains("alert('已存在该分类请重新添加')", html);
@@ -126,7 +103,7 @@ public class AdminFileTests(Site site)
         var className = Unique("上传类");
         var classId = FileClass(className);
         var title = Unique("下载");
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/Files_Post.aspx");
         Assert.Contains("enctype=\"multipart/form-data\"", browser.Html);
         var html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("readme.txt", "plain text")), ("btnUpload", "上传"));
@@ -154,7 +131,7 @@ public class AdminFileTests(Site site)
     [Fact]
     public void UploadNeedsAFileAndKeepsNamesWithoutExtension()
     {
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/Files_Post.aspx");
         var html = browser.Post("/admin/Files_Post.aspx", ("textfield", Unique("空")), ("ok", "保存"));
         Assert.Contains("alert('请上传要保存的文件!')", html);
@@ -180,7 +157,7 @@ public class AdminFileTests(Site site)
         Attachment(entry, Unique("old") + ".txt", ".txt");
         var articleName = Unique("article") + ".jpg";
         var article = Attachment(entry, articleName, ".jpg", isPhoto: 0);
-        var browser = Admin();
+        var browser = site.Admin();
         var html = browser.Get("/admin/files_update.aspx?a_id=" + entry);
         Assert.Contains("----已上传成功文件!", html);
         Assert.DoesNotContain(articleName, html);
@@ -206,7 +183,7 @@ public class AdminFileTests(Site site)
         var entry = Entry(Unique("密码题"));
         site.Sql("update sylatec_files_log set fileslog_ishide=1, fileslog_ispassword='OLDHASH' where fileslog_id=@p0", entry);
         Attachment(entry, Unique("pw") + ".txt", ".txt");
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_update.aspx?a_id=" + entry);
         Assert.Contains("id=\"txtpwd\"", browser.Html);
         var html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("txtTime", "not a date"), ("ok", "保存"));
@@ -228,7 +205,7 @@ public class AdminFileTests(Site site)
         var entries = Enumerable.Range(1, 11).Select(i => Entry(prefix + "-" + i, classId)).ToList();
         var file = Unique("att") + ".zip";
         Attachment(entries[0], file, ".zip");
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_List.aspx");
         var html = browser.Post("/admin/files_List.aspx", ("dropTitile1", className), ("Button2", "搜索"));
         Assert.Contains("<span id=\"lblRecordCount\">11</span>", html);
@@ -257,7 +234,7 @@ public class AdminFileTests(Site site)
         var classId = FileClass(className);
         var a = Entry(Unique("移A"));
         var b = Entry(Unique("移B"));
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_List.aspx");
         Assert.Contains("<option value=\"" + className + "\">", browser.Html);
         var html = browser.Post("/admin/files_List.aspx", ("actions", "3"), ("selectid", a + "," + b), ("movetoid", className));
@@ -273,7 +250,7 @@ public class AdminFileTests(Site site)
         var fa = Attachment(a, Unique("da") + ".txt", ".txt");
         var fb = Attachment(b, Unique("db") + ".txt", ".txt");
         var paths = new[] { fa, fb }.Select(f => Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", f))).ToList();
-        var browser = Admin();
+        var browser = site.Admin();
         browser.Get("/admin/files_List.aspx");
         var html = browser.Post("/admin/files_List.aspx", ("actions", "2"), ("selectid", a + "," + b));
         Assert.Contains("alert('删除文件成功!')", html);
@@ -289,7 +266,7 @@ public class AdminFileTests(Site site)
         var one = Attachment(entry, Unique("s1") + ".txt", ".txt");
         var two = Attachment(entry, Unique("s2") + ".txt", ".txt");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", one));
-        var browser = Admin();
+        var browser = site.Admin();
         var html = browser.Get("/admin/files_List.aspx");
         Assert.Contains("onclick='return delOnefile(" + one + ")'", html);
         html = browser.Post("/admin/files_List.aspx", ("actions", "4"), ("selectid", one.ToString()));
@@ -309,7 +286,7 @@ public class AdminFileTests(Site site)
         var orphan = Attachment(0, name, ".rar");
         var kept = Attachment(0, Unique("kept") + ".rar", ".rar");
         var path = Disk("/files/uploadfiles/t14/" + name);
-        var browser = Admin();
+        var browser = site.Admin();
         var html = browser.Get("/admin/Files_ListAdd.aspx");
         Assert.Contains("以下文件为系统无效链接附件,可以清空。", html);
         Assert.Contains("<A title='" + name + "' href='/files/uploadfiles/t14/" + name + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
@@ -330,7 +307,7 @@ public class AdminFileTests(Site site)
         var ext = "." + Unique("x");
         var match = Attachment(entry, Unique("m") + ext, ext);
         var other = Attachment(entry, Unique("o") + ".mp3", ".mp3");
-        var browser = Admin();
+        var browser = site.Admin();
         var html = browser.Get("/admin/FilesAll_Annex.aspx");
         Assert.Contains("onclick=\"btnAup('" + ext + "')\"", html);
 

@@ -116,6 +116,7 @@ public class PhotoFileTests(Site site)
             Assert.Contains($"photo.aspx?type={none}&view=1&page=1", Pages(html));
             Assert.Contains($"<option selected=\"selected\" value=\"{none}\">未分类</option>", html);
         });
+        site.Sql("delete from sylatec_photo_log where addtime like '2099-%'");
     }
 
     [Fact]
@@ -359,12 +360,16 @@ public class PhotoFileTests(Site site)
         for (int i = 0; i < 15; i++) Entry(Unique("未归类"), 0, "2099-01-02 00:00:00");
         var classified = Unique("已归类");
         Entry(classified, FileClass(Unique("类")), "2099-01-03 00:00:00");
-        var browser = Visitor();
-        var none = Unclassified(browser.Get("/files.aspx"));
-        var html = browser.Get($"/files.aspx?type={none}&view=1&page=2");
-        Assert.Contains(last, html);
-        Assert.DoesNotContain(classified, html);
-        Assert.Contains($"files.aspx?type={none}&view=1&page=1", Pages(html));
+        try
+        {
+            var browser = Visitor();
+            var none = Unclassified(browser.Get("/files.aspx"));
+            var html = browser.Get($"/files.aspx?type={none}&view=1&page=2");
+            Assert.Contains(last, html);
+            Assert.DoesNotContain(classified, html);
+            Assert.Contains($"files.aspx?type={none}&view=1&page=1", Pages(html));
+        }
+        finally { site.Sql("delete from sylatec_files_log where addtime like '2099-%'"); }
     }
 
     [Fact]

@@ -125,7 +125,12 @@ public sealed class Browser
             if (value == null) values.Remove(name); else values[name] = value;
         var form = new MultipartFormDataContent();
         foreach (var (name, value) in values)
-            if (value is ValueTuple<string, byte[]> file) form.Add(new ByteArrayContent(file.Item2), name, file.Item1);
+            if (value is ValueTuple<string, byte[]> file)
+            {
+                var part = new ByteArrayContent(file.Item2);
+                part.Headers.ContentType = new("application/octet-stream");
+                form.Add(part, name, file.Item1);
+            }
             else form.Add(new StringContent(value.ToString()), name);
         return Send(new HttpRequestMessage(HttpMethod.Post, Absolute(path)) { Content = form });
     }
