@@ -79,7 +79,8 @@ public class AdminCommentTests(Site site)
         Assert.Equal(1, site.Count("select count(*) from sylatec_message where mess_id=@p0 and revert_mess='谢谢 <b>O''Neil</b>' and is_mess=1", id));
         var time = DateTime.Parse((string)site.Sql("select revert_mess_time from sylatec_message where mess_id=@p0", id));
         Assert.InRange(time, DateTime.Now.AddMinutes(-2), DateTime.Now.AddMinutes(2));
-        // The front messages page (/messages.aspx) prints revert_mess and revert_mess_time: checked there by the lead.
+        var visitor = site.Visitor();
+        Assert.Contains("O'Neil</b>&nbsp;&nbsp;" + time.ToString("MM/dd/yyyy HH:mm:ss"), visitor.Get("/messages.aspx"));
 
         html = browser.Get("/admin/" + link);
         Assert.Equal("谢谢 <b>O'Neil</b>", WebUtility.HtmlDecode(Regex.Match(html, "<textarea[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value));

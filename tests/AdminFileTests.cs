@@ -124,8 +124,9 @@ public class AdminFileTests(Site site)
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", id, title));
         var docx = (string)site.Sql("select file_path from sylatec_upfile where logid=@p0 and file_ext='.docx'", id);
         Assert.Matches("^/files/uploadfiles/\\d{4}-\\d\\d/files/\\d{14}\\.docx$", docx);
-        // The front lists the entry (files.aspx, issue 7); here the stored URL must serve the file.
         Assert.Equal("docx bytes", site.Browser().Get(docx));
+        var visitor = site.Visitor();
+        Assert.Contains(title, visitor.Get("/files.aspx?type=" + classId));
     }
 
     [Fact]

@@ -27,13 +27,6 @@ public class AdminFriendSkinTests(Site site)
         browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
 
     // A visitor who came in through the home page (which sets the StateOpenClose cookie).
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     long AddFriend(string name, string url) =>
         (long)site.Sql("insert into sylatec_circle (circle_name, circle_nameboard, circle_sex, circle_remark, circle_internate, circle_sort) " +
             "values (@p0, @p0 || '站', 1, '', @p1, (select ifnull(max(circle_sort),0)+1 from sylatec_circle)); select last_insert_rowid()", name, url);
@@ -56,7 +49,7 @@ public class AdminFriendSkinTests(Site site)
         Assert.Contains(">" + name + "<", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_name=@p0 and circle_nameboard=@p1 and circle_internate=@p2 and circle_sex=2 and circle_top=1 and circle_popedom=1 and circle_remark='备注' and circle_sort=(select max(circle_sort) from sylatec_circle)",
             name, name + "站", "http://" + name + ".example/"));
-        Assert.Contains("http://" + name + ".example/", Visitor().Get("/friend.aspx"));
+        Assert.Contains("http://" + name + ".example/", site.Visitor().Get("/friend.aspx"));
         Assert.Contains("<a href='http://" + name + ".example/'target='_blank'>" + name + "</a>", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));
         Assert.Contains("show_cf.aspx", site.Browser().Get("/main.aspx"));
     }
@@ -85,7 +78,7 @@ public class AdminFriendSkinTests(Site site)
         html = browser.Post("/admin/Circle_Friend.aspx", ("txtNameboard", "改名站"), ("txtInternate", "http://a2.example/"), ("Button1", "修改圈友"));
         Assert.Contains("alert('修改圈友成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_id=@p0 and circle_nameboard='改名站' and circle_internate='http://a2.example/'", ida));
-        Assert.Contains("改名站", Visitor().Get("/friend.aspx"));
+        Assert.Contains("改名站", site.Visitor().Get("/friend.aspx"));
 
         var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
         Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
@@ -157,7 +150,7 @@ public class AdminFriendSkinTests(Site site)
             Assert.Contains(">" + product + "<", html);
             Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=12.5 and circle_shopping_unit='台' and circle_shopping_internate=@p2",
                 id, product, "http://shop.example/" + product));
-            Assert.Contains(product, Visitor().Get("/friend.aspx"));
+            Assert.Contains(product, site.Visitor().Get("/friend.aspx"));
             Assert.Contains(product + "12.5&nbsp;" + friend, site.Browser().Get("/show_cfshopping.aspx?t1=1000&t2=100"));
         }
         finally { RestoreShopXml(old); }
@@ -212,7 +205,7 @@ public class AdminFriendSkinTests(Site site)
             Assert.Equal(0, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0", id2));
             Assert.DoesNotContain(p2, html);
             Assert.Equal(site.Count("select count(*) from sylatec_circle_shopping"), site.Count("select max(circle_shopping_sort) from sylatec_circle_shopping"));
-            Assert.DoesNotContain(p2, Visitor().Get("/friend.aspx"));
+            Assert.DoesNotContain(p2, site.Visitor().Get("/friend.aspx"));
         }
         finally { RestoreShopXml(old); }
     }

@@ -229,8 +229,7 @@ public class AdminLoginTests(Site site)
             Assert.Contains("保存注册条款成功", html);
             Assert.Equal("<b>terms</b> it's 条款", site.Sql("select clause_manage from sylatec_clause where clause_id=1"));
             Assert.Contains("&lt;b&gt;terms&lt;/b&gt; it&#39;s 条款", admin.Get("/admin/admin_reg.aspx"));
-            var visitor = site.Browser();
-            visitor.Get("/");
+            var visitor = site.Visitor();
             Assert.Contains("<b>terms</b> it's 条款", visitor.Get("/register_protocol.aspx"));
         }
         finally { site.Sql("update sylatec_clause set clause_manage='' where clause_id=1"); }

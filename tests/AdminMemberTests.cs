@@ -104,8 +104,7 @@ public class AdminMemberTests(Site site)
         browser.Post("/admin/admin_user_reg.aspx", MemberForm(name, "http://home.example/"));
         Assert.EndsWith("/admin/admin_user.aspx", browser.Location);
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_name=@p0 and user_sex=2 and user_province='北京' and user_city='海淀' and user_datatiem like '1980-01-31%' and user_logintimes=0", name));
-        var member = site.Browser();
-        member.Get("/");
+        var member = site.Visitor();
         member.Get("/login.aspx");
         member.Post("/login.aspx", ("actions", "1"), ("userName", name), ("userPwd", "secret1"));
         Assert.EndsWith("/welcome.aspx", member.Location);
@@ -157,8 +156,7 @@ public class AdminMemberTests(Site site)
             html = Click(browser, "/admin/admin_ip.aspx", "lBtnDel", (RowCheckbox(browser, ">127.0.0.1<"), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_restrict where restrict_id=@p0", id));
             Assert.DoesNotContain(">127.0.0.1<", html);
-            var visitor = site.Browser();
-            visitor.Get("/");
+            var visitor = site.Visitor();
             Assert.EndsWith("/main.aspx", visitor.Location);
         }
         finally { site.Sql("delete from sylatec_restrict where restrict_id=@p0", id); }
@@ -186,8 +184,7 @@ public class AdminMemberTests(Site site)
             browser.Get("/admin/admin_link.aspx");
             var html = browser.Post("/admin/admin_link.aspx", ("x", links), ("btnok", "保存"));
             Assert.Contains("alert('保存友情链接成功!')", html);
-            var visitor = site.Browser();
-            visitor.Get("/");
+            var visitor = site.Visitor();
             Assert.Equal(links, visitor.Get("/show_friends.aspx?t1=1"));
             Assert.Contains(links, System.Net.WebUtility.HtmlDecode(browser.Get("/admin/admin_link.aspx")));
         }
@@ -231,8 +228,7 @@ public class AdminMemberTests(Site site)
             var html = Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
             Assert.Equal([2L, 1L, 1L], ids.Select(id => (long)site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", id)));
             var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", prefix);
-            var visitor = site.Browser();
-            visitor.Get("/");
+            var visitor = site.Visitor();
             var front = visitor.Get("/article_read.aspx?id=" + article + "&class_id=0");
             site.Sql("delete from sylatec_article where a_id=@p0", article);
             Assert.Contains("<i>" + prefix + "b</i>", front);

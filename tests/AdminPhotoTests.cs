@@ -163,8 +163,7 @@ public class AdminPhotoTests(Site site)
         var album = (long)site.Sql("select photolog_id from sylatec_photo_log where photolog_topic=@p0", title);
         Assert.Equal(1, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0 and photolog_type_id=@p1 and photolog_isfufei=1 and photolog_show_hide=1 and photolog_ishide=1 and photolog_ispassword=@p2", album, classId, Md5("secret")));
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where fileid=@p0 and logid=@p1 and file_title=@p2", fileId, album, title));
-        var visitor = site.Browser();
-        visitor.Get("/");
+        var visitor = site.Visitor();
         Assert.Contains(title, visitor.Get("/photo.aspx?view=1&type=" + classId));
     }
 

@@ -154,8 +154,7 @@ public class AdminShopTests(Site site)
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, Download(site.Url + preview)[..2]);
         Assert.Contains("<shop_name>" + name + "</shop_name>", ShopXml());
 
-        var visitor = site.Browser();
-        visitor.Get("/");
+        var visitor = site.Visitor();
         html = visitor.Get("/shopping.aspx?type=" + classId);
         Assert.Contains("<b>" + name + "</b>", html);
         Assert.Contains("<a href='" + picture + "'><img src='" + preview + "'", html);

@@ -10,13 +10,6 @@ public class ArticleTests(Site site)
     static string Unique(string name) => name + Guid.NewGuid().ToString("N")[..8];
 
     // A visitor who came in through the home page, which opens the site for the front pages.
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     long NewClass(string name) => site.Count("insert into sylatec_article_class (class_name, class_id_sort) values (@p0, 99); select last_insert_rowid()", name);
 
     long NewArticle(string topic, long type, string time = "2001-01-01 10:00:00", int hide = 0, string password = "") =>
@@ -43,7 +36,7 @@ public class ArticleTests(Site site)
         site.Sql("update sylatec_article set a_isdraft=1 where a_id=@p0", NewArticle(draft, type, "2001-01-03 10:00:00"));
         OneAPage(() =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get("/article.aspx?typeidtemp=" + type);
             Assert.Contains(newer, html);
             Assert.DoesNotContain(older, html);
@@ -70,7 +63,7 @@ public class ArticleTests(Site site)
         NewArticle(Unique("filed"), NewClass(Unique("cat")));
         OneAPage(() =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get("/article.aspx?typeidtemp=0&view=1");
             var link = System.Text.RegularExpressions.Regex.Match(html, "href=\"(article.aspx\\?type=\\d+&view=1&page=2)\"").Groups[1].Value;
             html = browser.Get("/" + link);
@@ -89,7 +82,7 @@ public class ArticleTests(Site site)
         NewArticle(Unique("label"), type);
         OneAPage(() =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             browser.Get("/article.aspx");
             var html = browser.Post("/article.aspx", ("type_id", type.ToString()));
             Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
@@ -105,7 +98,7 @@ public class ArticleTests(Site site)
         var topic = Unique("secret");
         var hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("pw-" + topic)));
         var id = NewArticle(topic, type, hide: 1, password: hash);
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get("/article.aspx?typeidtemp=" + type);
         Assert.Contains($"txtKeyPess1(this,'{id}')", html);
         Assert.DoesNotContain($"article_read.aspx?id={id}&", html);
@@ -121,7 +114,7 @@ public class ArticleTests(Site site)
     {
         var topic = Unique("secret");
         var id = NewArticle(topic, 0, hide: 1, password: Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("right"))));
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/article.aspx?typeidtemp=0");
         var html = browser.Post("/article.aspx", ("txtmesspwd", "wrong"), ("txtmessid", id.ToString()));
         Assert.DoesNotContain($"article_read.aspx?id={id}&", html);
@@ -145,7 +138,7 @@ public class ArticleTests(Site site)
         site.Sql("insert into sylatec_advert (advert_top, advert_content, advert_star_stop) values (1, @p0, 1), (1, @p1, 2)", advert, stopped);
         try
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get($"/article_read.aspx?id={id}&class_id={type}");
             Assert.Contains("text of " + topic, html);
             Assert.Contains("评论内容(21条)", html);
@@ -171,7 +164,7 @@ public class ArticleTests(Site site)
         var type = NewClass(Unique("cat"));
         var other = NewClass(Unique("cat"));
         var id = NewArticle(Unique("read"), type);
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get($"/article_read.aspx?id={id}&class_id={type}");
         var html = browser.Post($"/article_read.aspx?id={id}&class_id={type}", ("SelectType", other.ToString()), ("__EVENTTARGET", "SelectType"));
         Assert.Contains($"location.replace(\"article.aspx?view=0&type={other}\")", html);
@@ -181,7 +174,7 @@ public class ArticleTests(Site site)
     (Browser, long) Comment(params (string, object)[] fields)
     {
         var id = NewArticle(Unique("talk"), 0);
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get($"/article_read.aspx?id={id}");
         var captcha = browser.Captcha();
         browser.Post($"/article_read.aspx?id={id}", [("txtYanzhenMa", captcha), ("BtnFaBiao", "发表评论"), .. fields]);

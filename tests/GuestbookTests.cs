@@ -9,19 +9,12 @@ namespace Sylatec.Tests;
 public class GuestbookTests(Site site)
 {
     // A visitor who came in through the home page (which sets the StateOpenClose cookie).
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     // Opens the guestbook and posts a message with the given captcha; extra fields override.
     Browser PostMessage(string name, string captcha = null, params (string, object)[] extra)
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/guestbook.aspx");
         var code = browser.Captcha();
         var fields = new List<(string, object)> { ("txtName", name), ("dropSex", "2"), ("dropStates", "1"),
@@ -42,7 +35,7 @@ public class GuestbookTests(Site site)
     [Fact]
     public void VisitorLeavesPrivateMessageWithPassword()
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/guestbook.aspx");
         browser.Post("/guestbook.aspx", ("dropStates", "2"), ("__EVENTTARGET", "dropStates"));
         var box = Regex.Match(browser.Html, "<input[^>]*name=\"txtMD5PWD\"[^>]*>").Value;
@@ -87,7 +80,7 @@ public class GuestbookTests(Site site)
         site.Sql("update sylatec_message set revert_mess='gb-reply' where user_name='gb-page-15'");
         try
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var page1 = browser.Get("/messages.aspx");
             Assert.Contains("text-page-15", page1);
             Assert.Contains("gb-reply", page1);
@@ -115,7 +108,7 @@ public class GuestbookTests(Site site)
     public void PrivateMessageShowsOnlyWithItsPassword()
     {
         var id = SeedPrivateMessage("gb-locked");
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get("/messages.aspx");
         Assert.Contains("gb-locked 于", html);
         Assert.Contains($"onclick=\"txtKeyPess1(this,'{id}')\"", html);
@@ -129,7 +122,7 @@ public class GuestbookTests(Site site)
     public void PrivateMessageStaysClosedWithWrongPassword()
     {
         var id = SeedPrivateMessage("gb-wrongpwd");
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/messages.aspx");
         var html = browser.Post("/messages.aspx", ("txtmesspwd", "guess"), ("txtmessid", id.ToString()));
         Assert.Contains("gb-wrongpwd 于", html);
@@ -148,7 +141,7 @@ public class GuestbookTests(Site site)
         {
             long sites = site.Count("select count(*) from sylatec_circle"), goods = site.Count("select count(*) from sylatec_circle_shopping");
             long lastSites = (sites + 14) / 15, lastGoods = (goods + 14) / 15;
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get("/friend.aspx");
             Assert.Equal(15, Count(html, "img/friend_ico.gif"));
             Assert.Equal(15, Count(html, "img/shopping_type_ico.gif"));

@@ -19,17 +19,10 @@ public class MemberTests(Site site)
     }
 
     // A visitor who came in through the home page (which sets the open-site cookie).
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     // Posts the login form as LoginMethod() does.
     Browser Login(string name, string pwd)
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/login.aspx");
         browser.Post("/login.aspx", ("actions", "1"), ("userName", name), ("userPwd", pwd));
         return browser;
@@ -46,7 +39,7 @@ public class MemberTests(Site site)
         site.Sql("update sylatec_clause set clause_manage='<p>会员服务协议 T1</p>' where clause_id=1");
         try
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             Assert.Contains("href='register_protocol.aspx'", browser.Get("/register.aspx"));
             var html = browser.Get("/register_protocol.aspx");
             Assert.Contains("<p>会员服务协议 T1</p>", html);
@@ -58,7 +51,7 @@ public class MemberTests(Site site)
     [Fact]
     public void VisitorRegistersAndLogsIn()
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/register.aspx");
         Assert.Contains("function OKSub()", browser.Get("/js/member.js"));
         browser.Get("/register.aspx");
@@ -72,9 +65,9 @@ public class MemberTests(Site site)
     [Fact]
     public void RegisterButtonFollowsSetup()
     {
-        Assert.Contains("value='免费注册' onclick='RedirectMethon();'", Visitor().Get("/login.aspx"));
+        Assert.Contains("value='免费注册' onclick='RedirectMethon();'", site.Visitor().Get("/login.aspx"));
         site.Sql("update sylatec_setup set is_user_reg=2");
-        try { Assert.Contains("disabled='disabled' value='免费注册'", Visitor().Get("/login.aspx")); }
+        try { Assert.Contains("disabled='disabled' value='免费注册'", site.Visitor().Get("/login.aspx")); }
         finally { site.Sql("update sylatec_setup set is_user_reg=1"); }
     }
 
@@ -82,7 +75,7 @@ public class MemberTests(Site site)
     public void TakenNameIsRefused()
     {
         var name = Member("secret1");
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/register.aspx");
         Assert.Contains("alert('用户名已经存在!')", Register(browser, name.ToUpper()));
         Assert.Equal(1L, site.Count("select count(*) from sylatec_user where user_name=@p0", name));

@@ -13,13 +13,6 @@ public class PhotoFileTests(Site site)
     static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     // A visitor who came in through the home page, which sets the StateOpenClose cookie.
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     long Id(string sql, params object[] values) => Convert.ToInt64(site.Sql(sql + " returning rowid", values));
 
     long PhotoClass(string name) => Id("insert into sylatec_photo_class (class_name, class_id_sort) values (@p0, 0)", name);
@@ -65,7 +58,7 @@ public class PhotoFileTests(Site site)
         var newer = Photo(album, Unique("new") + ".jpg", "2020-02-01 00:00:00");
         var other = Photo(Album(Unique("别的"), PhotoClass(Unique("人物"))), Unique("x") + ".jpg");
 
-        var html = Visitor().Get("/photo.aspx?view=0&type=" + type);
+        var html = site.Visitor().Get("/photo.aspx?view=0&type=" + type);
 
         var newerAt = html.IndexOf($"photo_read.aspx?id={album}&photoid={newer}'");
         Assert.True(newerAt > 0);
@@ -84,7 +77,7 @@ public class PhotoFileTests(Site site)
         Album(second, type, "2020-02-01 00:00:00");
         WithSetup("photo_num,photo_list_num", [5, 1], () =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get($"/photo.aspx?view=1&type={type}");
             Assert.Contains(second, html);
             Assert.DoesNotContain(first, html);
@@ -108,7 +101,7 @@ public class PhotoFileTests(Site site)
         Album(classified, PhotoClass(Unique("类")), "2099-01-03 00:00:00");
         WithSetup("photo_list_num", [1], () =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var none = Unclassified(browser.Get("/photo.aspx?view=1"));
             var html = browser.Get($"/photo.aspx?type={none}&view=1&page=2");
             Assert.Contains(first, html);
@@ -126,7 +119,7 @@ public class PhotoFileTests(Site site)
         var topic = Unique("私房");
         var album = Album(topic, type, hide: 1, password: Md5("secret"));
         var photo = Photo(album, Unique("p") + ".jpg");
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         browser.Get($"/photo_read.aspx?id={album}");
         Assert.EndsWith("/photo.aspx?view=1", browser.Location);
@@ -147,7 +140,7 @@ public class PhotoFileTests(Site site)
     {
         var type = PhotoClass(Unique("私密"));
         var album = Album(Unique("私房"), type, hide: 1, password: Md5("secret"));
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get($"/photo.aspx?view=1&type={type}");
         var html = browser.Post($"/photo.aspx?view=1&type={type}", ("txtmesspwd", "wrong"), ("txtmessid", album.ToString()));
         Assert.Null(browser.Cookie("photoid"));
@@ -161,7 +154,7 @@ public class PhotoFileTests(Site site)
         var album = Album(Unique("七张"), 0);
         var photos = Enumerable.Range(1, 7).Select(i => Photo(album, Unique("s") + i + ".jpg")).ToArray();
         var large = site.Sql("select file_path from sylatec_upfile where fileid=@p0", photos[6]);
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         var html = browser.Get($"/photo_read.aspx?id={album}&photoid={photos[6]}");
         Assert.Contains($"<div id='article_view' style='display:none;'><table width='100%'  border='0' cellpadding='0' cellspacing='0' class='table_width'><tr><td align='center'><img src='{large}' />", html);
@@ -186,7 +179,7 @@ public class PhotoFileTests(Site site)
     {
         var topic = Unique("空相册");
         var album = Album(topic, 0);
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get($"/photo_read.aspx?id={album}");
         Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
         Assert.Contains(topic, html);
@@ -199,7 +192,7 @@ public class PhotoFileTests(Site site)
         var topic = Unique("回发");
         var album = Album(topic, 0);
         Photo(album, Unique("a") + ".jpg");
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get($"/photo_read.aspx?id={album}");
         var html = browser.Post($"/photo_read.aspx?id={album}", ("actives", null));
         Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
@@ -213,7 +206,7 @@ public class PhotoFileTests(Site site)
         Photo(album, Unique("c") + ".jpg");
         var old = Unique("旧评论");
         site.Sql("insert into sylatec_photo_review (photo_id, ph_name, ph_title, ph_content, ph_addtime) values (@p0, '老王', 't', @p1, '2020-01-01 00:00:00')", album, old);
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get($"/photo_read.aspx?id={album}");
         Assert.Contains("老王 | ", html);
         Assert.Contains(old, html);
@@ -233,7 +226,7 @@ public class PhotoFileTests(Site site)
     public void CommentWithWrongCaptchaIsRefused()
     {
         var album = Album(Unique("验证"), 0);
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get($"/photo_read.aspx?id={album}");
         browser.Captcha();
         var html = browser.Post($"/photo_read.aspx?id={album}", ("username", "小李"), ("content", "内容"), ("txtYanzhenMa", "wrong"), ("BtnFaBiao", "发表评论"));
@@ -247,7 +240,7 @@ public class PhotoFileTests(Site site)
         var album = Album(Unique("会员"), 0);
         WithSetup("is_guest_comment", [2], () =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             browser.Get($"/photo_read.aspx?id={album}");
             var html = browser.Post($"/photo_read.aspx?id={album}", ("username", "游客"), ("content", "来过"), ("txtYanzhenMa", browser.Captcha()), ("BtnFaBiao", "发表评论"));
             Assert.Contains("游客回复功能已经关闭", html);
@@ -267,7 +260,7 @@ public class PhotoFileTests(Site site)
         var album = Album(Unique("关闭"), 0);
         WithSetup("is_comment", [2], () =>
         {
-            var html = Visitor().Get($"/photo_read.aspx?id={album}");
+            var html = site.Visitor().Get($"/photo_read.aspx?id={album}");
             Assert.DoesNotContain("BtnFaBiao", html);
             Assert.DoesNotContain("txtYanzhenMa", html);
         });
@@ -279,7 +272,7 @@ public class PhotoFileTests(Site site)
         var album = Album(Unique("限制"), 0);
         WithSetup("max_comment_word,max_badstr_num", [6, "坏话|脏字"], () =>
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             browser.Get($"/photo_read.aspx?id={album}");
             var html = browser.Post($"/photo_read.aspx?id={album}", ("username", "小李"), ("content", "一二三四五六七"), ("txtYanzhenMa", browser.Captcha()), ("BtnFaBiao", "发表评论"));
             Assert.Contains("评论内容字数请限制在6个字符之间", html);
@@ -302,7 +295,7 @@ public class PhotoFileTests(Site site)
         Photo(Album(Unique("乙"), type), b);
         var other = Unique("o") + ".jpg";
         Photo(Album(Unique("丙"), PhotoClass(Unique("别"))), other);
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         var html = browser.Get("/playphoto.aspx?type=" + type);
         Assert.Contains("bannerAD[0]='/files/uploadfiles/t/max/" + a + "';", html);
@@ -326,7 +319,7 @@ public class PhotoFileTests(Site site)
         var zip = Unique("pack") + ".zip";
         File(entries[14], song);
         File(entries[14], zip);
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         var html = browser.Get($"/files.aspx?type={type}");
         Assert.DoesNotContain(oldest, html);
@@ -347,7 +340,7 @@ public class PhotoFileTests(Site site)
         var type = FileClass(Unique("多"));
         for (int i = 0; i < 16; i++) Entry(Unique("项"), type);
         var pages = (site.Count("select count(*) from sylatec_files_log") + 14) / 15;
-        var html = Visitor().Get("/files.aspx");
+        var html = site.Visitor().Get("/files.aspx");
         Assert.Contains($"files.aspx?type=0&view=1&page={pages}\"", Pages(html));
         Assert.DoesNotContain($"page={pages + 1}\"", Pages(html));
     }
@@ -362,7 +355,7 @@ public class PhotoFileTests(Site site)
         Entry(classified, FileClass(Unique("类")), "2099-01-03 00:00:00");
         try
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var none = Unclassified(browser.Get("/files.aspx"));
             var html = browser.Get($"/files.aspx?type={none}&view=1&page=2");
             Assert.Contains(last, html);
@@ -379,7 +372,7 @@ public class PhotoFileTests(Site site)
         var entry = Entry(Unique("内部"), type, hide: 1, password: Md5("secret"));
         var name = Unique("doc") + ".wmv";
         File(entry, name);
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         var html = browser.Get($"/files.aspx?type={type}");
         Assert.DoesNotContain(name, html);
@@ -397,7 +390,7 @@ public class PhotoFileTests(Site site)
         File(Entry(Unique("说明"), type), name);
         Directory.CreateDirectory(Path.Combine(site.Root, "files/uploadfiles/t/files"));
         System.IO.File.WriteAllText(Path.Combine(site.Root, "files/uploadfiles/t/files", name), "hello file");
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get($"/files.aspx?type={type}");
         var link = Regex.Match(html, "<a href='([^']*" + Regex.Escape(name) + ")' target='_blank'><img[^>]*download.gif").Groups[1].Value;
         Assert.Equal("hello file", browser.Get(link));
@@ -406,7 +399,7 @@ public class PhotoFileTests(Site site)
     [Fact]
     public void MediaFilePlaysInThePlayerPage()
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         var html = browser.Get("/fileplay.aspx?file=/files/uploadfiles/t/files/song.mp3");
         Assert.Contains("<embed id=\"player\" src=\"/files/uploadfiles/t/files/song.mp3\"", html);
         Assert.Contains("POWERED BY", html);

@@ -7,13 +7,6 @@ namespace Sylatec.Tests;
 public class ShopTests(Site site)
 {
     // A visitor who came in through the home page (it sets the site-open cookie).
-    Browser Visitor()
-    {
-        var browser = site.Browser();
-        browser.Get("/");
-        return browser;
-    }
-
     long Class(string name) =>
         (long)site.Sql("insert into sylatec_shop_class (class_name, class_id_sort) values (@p0, 0); select last_insert_rowid()", name);
 
@@ -39,7 +32,7 @@ public class ShopTests(Site site)
         site.Sql("update sylatec_setup set shop_list_num=1");
         try
         {
-            var browser = Visitor();
+            var browser = site.Visitor();
             var html = browser.Get("/shopping.aspx?type=" + books + "&page=2");
             Assert.Contains("<b>旧书B1</b>", html);
             Assert.DoesNotContain("新书B1", html);
@@ -60,7 +53,7 @@ public class ShopTests(Site site)
         var other = Product("茶杯V2", 0, 5, "个", "白瓷");
         var id = Product("茶壶V2", 0, 12.5, "把", "紫砂 茶壶");
         site.Sql("insert into sylatec_upfile (file_name, file_path, preview, Isphoto, logid) values ('v2', '/files/uploadfiles/v2.jpg', '/files/uploadfiles/v2_s.jpg', 3, @p0)", id);
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/shopping_vehicle.aspx?shop_id=" + other);
 
         var html = browser.Get("/shopping_read.aspx?id=" + id);
@@ -83,7 +76,7 @@ public class ShopTests(Site site)
     {
         var pen = Product("钢笔C3", 0, 2.5, "支", "");
         var ink = Product("墨水C3", 0, 4, "瓶", "");
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/shopping_vehicle.aspx?shop_id=" + pen);
         browser.Get("/shopping_vehicle.aspx?shop_id=" + ink);
         var html = browser.Get("/shopping_vehicle.aspx?shop_id=" + pen);
@@ -105,7 +98,7 @@ public class ShopTests(Site site)
     public void VisitorChecksOutAndTheOrderIsSavedWithItsLines()
     {
         var id = Product("台灯O4", 0, 99.5, "盏", "");
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/shopping_information.aspx?id=" + id);
         browser.Post("/shopping_vehicle.aspx", ("strcount", "2,"));
 
@@ -123,7 +116,7 @@ public class ShopTests(Site site)
     [Fact]
     public void CheckoutWithoutPostcodeIsRefused()
     {
-        var browser = Visitor();
+        var browser = site.Visitor();
         browser.Get("/shopping_information.aspx?id=" + Product("闹钟O5", 0, 8, "个", ""));
         browser.Get("/shopping_information.aspx");
         var html = browser.Post("/shopping_information.aspx", ("select_num1", "1"), ("Textusername", "买家O5"), ("Textaddress", "某路"),
@@ -138,7 +131,7 @@ public class ShopTests(Site site)
         var order = (long)site.Sql("insert into sylatec_order (oder_number, oder_name, oder_pay_mode, oder_collect_mode, oder_state) values ('L6-20240101', '买家L6', 1, 1, '完成配送'); select last_insert_rowid()");
         site.Sql("insert into sylatec_order_shop (or_shop_id, or_shopname, or_shopprice, or_shopunit, or_shopsum) values (@p0, '毛巾L6', 3.5, '条', 4), (@p0, '牙刷L6', 2, '支', 3)", order);
         var page = (site.Count("select count(*) from sylatec_order") + 19) / 20;
-        var browser = Visitor();
+        var browser = site.Visitor();
 
         var html = browser.Get("/shopping_order.aspx?Page=" + page);
         Assert.Contains("<td width='80' align='center' >L6-20240101</td>", html);

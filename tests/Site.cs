@@ -46,6 +46,14 @@ public sealed class Site : IDisposable
 
     public Browser Browser() => new Browser(Url);
 
+    // A browser that came in through the home page, as the front pages require (StateOpenClose cookie).
+    public Browser Visitor()
+    {
+        var browser = Browser();
+        browser.Get("/");
+        return browser;
+    }
+
     // A browser logged in as the seeded admin through the login page and its captcha.
     public Browser Admin()
     {
