@@ -575,6 +575,8 @@ namespace sylatec
 
                 if (dropTitile1.SelectedIndex == 1)
                     sqlWhere += " and a_type_id=0 and a_isdraft=0";            
+                else if (dropTitile1.SelectedIndex == 0)
+                    sqlWhere += " and a_isdraft=0";
                 else
                     sqlWhere += " and a_type_id=(select class_id from sylatec_article_class where class_name='" + SqlQuote(title) + "') and a_isdraft=0";
             }

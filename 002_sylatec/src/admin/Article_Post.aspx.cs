@@ -350,7 +350,7 @@ namespace sylatec.admin
                     size = System.Convert.ToInt32(Up.FileSize.ToString()) / 1024;
 
                     //生成文件夹 
-                    string path = createfile("files", savepath + serverpath + "\\");
+                    string path = createfile("files", savepath + serverpath + "/");
 
                     //设置文件名称,文件名为时间格式 
                     string time_image_now = DateTime.Now.ToString("yyyyMMddHHmmss"); //目前时间用来做新文件名称 

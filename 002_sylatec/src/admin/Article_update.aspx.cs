@@ -380,7 +380,7 @@ namespace sylatec.admin
 			{
 				size = Convert.ToInt32(file.FileSize.ToString())/1024;
 				//获取当前年月
-				string createfilepath = createfile("files",uploadRoot + YMpath + "\\");
+				string createfilepath = createfile("files",uploadRoot + YMpath + "/");
 
 				//给文件加上新名字
 				string newfile =System.DateTime.Now.ToString("yyyyMMddHHmmss"); 
