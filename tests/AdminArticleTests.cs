@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Sylatec.Tests;
 
-// Admin: article classes, writing, editing, drafts, the article list and attachments.
+// Admin: article classes, writing, editing, drafts, the article list, attachments and announcements.
 [Collection("site")]
 public class AdminArticleTests(Site site)
 {
@@ -283,6 +283,38 @@ public class AdminArticleTests(Site site)
         Assert.DoesNotContain("btnAup('" + extA + "')", html);
     }
 
+    // The placard widget (test_biaoqian.aspx) is another issue's page: checked here on the database and the served file.
+    [Fact]
+    public void AdminPostsEditsListsAndDeletesAnnouncements()
+    {
+        var title = Unique("公告");
+        var browser = site.Admin();
+        browser.Get("/admin/Placard_Post.aspx");
+        var html = Upload(browser, "/admin/Placard_Post.aspx", "notice.gif", Gif);
+        var url = Regex.Match(html, "&lt;img src=&#39;(/files/uploadfiles/\\d{4}-\\d{2}/files/\\d{14}\\.gif)&#39;/&gt;").Groups[1].Value;
+        Assert.NotEqual("", url);
+        Assert.Equal(Gif, Served(url));
+        html = browser.Post("/admin/Placard_Post.aspx", ("txtTitle", title), ("chboxZhiding", "on"), ("btnOK", "发表公告"));
+        Assert.Contains("alert('发表公告成功')", html);
+        var id = (long)site.Sql("select pm_id from sylatec_placard where pm_topic=@p0 and pm_zhiding=1 and pm_readed=0 and pm_addtime is not null", title);
+        Assert.Contains("<img src='" + url + "'/>", (string)site.Sql("select pm_content from sylatec_placard where pm_id=@p0", id));
+
+        browser.Get("/admin/Placard_List.aspx");
+        Assert.Contains("<td>1</td>", Row(browser, title));
+        html = Edit(browser, "/admin/Placard_List.aspx", title);
+        Assert.EndsWith("/admin/Placard_update.aspx?pm_id=" + id, browser.Location);
+        Assert.Contains("value=\"" + title + "\"", html);
+        var edited = title + "改";
+        html = browser.Post(browser.Location, ("txtTitle", edited), ("x11", "新内容"), ("chZhiding", null), ("btnOK", "修改公告"));
+        Assert.Contains("alert('修改公告成功')", html);
+        Assert.Equal(1, site.Count("select count(*) from sylatec_placard where pm_id=@p0 and pm_topic=@p1 and pm_content='新内容' and pm_zhiding=0", id, edited));
+
+        browser.Get("/admin/Placard_List.aspx");
+        html = Tick(browser, "/admin/Placard_List.aspx", "lBtnDel", edited);
+        Assert.DoesNotContain(edited, html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_placard where pm_id=@p0", id));
+    }
+
     [Fact]
     public void ArticleWithoutTitleOrWithoutItsPasswordIsRefused()
     {
@@ -331,7 +363,7 @@ public class AdminArticleTests(Site site)
     public void ArticlePagesSendVisitorsToLogin()
     {
         var browser = site.Browser();
-        foreach (var page in new[] { "Article_Post", "Article_List", "Article_Annex" })
+        foreach (var page in new[] { "Article_Post", "Article_List", "Article_Annex", "Placard_List" })
         {
             browser.Get("/admin/" + page + ".aspx");
             Assert.EndsWith("/admin/admin_login.aspx", browser.Location);

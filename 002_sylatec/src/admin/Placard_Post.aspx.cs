@@ -18,6 +18,8 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Button btnOK;
 		protected System.Web.UI.WebControls.CheckBox chboxZhiding;
 		protected System.Web.UI.WebControls.Label Message;
+		protected System.Web.UI.WebControls.Button Button1;
+		protected System.Web.UI.HtmlControls.HtmlInputFile m_file;
 		private static string fileExtension;
 		private static string filename;
 		private static string serverPath;
@@ -89,6 +91,8 @@ namespace sylatec.admin
 		private void InitializeComponent()
 		{    
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
+			this.Button1.Click += new System.EventHandler(this.Button1_Click);
+			this.Button1.Load += new System.EventHandler(this.Button1_Load);
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
 		#endregion
@@ -105,7 +109,7 @@ namespace sylatec.admin
 			if(myUploadFile != null) 
 			{
 			
-				string tmppath =createfile("files",path + strToday +"\\") ;//新建文件夹返回路径
+				string tmppath =createfile("files",path + strToday +"/") ;//新建文件夹返回路径
 
 				string formattedTimeNow = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 
