@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -14,9 +15,7 @@ public class AdminArticleTests(Site site)
 
     static DateTime lastUpload;
 
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
 
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     // Uploads are named by the second: wait for a new second so two uploads never share a file.
     static string Upload(Browser browser, string path, string fileName, byte[] data)
@@ -188,7 +187,7 @@ public class AdminArticleTests(Site site)
         Assert.DoesNotContain(gone, html);
         Assert.Contains(kept, html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_article where a_id=@p0", id));
-        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where logid=@p0", id));
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where Isphoto=0 and logid=@p0", id));
         Assert.False(File.Exists(site.Root + file));
     }
 
@@ -252,7 +251,7 @@ public class AdminArticleTests(Site site)
         var html = Tick(browser, "/admin/Article_List.aspx", "lBtnDel", "删" + key);
         Assert.DoesNotContain("删" + key, html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_article where a_id=@p0", deleted));
-        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where logid=@p0", deleted));
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where Isphoto=0 and logid=@p0", deleted));
         Assert.False(File.Exists(site.Root + file));
         Assert.Equal(1, site.Count("select count(*) from sylatec_article where a_id=@p0", moved));
     }
@@ -308,6 +307,7 @@ public class AdminArticleTests(Site site)
         html = browser.Post(browser.Location, ("txtTitle", edited), ("x11", "新内容"), ("chZhiding", null), ("btnOK", "修改公告"));
         Assert.Contains("alert('修改公告成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_placard where pm_id=@p0 and pm_topic=@p1 and pm_content='新内容' and pm_zhiding=0", id, edited));
+        Assert.Contains(edited, site.Visitor().Get("/test_biaoqian.aspx?t1=50&t2=50&t3=2&t4=0&t5=1"));
 
         browser.Get("/admin/Placard_List.aspx");
         html = Tick(browser, "/admin/Placard_List.aspx", "lBtnDel", edited);

@@ -2,6 +2,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -9,10 +10,6 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminFileTests(Site site)
 {
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..6];
-
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
-
     static (string, byte[]) Upload(string name, string text) => (name, Encoding.UTF8.GetBytes(text));
 
     long FileClass(string name) =>
@@ -122,7 +119,7 @@ public class AdminFileTests(Site site)
         Assert.Equal("1/1/0", site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(Md5("secret"), site.Sql("select fileslog_ispassword from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", id, title));
-        var docx = (string)site.Sql("select file_path from sylatec_upfile where logid=@p0 and file_ext='.docx'", id);
+        var docx = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.docx'", id);
         Assert.Matches("^/files/uploadfiles/\\d{4}-\\d\\d/files/\\d{14}\\.docx$", docx);
         Assert.Equal("docx bytes", site.Browser().Get(docx));
         var visitor = site.Visitor();
@@ -174,7 +171,7 @@ public class AdminFileTests(Site site)
             site.Sql("select fileslog_topic||'/'||fileslog_type_id||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||addtime from sylatec_files_log where fileslog_id=@p0", entry));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", entry, title));
         Assert.NotEqual(title, site.Sql("select file_title from sylatec_upfile where fileid=@p0", article));
-        var gz = (string)site.Sql("select file_path from sylatec_upfile where logid=@p0 and file_ext='.gz'", entry);
+        var gz = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.gz'", entry);
         Assert.Equal("gzip bytes", site.Browser().Get(gz));
     }
 

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -8,8 +9,6 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminFriendSkinTests(Site site)
 {
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
     static string Row(Browser browser, string text) =>
         Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
 

@@ -2,6 +2,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -9,10 +10,6 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminMemberTests(Site site)
 {
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
-
     // The __doPostBack target of the link named `control` in the grid row that shows `text`.
     static string RowTarget(Browser browser, string text, string control)
     {

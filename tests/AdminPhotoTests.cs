@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -19,9 +20,7 @@ public class AdminPhotoTests(Site site)
 
     static DateTime lastUpload;
 
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
 
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     // Uploads are named by the second: wait for a new second so two uploads never share a file.
     static string Upload(Browser browser, string path, string fileName, byte[] data)
@@ -286,7 +285,7 @@ public class AdminPhotoTests(Site site)
         html = browser.Post("/admin/Photo_List.aspx", ("__EVENTTARGET", "lBtnDel"), ("__EVENTARGUMENT", ""), ("actions", "2"), ("selectid", a + "," + b));
         Assert.Contains("alert('删除成功!')", html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_photo_log where photolog_id in (@p0,@p1)", a, b));
-        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where logid in (@p0,@p1)", a, b));
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where Isphoto=1 and logid in (@p0,@p1)", a, b));
         Assert.All(photos, p => Assert.False(File.Exists(site.Root + p.max) || File.Exists(site.Root + p.min)));
     }
 

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -17,7 +18,6 @@ public class AdminShopTests(Site site)
         0x0D, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E, 0x44, 0xAE, 0x42, 0x60, 0x82,
     ];
 
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
 
     // The name of the control `control` in the grid row that shows `text`.
     static string RowControl(Browser browser, string text, string control)

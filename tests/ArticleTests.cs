@@ -1,14 +1,13 @@
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
 [Collection("site")]
 public class ArticleTests(Site site)
 {
-    static string Unique(string name) => name + Guid.NewGuid().ToString("N")[..8];
-
     // A visitor who came in through the home page, which opens the site for the front pages.
     long NewClass(string name) => site.Count("insert into sylatec_article_class (class_name, class_id_sort) values (@p0, 99); select last_insert_rowid()", name);
 
@@ -96,7 +95,7 @@ public class ArticleTests(Site site)
     {
         var type = NewClass(Unique("cat"));
         var topic = Unique("secret");
-        var hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("pw-" + topic)));
+        var hash = Md5("pw-" + topic);
         var id = NewArticle(topic, type, hide: 1, password: hash);
         var browser = site.Visitor();
         var html = browser.Get("/article.aspx?typeidtemp=" + type);
@@ -113,7 +112,7 @@ public class ArticleTests(Site site)
     public void WrongPasswordKeepsArticleLocked()
     {
         var topic = Unique("secret");
-        var id = NewArticle(topic, 0, hide: 1, password: Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("right"))));
+        var id = NewArticle(topic, 0, hide: 1, password: Md5("right"));
         var browser = site.Visitor();
         browser.Get("/article.aspx?typeidtemp=0");
         var html = browser.Post("/article.aspx", ("txtmesspwd", "wrong"), ("txtmessid", id.ToString()));

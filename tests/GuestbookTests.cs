@@ -2,6 +2,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
@@ -9,7 +10,6 @@ namespace Sylatec.Tests;
 public class GuestbookTests(Site site)
 {
     // A visitor who came in through the home page (which sets the StateOpenClose cookie).
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 
     // Opens the guestbook and posts a message with the given captcha; extra fields override.
     Browser PostMessage(string name, string captcha = null, params (string, object)[] extra)

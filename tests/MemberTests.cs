@@ -1,14 +1,13 @@
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
 [Collection("site")]
 public class MemberTests(Site site)
 {
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
-
     // A member row (approved or not, locked or not) with a unique name; gives the name.
     string Member(string pwd, int auditing = 1, int ingear = 0)
     {

@@ -2,16 +2,13 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Sylatec.Tests.Make;
 
 namespace Sylatec.Tests;
 
 [Collection("site")]
 public class PhotoFileTests(Site site)
 {
-    static string Unique(string name) => name + Guid.NewGuid().ToString("N")[..8];
-
-    static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
-
     // A visitor who came in through the home page, which sets the StateOpenClose cookie.
     long Id(string sql, params object[] values) => Convert.ToInt64(site.Sql(sql + " returning rowid", values));
 

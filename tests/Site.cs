@@ -83,6 +83,14 @@ public sealed class Site : IDisposable
     }
 }
 
+// Values the tests make: a name no other row has, and a password hashed the way the site stores it.
+public static class Make
+{
+    public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
+
+    public static string Md5(string text) => Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(text)));
+}
+
 [CollectionDefinition("site")]
 public class SiteCollection : ICollectionFixture<Site> { }
 
