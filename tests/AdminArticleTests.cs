@@ -13,25 +13,6 @@ public class AdminArticleTests(Site site)
 {
     static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
 
-    static DateTime lastUpload;
-
-
-
-    // Uploads are named by the second: wait for a new second so two uploads never share a file.
-    static string Upload(Browser browser, string path, string fileName, byte[] data)
-    {
-        while (DateTime.Now.ToString("yyyyMMddHHmmss") == lastUpload.ToString("yyyyMMddHHmmss")) Thread.Sleep(100);
-        lastUpload = DateTime.Now;
-        return browser.Post(path, ("m_file", (fileName, data)), ("Button1", "上传"));
-    }
-
-    byte[] Served(string url)
-    {
-        using var client = new HttpClient();
-        var response = client.GetAsync(site.Url + url).Result;
-        return response.StatusCode == HttpStatusCode.OK ? response.Content.ReadAsByteArrayAsync().Result : null;
-    }
-
     long AddClass(string name) =>
         (long)site.Sql("insert into sylatec_article_class (class_name, class_id_sort) values (@p0, (select ifnull(max(class_id_sort),0)+1 from sylatec_article_class)); select last_insert_rowid()", name);
 
@@ -50,28 +31,25 @@ public class AdminArticleTests(Site site)
     }
 
     // The grid row that shows `text`.
-    static string Row(Browser browser, string text) =>
-        Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(">" + text + "<")).Value;
-
     static string Name(string row, string control) => Regex.Match(row, "name=\"([^\"]*\\$" + control + ")\"").Groups[1].Value;
 
     // Posts the image button `control` in the grid row showing `text`.
     static string ClickImage(Browser browser, string path, string text, string control)
     {
-        var name = Name(Row(browser, text), control);
+        var name = Name(browser.Row(">" + text + "<"), control);
         return browser.Post(path, (name + ".x", "5"), (name + ".y", "5"));
     }
 
     // Follows the grid row's edit link.
     static string Edit(Browser browser, string path, string text)
     {
-        var target = Regex.Match(Row(browser, text), "__doPostBack\\(&#39;([^&]*lbtnUpdate)&#39;").Groups[1].Value;
+        var target = Regex.Match(browser.Row(">" + text + "<"), "__doPostBack\\(&#39;([^&]*lbtnUpdate)&#39;").Groups[1].Value;
         return browser.Post(path, ("__EVENTTARGET", target));
     }
 
     // Ticks the grid row showing `text` and clicks the link button `button`.
     static string Tick(Browser browser, string path, string button, string text, params (string, object)[] fields) =>
-        browser.Post(path, fields.Append((Name(Row(browser, text), "CheckBox1"), "on")).Append(("__EVENTTARGET", button)).ToArray());
+        browser.Post(path, fields.Append((Name(browser.Row(">" + text + "<"), "CheckBox1"), "on")).Append(("__EVENTTARGET", button)).ToArray());
 
     long Sort(long classId) => (long)site.Sql("select class_id_sort from sylatec_article_class where class_id=@p0", classId);
 
@@ -117,10 +95,10 @@ public class AdminArticleTests(Site site)
         var classId = AddClass(cls);
         var browser = site.Admin();
         browser.Get("/admin/Article_Post.aspx");
-        var html = Upload(browser, "/admin/Article_Post.aspx", "pic.GIF", Gif);
+        var html = browser.Upload("/admin/Article_Post.aspx", "m_file", "Button1", "pic.GIF", Gif);
         var url = Regex.Match(html, "&lt;img src=&#39;(/files/uploadfiles/\\d{4}-\\d{2}/files/\\d{14}\\.GIF)&#39;/&gt;").Groups[1].Value;
         Assert.NotEqual("", url);
-        Assert.Equal(Gif, Served(url));
+        Assert.Equal(Gif, site.Served(url));
         var file = (long)site.Sql("select fileid from sylatec_upfile where file_path=@p0 and file_ext='.GIF' and Isphoto=0 and logid=0", url);
 
         html = browser.Post("/admin/Article_Post.aspx", ("chkEncrypt", "on"), ("__EVENTTARGET", "chkEncrypt"));
@@ -149,16 +127,16 @@ public class AdminArticleTests(Site site)
         site.Sql("update sylatec_article set a_addtime='2021-03-04 05:06:07' where a_id=@p0", id);
 
         browser.Get("/admin/Article_Draft.aspx");
-        Assert.Contains("<td>未分类</td>", Row(browser, title));
+        Assert.Contains("<td>未分类</td>", browser.Row(">" + title + "<"));
         html = Edit(browser, "/admin/Article_Draft.aspx", title);
         Assert.EndsWith("/admin/Article_update.aspx?a_id=" + id, browser.Location);
         Assert.Contains("value=\"" + title + "\"", html);
         Assert.Contains("初稿&lt;b>粗&lt;/b>", html.Replace("&gt;", ">"));
 
         var path = "/admin/Article_update.aspx?a_id=" + id;
-        html = Upload(browser, path, "readme.txt", Encoding.UTF8.GetBytes("附件E3"));
+        html = browser.Upload(path, "m_file", "Button1", "readme.txt", Encoding.UTF8.GetBytes("附件E3"));
         var link = Regex.Match(html, "&lt;a href=&#39;(/files/uploadfiles/\\d{4}-\\d{2}/files/\\d{14}\\.txt)&#39;&gt;").Groups[1].Value;
-        Assert.Equal("附件E3", Encoding.UTF8.GetString(Served(link)));
+        Assert.Equal("附件E3", Encoding.UTF8.GetString(site.Served(link)));
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where file_path=@p0 and logid=@p1 and Isphoto=0", link, id));
 
         var edited = title + "改";
@@ -222,7 +200,7 @@ public class AdminArticleTests(Site site)
         Assert.Contains(">乙" + key + "<", html);
         Assert.DoesNotContain(bing, html);
         Assert.DoesNotContain(key + "草稿", html);
-        Assert.Contains("<td>" + cls + "</td>", Row(browser, "甲" + key));
+        Assert.Contains("<td>" + cls + "</td>", browser.Row(">" + "甲" + key + "<"));
 
         html = browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTiaoJian", "1"), ("dropTitile1", cls), ("Button2", "搜索"));
         Assert.Contains(">甲" + key + "<", html);
@@ -289,17 +267,17 @@ public class AdminArticleTests(Site site)
         var title = Unique("公告");
         var browser = site.Admin();
         browser.Get("/admin/Placard_Post.aspx");
-        var html = Upload(browser, "/admin/Placard_Post.aspx", "notice.gif", Gif);
+        var html = browser.Upload("/admin/Placard_Post.aspx", "m_file", "Button1", "notice.gif", Gif);
         var url = Regex.Match(html, "&lt;img src=&#39;(/files/uploadfiles/\\d{4}-\\d{2}/files/\\d{14}\\.gif)&#39;/&gt;").Groups[1].Value;
         Assert.NotEqual("", url);
-        Assert.Equal(Gif, Served(url));
+        Assert.Equal(Gif, site.Served(url));
         html = browser.Post("/admin/Placard_Post.aspx", ("txtTitle", title), ("chboxZhiding", "on"), ("btnOK", "发表公告"));
         Assert.Contains("alert('发表公告成功')", html);
         var id = (long)site.Sql("select pm_id from sylatec_placard where pm_topic=@p0 and pm_zhiding=1 and pm_readed=0 and pm_addtime is not null", title);
         Assert.Contains("<img src='" + url + "'/>", (string)site.Sql("select pm_content from sylatec_placard where pm_id=@p0", id));
 
         browser.Get("/admin/Placard_List.aspx");
-        Assert.Contains("<td>1</td>", Row(browser, title));
+        Assert.Contains("<td>1</td>", browser.Row(">" + title + "<"));
         html = Edit(browser, "/admin/Placard_List.aspx", title);
         Assert.EndsWith("/admin/Placard_update.aspx?pm_id=" + id, browser.Location);
         Assert.Contains("value=\"" + title + "\"", html);

@@ -10,15 +10,9 @@ namespace Sylatec.Tests;
 public class AdminCommentTests(Site site)
 {
     // The grid row that shows `text`.
-    static string Row(Browser browser, string text) =>
-        Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
-
     // The form name of the control `id` (checkbox, image button, link) in the row that shows `text`.
     static string RowControl(Browser browser, string text, string id) =>
-        Regex.Match(Row(browser, text), "name=\"([^\"]*\\$" + id + ")\"|__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;") is var m && m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
-
-    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
-        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
+        Regex.Match(browser.Row(text), "name=\"([^\"]*\\$" + id + ")\"|__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;") is var m && m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
 
     static string Label(string html, string id) => Regex.Match(html, "<span id=\"" + id + "\">([^<]*)</span>").Groups[1].Value;
 
@@ -42,12 +36,12 @@ public class AdminCommentTests(Site site)
             Assert.Equal(((total + 9) / 10).ToString(), Label(html, "lblPageCount"));
             Assert.DoesNotContain(prefix + "00", html);
 
-            html = Click(browser, "/admin/message.aspx", "Linklast");
+            html = browser.Click("/admin/message.aspx", "Linklast");
             Assert.Equal(Label(html, "lblPageCount"), Label(html, "lblCurrentPage"));
             Assert.Contains("<td>text " + prefix + "00</td>", html);
             Assert.Contains("<img src='/admin/images/mess_face_man.gif'> " + prefix + "00", html);
             var id = site.Count("select mess_id from sylatec_message where user_name=@p0", prefix + "00");
-            Assert.Contains("href='Message_Rep.aspx?mess_id=" + id + "&luoSum=" + (total - 1) / 10 * 10 + "'", Row(browser, prefix + "00"));
+            Assert.Contains("href='Message_Rep.aspx?mess_id=" + id + "&luoSum=" + (total - 1) / 10 * 10 + "'", browser.Row(prefix + "00"));
 
             var delete = RowControl(browser, prefix + "00", "imgBtnDelete");
             html = browser.Post("/admin/message.aspx", (delete + ".x", "5"), (delete + ".y", "5"));
@@ -67,8 +61,8 @@ public class AdminCommentTests(Site site)
         var id = site.Count("select mess_id from sylatec_message where user_name=@p0", name);
         var browser = site.Admin();
         browser.Get("/admin/message.aspx");
-        Assert.Contains("<img src='/admin/images/mess_face_woman.gif'> " + name, Row(browser, name));
-        var link = Regex.Match(Row(browser, name), "href='(Message_Rep.aspx[^']*)'").Groups[1].Value;
+        Assert.Contains("<img src='/admin/images/mess_face_woman.gif'> " + name, browser.Row(name));
+        var link = Regex.Match(browser.Row(name), "href='(Message_Rep.aspx[^']*)'").Groups[1].Value;
         var html = browser.Get("/admin/" + link);
         Assert.Contains("<td>" + name + "</td>", html);
         Assert.Contains("<td>问题 " + name + "</td>", html);
@@ -100,19 +94,19 @@ public class AdminCommentTests(Site site)
             Assert.Contains("function checkme(", html);
             Assert.Contains("onclick=\"checkme(this,tr0);\"", html);
 
-            html = Click(browser, "/admin/user_comments.aspx", "DropDownList1", ("DropDownList1", "2"));
+            html = browser.Click("/admin/user_comments.aspx", "DropDownList1", ("DropDownList1", "2"));
             Assert.Equal("2", Label(html, "lblCurrentPage"));
             Assert.Contains(">" + prefix + "25<", html);
             Assert.DoesNotContain(prefix + "24", html);
 
-            html = Click(browser, "/admin/user_comments.aspx", "LinkFirst");
-            html = Click(browser, "/admin/user_comments.aspx", "lBtnDel",
+            html = browser.Click("/admin/user_comments.aspx", "LinkFirst");
+            html = browser.Click("/admin/user_comments.aspx", "lBtnDel",
                 (RowControl(browser, prefix + "01", "Checkbox1"), "on"), (RowControl(browser, prefix + "02", "Checkbox1"), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_article_review where ar_id in (@p0,@p1)", ids[1], ids[2]));
             Assert.Equal(24, site.Count("select count(*) from sylatec_article_review where ar_name like @p0", prefix + "%"));
             Assert.DoesNotContain(prefix + "01", html);
 
-            Click(browser, "/admin/user_comments.aspx", RowControl(browser, prefix + "03", "lbtnUpdate"));
+            browser.Click("/admin/user_comments.aspx", RowControl(browser, prefix + "03", "lbtnUpdate"));
             Assert.EndsWith("/admin/user_comments_mofity.aspx?ar_id=" + ids[3], browser.Location);
             Assert.Contains("value=\"标题3\"", browser.Html);
             html = browser.Post("/admin/user_comments_mofity.aspx?ar_id=" + ids[3], ("txtTitle", "新标题"), ("txtContent", " 改过的 'it' "), ("btnOK", "修改评论"));
@@ -134,17 +128,17 @@ public class AdminCommentTests(Site site)
             Assert.Contains(">" + prefix + "24<", html);
             Assert.DoesNotContain(prefix + "25", html);
 
-            html = Click(browser, "/admin/photo_comments.aspx", "lbnNextPage");
+            html = browser.Click("/admin/photo_comments.aspx", "lbnNextPage");
             Assert.Equal("2", Label(html, "lblCurrentPage"));
             Assert.Contains(">" + prefix + "25<", html);
             Assert.DoesNotContain(prefix + "24", html);
 
-            html = Click(browser, "/admin/photo_comments.aspx", "Linkbutton4", (RowControl(browser, prefix + "25", "Checkbox1"), "on"));
+            html = browser.Click("/admin/photo_comments.aspx", "Linkbutton4", (RowControl(browser, prefix + "25", "Checkbox1"), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_photo_review where ph_id=@p0", ids[25]));
             Assert.Equal(25, site.Count("select count(*) from sylatec_photo_review where ph_name like @p0", prefix + "%"));
             Assert.Equal("1", Label(html, "lblCurrentPage"));
 
-            Click(browser, "/admin/photo_comments.aspx", RowControl(browser, prefix + "04", "lbtnUpdate"));
+            browser.Click("/admin/photo_comments.aspx", RowControl(browser, prefix + "04", "lbtnUpdate"));
             Assert.EndsWith("/admin/photo_comments_mofity.aspx?ar_id=" + ids[4], browser.Location);
             Assert.Contains("value=\"图题4\"", browser.Html);
             html = browser.Post("/admin/photo_comments_mofity.aspx?ar_id=" + ids[4], ("x11", "很 'nice' 的图"), ("btnOK", "修改评论"));

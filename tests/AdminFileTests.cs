@@ -33,15 +33,12 @@ public class AdminFileTests(Site site)
     // The name of the image button `control` in the grid row that shows `text`.
     static string RowButton(Browser browser, string text, string control)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+        var row = browser.Row(text);
         return Regex.Match(row, "name=\"([^\"]*" + control + ")\"").Groups[1].Value;
     }
 
     static string ClickImage(Browser browser, string path, string name) =>
         browser.Post(path, (name + ".x", "3"), (name + ".y", "3"));
-
-    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
-        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
 
     long Sort(string className) => site.Count("select class_id_sort from sylatec_files_class where class_name=@p0", className);
 
@@ -108,7 +105,7 @@ public class AdminFileTests(Site site)
         html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("manual.docx", "docx bytes")), ("btnUpload", "继续上传"));
         Assert.Contains("manual.docx----文件上传成功!", html);
 
-        html = Click(browser, "/admin/Files_Post.aspx", "Checkbox3", ("Checkbox3", "on"));
+        html = browser.Click("/admin/Files_Post.aspx", "Checkbox3", ("Checkbox3", "on"));
         Assert.Contains("id=\"txtpwd\"", html);
         html = browser.Post("/admin/Files_Post.aspx", ("textfield", title), ("dropTitile1", className), ("CheckBox1", "on"), ("txtpwd", "secret"), ("ok", "保存"));
         Assert.Contains("alert('保存文件记录成功!')", html);
@@ -212,11 +209,11 @@ public class AdminFileTests(Site site)
         Assert.Contains("<a href='/files/uploadfiles/t14/" + file + "' class='link' target='_blank'>(1)" + file + "</a>", html);
         Assert.DoesNotContain(prefix + "-11<", html);
 
-        html = Click(browser, "/admin/files_List.aspx", "DropDownList1", ("DropDownList1", "2"));
+        html = browser.Click("/admin/files_List.aspx", "DropDownList1", ("DropDownList1", "2"));
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Contains(prefix + "-11<", html);
         Assert.DoesNotContain(prefix + "-1<", html);
-        html = Click(browser, "/admin/files_List.aspx", "lbnPrevPage");
+        html = browser.Click("/admin/files_List.aspx", "lbnPrevPage");
         Assert.Contains("<span id=\"lblCurrentPage\">1</span>", html);
         Assert.Contains(prefix + "-1<", html);
 

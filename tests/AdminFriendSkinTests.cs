@@ -9,21 +9,15 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminFriendSkinTests(Site site)
 {
-    static string Row(Browser browser, string text) =>
-        Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
-
     // The __doPostBack target of the link named `control` in the grid row that shows `text`.
     static string RowTarget(Browser browser, string text, string control) =>
-        Regex.Match(Row(browser, text), "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
+        Regex.Match(browser.Row(text), "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
 
     static string RowCheckbox(Browser browser, string text) =>
-        Regex.Match(Row(browser, text), "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
+        Regex.Match(browser.Row(text), "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
 
     // The <input> tag of the field named `name`.
     static string Field(string html, string name) => Regex.Match(html, "<input[^>]*name=\"" + name + "\"[^>]*>").Value;
-
-    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
-        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
 
     // A visitor who came in through the home page (which sets the StateOpenClose cookie).
     long AddFriend(string name, string url) =>
@@ -71,7 +65,7 @@ public class AdminFriendSkinTests(Site site)
         var (ida, idb) = (AddFriend(a, "http://a.example/"), AddFriend(b, "http://b.example/"));
         var browser = site.Admin();
         browser.Get("/admin/Circle_Friend.aspx");
-        var html = Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, a, "lbtnUpdate"));
+        var html = browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, a, "lbtnUpdate"));
         Assert.Contains("value=\"修改圈友\"", html);
         Assert.Contains("value=\"http://a.example/\"", Field(html, "txtInternate"));
         html = browser.Post("/admin/Circle_Friend.aspx", ("txtNameboard", "改名站"), ("txtInternate", "http://a2.example/"), ("Button1", "修改圈友"));
@@ -80,18 +74,18 @@ public class AdminFriendSkinTests(Site site)
         Assert.Contains("改名站", site.Visitor().Get("/friend.aspx"));
 
         var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
-        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
+        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
         Assert.Equal((sb, sa), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
-        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnDown"));
+        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnDown"));
         Assert.Equal((sa, sb), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
 
-        html = Click(browser, "/admin/Circle_Friend.aspx", "lBtnDel", (RowCheckbox(browser, a), "on"));
+        html = browser.Click("/admin/Circle_Friend.aspx", "lBtnDel", (RowCheckbox(browser, a), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_circle where circle_id=@p0", ida));
         Assert.DoesNotContain(">" + a + "<", html);
         Assert.Equal(site.Count("select count(*) from sylatec_circle"), site.Count("select max(circle_sort) from sylatec_circle"));
         Assert.DoesNotContain("http://a2.example/", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));
 
-        Click(browser, "/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUpdate"));
+        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUpdate"));
         html = browser.Post("/admin/Circle_Friend.aspx", ("Button2", "清空"));
         Assert.DoesNotContain(b, Field(html, "txtName"));
         Assert.DoesNotContain("http://b.example/", Field(html, "txtInternate"));
@@ -131,7 +125,7 @@ public class AdminFriendSkinTests(Site site)
     string PickFriend(Browser browser, string name)
     {
         browser.Get("/admin/friend_shopping.aspx");
-        return Click(browser, "/admin/friend_shopping.aspx", "dropQuanyuan", ("dropQuanyuan", name));
+        return browser.Click("/admin/friend_shopping.aspx", "dropQuanyuan", ("dropQuanyuan", name));
     }
 
     [Fact]
@@ -188,19 +182,19 @@ public class AdminFriendSkinTests(Site site)
         {
             var browser = site.Admin();
             PickFriend(browser, other);   // the last friend picked is not the one of the edited product
-            var html = Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p1, "lbtnUpdate"));
+            var html = browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p1, "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Contains("value=\"" + p1 + "\"", Field(html, "txtShopName"));
             browser.Post("/admin/friend_shopping.aspx", ("txtShopName", p3), ("txtShopAddress", "http://shop.example/3"), ("Button1", "确认修改"));
             Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=33 and circle_shopping_unit='箱' and circle_shopping_internate='http://shop.example/3'", id1, p3));
 
             var (s1, s2) = (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2));
-            Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnDown"));
+            browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnDown"));
             Assert.Equal((s2, s1), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
-            Click(browser, "/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnUp"));
+            browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnUp"));
             Assert.Equal((s1, s2), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
 
-            html = Click(browser, "/admin/friend_shopping.aspx", "lBtnDel", (RowCheckbox(browser, p2), "on"));
+            html = browser.Click("/admin/friend_shopping.aspx", "lBtnDel", (RowCheckbox(browser, p2), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0", id2));
             Assert.DoesNotContain(p2, html);
             Assert.Equal(site.Count("select count(*) from sylatec_circle_shopping"), site.Count("select max(circle_shopping_sort) from sylatec_circle_shopping"));

@@ -13,19 +13,16 @@ public class AdminMemberTests(Site site)
     // The __doPostBack target of the link named `control` in the grid row that shows `text`.
     static string RowTarget(Browser browser, string text, string control)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+        var row = browser.Row(text);
         return Regex.Match(row, "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
     }
 
     // The name of the checkbox in the grid row that shows `text`.
     static string RowCheckbox(Browser browser, string text)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+        var row = browser.Row(text);
         return Regex.Match(row, "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
     }
-
-    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
-        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
 
     long AddMember(string name, string pwd = "x") =>
         (long)site.Sql("insert into sylatec_user (user_name, user_pwd, user_email) values (@p0, @p1, 'm@example.com'); select last_insert_rowid()", name, Md5(pwd));
@@ -46,7 +43,7 @@ public class AdminMemberTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">12</span>", html);
         Assert.Contains("<span id=\"lblPageCount\">2</span>", html);
         Assert.Equal(10, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
-        html = Click(browser, "/admin/admin_user.aspx", "lbnNextPage");
+        html = browser.Click("/admin/admin_user.aspx", "lbnNextPage");
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(2, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
     }
@@ -58,12 +55,12 @@ public class AdminMemberTests(Site site)
         var id = AddMember(name);
         var browser = site.Admin();
         SearchMembers(browser, name);
-        var html = Click(browser, "/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
+        var html = browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
         Assert.Equal(1L, site.Sql("select user_Auditing from sylatec_user where user_id=@p0", id));
         Assert.Contains("/admin/images/ys_ico.gif", html);
-        Click(browser, "/admin/admin_user.aspx", RowTarget(browser, name, "lbtnIngear"));
+        browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnIngear"));
         Assert.Equal(1L, site.Sql("select user_ingear from sylatec_user where user_id=@p0", id));
-        Click(browser, "/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
+        browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
         Assert.Equal(0L, site.Sql("select user_Auditing from sylatec_user where user_id=@p0", id));
     }
 
@@ -75,11 +72,11 @@ public class AdminMemberTests(Site site)
         var browser = site.Admin();
         SearchMembers(browser, prefix);
         (string, object) Check(string who) => (RowCheckbox(browser, prefix + who), "on");
-        Click(browser, "/admin/admin_user.aspx", "lBtnMove", Check("a"), Check("b"), ("dropTitile2", "已审"));
-        Click(browser, "/admin/admin_user.aspx", "Linkbutton1", Check("a"), Check("b"), ("dropTitile5", "锁定"));
+        browser.Click("/admin/admin_user.aspx", "lBtnMove", Check("a"), Check("b"), ("dropTitile2", "已审"));
+        browser.Click("/admin/admin_user.aspx", "Linkbutton1", Check("a"), Check("b"), ("dropTitile5", "锁定"));
         Assert.Equal(2, site.Count("select count(*) from sylatec_user where user_id in (@p0,@p1) and user_Auditing=1 and user_ingear=1", a, b));
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_id=@p0 and user_Auditing=0 and user_ingear=0", c));
-        var html = Click(browser, "/admin/admin_user.aspx", "Linkbutton2", Check("a"), Check("c"));
+        var html = browser.Click("/admin/admin_user.aspx", "Linkbutton2", Check("a"), Check("c"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_user where user_id in (@p0,@p1)", a, c));
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_id=@p0", b));
         Assert.DoesNotContain(prefix + "a", html);
@@ -144,13 +141,13 @@ public class AdminMemberTests(Site site)
         {
             Assert.NotNull(id);
             Assert.Contains(">10.9.8.7</a>", html);
-            html = Click(browser, "/admin/admin_ip.aspx", RowTarget(browser, ">10.9.8.7<", "lbtnUpdate"));
+            html = browser.Click("/admin/admin_ip.aspx", RowTarget(browser, ">10.9.8.7<", "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Matches("name=\"Text4\"[^>]*value=\"7\"", html);
             browser.Post("/admin/admin_ip.aspx", ("Text1", "127"), ("Text2", "0"), ("Text3", "0"), ("Text4", "1"), ("Button1", "确认修改"));
             Assert.Equal("127.0.0.1", site.Sql("select restrict_ip from sylatec_restrict where restrict_id=@p0", id));
             Assert.Contains("您的IP地址被列入黑名单", site.Browser().Get("/"));
-            html = Click(browser, "/admin/admin_ip.aspx", "lBtnDel", (RowCheckbox(browser, ">127.0.0.1<"), "on"));
+            html = browser.Click("/admin/admin_ip.aspx", "lBtnDel", (RowCheckbox(browser, ">127.0.0.1<"), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_restrict where restrict_id=@p0", id));
             Assert.DoesNotContain(">127.0.0.1<", html);
             var visitor = site.Visitor();
@@ -198,13 +195,13 @@ public class AdminMemberTests(Site site)
         Assert.Contains("alert('添加广告信息成功')", html);
         var id = site.Sql("select advert_id from sylatec_advert where advert_explain=@p0 and advert_top=2 and advert_star_stop=2 and advert_content='<img src=\"/ad.gif\">'", explain);
         Assert.NotNull(id);
-        html = Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, explain, "lbtnUpdate"));
+        html = browser.Click("/admin/admin_ad.aspx", RowTarget(browser, explain, "lbtnUpdate"));
         Assert.Contains("value=\"修改广告\"", html);
         Assert.Contains("value=\"" + explain + "\"", html);
         html = browser.Post("/admin/admin_ad.aspx", ("DropDownList1", "1"), ("Text1", explain + "x"), ("TEXTAREA1", "<b>ad</b>"), ("btnUpdate", "修改广告"));
         Assert.Contains("alert('修改广告信息成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_advert where advert_id=@p0 and advert_top=1 and advert_explain=@p1 and advert_content='<b>ad</b>'", id, explain + "x"));
-        html = Click(browser, "/admin/admin_ad.aspx", "lBtnDel", (RowCheckbox(browser, explain + "x"), "on"));
+        html = browser.Click("/admin/admin_ad.aspx", "lBtnDel", (RowCheckbox(browser, explain + "x"), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_advert where advert_id=@p0", id));
         Assert.DoesNotContain(explain, html);
     }
@@ -220,9 +217,9 @@ public class AdminMemberTests(Site site)
                 ids.Add(site.Sql("insert into sylatec_advert (advert_top, advert_explain, advert_content, advert_star_stop) values (@p0, @p1, @p2, 2); select last_insert_rowid()", top, prefix + who, "<i>" + prefix + who + "</i>"));
             var browser = site.Admin();
             browser.Get("/admin/admin_ad.aspx");
-            Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "c", "lbtnFettle"));
-            Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "a", "lbtnFettle"));
-            var html = Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "c", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "a", "lbtnFettle"));
+            var html = browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
             Assert.Equal([2L, 1L, 1L], ids.Select(id => (long)site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", id)));
             var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", prefix);
             var visitor = site.Visitor();
@@ -231,7 +228,7 @@ public class AdminMemberTests(Site site)
             Assert.Contains("<i>" + prefix + "b</i>", front);
             Assert.DoesNotContain("<i>" + prefix + "a</i>", front);
             Assert.Contains("/admin/images/qy_ico.gif' border=\"0\" alt='启用'", html);
-            Click(browser, "/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
             Assert.Equal(2L, site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", ids[1]));
         }
         finally { foreach (var id in ids) site.Sql("delete from sylatec_advert where advert_id=@p0", id); }

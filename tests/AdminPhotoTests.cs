@@ -18,25 +18,6 @@ public class AdminPhotoTests(Site site)
         "64C992A540962C59B264C952204B962C59B2642990254B962C59B214C892254B962C590A64C992254B962C05B264C992254B9682DE030E8A2A0EED9BD8" +
         "370000000049454E44AE426082");
 
-    static DateTime lastUpload;
-
-
-
-    // Uploads are named by the second: wait for a new second so two uploads never share a file.
-    static string Upload(Browser browser, string path, string fileName, byte[] data)
-    {
-        while (DateTime.Now.ToString("yyyyMMddHHmmss") == lastUpload.ToString("yyyyMMddHHmmss")) Thread.Sleep(100);
-        lastUpload = DateTime.Now;
-        return browser.Post(path, ("Fileupdate", (fileName, data)), ("btnUpload", "上传"));
-    }
-
-    byte[] Served(string url)
-    {
-        using var client = new HttpClient();
-        var response = client.GetAsync(site.Url + url).Result;
-        return response.StatusCode == HttpStatusCode.OK ? response.Content.ReadAsByteArrayAsync().Result : null;
-    }
-
     // Width and height from the SOF0 segment of a JPEG.
     static (int, int) JpegSize(byte[] jpeg)
     {
@@ -68,7 +49,7 @@ public class AdminPhotoTests(Site site)
     // Posts the image button named `button` in the class grid row that shows `text`.
     static string ClickClass(Browser browser, string text, string button)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(">" + text + "<")).Value;
+        var row = browser.Row(">" + text + "<");
         var name = Regex.Match(row, "name=\"([^\"]*" + button + ")\"").Groups[1].Value;
         return browser.Post("/admin/Photo_Subject.aspx", (name + ".x", "5"), (name + ".y", "5"));
     }
@@ -141,15 +122,15 @@ public class AdminPhotoTests(Site site)
         var classId = AddClass(className);
         var browser = site.Admin();
         browser.Get("/admin/Photo_Post.aspx");
-        var html = Upload(browser, "/admin/Photo_Post.aspx", "beach.png", Png);
+        var html = browser.Upload("/admin/Photo_Post.aspx", "Fileupdate", "btnUpload", "beach.png", Png);
         Assert.Contains("value=\"继续上传\"", html);
         var fileId = (long)site.Sql("select max(fileid) from sylatec_upfile where Isphoto=1 and file_ext='.png' and logid=0");
         var (max, min) = ((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", fileId), (string)site.Sql("select preview from sylatec_upfile where fileid=@p0", fileId));
         Assert.Matches("^/files/uploadfiles/\\d{4}-\\d\\d/max/\\d{14}\\.png$", max);
         Assert.Equal(max.Replace("/max/", "/min/"), min);
         Assert.Contains("<img src='" + min + "'", html);
-        Assert.Equal(Png, Served(max));
-        var thumb = Served(min);
+        Assert.Equal(Png, site.Served(max));
+        var thumb = site.Served(min);
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, thumb[..2]);
         var (width, height) = JpegSize(thumb);
         Assert.True(width <= 80 && height <= 60 && (width == 80 || height == 60), width + "x" + height);
@@ -171,11 +152,11 @@ public class AdminPhotoTests(Site site)
     {
         var browser = site.Admin();
         browser.Get("/admin/Photo_Post.aspx");
-        Upload(browser, "/admin/Photo_Post.aspx", "night.jpeg", Png);
+        browser.Upload("/admin/Photo_Post.aspx", "Fileupdate", "btnUpload", "night.jpeg", Png);
         var max = (string)site.Sql("select file_path from sylatec_upfile where fileid=(select max(fileid) from sylatec_upfile where Isphoto=1)");
         Assert.EndsWith(".jpeg", max);
-        Assert.Equal(Png, Served(max));
-        Assert.NotNull(Served(max.Replace("/max/", "/min/")));
+        Assert.Equal(Png, site.Served(max));
+        Assert.NotNull(site.Served(max.Replace("/max/", "/min/")));
     }
 
     [Fact]
@@ -184,7 +165,7 @@ public class AdminPhotoTests(Site site)
         var before = site.Count("select count(*) from sylatec_upfile");
         var browser = site.Admin();
         browser.Get("/admin/Photo_Post.aspx");
-        var html = Upload(browser, "/admin/Photo_Post.aspx", "notes.txt", Encoding.ASCII.GetBytes("hello"));
+        var html = browser.Upload("/admin/Photo_Post.aspx", "Fileupdate", "btnUpload", "notes.txt", Encoding.ASCII.GetBytes("hello"));
         Assert.Contains("alert('请上传照片!')", html);
         html = browser.Post("/admin/Photo_Post.aspx", ("textfield", Unique("空")), ("ok", "保存"));
         Assert.Contains("alert('请上传要保存的照片!')", html);
@@ -209,9 +190,9 @@ public class AdminPhotoTests(Site site)
         var time = Regex.Match(html, "value=\"([^\"]+)\" name=\"txtTime\"").Groups[1].Value;
         Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), DateTime.Parse(time, System.Globalization.CultureInfo.InvariantCulture));
 
-        html = Upload(browser, path, "more.png", Png);
+        html = browser.Upload(path, "Fileupdate", "btnUpload", "more.png", Png);
         var added = (long)site.Sql("select max(fileid) from sylatec_upfile where Isphoto=1");
-        Assert.Equal(Png, Served((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", added)));
+        Assert.Equal(Png, site.Served((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", added)));
         html = browser.Post(path, ("textfield", newTitle), ("dropTitile1", newClass), ("CheckBox1", null), ("Checkbox2", "on"),
             ("txtTime", "2025-01-02 03:04:05"), ("ok", "保存"));
         Assert.Contains("alert('修改照片记录成功!')", html);

@@ -18,18 +18,17 @@ public class AdminShopTests(Site site)
         0x0D, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E, 0x44, 0xAE, 0x42, 0x60, 0x82,
     ];
 
-
     // The name of the control `control` in the grid row that shows `text`.
     static string RowControl(Browser browser, string text, string control)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+        var row = browser.Row(text);
         return Regex.Match(row, "name=\"([^\"]*\\$" + control + ")\"").Groups[1].Value;
     }
 
     // The __doPostBack target of the link `control` in the grid row that shows `text`.
     static string RowLink(Browser browser, string text, string control)
     {
-        var row = Regex.Matches(browser.Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
+        var row = browser.Row(text);
         return Regex.Match(row, "__doPostBack\\(&#39;([^&]*\\$" + control + ")&#39;").Groups[1].Value;
     }
 
@@ -39,9 +38,6 @@ public class AdminShopTests(Site site)
         var name = RowControl(browser, text, control);
         return browser.Post(path, [(name + ".x", "1"), (name + ".y", "1"), .. fields]);
     }
-
-    static string Click(Browser browser, string path, string target, params (string, object)[] fields) =>
-        browser.Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
 
     long Class(string name, int sort = 0) =>
         (long)site.Sql("insert into sylatec_shop_class (class_name, class_id_sort) values (@p0, @p1); select last_insert_rowid()", name, sort);
@@ -61,14 +57,6 @@ public class AdminShopTests(Site site)
         var id = (long)site.Sql("insert into sylatec_upfile (file_name, file_path, preview, file_ext, file_size, Isphoto, logid) values ('p.png', @p0, @p1, '.png', 1, 3, @p2); select last_insert_rowid()",
             dir + "max/p.png", dir + "min/p.png", shopId);
         return (id, site.Root + dir + "max/p.png", site.Root + dir + "min/p.png");
-    }
-
-    static byte[] Download(string url)
-    {
-        using var client = new HttpClient();
-        var response = client.GetAsync(url).Result;
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        return response.Content.ReadAsByteArrayAsync().Result;
     }
 
     string ShopXml()
@@ -150,8 +138,8 @@ public class AdminShopTests(Site site)
         var shopId = (long)site.Sql("select shop_id from sylatec_shop where shop_name=@p0 and shop_class_id=@p1 and shop_price=12.5 and shop_unit='台' and shop_text='红色的'", name, classId);
         var preview = (string)site.Sql("select preview from sylatec_upfile where file_path=@p0 and logid=@p1 and Isphoto=3 and addtime is not null", picture, shopId);
         Assert.Equal(picture.Replace("/max/", "/min/"), preview);
-        Assert.Equal(Png, Download(site.Url + picture));
-        Assert.Equal(new byte[] { 0xFF, 0xD8 }, Download(site.Url + preview)[..2]);
+        Assert.Equal(Png, site.Served(picture));
+        Assert.Equal(new byte[] { 0xFF, 0xD8 }, site.Served(preview)[..2]);
         Assert.Contains("<shop_name>" + name + "</shop_name>", ShopXml());
 
         var visitor = site.Visitor();
@@ -193,7 +181,7 @@ public class AdminShopTests(Site site)
         var browser = site.Admin();
         browser.Get("/admin/shopping_List.aspx");
         browser.Post("/admin/shopping_List.aspx", ("txtKeyWord", name), ("Button2", "搜索"));
-        Click(browser, "/admin/shopping_List.aspx", RowLink(browser, name, "lbtnUpdate"));
+        browser.Click("/admin/shopping_List.aspx", RowLink(browser, name, "lbtnUpdate"));
         Assert.EndsWith("/admin/shopping_update.aspx?shop_id=" + id, browser.Location);
         Assert.Contains("value=\"" + name + "\"", browser.Html);
         Assert.Contains("<option selected=\"selected\" value=\"个\">", browser.Html);
@@ -203,7 +191,7 @@ public class AdminShopTests(Site site)
         var html = browser.Post(path, ("m_file", ("blue.png", Png)), ("submit", "上传"));
         var picture = Regex.Match(html, "<a href='(/files/uploadfiles/[^']*\\.png)'").Groups[1].Value;
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where file_path=@p0 and logid=@p1 and Isphoto=3", picture, id));
-        Assert.Equal(Png, Download(site.Url + picture));
+        Assert.Equal(Png, site.Served(picture));
 
         html = browser.Post(path, ("textname", name + "新"), ("textprice", "20"), ("DropDownList1", cls), ("DropDownList2", "套"), ("txtTime", "2023-07-08 09:10:11"), ("ok", "保存修改"));
         Assert.Contains("alert('更新商品信息成功')", html);
@@ -222,7 +210,7 @@ public class AdminShopTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">26</span>", html);
         Assert.Contains("<span id=\"lblPageCount\">2</span>", html);
         Assert.Equal(25, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
-        html = Click(browser, "/admin/shopping_List.aspx", "lbnNextPage");
+        html = browser.Click("/admin/shopping_List.aspx", "lbnNextPage");
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(1, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
 
@@ -241,7 +229,7 @@ public class AdminShopTests(Site site)
         var browser = site.Admin();
         browser.Get("/admin/shopping_List.aspx");
         browser.Post("/admin/shopping_List.aspx", ("txtKeyWord", prefix), ("Button2", "搜索"));
-        Click(browser, "/admin/shopping_List.aspx", "lBtnMove", (RowControl(browser, prefix + "a", "Checkbox1"), "on"), ("dropTitile2", cls));
+        browser.Click("/admin/shopping_List.aspx", "lBtnMove", (RowControl(browser, prefix + "a", "Checkbox1"), "on"), ("dropTitile2", cls));
         Assert.Equal(classId, site.Sql("select shop_class_id from sylatec_shop where shop_id=@p0", a));
         Assert.Equal(0L, site.Sql("select shop_class_id from sylatec_shop where shop_id=@p0", b));
     }
@@ -255,7 +243,7 @@ public class AdminShopTests(Site site)
         var browser = site.Admin();
         browser.Get("/admin/shopping_List.aspx");
         browser.Post("/admin/shopping_List.aspx", ("txtKeyWord", prefix), ("Button2", "搜索"));
-        var html = Click(browser, "/admin/shopping_List.aspx", "Linkbutton4", (RowControl(browser, prefix + "a", "Checkbox1"), "on"));
+        var html = browser.Click("/admin/shopping_List.aspx", "Linkbutton4", (RowControl(browser, prefix + "a", "Checkbox1"), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_shop where shop_id=@p0", gone));
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where fileid=@p0", picture.id));
         Assert.False(File.Exists(picture.max) || File.Exists(picture.min));

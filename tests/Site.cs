@@ -76,6 +76,14 @@ public sealed class Site : IDisposable
 
     public long Count(string sql, params object[] values) => Convert.ToInt64(Sql(sql, values));
 
+    // The bytes the site serves at `url`, or null when it does not answer 200.
+    public byte[] Served(string url)
+    {
+        using var client = new HttpClient();
+        var response = client.GetAsync(Url + url).Result;
+        return response.StatusCode == HttpStatusCode.OK ? response.Content.ReadAsByteArrayAsync().Result : null;
+    }
+
     public void Dispose()
     {
         try { Process.Start("kill", "-INT " + process.Id).WaitForExit(); process.WaitForExit(10000); } catch (Exception) { }
@@ -150,6 +158,24 @@ public sealed class Browser
             else form.Add(new StringContent(value.ToString()), name);
         return Send(new HttpRequestMessage(HttpMethod.Post, Absolute(path)) { Content = form });
     }
+
+    // Posts the page back as a click on the control named `target` (a link button, an AutoPostBack field).
+    public string Click(string path, string target, params (string name, object value)[] fields) =>
+        Post(path, [("__EVENTTARGET", target), ("__EVENTARGUMENT", ""), .. fields]);
+
+    // Uploads are named by the second: waits for a new second so that two uploads never share a file.
+    static DateTime lastUpload;
+
+    public string Upload(string path, string field, string button, string fileName, byte[] data)
+    {
+        while (DateTime.Now.ToString("yyyyMMddHHmmss") == lastUpload.ToString("yyyyMMddHHmmss")) Thread.Sleep(100);
+        lastUpload = DateTime.Now;
+        return Post(path, (field, (fileName, data)), (button, "上传"));
+    }
+
+    // The table row of the current page that holds `text`.
+    public string Row(string text) =>
+        Regex.Matches(Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
 
     // Fills in the captcha from the CheckCode cookie that the captcha image sets.
     public string Captcha()
