@@ -50,7 +50,7 @@ namespace sylatec.Upload
 
 		public string ContentType
 		{
-			get { return file.ContentType ?? ""; }
+			get { return file.ContentType; }
 		}
 
 		//文件大小（字节）
