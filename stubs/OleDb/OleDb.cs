@@ -18,7 +18,7 @@ namespace System.Data.OleDb
 		}
 	}
 
-	public class OleDbConnection : IDisposable
+	public class OleDbConnection
 	{
 		internal SqliteConnection sqlite;
 
@@ -53,11 +53,6 @@ namespace System.Data.OleDb
 		public void Close()
 		{
 			sqlite.Close();
-		}
-
-		public void Dispose()
-		{
-			sqlite.Dispose();
 		}
 	}
 
@@ -154,11 +149,6 @@ namespace System.Data.OleDb
 		public object this[string name]
 		{
 			get { return table.Rows[row][name]; }
-		}
-
-		public object this[int index]
-		{
-			get { return table.Rows[row][index]; }
 		}
 
 		public void Close()
