@@ -91,6 +91,32 @@ public class ArticleTests(Site site)
     }
 
     [Fact]
+    public void PagersCountOnlyPublishedArticles()
+    {
+        var type = NewClass(Unique("cat"));
+        NewArticle(Unique("shown"), type);
+        NewArticle(Unique("loose"), 0);
+        foreach (var draftType in new[] { type, 0 })
+            site.Sql("update sylatec_article set a_isdraft=1 where a_id=@p0", NewArticle(Unique("draft"), draftType));
+        OneAPage(() =>
+        {
+            var browser = site.Visitor();
+            browser.Get("/article.aspx");
+            Assert.DoesNotContain("page=2", browser.Post("/article.aspx", ("type_id", type.ToString())));
+        });
+        site.Sql("update sylatec_setup set article_list_num=(select count(*) from sylatec_article where a_type_id=0 and a_isdraft=0)");
+        try
+        {
+            var browser = site.Visitor();
+            var html = browser.Get("/article.aspx?typeidtemp=0");
+            Assert.DoesNotContain("page=2", html);
+            var none = System.Text.RegularExpressions.Regex.Match(html, "value=\"(\\d+)\">未分类</option>").Groups[1].Value;
+            Assert.DoesNotContain("page=2", browser.Get("/article.aspx?type=" + none));
+        }
+        finally { site.Sql("update sylatec_setup set article_list_num=20"); }
+    }
+
+    [Fact]
     public void VisitorOpensProtectedArticleWithItsPassword()
     {
         var type = NewClass(Unique("cat"));

@@ -14,11 +14,21 @@ public class HomeTests(Site site)
         Assert.Equal("open", browser.Cookie("StateOpenClose"));
         Assert.Contains("<title>sylatec-sylatec</title>", html);
         Assert.Contains("function GetShowTags(element, url)", html);
+        Assert.Contains("function typeid(id)", html);
+        Assert.Contains("window.location.href = \"article.aspx?typeidtemp=\" + id;", html);
         Assert.Contains("<div id=\"show_article\">", html);
         Assert.Contains("GetShowTags(document.getElementById(\"show_article\"),\"/show_article.aspx?t1=5&t2=30&t3=0&t4=1&t5=1&t6=111\");", html);
         Assert.Equal(15, html.Split("GetShowTags(document").Length - 1);
         Assert.Contains("POWERED BY", html);
         Assert.DoesNotContain("$copyright$", html);
+    }
+
+    [Fact]
+    public void PagesNameTheirCharset()
+    {
+        using var client = new System.Net.Http.HttpClient();
+        foreach (var page in new[] { "/main.aspx", "/admin/admin_login.aspx" })
+            Assert.Equal("text/html; charset=utf-8", client.GetAsync(site.Url + page).Result.Content.Headers.ContentType.ToString());
     }
 
     [Fact]

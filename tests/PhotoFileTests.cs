@@ -110,6 +110,33 @@ public class PhotoFileTests(Site site)
     }
 
     [Fact]
+    public void AlbumCategoryLinksAndLabelsKeepTheirCategory()
+    {
+        var type = PhotoClass(Unique("链"));
+        var photo = Photo(Album(Unique("甲册"), type, "2020-01-01 00:00:00"), Unique("p") + ".jpg");
+        Album(Unique("乙册"), type, "2020-02-01 00:00:00");
+        var other = Photo(Album(Unique("别册"), PhotoClass(Unique("别"))), Unique("o") + ".jpg");
+        WithSetup("photo_list_num", [1], () =>
+        {
+            var browser = site.Visitor();
+            var html = browser.Get("/photo.aspx?typeidtemp=" + type);
+            Assert.Contains($"photoid={photo}'", html);
+            Assert.DoesNotContain($"photoid={other}'", html);
+            html = browser.Get($"/photo.aspx?typeidtemp={type}&view=1");
+            Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
+            Assert.Contains($"photo.aspx?type={type}&view=1&page=2", Pages(html));
+
+            browser.Get("/photo.aspx?view=1");
+            html = browser.Post("/photo.aspx?view=1", ("type_id", type.ToString()));
+            Assert.Contains($"photo.aspx?type={type}&view=1&page=2", Pages(html));
+
+            html = site.Visitor().Get("/photo.aspx");
+            Assert.Contains("<option selected=\"selected\" value=\"0\">", html);
+            Assert.Contains($"photoid={other}'", html);
+        });
+    }
+
+    [Fact]
     public void HiddenAlbumOpensWithItsPassword()
     {
         var type = PhotoClass(Unique("私密"));
@@ -358,6 +385,32 @@ public class PhotoFileTests(Site site)
             Assert.Contains(last, html);
             Assert.DoesNotContain(classified, html);
             Assert.Contains($"files.aspx?type={none}&view=1&page=1", Pages(html));
+        }
+        finally { site.Sql("delete from sylatec_files_log where addtime like '2099-%'"); }
+    }
+
+    [Fact]
+    public void FileCategoryLinksAndLabelsKeepTheirCategory()
+    {
+        var type = FileClass(Unique("链"));
+        for (int i = 0; i < 16; i++) Entry(Unique("条"), type);
+        var other = Unique("别条");
+        Entry(other, FileClass(Unique("别")), "2099-01-01 00:00:00");
+        try
+        {
+            var browser = site.Visitor();
+            var html = browser.Get("/files.aspx?typeidtemp=" + type);
+            Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
+            Assert.DoesNotContain(other, html);
+            Assert.Contains($"files.aspx?type={type}&view=1&page=2", Pages(html));
+
+            browser.Get("/files.aspx");
+            html = browser.Post("/files.aspx", ("type_id", type.ToString()));
+            Assert.Contains($"files.aspx?type={type}&view=1&page=2", Pages(html));
+
+            html = site.Visitor().Get("/files.aspx");
+            Assert.Contains("<option selected=\"selected\" value=\"0\">", html);
+            Assert.Contains(other, html);
         }
         finally { site.Sql("delete from sylatec_files_log where addtime like '2099-%'"); }
     }

@@ -111,6 +111,7 @@ public class ShopTests(Site site)
 
         var order = (long)site.Sql("select oder_id from sylatec_order where oder_name='买家O4' and oder_address='长安街1号' and oder_code='100081' and oder_phone='010-1234' and oder_pay_mode=2 and oder_collect_mode=3 and oder_state='等待处理' and oder_remark='请尽快' and oder_addtime is not null");
         Assert.Equal(1, site.Count("select count(*) from sylatec_order_shop where or_shop_id=@p0 and or_shopname='台灯O4' and or_shopprice=99.5 and or_shopunit='盏' and or_shopsum=2", order));
+        Assert.Equal("0/0", Total(browser.Get("/shopping_vehicle.aspx")));
     }
 
     [Fact]

@@ -192,6 +192,25 @@ public class WidgetTests(Site site)
     }
 
     [Fact]
+    public void ProductWithoutPictureShowsWithoutOne()
+    {
+        var bare = Id("insert into sylatec_shop (shop_name, shop_price, shop_unit, shop_text, shop_addtime) values ('W3无图', 1, '个', 'x', '1999-01-01 00:00:00')");
+        var shop = Id("insert into sylatec_shop (shop_name, shop_price, shop_unit, shop_text, shop_addtime) values ('W3有图', 1, '个', 'x', '1999-01-02 00:00:00')");
+        site.Sql("insert into sylatec_upfile (file_path, preview, Isphoto, logid) values ('/files/uploadfiles/w3has.jpg', '/files/uploadfiles/w3has_s.jpg', 3, @p0)", shop);
+        try
+        {
+            var html = Get("/show_shopping.aspx?t1=2&t2=1&t3=10&t4=1&t5=10");
+            Assert.Contains($"<tr> <td valign='top'>【<a href='#'>商品分类</a>】<a href='shopping_read.aspx?id={bare}'>", html);
+            Assert.Contains("<img src='/files/uploadfiles/w3has_s.jpg'", html);
+        }
+        finally
+        {
+            site.Sql("delete from sylatec_upfile where logid=@p0 and Isphoto=3", shop);
+            site.Sql("delete from sylatec_shop where shop_id in (@p0, @p1)", bare, shop);
+        }
+    }
+
+    [Fact]
     public void FriendCircleAndCircleProductWidgets()
     {
         var circle = Id("insert into sylatec_circle (circle_name, circle_internate) values ('W3圈友', 'http://w3.example/')");
@@ -228,13 +247,22 @@ public class WidgetTests(Site site)
             Assert.Contains($"<li>商品数:{site.Count("select count(*) from sylatec_shop")}</li>", html);
             Assert.Contains($"<li>留言数:{site.Count("select count(*) from sylatec_message")}</li>", html);
             Assert.DoesNotContain("留言数:0<", html);
-            Assert.Contains("<li>访问数:133</li>", html);
         }
         finally
         {
             site.Sql("update sylatec_setup set upset_links=@p0", links);
             site.Sql("delete from sylatec_message where user_name='W3留言'");
         }
+    }
+
+    [Fact]
+    public void VisitFigureCountsEachNewVisitorOnce()
+    {
+        static int Visits(string html) => int.Parse(System.Text.RegularExpressions.Regex.Match(html, "<li>访问数:(\\d+)</li>").Groups[1].Value);
+        var browser = site.Browser();
+        var visits = Visits(browser.Get("/show_count.aspx?t1=1"));
+        Assert.Equal(visits, Visits(browser.Get("/show_count.aspx?t1=1")));
+        Assert.Equal(visits + 1, Visits(Get("/show_count.aspx?t1=1")));
     }
 
     [Fact]
@@ -255,6 +283,7 @@ public class WidgetTests(Site site)
             var table = Get($"/Show_Logfiles.aspx?id={files}");
             Assert.Contains("(1)w3a.wma</td><td class='table_style_color1'>42</td>", table);
             Assert.Contains("onclick=\"MM_openBrWindow('fileplay.aspx?file=%2ffiles%2fuploadfiles%2fw3a.wma')\"", table);
+            Assert.Contains("function MM_openBrWindow(url)", table);
             Assert.Contains("(2)w3b.mp3", table);
             Assert.Contains("<a href=fileplay.aspx?file=%2ffiles%2fuploadfiles%2fw3b.mp3 target='_blank'>", table);
             Assert.Contains("(3)w3c.txt", table);

@@ -22,12 +22,14 @@ namespace sylatec
 		
 		protected void Application_Start(Object sender, EventArgs e)
 		{
-
+			Application["LoginTimes"] = 0;
 		}
  
 		protected void Session_Start(Object sender, EventArgs e)
 		{
-
+			Application.Lock();
+			Application["LoginTimes"] = Convert.ToInt32(Application["LoginTimes"]) + 1;
+			Application.UnLock();
 		}
 
 		protected void Application_BeginRequest(Object sender, EventArgs e)

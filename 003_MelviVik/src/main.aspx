@@ -14,6 +14,10 @@ function GetShowTags(element, url)
 	xhr.open("GET", url, true);
 	xhr.send(null);
 }
+function typeid(id)
+{
+	window.location.href = "article.aspx?typeidtemp=" + id;
+}
 </script>
 </head>
 <body>

@@ -51,10 +51,6 @@ namespace sylatec
             double count5 = 0;
             double count6 = 0;
 
-            // The visit figure shown below is read back from this application value, so it always
-            // prints as 133.
-            Application["LoginTimes"] = 133;
-
             count1 = accdb.ExceExecuteScalar("select Count(*) from sylatec_article");
             // Isphoto=1 marks uploaded photos and Isphoto=2 marks plain files; the same codes are
             // used by the album pages.

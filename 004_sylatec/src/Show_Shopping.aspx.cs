@@ -155,8 +155,9 @@ namespace sylatec
                 DataSet d2 = access.ExceExecuteNonQuery(sql2, "sylatec_upfile");
                 Response.Write("<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='shop_table'>");
                 Response.Write("<tr>");
-                // Throws if the product has no picture row.
-                Response.Write(" <td width='100'><div class='shop_pic'><span class='photo'><a href='" + AttributeEncode(d2.Tables[0].Rows[0]["file_path"].ToString()) + "'><img src='" + AttributeEncode(d2.Tables[0].Rows[0]["preview"].ToString()) + "' width='80' height='60' border='0' class='shop'></a></span></div></td>");
+                // A product without a picture row shows without one.
+                if (d2.Tables[0].Rows.Count > 0)
+                    Response.Write(" <td width='100'><div class='shop_pic'><span class='photo'><a href='" + AttributeEncode(d2.Tables[0].Rows[0]["file_path"].ToString()) + "'><img src='" + AttributeEncode(d2.Tables[0].Rows[0]["preview"].ToString()) + "' width='80' height='60' border='0' class='shop'></a></span></div></td>");
 
                 if (t4temp == 1)
                 { Response.Write(" <td valign='top'>【<a href='#'>商品分类</a>】<a href='shopping_read.aspx?id=" + da.Tables[0].Rows[i]["shop_id"].ToString() + "'><span class='font11_black_bold'>" + Server.HtmlEncode(da.Tables[0].Rows[i]["shop_name"].ToString()) + "</span></a><br>"); }

@@ -174,19 +174,19 @@ namespace sylatec
             {
                 if(inta_type_id==99999)
                 {    
-                    strSQL="SELECT count(*) as RecordCound FROM sylatec_article where a_type_id=0";
+                    strSQL="SELECT count(*) as RecordCound FROM sylatec_article where a_type_id=0 and a_isdraft=0";
                     SelectType.SelectedValue = (type+1).ToString();                
                 }
                 else
                 {
-                    strSQL="SELECT count(*) as RecordCound FROM sylatec_article where a_type_id="+inta_type_id;
+                    strSQL="SELECT count(*) as RecordCound FROM sylatec_article where a_isdraft=0 and a_type_id="+inta_type_id;
                     SelectType.SelectedValue = inta_type_id.ToString();
                 }
             }
             else
             {
                 if (dType == type+1)
-                    strSQL = "SELECT count(*) as RecordCound FROM sylatec_article where a_type_id=0";
+                    strSQL = "SELECT count(*) as RecordCound FROM sylatec_article where a_type_id=0 and a_isdraft=0";
                 else
                     strSQL = "SELECT count(*) as RecordCound FROM sylatec_article " + strSqlWhere;
             }

@@ -101,7 +101,7 @@ public class files : System.Web.UI.Page
                         Request_typeid = type + 1;
                         inta_type_id = 99999;
                     }
-                    SelectType.SelectedValue = Request_typeid.ToString();
+                    SelectType.SelectedIndex = SelectType.Items.IndexOf(SelectType.Items.FindByValue(Request_typeid.ToString()));
                 }
                 typeSum = 0;
                 // The handler is called by hand so the list, paging and skin render on first load
@@ -158,7 +158,6 @@ public class files : System.Web.UI.Page
     {
         string strSQL = "";
         string strTemp = "";
-        string strUrlFile = "files.aspx?type=" + dType.ToString() + "&view=" + dView + "&page=";
         int showPage = 0;
         string typestr = "";
         if (inta_type_id != 0)
@@ -185,6 +184,7 @@ public class files : System.Web.UI.Page
             else
                 typestr = "";
         }
+        string strUrlFile = "files.aspx?type=" + SelectType.SelectedValue + "&view=" + dView + "&page=";
         // This overrides the field's initial 36, so every count, offset and row number on this
         // page uses 15 per page.
         dPerPage = 15;

@@ -110,10 +110,10 @@ namespace sylatec
                             inta_type_id = 99999;
 
                         }
-                        SelectType.SelectedValue = Request_typeid.ToString();
+                        SelectType.SelectedIndex = SelectType.Items.IndexOf(SelectType.Items.FindByValue(Request_typeid.ToString()));
                     }
-                    SelectType_SelectedIndexChanged(SelectType, new System.EventArgs());
                     typeSum = 0;
+                    SelectType_SelectedIndexChanged(SelectType, new System.EventArgs());
                 }
                 else
                 { //如果发出Post请求，强行使Type显示为第一页
@@ -167,7 +167,6 @@ namespace sylatec
         {
             string StrSqlCount = "";
             string strToPage = "";
-            string typeUrl = "photo.aspx?type=" + dType.ToString() + "&view=" + dView.ToString() + "&page=";
             int k = 0;
             int i;
             string sqlwhere = "";
@@ -191,7 +190,7 @@ namespace sylatec
                 else
                     sqlwhere = "";
             }
-
+            string typeUrl = "photo.aspx?type=" + SelectType.SelectedValue + "&view=" + dView.ToString() + "&page=";
 
             switch (dView)
             {

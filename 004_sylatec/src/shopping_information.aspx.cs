@@ -241,6 +241,7 @@ namespace sylatec
 
 								accdb.ExceExecuteNonQuery(sql_order_product);						
 							}
+							Session.Remove("myCartTable");
 						}
 					}
 					this.Page.RegisterStartupScript("","<script>alert('保存定单信息成功!');window.location.href='/shopping.aspx';</script>");
