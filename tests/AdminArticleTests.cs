@@ -115,6 +115,22 @@ public class AdminArticleTests(Site site)
     }
 
     [Fact]
+    public void EachArticleGetsOnlyItsOwnUploads()
+    {
+        var browser = site.Admin();
+        browser.Get("/admin/Article_Post.aspx");
+        long Publish()
+        {
+            browser.Upload("/admin/Article_Post.aspx", "m_file", "Button1", "pic.GIF", Gif);
+            var title = Unique("附图文");
+            Assert.Contains("alert('保存正式记录成功')", browser.Post("/admin/Article_Post.aspx", ("txtTitle", title), ("btnOK", "发表文章")));
+            return (long)site.Sql("select a_id from sylatec_article where a_topic=@p0", title);
+        }
+        foreach (var article in new[] { Publish(), Publish() })
+            Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where logid=@p0 and Isphoto=0", article));
+    }
+
+    [Fact]
     public void AdminEditsADraftKeepsItAsDraftThenPublishesIt()
     {
         var (title, cls) = (Unique("草稿"), Unique("文类D"));
@@ -215,18 +231,24 @@ public class AdminArticleTests(Site site)
     [Fact]
     public void AdminMovesArticlesToAClassAndDeletesThemWithAttachments()
     {
-        var (key, cls) = (Unique("M"), Unique("文类M"));
-        var classId = AddClass(cls);
+        var (key, cls, bottom) = (Unique("M"), Unique("文类M"), Unique("文类N"));
+        var (classId, bottomId) = (AddClass(cls), AddClass(bottom));
         var (moved, deleted) = (AddArticle("移" + key), AddArticle("删" + key));
+        AddArticle("稿" + key, classId: classId, draft: 1);
         var file = AddAttachment(deleted, ".zip");
         var browser = site.Admin();
         browser.Get("/admin/Article_List.aspx");
         browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("Button2", "搜索"));
-        Tick(browser, "/admin/Article_List.aspx", "lBtnMove", "移" + key, ("dropTitile2", cls));
+        Tick(browser, "/admin/Article_List.aspx", "lBtnMove", "移" + key, ("dropTitile2", cls), ("dropTitile3", bottom));
         Assert.Equal(classId, site.Sql("select a_type_id from sylatec_article where a_id=@p0", moved));
 
-        browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("Button2", "搜索"));
-        var html = Tick(browser, "/admin/Article_List.aspx", "lBtnDel", "删" + key);
+        browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTitile1", cls), ("Button2", "搜索"));
+        var html = Tick(browser, "/admin/Article_List.aspx", "Linkbutton5", "移" + key, ("dropTitile2", cls), ("dropTitile3", bottom));
+        Assert.Equal(bottomId, site.Sql("select a_type_id from sylatec_article where a_id=@p0", moved));
+        Assert.DoesNotContain("稿" + key, html);
+
+        browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTitile1", "所有栏目"), ("Button2", "搜索"));
+        html = Tick(browser, "/admin/Article_List.aspx", "lBtnDel", "删" + key);
         Assert.DoesNotContain("删" + key, html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_article where a_id=@p0", deleted));
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where Isphoto=0 and logid=@p0", deleted));

@@ -74,8 +74,10 @@ public class AdminFriendSkinTests(Site site)
         Assert.Contains("改名站", site.Visitor().Get("/friend.aspx"));
 
         var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
-        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
+        Assert.True(browser.Html.IndexOf(">" + a + "<") < browser.Html.IndexOf(">" + b + "<"));
+        html = browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
         Assert.Equal((sb, sa), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
+        Assert.True(html.IndexOf(">" + b + "<") < html.IndexOf(">" + a + "<"));
         browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnDown"));
         Assert.Equal((sa, sb), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
 
@@ -89,6 +91,11 @@ public class AdminFriendSkinTests(Site site)
         html = browser.Post("/admin/Circle_Friend.aspx", ("Button2", "清空"));
         Assert.DoesNotContain(b, Field(html, "txtName"));
         Assert.DoesNotContain("http://b.example/", Field(html, "txtInternate"));
+        Assert.Contains("value=\"添加圈友\"", Field(html, "Button1"));
+        var c = Unique("cfc");
+        Assert.Contains("alert('添加圈友成功')", browser.Post("/admin/Circle_Friend.aspx", FriendForm(c, "http://c.example/")));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_id=@p0 and circle_name=@p1", idb, b));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_name=@p0", c));
     }
 
     // ---- friend products ----

@@ -76,6 +76,9 @@ public class AdminMemberTests(Site site)
         browser.Click("/admin/admin_user.aspx", "Linkbutton1", Check("a"), Check("b"), ("dropTitile5", "锁定"));
         Assert.Equal(2, site.Count("select count(*) from sylatec_user where user_id in (@p0,@p1) and user_Auditing=1 and user_ingear=1", a, b));
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_id=@p0 and user_Auditing=0 and user_ingear=0", c));
+        browser.Click("/admin/admin_user.aspx", "Linkbutton3", Check("b"), ("dropTitile2", "已审"), ("dropTitile3", "待审"));
+        browser.Click("/admin/admin_user.aspx", "Linkbutton4", Check("b"), ("dropTitile5", "锁定"), ("dropTitile4", "正常"));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_id=@p0 and user_Auditing=0 and user_ingear=0", b));
         var html = browser.Click("/admin/admin_user.aspx", "Linkbutton2", Check("a"), Check("c"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_user where user_id in (@p0,@p1)", a, c));
         Assert.Equal(1, site.Count("select count(*) from sylatec_user where user_id=@p0", b));
@@ -198,12 +201,20 @@ public class AdminMemberTests(Site site)
         html = browser.Click("/admin/admin_ad.aspx", RowTarget(browser, explain, "lbtnUpdate"));
         Assert.Contains("value=\"修改广告\"", html);
         Assert.Contains("value=\"" + explain + "\"", html);
-        html = browser.Post("/admin/admin_ad.aspx", ("DropDownList1", "1"), ("Text1", explain + "x"), ("TEXTAREA1", "<b>ad</b>"), ("btnUpdate", "修改广告"));
+        var quoted = "<a href='http://ad.example/'>ad</a>";
+        html = browser.Post("/admin/admin_ad.aspx", ("DropDownList1", "1"), ("Text1", explain + "x"), ("TEXTAREA1", quoted), ("btnUpdate", "修改广告"));
         Assert.Contains("alert('修改广告信息成功')", html);
-        Assert.Equal(1, site.Count("select count(*) from sylatec_advert where advert_id=@p0 and advert_top=1 and advert_explain=@p1 and advert_content='<b>ad</b>'", id, explain + "x"));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_advert where advert_id=@p0 and advert_top=1 and advert_explain=@p1", id, explain + "x"));
+        browser.Click("/admin/admin_ad.aspx", RowTarget(browser, explain + "x", "lbtnUpdate"));
+        var box = Regex.Match(browser.Html, "<textarea[^>]*name=\"TEXTAREA1\"[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value;
+        Assert.Equal(quoted, System.Net.WebUtility.HtmlDecode(box));
+        site.Sql("update sylatec_advert set advert_star_stop=1 where advert_id=@p0", id);
+        var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", explain);
+        Assert.Contains(quoted, site.Visitor().Get("/article_read.aspx?id=" + article + "&class_id=0"));
+        site.Sql("delete from sylatec_article where a_id=@p0", article);
         html = browser.Click("/admin/admin_ad.aspx", "lBtnDel", (RowCheckbox(browser, explain + "x"), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_advert where advert_id=@p0", id));
-        Assert.DoesNotContain(explain, html);
+        Assert.DoesNotContain(">" + explain, html);
     }
 
     [Fact]

@@ -232,6 +232,9 @@ public class AdminShopTests(Site site)
         browser.Click("/admin/shopping_List.aspx", "lBtnMove", (RowControl(browser, prefix + "a", "Checkbox1"), "on"), ("dropTitile2", cls));
         Assert.Equal(classId, site.Sql("select shop_class_id from sylatec_shop where shop_id=@p0", a));
         Assert.Equal(0L, site.Sql("select shop_class_id from sylatec_shop where shop_id=@p0", b));
+        browser.Post("/admin/shopping_List.aspx", ("txtKeyWord", prefix), ("Button2", "搜索"));
+        browser.Click("/admin/shopping_List.aspx", "Linkbutton5", (RowControl(browser, prefix + "b", "Checkbox1"), "on"), ("dropTitile2", "未分类"), ("dropTitile3", cls));
+        Assert.Equal(classId, site.Sql("select shop_class_id from sylatec_shop where shop_id=@p0", b));
     }
 
     [Fact]

@@ -608,7 +608,7 @@ namespace sylatec
                     if (c.Checked)
                     {
                         int articleClass_id = 0;
-                        articleClass_id = access.ExceExecuteScalar("select class_id from sylatec_article_class where class_name='" + SqlQuote(this.dropTitile2.SelectedValue) + "'");
+                        articleClass_id = access.ExceExecuteScalar("select class_id from sylatec_article_class where class_name='" + SqlQuote((sender == Linkbutton5 ? dropTitile3 : dropTitile2).SelectedValue) + "'");
                         string sql_del = "update sylatec_article set a_type_id=" + articleClass_id + " where a_id=" + Convert.ToInt32(this.DataGrid1.DataKeys[i.ItemIndex].ToString()) + "";
 
                         if (access.ExceExecuteNonQuery(sql_del))
@@ -640,9 +640,9 @@ namespace sylatec
             {
                 string sql = "";
                 if (dropTitile1.SelectedIndex == 1)
-                    sql = "select * from sylatec_article where a_type_id=0";
+                    sql = "select * from sylatec_article where a_type_id=0 and a_isdraft=0";
                 else
-                    sql = "select * from sylatec_article where a_type_id=(select class_id from sylatec_article_class where class_name='" + SqlQuote(dropTitile1.SelectedValue) + "')";
+                    sql = "select * from sylatec_article where a_type_id=(select class_id from sylatec_article_class where class_name='" + SqlQuote(dropTitile1.SelectedValue) + "') and a_isdraft=0";
 
                 CurrentPage = 0;
                 this.ViewState["PageIndex"] = 0;

@@ -27,13 +27,12 @@ function checkAll(on) {
 <asp:ListItem>未分类</asp:ListItem>
 </asp:DropDownList>
 <asp:Button id="Button2" runat="server" Text="搜索"></asp:Button>
-<asp:DropDownList id="dropTitile3" runat="server" Visible="False"></asp:DropDownList>
 </p>
 <p>
 <asp:LinkButton id="lBtnAll" runat="server" OnClientClick="return checkAll(true);">全选</asp:LinkButton>
 <asp:LinkButton id="Linkbutton1" runat="server" OnClientClick="return checkAll(false);">取消</asp:LinkButton>
-<asp:LinkButton id="Linkbutton4" runat="server">删除所选</asp:LinkButton>
-<asp:LinkButton id="Linkbutton5" runat="server">移动到</asp:LinkButton>
+<asp:LinkButton id="lBtnDel" runat="server">删除所选</asp:LinkButton>
+<asp:LinkButton id="lBtnMove" runat="server">移动到</asp:LinkButton>
 <asp:DropDownList id="dropTitile2" runat="server"></asp:DropDownList>
 </p>
 <asp:DataGrid id="DataGrid1" runat="server" AutoGenerateColumns="False">
@@ -45,7 +44,11 @@ function checkAll(on) {
 <asp:TemplateColumn HeaderText="编辑"><ItemTemplate><asp:LinkButton id="lbtnUpdate" runat="server" CommandName="update">编辑</asp:LinkButton></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><asp:LinkButton id="lBtnDel" runat="server">删除所选</asp:LinkButton> <asp:LinkButton id="lBtnMove" runat="server">移动到所选分类</asp:LinkButton></p>
+<p>
+<asp:LinkButton id="Linkbutton4" runat="server">删除所选</asp:LinkButton>
+<asp:LinkButton id="Linkbutton5" runat="server">移动到</asp:LinkButton>
+<asp:DropDownList id="dropTitile3" runat="server"></asp:DropDownList>
+</p>
 <p>
 共 <asp:Label id="lblRecordCount" runat="server"></asp:Label> 篇文章，
 每页 <asp:Label id="lblPageSize" runat="server"></asp:Label> 篇，

@@ -197,6 +197,7 @@ namespace sylatec.admin
 
 
                     }
+                    arrayfileMaxfile_id.Clear();
 
 
                     Message.Text = "<script language='javascript'> alert('保存正式记录成功');</script>";
@@ -295,6 +296,7 @@ namespace sylatec.admin
                         access.ExceExecuteNonQuery(sql_uppic); 
 
                     }
+                    arrayfileMaxfile_id.Clear();
 
 
 

@@ -127,7 +127,7 @@ namespace sylatec.admin
 			//绑定分类管理DataGrid
 			int StartRecord=this.CurrentPage* this.PageSize;
 			DataGrid2.DataSource=null;
-			string strsql="select * from sylatec_circle order by circle_sort desc";
+			string strsql="select * from sylatec_circle order by circle_sort";
 			DataSet set=access.ExceExecuteNonQuery(strsql,StartRecord,PageSize,"ss");
 			DataGrid2.DataSource=set.Tables["ss"].DefaultView;
 			DataGrid2.DataKeyField="circle_sort";
@@ -578,6 +578,7 @@ namespace sylatec.admin
 		{
 			txtName.Text=txtInternate.Text=txtNameboard.Text=txtRemark.Text="";
 			raQuXiao.Checked=raSexMan.Checked=raSexWom.Checked=raShow.Checked=raZhiDing.Checked=raHigh.Checked=false;
+			Button1.Text="添加圈友";
 		}
 
 		private void Linkbutton4_Click(object sender, System.EventArgs e)

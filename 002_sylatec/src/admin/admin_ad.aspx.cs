@@ -155,7 +155,7 @@ namespace sylatec.admin
 				string str="select * from sylatec_advert where advert_id="+intadvertidtemp+"";
 				DataSet ds=access.ExceExecuteNonQuery(str,"sylatec_advert");
 				Text1.Value=ds.Tables[0].Rows[0]["advert_explain"].ToString();
-				TEXTAREA1.Text=ds.Tables[0].Rows[0]["advert_content"].ToString();
+				TEXTAREA1.Text=ds.Tables[0].Rows[0]["advert_content"].ToString().Replace("&apos","'");
 				if(ds.Tables[0].Rows[0]["advert_top"].ToString()=="1")
 					DropDownList1.SelectedIndex=0;
 				else if (ds.Tables[0].Rows[0]["advert_top"].ToString()=="2")
@@ -170,7 +170,7 @@ namespace sylatec.admin
 			{
 				string Advertsays=Text1.Value.Trim(); //广告说明
 				string Advertcontent=TEXTAREA1.Text.Trim();  //广告内容
-				string AdvertContent=Advertcontent.Replace("'","\"&apos");  //防止输入SQL关键字
+				string AdvertContent=Advertcontent.Replace("'","&apos");  //防止输入SQL关键字
 				int advertidtop=0  ; //广告代码
 				if(DropDownList1.SelectedIndex==0)
 					advertidtop=1;
@@ -204,7 +204,7 @@ namespace sylatec.admin
 			{
 				string Advertsays=Text1.Value.Trim(); //广告说明
 				string Advertcontent=TEXTAREA1.Text.Trim();  //广告内容
-				string AdvertContent=Advertcontent.Replace("'","\"&apos");  //防止输入SQL关键字
+				string AdvertContent=Advertcontent.Replace("'","&apos");  //防止输入SQL关键字
 				int advertidtop=0; //广告代码
 				if(DropDownList1.SelectedIndex==0)
 					advertidtop=1;

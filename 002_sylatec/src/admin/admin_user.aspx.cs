@@ -365,9 +365,10 @@ namespace sylatec.admin
 					if (cb!=null && cb.Checked)
 					{
 						int int_Visit=0;
-						if(dropTitile2.SelectedValue =="已审")
+						DropDownList drop=sender==Linkbutton3 ? dropTitile3 : dropTitile2;
+						if(drop.SelectedValue =="已审")
 							int_Visit=1;
-						else if(dropTitile2.SelectedValue =="待审")
+						else if(drop.SelectedValue =="待审")
 							int_Visit=0;
                         string str = "update sylatec_user set user_Auditing=" + int_Visit.ToString()
                             + " where user_id=" + System.Convert.ToInt32(datagrid1.DataKeys[di.ItemIndex].ToString());
@@ -403,9 +404,10 @@ namespace sylatec.admin
 					if (cb!=null && cb.Checked)
 					{
 						int int_Visible=0;
-						if(dropTitile5.SelectedValue =="锁定")
+						DropDownList drop=sender==Linkbutton4 ? dropTitile4 : dropTitile5;
+						if(drop.SelectedValue =="锁定")
 							int_Visible=1;
-						else if(dropTitile5.SelectedValue =="正常")
+						else if(drop.SelectedValue =="正常")
 							int_Visible=0;
                         string str = "update sylatec_user set user_ingear=" + int_Visible.ToString()
                             + " where user_id=" + System.Convert.ToInt32(datagrid1.DataKeys[di.ItemIndex].ToString());
