@@ -24,11 +24,11 @@ public class HomeTests(Site site)
     }
 
     [Fact]
-    public void PagesNameTheirCharset()
+    public async Task PagesNameTheirCharset()
     {
         using var client = new System.Net.Http.HttpClient();
         foreach (var page in new[] { "/main.aspx", "/admin/admin_login.aspx" })
-            Assert.Equal("text/html; charset=utf-8", client.GetAsync(site.Url + page).Result.Content.Headers.ContentType.ToString());
+            Assert.Equal("text/html; charset=utf-8", (await client.GetAsync(site.Url + page)).Content.Headers.ContentType.ToString());
     }
 
     [Fact]
