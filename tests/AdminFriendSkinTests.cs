@@ -9,13 +9,6 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminFriendSkinTests(Site site)
 {
-    // The __doPostBack target of the link named `control` in the grid row that shows `text`.
-    static string RowTarget(Browser browser, string text, string control) =>
-        Regex.Match(browser.Row(text), "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
-
-    static string RowCheckbox(Browser browser, string text) =>
-        Regex.Match(browser.Row(text), "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
-
     // The <input> tag of the field named `name`.
     static string Field(string html, string name) => Regex.Match(html, "<input[^>]*name=\"" + name + "\"[^>]*>").Value;
 
@@ -65,7 +58,7 @@ public class AdminFriendSkinTests(Site site)
         var (ida, idb) = (AddFriend(a, "http://a.example/"), AddFriend(b, "http://b.example/"));
         var browser = site.Admin();
         browser.Get("/admin/Circle_Friend.aspx");
-        var html = browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, a, "lbtnUpdate"));
+        var html = browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(a, "lbtnUpdate"));
         Assert.Contains("value=\"修改圈友\"", html);
         Assert.Contains("value=\"http://a.example/\"", Field(html, "txtInternate"));
         html = browser.Post("/admin/Circle_Friend.aspx", ("txtNameboard", "改名站"), ("txtInternate", "http://a2.example/"), ("Button1", "修改圈友"));
@@ -75,19 +68,19 @@ public class AdminFriendSkinTests(Site site)
 
         var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
         Assert.True(browser.Html.IndexOf(">" + a + "<") < browser.Html.IndexOf(">" + b + "<"));
-        html = browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUp"));
+        html = browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(b, "lbtnUp"));
         Assert.Equal((sb, sa), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
         Assert.True(html.IndexOf(">" + b + "<") < html.IndexOf(">" + a + "<"));
-        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnDown"));
+        browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(b, "lbtnDown"));
         Assert.Equal((sa, sb), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
 
-        html = browser.Click("/admin/Circle_Friend.aspx", "lBtnDel", (RowCheckbox(browser, a), "on"));
+        html = browser.Click("/admin/Circle_Friend.aspx", "lBtnDel", (browser.RowCheckbox(a), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_circle where circle_id=@p0", ida));
         Assert.DoesNotContain(">" + a + "<", html);
         Assert.Equal(site.Count("select count(*) from sylatec_circle"), site.Count("select max(circle_sort) from sylatec_circle"));
         Assert.DoesNotContain("http://a2.example/", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));
 
-        browser.Click("/admin/Circle_Friend.aspx", RowTarget(browser, b, "lbtnUpdate"));
+        browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(b, "lbtnUpdate"));
         html = browser.Post("/admin/Circle_Friend.aspx", ("Button2", "清空"));
         Assert.DoesNotContain(b, Field(html, "txtName"));
         Assert.DoesNotContain("http://b.example/", Field(html, "txtInternate"));
@@ -189,19 +182,19 @@ public class AdminFriendSkinTests(Site site)
         {
             var browser = site.Admin();
             PickFriend(browser, other);   // the last friend picked is not the one of the edited product
-            var html = browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p1, "lbtnUpdate"));
+            var html = browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(p1, "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Contains("value=\"" + p1 + "\"", Field(html, "txtShopName"));
             browser.Post("/admin/friend_shopping.aspx", ("txtShopName", p3), ("txtShopAddress", "http://shop.example/3"), ("Button1", "确认修改"));
             Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=33 and circle_shopping_unit='箱' and circle_shopping_internate='http://shop.example/3'", id1, p3));
 
             var (s1, s2) = (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2));
-            browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnDown"));
+            browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(p3, "lbtnDown"));
             Assert.Equal((s2, s1), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
-            browser.Click("/admin/friend_shopping.aspx", RowTarget(browser, p3, "lbtnUp"));
+            browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(p3, "lbtnUp"));
             Assert.Equal((s1, s2), (Sort("circle_shopping", "circle_shopping_id", id1), Sort("circle_shopping", "circle_shopping_id", id2)));
 
-            html = browser.Click("/admin/friend_shopping.aspx", "lBtnDel", (RowCheckbox(browser, p2), "on"));
+            html = browser.Click("/admin/friend_shopping.aspx", "lBtnDel", (browser.RowCheckbox(p2), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0", id2));
             Assert.DoesNotContain(p2, html);
             Assert.Equal(site.Count("select count(*) from sylatec_circle_shopping"), site.Count("select max(circle_shopping_sort) from sylatec_circle_shopping"));

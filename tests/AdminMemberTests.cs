@@ -10,20 +10,6 @@ namespace Sylatec.Tests;
 [Collection("site")]
 public class AdminMemberTests(Site site)
 {
-    // The __doPostBack target of the link named `control` in the grid row that shows `text`.
-    static string RowTarget(Browser browser, string text, string control)
-    {
-        var row = browser.Row(text);
-        return Regex.Match(row, "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
-    }
-
-    // The name of the checkbox in the grid row that shows `text`.
-    static string RowCheckbox(Browser browser, string text)
-    {
-        var row = browser.Row(text);
-        return Regex.Match(row, "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
-    }
-
     long AddMember(string name, string pwd = "x") =>
         (long)site.Sql("insert into sylatec_user (user_name, user_pwd, user_email) values (@p0, @p1, 'm@example.com'); select last_insert_rowid()", name, Md5(pwd));
 
@@ -55,12 +41,12 @@ public class AdminMemberTests(Site site)
         var id = AddMember(name);
         var browser = site.Admin();
         SearchMembers(browser, name);
-        var html = browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
+        var html = browser.Click("/admin/admin_user.aspx", browser.RowTarget(name, "lbtnAuditing"));
         Assert.Equal(1L, site.Sql("select user_Auditing from sylatec_user where user_id=@p0", id));
         Assert.Contains("/admin/images/ys_ico.gif", html);
-        browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnIngear"));
+        browser.Click("/admin/admin_user.aspx", browser.RowTarget(name, "lbtnIngear"));
         Assert.Equal(1L, site.Sql("select user_ingear from sylatec_user where user_id=@p0", id));
-        browser.Click("/admin/admin_user.aspx", RowTarget(browser, name, "lbtnAuditing"));
+        browser.Click("/admin/admin_user.aspx", browser.RowTarget(name, "lbtnAuditing"));
         Assert.Equal(0L, site.Sql("select user_Auditing from sylatec_user where user_id=@p0", id));
     }
 
@@ -71,7 +57,7 @@ public class AdminMemberTests(Site site)
         var (a, b, c) = (AddMember(prefix + "a"), AddMember(prefix + "b"), AddMember(prefix + "c"));
         var browser = site.Admin();
         SearchMembers(browser, prefix);
-        (string, object) Check(string who) => (RowCheckbox(browser, prefix + who), "on");
+        (string, object) Check(string who) => (browser.RowCheckbox(prefix + who), "on");
         browser.Click("/admin/admin_user.aspx", "lBtnMove", Check("a"), Check("b"), ("dropTitile2", "已审"));
         browser.Click("/admin/admin_user.aspx", "Linkbutton1", Check("a"), Check("b"), ("dropTitile5", "锁定"));
         Assert.Equal(2, site.Count("select count(*) from sylatec_user where user_id in (@p0,@p1) and user_Auditing=1 and user_ingear=1", a, b));
@@ -144,13 +130,13 @@ public class AdminMemberTests(Site site)
         {
             Assert.NotNull(id);
             Assert.Contains(">10.9.8.7</a>", html);
-            html = browser.Click("/admin/admin_ip.aspx", RowTarget(browser, ">10.9.8.7<", "lbtnUpdate"));
+            html = browser.Click("/admin/admin_ip.aspx", browser.RowTarget(">10.9.8.7<", "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Matches("name=\"Text4\"[^>]*value=\"7\"", html);
             browser.Post("/admin/admin_ip.aspx", ("Text1", "127"), ("Text2", "0"), ("Text3", "0"), ("Text4", "1"), ("Button1", "确认修改"));
             Assert.Equal("127.0.0.1", site.Sql("select restrict_ip from sylatec_restrict where restrict_id=@p0", id));
             Assert.Contains("您的IP地址被列入黑名单", site.Browser().Get("/"));
-            html = browser.Click("/admin/admin_ip.aspx", "lBtnDel", (RowCheckbox(browser, ">127.0.0.1<"), "on"));
+            html = browser.Click("/admin/admin_ip.aspx", "lBtnDel", (browser.RowCheckbox(">127.0.0.1<"), "on"));
             Assert.Equal(0, site.Count("select count(*) from sylatec_restrict where restrict_id=@p0", id));
             Assert.DoesNotContain(">127.0.0.1<", html);
             var visitor = site.Visitor();
@@ -198,21 +184,21 @@ public class AdminMemberTests(Site site)
         Assert.Contains("alert('添加广告信息成功')", html);
         var id = site.Sql("select advert_id from sylatec_advert where advert_explain=@p0 and advert_top=2 and advert_star_stop=2 and advert_content='<img src=\"/ad.gif\">'", explain);
         Assert.NotNull(id);
-        html = browser.Click("/admin/admin_ad.aspx", RowTarget(browser, explain, "lbtnUpdate"));
+        html = browser.Click("/admin/admin_ad.aspx", browser.RowTarget(explain, "lbtnUpdate"));
         Assert.Contains("value=\"修改广告\"", html);
         Assert.Contains("value=\"" + explain + "\"", html);
         var quoted = "<a href='http://ad.example/'>ad</a>";
         html = browser.Post("/admin/admin_ad.aspx", ("DropDownList1", "1"), ("Text1", explain + "x"), ("TEXTAREA1", quoted), ("btnUpdate", "修改广告"));
         Assert.Contains("alert('修改广告信息成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_advert where advert_id=@p0 and advert_top=1 and advert_explain=@p1", id, explain + "x"));
-        browser.Click("/admin/admin_ad.aspx", RowTarget(browser, explain + "x", "lbtnUpdate"));
+        browser.Click("/admin/admin_ad.aspx", browser.RowTarget(explain + "x", "lbtnUpdate"));
         var box = Regex.Match(browser.Html, "<textarea[^>]*name=\"TEXTAREA1\"[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value;
         Assert.Equal(quoted, System.Net.WebUtility.HtmlDecode(box));
         site.Sql("update sylatec_advert set advert_star_stop=1 where advert_id=@p0", id);
         var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", explain);
         Assert.Contains(quoted, site.Visitor().Get("/article_read.aspx?id=" + article + "&class_id=0"));
         site.Sql("delete from sylatec_article where a_id=@p0", article);
-        html = browser.Click("/admin/admin_ad.aspx", "lBtnDel", (RowCheckbox(browser, explain + "x"), "on"));
+        html = browser.Click("/admin/admin_ad.aspx", "lBtnDel", (browser.RowCheckbox(explain + "x"), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_advert where advert_id=@p0", id));
         Assert.DoesNotContain(">" + explain, html);
     }
@@ -228,9 +214,9 @@ public class AdminMemberTests(Site site)
                 ids.Add(site.Sql("insert into sylatec_advert (advert_top, advert_explain, advert_content, advert_star_stop) values (@p0, @p1, @p2, 2); select last_insert_rowid()", top, prefix + who, "<i>" + prefix + who + "</i>"));
             var browser = site.Admin();
             browser.Get("/admin/admin_ad.aspx");
-            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "c", "lbtnFettle"));
-            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "a", "lbtnFettle"));
-            var html = browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", browser.RowTarget(prefix + "c", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", browser.RowTarget(prefix + "a", "lbtnFettle"));
+            var html = browser.Click("/admin/admin_ad.aspx", browser.RowTarget(prefix + "b", "lbtnFettle"));
             Assert.Equal([2L, 1L, 1L], ids.Select(id => (long)site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", id)));
             var article = site.Count("insert into sylatec_article (a_topic, a_text) values (@p0, 'text'); select last_insert_rowid()", prefix);
             var visitor = site.Visitor();
@@ -239,7 +225,7 @@ public class AdminMemberTests(Site site)
             Assert.Contains("<i>" + prefix + "b</i>", front);
             Assert.DoesNotContain("<i>" + prefix + "a</i>", front);
             Assert.Contains("/admin/images/qy_ico.gif' border=\"0\" alt='启用'", html);
-            browser.Click("/admin/admin_ad.aspx", RowTarget(browser, prefix + "b", "lbtnFettle"));
+            browser.Click("/admin/admin_ad.aspx", browser.RowTarget(prefix + "b", "lbtnFettle"));
             Assert.Equal(2L, site.Sql("select advert_star_stop from sylatec_advert where advert_id=@p0", ids[1]));
         }
         finally { foreach (var id in ids) site.Sql("delete from sylatec_advert where advert_id=@p0", id); }

@@ -177,6 +177,13 @@ public sealed class Browser
     public string Row(string text) =>
         Regex.Matches(Html, "<tr[ >](?:(?!</tr>).)*</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(text)).Value;
 
+    // The __doPostBack target of the link named `control` in the table row that shows `text`.
+    public string RowTarget(string text, string control) =>
+        Regex.Match(Row(text), "__doPostBack\\(&#39;([^&]*" + control + ")&#39;").Groups[1].Value;
+
+    // The name of the checkbox in the table row that shows `text`.
+    public string RowCheckbox(string text) => Regex.Match(Row(text), "type=\"checkbox\" name=\"([^\"]+)\"").Groups[1].Value;
+
     // Fills in the captcha from the CheckCode cookie that the captcha image sets.
     public string Captcha()
     {
