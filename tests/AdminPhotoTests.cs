@@ -32,11 +32,11 @@ public class AdminPhotoTests(Site site)
     long AddAlbum(string topic, long classId = 0) =>
         (long)site.Sql("insert into sylatec_photo_log (photolog_topic, photolog_type_id) values (@p0, @p1); select last_insert_rowid()", topic, classId);
 
-    // A photo row of the album with its two files written under /files/uploadfiles/test/.
+    // A photo row of the album with its two files, as an upload in January 2020 would have named and stored them.
     (long id, string max, string min) AddPhoto(long album)
     {
-        var name = Unique("p") + ".png";
-        var (max, min) = ("/files/uploadfiles/test/max/" + name, "/files/uploadfiles/test/min/" + name);
+        var name = "202001" + Random.Shared.Next(10000000, 100000000) + ".png";
+        var (max, min) = ("/files/uploadfiles/2020-01/max/" + name, "/files/uploadfiles/2020-01/min/" + name);
         foreach (var url in new[] { max, min })
         {
             Directory.CreateDirectory(Path.GetDirectoryName(site.Root + url));
@@ -198,6 +198,21 @@ public class AdminPhotoTests(Site site)
         Assert.Contains("alert('修改照片记录成功!')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0 and photolog_topic=@p1 and photolog_type_id=@p2 and photolog_isfufei=0 and photolog_show_hide=1 and photolog_ishide=1 and photolog_ispassword=@p3 and addtime='2025-01-02 03:04:05'", album, newTitle, newId, Md5("old")));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where fileid in (@p0,@p1) and logid=@p2 and file_title=@p3", photo.id, added, album, newTitle));
+    }
+
+    [Fact]
+    public void UploadListShowsEarlierPhotosFromTheirOwnMonth()
+    {
+        var album = AddAlbum(Unique("旧月"));
+        var earlier = AddPhoto(album);
+        var path = "/admin/Photo_update.aspx?a_id=" + album;
+        var browser = site.Admin();
+        browser.Get(path);
+        var html = browser.Upload(path, "Fileupdate", "btnUpload", "more.png", Png);
+        var sources = Regex.Matches(html, "<img src='([^']+)'").Select(m => m.Groups[1].Value).ToList();
+        Assert.Equal(2, sources.Count);
+        Assert.Contains(earlier.min, sources);
+        Assert.All(sources, src => Assert.NotNull(site.Served(src)));
     }
 
     [Fact]

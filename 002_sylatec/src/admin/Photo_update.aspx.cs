@@ -293,7 +293,7 @@ namespace sylatec.admin
             for (int i = 0; i < colCounti; i++)
             {
                 imageurl = arrayfilename[i].ToString();
-                imageurlmin = "/files/uploadfiles/"+thetimes+"/min/" + imageurl;
+                imageurlmin = "/files/uploadfiles/" + imageurl.Substring(0, 4) + "-" + imageurl.Substring(4, 2) + "/min/" + imageurl;
 
                 //整体效果HTML代码显示
                 imageupfile.InnerHtml += "<div class='filepic'>";
