@@ -114,9 +114,11 @@ public class AdminLoginTests(Site site)
     [Fact]
     public void AdminPagesSendStrangersToLogin()
     {
+        foreach (var login in new[] { null, "1" }) // no cookie, or the seeded admin's id set by hand
         foreach (var page in new[] { "default.aspx", "include/menu.aspx", "main.aspx", "Management.aspx", "admin_password.aspx", "admin_reg.aspx" })
         {
             var browser = site.Browser();
+            if (login != null) browser.SetCookie("login", login);
             browser.Get("/admin/" + page);
             Assert.EndsWith("/admin/admin_login.aspx", browser.Location);
             Assert.Equal(HttpStatusCode.OK, browser.Status);

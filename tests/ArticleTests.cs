@@ -144,6 +144,7 @@ public class ArticleTests(Site site)
         var html = browser.Post("/article.aspx", ("txtmesspwd", "wrong"), ("txtmessid", id.ToString()));
         Assert.DoesNotContain($"article_read.aspx?id={id}&", html);
         Assert.Null(browser.Cookie("acticleid"));
+        browser.SetCookie("acticleid", id.ToString());
         html = browser.Get($"/article_read.aspx?id={id}");
         Assert.EndsWith("/article.aspx", browser.Location);
         Assert.DoesNotContain("text of " + topic, html);

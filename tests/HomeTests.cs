@@ -57,6 +57,9 @@ public class HomeTests(Site site)
             Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
             Assert.Contains("您的IP地址被列入黑名单", html);
             Assert.Null(browser.Cookie("StateOpenClose"));
+            browser.SetCookie("StateOpenClose", "open");
+            browser.Get("/fileplay.aspx");
+            Assert.EndsWith("/default.aspx", browser.Location);
         }
         finally { site.Sql("delete from sylatec_restrict"); }
     }

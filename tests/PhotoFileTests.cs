@@ -270,7 +270,15 @@ public class PhotoFileTests(Site site)
             Assert.Contains("游客回复功能已经关闭", html);
             Assert.Equal(0L, site.Count("select count(*) from sylatec_photo_review where photo_id=@p0", album));
 
-            browser.SetCookie("loginname", "member");
+            var member = Unique("m");
+            site.Sql("insert into sylatec_user (user_name, user_pwd, user_Auditing, user_ingear) values (@p0, @p1, 1, 0)", member, Md5("pw"));
+            browser.SetCookie("loginname", member); // a member's name set by hand is no login
+            browser.Get($"/photo_read.aspx?id={album}");
+            html = browser.Post($"/photo_read.aspx?id={album}", ("username", "会员"), ("content", "来过"), ("ifguest", "1"), ("txtYanzhenMa", browser.Captcha()), ("BtnFaBiao", "发表评论"));
+            Assert.Contains("游客回复功能已经关闭", html);
+
+            browser.Get("/login.aspx");
+            browser.Post("/login.aspx", ("actions", "1"), ("userName", member), ("userPwd", "pw"));
             browser.Get($"/photo_read.aspx?id={album}");
             html = browser.Post($"/photo_read.aspx?id={album}", ("username", "会员"), ("content", "来过"), ("ifguest", "1"), ("txtYanzhenMa", browser.Captcha()), ("BtnFaBiao", "发表评论"));
             Assert.Contains("评论已成功发表", html);

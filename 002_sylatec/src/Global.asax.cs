@@ -47,6 +47,14 @@ namespace sylatec
 
 		}
 
+		protected void Application_AcquireRequestState(Object sender, EventArgs e)
+		{
+			//登录、网站状态和访问密码的 cookie 只在与本会话记下的值相同时有效
+			foreach(string name in new string[]{"login","loginname","acticleid","photoid","StateOpenClose"})
+				if(Request.Cookies[name]!=null && (Context.Session==null || Request.Cookies[name].Value!=(string)Session[name]))
+					Request.Cookies.Remove(name);
+		}
+
 		protected void Application_Error(Object sender, EventArgs e)
 		{
 

@@ -37,12 +37,14 @@ namespace sylatec
                    // The cookie has no expiry, so it lasts only for the browser session, and
                    // fileplay sends visitors back here once it is gone.
                    Response.Cookies.Add(cookie);
+                   Session["StateOpenClose"]=cookie.Value;
                    Response.Redirect(strsite_url+"close.aspx?info=" + Server.UrlEncode(Server.HtmlEncode(sqldate.Tables[0].Rows[0]["web_state_content"].ToString())));//关闭url 并且挎带参数 等待等待下一个被请求的页面获取对比
                }
                else if (sqldate.Tables[0].Rows[0]["web_state"].ToString() == "0")
                {
                    cookie.Value = "open";
                    Response.Cookies.Add(cookie);
+                   Session["StateOpenClose"]=cookie.Value;
                    // An empty customize_url falls back to main.aspx. The custom value is appended
                    // to strsite_url unchanged, so it must be a path relative to the site URL.
                    if (sqldate.Tables[0].Rows[0]["customize_url"].ToString().Length > 0) //如果设置了自定义首页

@@ -97,6 +97,7 @@ namespace sylatec
                             HttpCookie mycookie = new HttpCookie("acticleid");
                             mycookie.Value = strArticleID;
                             Response.Cookies.Add(mycookie);
+                            Session["acticleid"]=mycookie.Value;
                         }
 
 

@@ -188,6 +188,7 @@ namespace sylatec
                                     HttpCookie loginCookie = new HttpCookie("loginname");
                                     loginCookie.Value = username.ToString();
                                     Response.Cookies.Add(loginCookie);
+                                Session["loginname"]=loginCookie.Value;
                                     Response.Redirect(strsite_url + "welcome.aspx");
                                 }
                                 else
@@ -211,6 +212,7 @@ namespace sylatec
                                 HttpCookie loginCookie = new HttpCookie("loginname");
                                 loginCookie.Value = username.ToString();
                                 Response.Cookies.Add(loginCookie);
+                                Session["loginname"]=loginCookie.Value;
                                 Response.Redirect(strsite_url+"welcome.aspx");
                             }
                         }else

@@ -93,6 +93,7 @@ namespace sylatec
                             HttpCookie cookie = new HttpCookie("photoid");
                             cookie.Value = strArticleID;
                             Response.Cookies.Add(cookie);
+                            Session["photoid"]=cookie.Value;
 
                         }
                     }

@@ -342,6 +342,7 @@ namespace sylatec
 					if (accdb.ExceExecuteNonQuery(sql))
 					{
 						Response.Cookies["loginname"].Value=userName;
+						Session["loginname"]=userName;
 						Response.Write("<script>alert('修改用户信息成功!');window.location.href='/welcome.aspx'</script>");
 					}
 					else

@@ -33,6 +33,7 @@ namespace sylatec.admin
 				myCookie.Expires = DateTime.Now.AddDays(-1);
 				myCookie.Values.Clear();
 				Response.Cookies.Set(myCookie);
+				Session.Remove("login");
 				Response.Redirect("Article_Post.aspx");
 			}
 		}
@@ -131,6 +132,7 @@ namespace sylatec.admin
 								//获得ID
 								myCookie.Value = Server.HtmlEncode(admin_id.ToString());
 								Response.Cookies.Add(myCookie);
+								Session["login"]=myCookie.Value;
 								Response.Redirect("default.aspx");
 							}
 						}
@@ -181,6 +183,7 @@ namespace sylatec.admin
 								//获得ID
 								myCookie.Value = Server.HtmlEncode(admin_id.ToString());
 								Response.Cookies.Add(myCookie);
+								Session["login"]=myCookie.Value;
 								Response.Redirect("default.aspx");
 							}
 						}
