@@ -368,5 +368,9 @@ public class AdminArticleTests(Site site)
             browser.Get("/admin/" + page + ".aspx");
             Assert.EndsWith("/admin/admin_login.aspx", browser.Location);
         }
+        browser = site.Browser();
+        browser.SetCookie("login", "x");
+        browser.Get("/admin/Article_Post.aspx");
+        Assert.EndsWith("/admin/admin_login.aspx", browser.Location);
     }
 }
