@@ -84,6 +84,9 @@ public class ShopTests(Site site)
 
         html = browser.Post("/shopping_vehicle.aspx", ("strcount", "4,5,"));
         Assert.Equal("9/30", Total(html));
+        // A count below one is not taken, and an update posted to a product's address adds nothing.
+        html = browser.Post("/shopping_vehicle.aspx?shop_id=" + ink, ("strcount", "-4,5,"));
+        Assert.Equal("9/30", Total(html));
 
         html = browser.Post("/shopping_vehicle.aspx", ("shopid", ink.ToString()), ("intcount", "1"));
         Assert.Equal("5/14", Total(html));
@@ -106,10 +109,10 @@ public class ShopTests(Site site)
         Assert.Contains("id=TextNumber name=TextNumber", html);
         Assert.Contains("function OKSub()", html);
         html = browser.Post("/shopping_information.aspx", ("select_num1", "1"), ("Textusername", "买家O4"), ("Textaddress", "长安街1号"),
-            ("TextNumber", "100081"), ("TextTel", "010-1234"), ("SelectPayMoneny", "2"), ("SelectCendreder", "3"), ("TEXTAREA1", "请尽快"));
+            ("TextNumber", "010081"), ("TextTel", "010-1234"), ("SelectPayMoneny", "2"), ("SelectCendreder", "3"), ("TEXTAREA1", "请尽快"));
         Assert.Contains("alert('保存定单信息成功!');window.location.href='/shopping.aspx';", html);
 
-        var order = (long)site.Sql("select oder_id from sylatec_order where oder_name='买家O4' and oder_address='长安街1号' and oder_code='100081' and oder_phone='010-1234' and oder_pay_mode=2 and oder_collect_mode=3 and oder_state='等待处理' and oder_remark='请尽快' and oder_addtime is not null");
+        var order = (long)site.Sql("select oder_id from sylatec_order where oder_name='买家O4' and oder_address='长安街1号' and oder_code='010081' and oder_phone='010-1234' and oder_pay_mode=2 and oder_collect_mode=3 and oder_state='等待处理' and oder_remark='请尽快' and oder_addtime is not null");
         Assert.Equal(1, site.Count("select count(*) from sylatec_order_shop where or_shop_id=@p0 and or_shopname='台灯O4' and or_shopprice=99.5 and or_shopunit='盏' and or_shopsum=2", order));
         Assert.Equal("0/0", Total(browser.Get("/shopping_vehicle.aspx")));
     }

@@ -157,6 +157,7 @@ namespace DataBaseAccess
           }
           catch  (OleDbException e) 
           {
+              acctconnection.Close();
               MessageBox(e.Message.ToString());
           }
           return sqlDr ; 

@@ -204,7 +204,7 @@ namespace sylatec
 					return;
 				}
 				else
-					code=idcoder.ToString();
+					code=Request["TextNumber"].Trim();
 			}
 			catch(Exception)
 			{
@@ -229,7 +229,7 @@ namespace sylatec
 						{							
 							for(int tempi=0;tempi<=myCartTable.Rows.Count-1;tempi++)
 							{								
-								int oder_id=accdb.ExceExecuteScalar("select Max(oder_id) from sylatec_order");
+								int oder_id=accdb.ExceExecuteScalar("select Max(oder_id) from sylatec_order where oder_number='"+number+"' and oder_name='"+username+"'");
 
 								int shopid=Convert.ToInt32(myCartTable.Rows[tempi]["shop_id"].ToString());		
 								string shop_name=myCartTable.Rows[tempi]["shop_name"].ToString().Replace("'","''");

@@ -43,11 +43,13 @@ public class shopping_vehicle : System.Web.UI.Page
                   shopid = Convert.ToInt32(Request.Form["shopid"].ToString());
                   intcount = Convert.ToInt32(Request.Form["intcount"].ToString());
                   update(shopid, intcount);
+                  shop_id = 0;
               }
               if (Request.Form["strcount"] != null && Request.Form["strcount"].ToString().Length != 0)
               {
                   strcount = Request.Form["strcount"].ToString().Split(',');
                   updateFor(strcount);
+                  shop_id = 0;
               }
               ResponseHTML();
           }
@@ -305,7 +307,7 @@ public class shopping_vehicle : System.Web.UI.Page
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
                 {
-                    if (Convert.ToInt32(dt.Rows[i][0].ToString()) == shopid)
+                    if (Convert.ToInt32(dt.Rows[i][0].ToString()) == shopid && intcounttemp > 0)
                         dt.Rows[i][4] = intcounttemp;
                 }
             }
@@ -323,7 +325,8 @@ public class shopping_vehicle : System.Web.UI.Page
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
                 {
-                    dt.Rows[i][4] = Convert.ToInt32(strCountTemp[i]);
+                    if (Convert.ToInt32(strCountTemp[i]) > 0)
+                        dt.Rows[i][4] = Convert.ToInt32(strCountTemp[i]);
 
                 }
             }

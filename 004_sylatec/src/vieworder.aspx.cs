@@ -25,7 +25,7 @@ namespace sylatec
 		public string strCopyright="";
 		public string strsite_url="";
 
-		static ArrayList zhj;
+		ArrayList zhj;
 		private string username;
 
 		private void Page_Load(object sender, System.EventArgs e)
