@@ -259,14 +259,14 @@ public class AdminArticleTests(Site site)
     [Fact]
     public void AdminListsFiltersAndDeletesAttachments()
     {
-        var (extA, extB) = ("." + Unique("a"), "." + Unique("b"));
+        var (extA, extB) = ("." + Unique("a"), "." + Unique("b'"));
         var article = AddArticle(Unique("附件文"));
         var (fileA, fileB) = (AddAttachment(article, extA), AddAttachment(article, extB));
         var idA = (long)site.Sql("select fileid from sylatec_upfile where file_path=@p0", fileA);
         var browser = site.Admin();
         var html = browser.Get("/admin/Article_Annex.aspx");
         Assert.Contains("onclick=\"btnAup('" + extA + "')\"", html);
-        Assert.Contains("onclick=\"btnAup('" + extB + "')\"", html);
+        Assert.Contains("onclick=\"btnAup('" + extB.Replace("'", "\\u0027") + "')\"", html);
 
         html = browser.Post("/admin/Article_Annex.aspx", ("actions", "4"), ("selectid", extA));
         Assert.Contains("href='" + fileA + "'", html);
@@ -280,6 +280,16 @@ public class AdminArticleTests(Site site)
         Assert.False(File.Exists(site.Root + fileA));
         Assert.True(File.Exists(site.Root + fileB));
         Assert.DoesNotContain("btnAup('" + extA + "')", html);
+
+        var extC = "." + Unique("c");
+        site.Sql("with recursive n(i) as (select 1 union all select i+1 from n where i<41) insert into sylatec_upfile (file_name, file_path, file_ext, Isphoto, logid) select 'c', '/c', @p0, 0, @p1 from n", extC, article);
+        browser.Post("/admin/Article_Annex.aspx", ("actions", "4"), ("selectid", extC));
+        site.Admin().Get("/admin/Article_Annex.aspx");
+        browser.Click("/admin/Article_Annex.aspx", "DropDownList1", ("DropDownList1", "2"));
+        html = browser.Click("/admin/Article_Annex.aspx", "lbnNextPage");
+        Assert.Contains("<span id=\"lblCurrentPage\">3</span>", html);
+        Assert.Single(Regex.Matches(html, "name='checkbox_log'"));
+        site.Sql("delete from sylatec_upfile where file_ext=@p0", extC);
     }
 
     // The placard widget (test_biaoqian.aspx) is another issue's page: checked here on the database and the served file.

@@ -164,11 +164,11 @@ namespace sylatec.admin
         #endregion
 
         #region 公用
-        private static string sqlcount;
-        private static string sqlSelect;
-        private static string imagefileMax;
-        private static string imagefileMin;
-        private static int logid;
+        private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"] = value; } }
+        private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"] = value; } }
+        private string imagefileMax;
+        private string imagefileMin;
+        private int logid;
         private bool delete_imagefile(string Max, string Min)
         {
             bool result = false;
@@ -222,7 +222,7 @@ namespace sylatec.admin
                 for (int i = 0; i < ds.Tables["sylatec_upfile"].Rows.Count; i++)
                 {
                     value = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
-                    this.types.InnerHtml += "| <a href='#' class='color' onclick=\"btnAup('" + value + "')\" runat='server'>" + value + "</a> ";
+                    this.types.InnerHtml += "| <a href='#' class='color' onclick=\"btnAup('" + Server.HtmlEncode(HttpUtility.JavaScriptStringEncode(value)) + "')\" runat='server'>" + Server.HtmlEncode(value) + "</a> ";
                 }
                 this.types.InnerHtml += "</td>";
                 this.types.InnerHtml += "</tr>";
@@ -382,7 +382,7 @@ namespace sylatec.admin
                     this.contents.InnerHtml += "<TR>";
                     this.contents.InnerHtml += "<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='2' height='70px'>";
                     this.contents.InnerHtml += "<DIV class='fileimg'>";
-                    this.contents.InnerHtml += "<A title='" + ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString() + "' href='" + ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString() + "' target=_blank>" + images.ToString() + "</A>";
+                    this.contents.InnerHtml += "<A title='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()) + "' href='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()) + "' target=_blank>" + images.ToString() + "</A>";
                     this.contents.InnerHtml += "</DIV>";
                     this.contents.InnerHtml += "</TD>";
                     this.contents.InnerHtml += "</TR>";
@@ -460,6 +460,8 @@ namespace sylatec.admin
         public void Page_SelectIndexChanged(Object sender, EventArgs e)
         {
             CurrentPage = this.DropDownList1.SelectedIndex;
+            PageCount = (int)this.ViewState["PageCount"];
+            this.ViewState["PageIndex"] = CurrentPage;
             BindDataList(sqlSelect);
         }
         #endregion
