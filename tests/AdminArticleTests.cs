@@ -100,6 +100,7 @@ public class AdminArticleTests(Site site)
         Assert.NotEqual("", url);
         Assert.Equal(Gif, site.Served(url));
         var file = (long)site.Sql("select fileid from sylatec_upfile where file_path=@p0 and file_ext='.GIF' and Isphoto=0 and logid=0", url);
+        site.Admin().Get("/admin/Article_Post.aspx");
 
         html = browser.Post("/admin/Article_Post.aspx", ("chkEncrypt", "on"), ("__EVENTTARGET", "chkEncrypt"));
         Assert.Contains("name=\"txtpwd\"", html);
@@ -341,14 +342,20 @@ public class AdminArticleTests(Site site)
     }
 
     [Fact]
-    public void UploadWithoutAFileIsRefused()
+    public void UploadWithoutAFileOrOfAServerPageIsRefused()
     {
         var browser = site.Admin();
         browser.Get("/admin/Article_Post.aspx");
         var before = site.Count("select count(*) from sylatec_upfile");
         var html = browser.Post("/admin/Article_Post.aspx", ("Button1", "上传"));
         Assert.Contains("alert('请选择上传的文件')", html);
+        foreach (var page in new[] { "/admin/Article_Post.aspx", "/admin/Article_update.aspx?a_id=" + AddArticle(Unique("传")) })
+        {
+            browser.Get(page);
+            Assert.Contains("alert('不能上传该类型的文件')", browser.Upload(page, "m_file", "Button1", "page.aspx", Encoding.UTF8.GetBytes("页")));
+        }
         Assert.Equal(before, site.Count("select count(*) from sylatec_upfile"));
+        Assert.Empty(Directory.GetFiles(site.Root + "/files", "*.aspx", SearchOption.AllDirectories));
     }
 
     [Fact]
@@ -361,6 +368,7 @@ public class AdminArticleTests(Site site)
         var path = "/admin/Article_update.aspx?a_id=" + id;
         var html = browser.Get(path);
         Assert.Contains("name=\"txtpwd\"", html);
+        site.Admin().Get("/admin/Article_update.aspx?a_id=" + AddArticle(Unique("他文")));
         html = browser.Post(path, ("txtTime", "明天"), ("btnOK", "发表"));
         Assert.Contains("alert('请输入正确的日期格式')", html);
 

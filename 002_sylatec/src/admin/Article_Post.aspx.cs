@@ -37,13 +37,13 @@ namespace sylatec.admin
 
         DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
 
-  static string fileExtension=""; 
-  static string filename=""; 
-  static string serverPath=""; 
-  static int int_admin; 
-  static int size=0; 
+  string fileExtension=""; 
+  string filename=""; 
+  string serverPath=""; 
+  int int_admin; 
+  int size=0; 
 
-  static System.Collections.ArrayList arrayfileMaxfile_id;
+  System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"]=value; } }
 
         private void Page_Load(object sender, System.EventArgs e)
         {
@@ -53,7 +53,7 @@ namespace sylatec.admin
                 HttpCookie mycookies = Request.Cookies["login"];
                 try
                 {
-                    int_admin = access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id=" + System.Convert.ToInt32(Server.HtmlDecode(mycookies.Value.ToString())));
+                    int_admin = access.ExceExecuteScalar("select admin_id from sylatec_admin_login where admin_id=" + System.Convert.ToInt32(Server.HtmlDecode(mycookies.Value.ToString())));
                     if (int_admin > 0)
                     {
                         Message.Text = "";
@@ -358,6 +358,11 @@ namespace sylatec.admin
                     string time_image_now = DateTime.Now.ToString("yyyyMMddHHmmss"); //目前时间用来做新文件名称 
 
                     fileExtension = Path.GetExtension(Up.ClientFullPathName); //获取上传文件后缀名 
+                    if (!Check_FileType(fileExtension) && Array.IndexOf(a_AnnexExt, fileExtension.ToLower()) < 0)
+                    {
+                        Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
+                        return;
+                    }
                     filename = time_image_now + fileExtension;
 
                     //文件路径 
@@ -431,6 +436,8 @@ namespace sylatec.admin
         #endregion
 
         #region 是否为image
+        //图片之外允许上传的附件类型
+        private static readonly string[] a_AnnexExt = { ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".ppt", ".pptx", ".xsl", ".psd", ".rar", ".zip", ".arj", ".sit", ".mp3", ".wma", ".rm", ".ram", ".wmv", ".avi", ".mpg", ".media", ".swf" };
         private bool Check_FileType(string upfile)
         {
             int pos = upfile.LastIndexOf(".");

@@ -26,7 +26,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Button btnOK;
 		protected System.Web.UI.WebControls.Button btnDraft;
 		protected System.Web.UI.WebControls.TextBox x11;
-		private static int a_id; 
+		private int a_id { get { return Convert.ToInt32(ViewState["a_id"]); } set { ViewState["a_id"]=value; } }
 		protected System.Web.UI.WebControls.TextBox txtpwd;
 		protected System.Web.UI.WebControls.Label lblpwd;
 		protected System.Web.UI.HtmlControls.HtmlInputFile m_file;
@@ -34,7 +34,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Label Message;
 		protected System.Web.UI.WebControls.TextBox txtTime;
 		private DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
-		private static ArrayList  arrayfileMaxfile_id;
+		private ArrayList  arrayfileMaxfile_id;
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			if(Request.Cookies["login"] != null)
@@ -360,10 +360,10 @@ namespace sylatec.admin
 			}
 		}
 
-		private static string serverPath = "";
-		private static  string fileExtension="";//扩展名
-		private static string filename = "";
-		private static int size = 0 ;
+		private string serverPath = "";
+		private  string fileExtension="";//扩展名
+		private string filename = "";
+		private int size = 0 ;
 		
 		private void Button1_Click(object sender, System.EventArgs e)
 		{   
@@ -385,6 +385,11 @@ namespace sylatec.admin
 				//给文件加上新名字
 				string newfile =System.DateTime.Now.ToString("yyyyMMddHHmmss"); 
 				fileExtension = System.IO.Path.GetExtension(file.ClientFullPathName);
+				if(!Check_FileType(fileExtension) && Array.IndexOf(annexkz,fileExtension.ToLower()) < 0)
+				{
+					Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
+					return;
+				}
 				filename = newfile + fileExtension; //新名称+扩展名(不带路径)
 				serverPath="/files/uploadfiles/" + YMpath + "/files/" ;
 						 
@@ -439,6 +444,9 @@ namespace sylatec.admin
 			return path;
 		}
 			
+
+		//图片之外允许上传的附件类型
+		private static readonly string[] annexkz = {".txt",".pdf",".doc",".docx",".xls",".xlsx",".ppt",".pptx",".xsl",".psd",".rar",".zip",".arj",".sit",".mp3",".wma",".rm",".ram",".wmv",".avi",".mpg",".media",".swf"};
 
 		/// <summary>
 		/// 判断文件的属性
