@@ -222,6 +222,10 @@ public class AdminArticleTests(Site site)
         html = browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTiaoJian", "1"), ("dropTitile1", cls), ("Button2", "搜索"));
         Assert.Contains(">甲" + key + "<", html);
         Assert.DoesNotContain(">乙" + key + "<", html);
+        site.Admin().Get("/admin/Article_List.aspx");
+        html = browser.Post("/admin/Article_List.aspx", ("__EVENTTARGET", "LinkFirst"));
+        Assert.Contains(">甲" + key + "<", html);
+        Assert.DoesNotContain(">乙" + key + "<", html);
 
         html = browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTiaoJian", "2"), ("dropTitile1", "未分类"), ("Button2", "搜索"));
         Assert.Contains(">" + bing + "<", html);

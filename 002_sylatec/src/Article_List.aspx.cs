@@ -15,7 +15,7 @@ namespace sylatec
     public class Article_List : System.Web.UI.Page
     {
         protected System.Web.UI.WebControls.DataGrid DataGrid1;
-        private static int countSize = 0;
+        private int countSize { get { return Convert.ToInt32(ViewState["countSize"]); } set { ViewState["countSize"] = value; } }
         private int PageSize, RecordCount, PageCount, CurrentPage;
         protected System.Web.UI.WebControls.Label lblRecordCount;
         protected System.Web.UI.WebControls.LinkButton LinkFirst;
@@ -39,7 +39,7 @@ namespace sylatec
         AccessDataBase access = new AccessDataBase();
         public static int lunsum = 0;
 
-        private static string sqlSelect;
+        private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"] = value; } }
         protected System.Web.UI.WebControls.Label Message;
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
         protected System.Web.UI.WebControls.LinkButton Linkbutton4;
