@@ -317,6 +317,7 @@ public class AdminArticleTests(Site site)
         Assert.Contains("<td>1</td>", browser.Row(">" + title + "<"));
         html = Edit(browser, "/admin/Placard_List.aspx", title);
         Assert.EndsWith("/admin/Placard_update.aspx?pm_id=" + id, browser.Location);
+        site.Admin().Get("/admin/Placard_update.aspx?pm_id=" + site.Sql("insert into sylatec_placard (pm_topic) values ('他'); select last_insert_rowid()"));
         Assert.Contains("value=\"" + title + "\"", html);
         var edited = title + "改";
         html = browser.Post(browser.Location, ("txtTitle", edited), ("x11", "新内容"), ("chZhiding", null), ("btnOK", "修改公告"));

@@ -66,9 +66,11 @@ public class AdminCommentTests(Site site)
         var html = browser.Get("/admin/" + link);
         Assert.Contains("<td>" + name + "</td>", html);
         Assert.Contains("<td>问题 " + name + "</td>", html);
+        site.Admin().Get("/admin/Message_Rep.aspx?luoSum=0&mess_id=" + site.Sql("insert into sylatec_message (user_name, mess_user_ispwd, mess_text, mess_sex) values ('他', 1, '他问', 1); select last_insert_rowid()"));
 
         html = browser.Post("/admin/" + link, ("x", "谢谢 <b>O'Neil</b> "), ("btnHuiFu", "回复"));
         Assert.Contains("alert('留言回复成功')", html);
+        Assert.Contains("<td>问题 " + name + "</td>", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_message where mess_id=@p0 and revert_mess='谢谢 <b>O''Neil</b>' and is_mess=1", id));
         var time = DateTime.Parse((string)site.Sql("select revert_mess_time from sylatec_message where mess_id=@p0", id));
         Assert.InRange(time, DateTime.Now.AddMinutes(-2), DateTime.Now.AddMinutes(2));
@@ -109,6 +111,7 @@ public class AdminCommentTests(Site site)
             browser.Click("/admin/user_comments.aspx", RowControl(browser, prefix + "03", "lbtnUpdate"));
             Assert.EndsWith("/admin/user_comments_mofity.aspx?ar_id=" + ids[3], browser.Location);
             Assert.Contains("value=\"标题3\"", browser.Html);
+            site.Admin().Get("/admin/user_comments_mofity.aspx?ar_id=" + ids[4]);
             html = browser.Post("/admin/user_comments_mofity.aspx?ar_id=" + ids[3], ("txtTitle", "新标题"), ("txtContent", " 改过的 'it' "), ("btnOK", "修改评论"));
             Assert.Contains("alert('修改评论成功')", html);
             Assert.Equal(1, site.Count("select count(*) from sylatec_article_review where ar_id=@p0 and ar_content='改过的 ''it''' and ar_title='标题3'", ids[3]));
@@ -141,6 +144,7 @@ public class AdminCommentTests(Site site)
             browser.Click("/admin/photo_comments.aspx", RowControl(browser, prefix + "04", "lbtnUpdate"));
             Assert.EndsWith("/admin/photo_comments_mofity.aspx?ar_id=" + ids[4], browser.Location);
             Assert.Contains("value=\"图题4\"", browser.Html);
+            site.Admin().Get("/admin/photo_comments_mofity.aspx?ar_id=" + ids[5]);
             html = browser.Post("/admin/photo_comments_mofity.aspx?ar_id=" + ids[4], ("x11", "很 'nice' 的图"), ("btnOK", "修改评论"));
             Assert.Contains("alert('修改评论成功')", html);
             // Apostrophes are dropped, not doubled, on this page.

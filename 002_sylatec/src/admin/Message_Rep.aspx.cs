@@ -11,14 +11,14 @@ namespace sylatec.admin
 	public class Message_Rep : System.Web.UI.Page
 	{
 		private AccessDataBase access=new AccessDataBase();
-		public static string strDateTime="";
-		public static string strContentMess="";
-		public static int luoSum=0;
+		public string strDateTime { get { return (string)ViewState["strDateTime"]; } set { ViewState["strDateTime"]=value; } }
+		public string strContentMess { get { return (string)ViewState["strContentMess"]; } set { ViewState["strContentMess"]=value; } }
+		public int luoSum { get { return Convert.ToInt32(ViewState["luoSum"]); } set { ViewState["luoSum"]=value; } }
 		protected System.Web.UI.WebControls.Button btnHuiFu;
 		protected System.Web.UI.WebControls.TextBox x;
-		private static int mess_id;
+		private int mess_id { get { return Convert.ToInt32(ViewState["mess_id"]); } set { ViewState["mess_id"]=value; } }
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
-		public static string mess_name;
+		public string mess_name { get { return (string)ViewState["mess_name"]; } set { ViewState["mess_name"]=value; } }
 		protected System.Web.UI.WebControls.Label Message;
 		
 

@@ -17,7 +17,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.TextBox txtTitle;
 		protected System.Web.UI.WebControls.Button btnOK;
 		private DataBaseAccess.AccessDataBase access=new DataBaseAccess.AccessDataBase();//引用数据类
-		private static int pm_id;
+		private int pm_id { get { return Convert.ToInt32(ViewState["pm_id"]); } set { ViewState["pm_id"]=value; } }
 		protected System.Web.UI.WebControls.CheckBox chZhiding;
 		protected System.Web.UI.WebControls.TextBox x11;
 		private static string serverPath;

@@ -22,7 +22,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Button btnDraft;
 		protected System.Web.UI.WebControls.Label Message;
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
-		private static int ar_id;
+		private int ar_id { get { return Convert.ToInt32(ViewState["ar_id"]); } set { ViewState["ar_id"]=value; } }
 		DataBaseAccess.AccessDataBase accdb=new DataBaseAccess.AccessDataBase();
 
 		private void Page_Load(object sender, System.EventArgs e)

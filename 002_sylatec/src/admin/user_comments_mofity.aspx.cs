@@ -19,7 +19,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Button btnOK;
 		protected System.Web.UI.WebControls.Button btnDraft;
 		protected System.Web.UI.WebControls.Label Message;
-		private static int ar_id=0; //用户审核id
+		private int ar_id { get { return Convert.ToInt32(ViewState["ar_id"]); } set { ViewState["ar_id"]=value; } } //用户审核id
 		
 
 
