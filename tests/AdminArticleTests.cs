@@ -100,6 +100,7 @@ public class AdminArticleTests(Site site)
         Assert.NotEqual("", url);
         Assert.Equal(Gif, site.Served(url));
         var file = (long)site.Sql("select fileid from sylatec_upfile where file_path=@p0 and file_ext='.GIF' and Isphoto=0 and logid=0", url);
+        site.Admin().Get("/admin/Article_Post.aspx");
 
         html = browser.Post("/admin/Article_Post.aspx", ("chkEncrypt", "on"), ("__EVENTTARGET", "chkEncrypt"));
         Assert.Contains("name=\"txtpwd\"", html);
@@ -221,6 +222,10 @@ public class AdminArticleTests(Site site)
         html = browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTiaoJian", "1"), ("dropTitile1", cls), ("Button2", "搜索"));
         Assert.Contains(">甲" + key + "<", html);
         Assert.DoesNotContain(">乙" + key + "<", html);
+        site.Admin().Get("/admin/Article_List.aspx");
+        html = browser.Post("/admin/Article_List.aspx", ("__EVENTTARGET", "LinkFirst"));
+        Assert.Contains(">甲" + key + "<", html);
+        Assert.DoesNotContain(">乙" + key + "<", html);
 
         html = browser.Post("/admin/Article_List.aspx", ("txtKeyWord", key), ("dropTiaoJian", "2"), ("dropTitile1", "未分类"), ("Button2", "搜索"));
         Assert.Contains(">" + bing + "<", html);
@@ -259,14 +264,14 @@ public class AdminArticleTests(Site site)
     [Fact]
     public void AdminListsFiltersAndDeletesAttachments()
     {
-        var (extA, extB) = ("." + Unique("a"), "." + Unique("b"));
+        var (extA, extB) = ("." + Unique("a"), "." + Unique("b'"));
         var article = AddArticle(Unique("附件文"));
         var (fileA, fileB) = (AddAttachment(article, extA), AddAttachment(article, extB));
         var idA = (long)site.Sql("select fileid from sylatec_upfile where file_path=@p0", fileA);
         var browser = site.Admin();
         var html = browser.Get("/admin/Article_Annex.aspx");
         Assert.Contains("onclick=\"btnAup('" + extA + "')\"", html);
-        Assert.Contains("onclick=\"btnAup('" + extB + "')\"", html);
+        Assert.Contains("onclick=\"btnAup('" + extB.Replace("'", "\\u0027") + "')\"", html);
 
         html = browser.Post("/admin/Article_Annex.aspx", ("actions", "4"), ("selectid", extA));
         Assert.Contains("href='" + fileA + "'", html);
@@ -280,6 +285,16 @@ public class AdminArticleTests(Site site)
         Assert.False(File.Exists(site.Root + fileA));
         Assert.True(File.Exists(site.Root + fileB));
         Assert.DoesNotContain("btnAup('" + extA + "')", html);
+
+        var extC = "." + Unique("c");
+        site.Sql("with recursive n(i) as (select 1 union all select i+1 from n where i<41) insert into sylatec_upfile (file_name, file_path, file_ext, Isphoto, logid) select 'c', '/c', @p0, 0, @p1 from n", extC, article);
+        browser.Post("/admin/Article_Annex.aspx", ("actions", "4"), ("selectid", extC));
+        site.Admin().Get("/admin/Article_Annex.aspx");
+        browser.Click("/admin/Article_Annex.aspx", "DropDownList1", ("DropDownList1", "2"));
+        html = browser.Click("/admin/Article_Annex.aspx", "lbnNextPage");
+        Assert.Contains("<span id=\"lblCurrentPage\">3</span>", html);
+        Assert.Single(Regex.Matches(html, "name='checkbox_log'"));
+        site.Sql("delete from sylatec_upfile where file_ext=@p0", extC);
     }
 
     // The placard widget (test_biaoqian.aspx) is another issue's page: checked here on the database and the served file.
@@ -302,6 +317,7 @@ public class AdminArticleTests(Site site)
         Assert.Contains("<td>1</td>", browser.Row(">" + title + "<"));
         html = Edit(browser, "/admin/Placard_List.aspx", title);
         Assert.EndsWith("/admin/Placard_update.aspx?pm_id=" + id, browser.Location);
+        site.Admin().Get("/admin/Placard_update.aspx?pm_id=" + site.Sql("insert into sylatec_placard (pm_topic) values ('他'); select last_insert_rowid()"));
         Assert.Contains("value=\"" + title + "\"", html);
         var edited = title + "改";
         html = browser.Post(browser.Location, ("txtTitle", edited), ("x11", "新内容"), ("chZhiding", null), ("btnOK", "修改公告"));
@@ -331,14 +347,20 @@ public class AdminArticleTests(Site site)
     }
 
     [Fact]
-    public void UploadWithoutAFileIsRefused()
+    public void UploadWithoutAFileOrOfAServerPageIsRefused()
     {
         var browser = site.Admin();
         browser.Get("/admin/Article_Post.aspx");
         var before = site.Count("select count(*) from sylatec_upfile");
         var html = browser.Post("/admin/Article_Post.aspx", ("Button1", "上传"));
         Assert.Contains("alert('请选择上传的文件')", html);
+        foreach (var page in new[] { "/admin/Article_Post.aspx", "/admin/Article_update.aspx?a_id=" + AddArticle(Unique("传")) })
+        {
+            browser.Get(page);
+            Assert.Contains("alert('不能上传该类型的文件')", browser.Upload(page, "m_file", "Button1", "page.aspx", Encoding.UTF8.GetBytes("页")));
+        }
         Assert.Equal(before, site.Count("select count(*) from sylatec_upfile"));
+        Assert.Empty(Directory.GetFiles(site.Root + "/files", "*.aspx", SearchOption.AllDirectories));
     }
 
     [Fact]
@@ -351,6 +373,7 @@ public class AdminArticleTests(Site site)
         var path = "/admin/Article_update.aspx?a_id=" + id;
         var html = browser.Get(path);
         Assert.Contains("name=\"txtpwd\"", html);
+        site.Admin().Get("/admin/Article_update.aspx?a_id=" + AddArticle(Unique("他文")));
         html = browser.Post(path, ("txtTime", "明天"), ("btnOK", "发表"));
         Assert.Contains("alert('请输入正确的日期格式')", html);
 
