@@ -29,6 +29,7 @@ public class AdminMemberTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">12</span>", html);
         Assert.Contains("<span id=\"lblPageCount\">2</span>", html);
         Assert.Equal(10, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
+        SearchMembers(site.Admin(), Unique("other")); // another admin's search
         html = browser.Click("/admin/admin_user.aspx", "lbnNextPage");
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(2, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
@@ -109,10 +110,13 @@ public class AdminMemberTests(Site site)
     {
         var name = Unique("ed");
         var id = AddMember(name, "keepme");
+        site.Sql("update sylatec_user set user_province='陕西', user_city='Xi''an' where user_id=@p0", id);
         var browser = site.Admin();
         var html = browser.Get("/admin/admin_user_regmodi.aspx?a_id=" + id);
         Assert.Contains("value=\"" + name + "\"", html);
         Assert.DoesNotContain(Md5("keepme"), html);
+        Assert.Contains("initprovcity('陕西','Xi\\u0027an');", html);
+        site.Admin().Get("/admin/admin_user_regmodi.aspx?a_id=" + AddMember(Unique("ed"))); // another admin opens another member
         browser.Post("/admin/admin_user_regmodi.aspx?a_id=" + id, ("textEmail", "changed@example.com"), ("texthomepage", "http://ed.example/"),
             ("province", "上海"), ("city", "浦东"), ("Auditing", "rbnAuditing1"), ("btnok", "保存修改"));
         Assert.EndsWith("/admin/admin_user.aspx", browser.Location);
@@ -126,6 +130,7 @@ public class AdminMemberTests(Site site)
         browser.Get("/admin/admin_ip.aspx");
         var html = browser.Post("/admin/admin_ip.aspx", ("Text1", "10"), ("Text2", "9"), ("Text3", "8"), ("Text4", "7"), ("Button1", "确认添加"));
         var id = site.Sql("select restrict_id from sylatec_restrict where restrict_ip='10.9.8.7'");
+        object other = null;
         try
         {
             Assert.NotNull(id);
@@ -133,6 +138,10 @@ public class AdminMemberTests(Site site)
             html = browser.Click("/admin/admin_ip.aspx", browser.RowTarget(">10.9.8.7<", "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Matches("name=\"Text4\"[^>]*value=\"7\"", html);
+            other = site.Sql("insert into sylatec_restrict (restrict_ip) values ('10.1.2.3'); select last_insert_rowid()");
+            var admin2 = site.Admin(); // another admin opens another IP
+            admin2.Get("/admin/admin_ip.aspx");
+            admin2.Click("/admin/admin_ip.aspx", admin2.RowTarget(">10.1.2.3<", "lbtnUpdate"));
             browser.Post("/admin/admin_ip.aspx", ("Text1", "127"), ("Text2", "0"), ("Text3", "0"), ("Text4", "1"), ("Button1", "确认修改"));
             Assert.Equal("127.0.0.1", site.Sql("select restrict_ip from sylatec_restrict where restrict_id=@p0", id));
             Assert.Contains("您的IP地址被列入黑名单", site.Browser().Get("/"));
@@ -142,7 +151,7 @@ public class AdminMemberTests(Site site)
             var visitor = site.Visitor();
             Assert.EndsWith("/main.aspx", visitor.Location);
         }
-        finally { site.Sql("delete from sylatec_restrict where restrict_id=@p0", id); }
+        finally { site.Sql("delete from sylatec_restrict where restrict_id in (@p0,@p1)", id, other); }
     }
 
     [Fact]
@@ -187,10 +196,15 @@ public class AdminMemberTests(Site site)
         html = browser.Click("/admin/admin_ad.aspx", browser.RowTarget(explain, "lbtnUpdate"));
         Assert.Contains("value=\"修改广告\"", html);
         Assert.Contains("value=\"" + explain + "\"", html);
+        var other = site.Sql("insert into sylatec_advert (advert_top, advert_explain, advert_content) values (2, @p0, 'other'); select last_insert_rowid()", explain + "o");
+        var admin2 = site.Admin(); // another admin opens another advert
+        admin2.Get("/admin/admin_ad.aspx");
+        admin2.Click("/admin/admin_ad.aspx", admin2.RowTarget(explain + "o", "lbtnUpdate"));
         var quoted = "<a href='http://ad.example/'>ad</a>";
         html = browser.Post("/admin/admin_ad.aspx", ("DropDownList1", "1"), ("Text1", explain + "x"), ("TEXTAREA1", quoted), ("btnUpdate", "修改广告"));
         Assert.Contains("alert('修改广告信息成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_advert where advert_id=@p0 and advert_top=1 and advert_explain=@p1", id, explain + "x"));
+        site.Sql("delete from sylatec_advert where advert_id=@p0", other);
         browser.Click("/admin/admin_ad.aspx", browser.RowTarget(explain + "x", "lbtnUpdate"));
         var box = Regex.Match(browser.Html, "<textarea[^>]*name=\"TEXTAREA1\"[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value;
         Assert.Equal(quoted, System.Net.WebUtility.HtmlDecode(box));

@@ -21,7 +21,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.LinkButton lBtnDel;
 		protected System.Web.UI.WebControls.Button btnUpdate;
 		protected System.Web.UI.WebControls.Label Message;
-		static int intadvertidtemp=0;
+		int intadvertidtemp { get { return Convert.ToInt32(ViewState["intadvertidtemp"]); } set { ViewState["intadvertidtemp"]=value; } }
 		DataBaseAccess.AccessDataBase access=new DataBaseAccess.AccessDataBase();  //ACCESS数据库操作类不能删除
 		protected string strimg1="/admin/images/qy_ico.gif";
 		protected string strimg2="/admin/images/tz_ico.gif";

@@ -15,7 +15,7 @@ namespace sylatec.admin
 	{
 		protected System.Web.UI.WebControls.DataGrid DataGrid1;
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
-		static int intRestrict_id=0;
+		int intRestrict_id { get { return Convert.ToInt32(ViewState["intRestrict_id"]); } set { ViewState["intRestrict_id"]=value; } }
 		DataBaseAccess.AccessDataBase access=new DataBaseAccess.AccessDataBase();  //ACCESS数据库操作类不能删除
 
 		#region  定义分页用到的变量

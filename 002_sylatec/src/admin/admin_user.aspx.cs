@@ -35,7 +35,7 @@ namespace sylatec.admin
 		private int RecordCount;
 		private int PageCount;
 		private int CurrentPage;
-		private static string sqlcount;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
 		protected System.Web.UI.WebControls.Button Button1;
 		protected System.Web.UI.WebControls.DropDownList dropTitile2;
 		protected System.Web.UI.WebControls.LinkButton lBtnMove;
@@ -47,7 +47,7 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.DropDownList dropTitile4;
 		protected System.Web.UI.WebControls.DropDownList dropTitile5;
 		protected System.Web.UI.WebControls.DropDownList dropTitile3;
-		private static string sqlSelect;
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
 		DataBaseAccess.AccessDataBase accdb = new DataBaseAccess.AccessDataBase();
 
 		public string ys_ico="/admin/images/ys_ico.gif";

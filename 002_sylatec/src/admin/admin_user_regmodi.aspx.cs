@@ -40,7 +40,7 @@ namespace sylatec.admin
 		protected System.Web.UI.HtmlControls.HtmlInputText textIP;
 		protected System.Web.UI.HtmlControls.HtmlInputText textsum;
 		protected System.Web.UI.WebControls.Button btnok;
-		public static string a_id_temlp;
+		public string a_id_temlp { get { return (string)ViewState["a_id_temlp"]; } set { ViewState["a_id_temlp"]=value; } }
 		public string java_server_call="";
 
 		private void Page_Load(object sender, System.EventArgs e)
@@ -167,7 +167,7 @@ namespace sylatec.admin
 					province.Value=dstemp.Tables[0].Rows[0]["user_province"].ToString();
 					city.Value=dstemp.Tables[0].Rows[0]["user_city"].ToString();
 					//********用于恢复数据********//
-					this.java_server_call="initprovcity('"+dstemp.Tables[0].Rows[0]["user_province"].ToString()+"','"+dstemp.Tables[0].Rows[0]["user_city"].ToString()+"');";
+					this.java_server_call="initprovcity('"+HttpUtility.JavaScriptStringEncode(dstemp.Tables[0].Rows[0]["user_province"].ToString())+"','"+HttpUtility.JavaScriptStringEncode(dstemp.Tables[0].Rows[0]["user_city"].ToString())+"');";
 					//********用于恢复数据********//
 					textaddress.Value=dstemp.Tables[0].Rows[0]["user_address"].ToString();
 					textqq.Value=dstemp.Tables[0].Rows[0]["user_qq"].ToString();
