@@ -197,17 +197,22 @@ public class AdminLoginTests(Site site)
     [Fact]
     public void AdminChangesNicknameAndPassword()
     {
+        site.Sql("insert into sylatec_admin_login (admin_id, admin_user, admin_pwd, nickname) values (2, 'other', 'X', 'other')");
         try
         {
             var admin = site.Admin();
             admin.Get("/admin/admin_password.aspx");
-            var html = admin.Post("/admin/admin_password.aspx", ("textNice", "boss"), ("textPwdYs", "admin"), ("textPwdNew", "n3w-pass"), ("textPwdNewQr", "n3w-pass"), ("btnok", "确定修改"));
+            var html = admin.Post("/admin/admin_password.aspx", ("textNice", "boss"), ("textPwdYs", "admin"), ("textPwdNew", "n3w-pass"), ("textPwdNewQr", "n3w-pas"), ("btnok", "确定修改"));
+            Assert.Contains("两次输入的新密码不一致", html);
+            Assert.Equal(AdminMd5, site.Sql("select admin_pwd from sylatec_admin_login where admin_id=1"));
+            html = admin.Post("/admin/admin_password.aspx", ("textNice", "boss"), ("textPwdYs", "admin"), ("textPwdNew", "n3w-pass"), ("textPwdNewQr", "n3w-pass"), ("btnok", "确定修改"));
             Assert.Contains("修改管理员信息成功", html);
             Assert.Equal("boss", site.Sql("select nickname from sylatec_admin_login where admin_id=1"));
+            Assert.Equal(1, site.Count("select count(*) from sylatec_admin_login where admin_id=2 and admin_pwd='X' and nickname='other'"));
             Assert.Equal("1", Login("n3w-pass").Cookie("login"));
             Assert.Null(Login("admin").Cookie("login"));
         }
-        finally { site.Sql("update sylatec_admin_login set admin_pwd=@p0, nickname='admin' where admin_id=1", AdminMd5); }
+        finally { site.Sql("update sylatec_admin_login set admin_pwd=@p0, nickname='admin' where admin_id=1; delete from sylatec_admin_login where admin_id=2", AdminMd5); }
     }
 
     [Fact]

@@ -97,12 +97,16 @@ namespace sylatec.admin
 			{
 				accdb.MessageBox("新密码不能为空！");
 			}
+			else if(str_admin_pwdnew!=str_admin_pwdnewqr)
+			{
+				this.Page.RegisterStartupScript("Startup","<script>alert('两次输入的新密码不一致!')</script>");
+			}
 			else
 			{
 				str_admin_pwdnew=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdNew.Value.Trim().ToString(),"MD5").ToUpper();
 
 				string str;
-				str="update sylatec_admin_login set nickname='"+str_admin_nice.ToString().Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew.ToString()+"'";
+				str="update sylatec_admin_login set nickname='"+str_admin_nice.ToString().Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew.ToString()+"' where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString()));
 				if(accdb.ExceExecuteNonQuery(str))
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('修改管理员信息成功!')</script>");
