@@ -33,6 +33,7 @@ public class AdminFriendSkinTests(Site site)
         var html = browser.Post("/admin/Circle_Friend.aspx", FriendForm(name, "http://" + name + ".example/"));
         Assert.Contains("alert('添加圈友成功')", html);
         Assert.Contains(">" + name + "<", html);
+        Assert.Contains("alert('圈友姓名不能重复,请重新输入')", browser.Post("/admin/Circle_Friend.aspx", FriendForm(name, "http://" + name + ".example/")));
         Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_name=@p0 and circle_nameboard=@p1 and circle_internate=@p2 and circle_sex=2 and circle_top=1 and circle_popedom=1 and circle_remark='备注' and circle_sort=(select max(circle_sort) from sylatec_circle)",
             name, name + "站", "http://" + name + ".example/"));
         Assert.Contains("http://" + name + ".example/", site.Visitor().Get("/friend.aspx"));
@@ -61,9 +62,13 @@ public class AdminFriendSkinTests(Site site)
         var html = browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(a, "lbtnUpdate"));
         Assert.Contains("value=\"修改圈友\"", html);
         Assert.Contains("value=\"http://a.example/\"", Field(html, "txtInternate"));
+        var other = site.Admin(); // another admin opens b
+        other.Get("/admin/Circle_Friend.aspx");
+        other.Click("/admin/Circle_Friend.aspx", other.RowTarget(b, "lbtnUpdate"));
         html = browser.Post("/admin/Circle_Friend.aspx", ("txtNameboard", "改名站"), ("txtInternate", "http://a2.example/"), ("Button1", "修改圈友"));
         Assert.Contains("alert('修改圈友成功')", html);
         Assert.Equal(1, site.Count("select count(*) from sylatec_circle where circle_id=@p0 and circle_nameboard='改名站' and circle_internate='http://a2.example/'", ida));
+        Assert.Contains("alert('圈友姓名不能重复,请重新输入')", other.Post("/admin/Circle_Friend.aspx", ("txtName", a), ("Button1", "修改圈友")));
         Assert.Contains("改名站", site.Visitor().Get("/friend.aspx"));
 
         var (sa, sb) = (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb));
@@ -74,8 +79,11 @@ public class AdminFriendSkinTests(Site site)
         browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(b, "lbtnDown"));
         Assert.Equal((sa, sb), (Sort("circle", "circle_id", ida), Sort("circle", "circle_id", idb)));
 
+        browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(b, "lbtnUpdate"));
         html = browser.Click("/admin/Circle_Friend.aspx", "lBtnDel", (browser.RowCheckbox(a), "on"));
         Assert.Equal(0, site.Count("select count(*) from sylatec_circle where circle_id=@p0", ida));
+        browser.Post("/admin/Circle_Friend.aspx", ("txtRemark", "b备注"), ("Button1", "修改圈友")); // b moved up by the delete
+        Assert.Equal("b备注", site.Sql("select circle_remark from sylatec_circle where circle_id=@p0", idb));
         Assert.DoesNotContain(">" + a + "<", html);
         Assert.Equal(site.Count("select count(*) from sylatec_circle"), site.Count("select max(circle_sort) from sylatec_circle"));
         Assert.DoesNotContain("http://a2.example/", site.Browser().Get("/show_cf.aspx?t1=1&t2=1000"));

@@ -376,7 +376,7 @@ namespace sylatec.admin
 
                     string strsql = "insert into sylatec_circle(circle_name,circle_nameboard,circle_sex,circle_top,circle_popedom,circle_remark,circle_internate,circle_sort)values('" + circle_name.Replace("'", "''") + "','" + circle_nameboard.Replace("'", "''") + "'," + sex + "," + zhiding + "," + gaoliang + ",'" + circle_remark.Replace("'", "''") + "','" + circle_internate.Replace("'", "''") + "'," + (sumsort = sumsort + 1) + ")";
 
-                    if (access.ExceExecuteNonQuery("select * from sylatec_circle where circle_name")) //查找帐号是否存在
+                    if (access.ExceExecuteScalar("select count(*) from sylatec_circle where circle_name='" + circle_name.Replace("'", "''") + "'") > 0) //查找帐号是否存在
                     {
                         Message.Text = "<script language='javascript'> alert('圈友姓名不能重复,请重新输入');</script>";
                         txtName.Text = "";
@@ -449,9 +449,9 @@ namespace sylatec.admin
                         gaoliang = 0;
 
 
-                    string strsql = "update sylatec_circle set circle_name='" + circle_name.Replace("'", "''") + "',circle_nameboard='" + circle_nameboard.Replace("'", "''") + "',circle_internate='" + circle_internate.Replace("'", "''") + "',circle_remark='" + circle_remark.Replace("'", "''") + "',circle_sex=" + sex + ",circle_top=" + zhiding + ",circle_popedom=" + gaoliang + " where circle_sort=" + static_circle_sort + "";
+                    string strsql = "update sylatec_circle set circle_name='" + circle_name.Replace("'", "''") + "',circle_nameboard='" + circle_nameboard.Replace("'", "''") + "',circle_internate='" + circle_internate.Replace("'", "''") + "',circle_remark='" + circle_remark.Replace("'", "''") + "',circle_sex=" + sex + ",circle_top=" + zhiding + ",circle_popedom=" + gaoliang + " where circle_id=" + static_circle_sort + "";
 
-                    if (access.ExceExecuteNonQuery("select * from sylatec_circle where circle_name")) //查找帐号是否存在
+                    if (access.ExceExecuteScalar("select count(*) from sylatec_circle where circle_name='" + circle_name.Replace("'", "''") + "' and circle_id<>" + static_circle_sort) > 0) //查找帐号是否存在
                     {
                         Message.Text = "<script language='javascript'> alert('圈友姓名不能重复,请重新输入');</script>";
                         txtName.Text = "";
@@ -486,7 +486,7 @@ namespace sylatec.admin
 		#endregion
 		
 
-		private static int static_circle_sort;
+		private int static_circle_sort { get { return Convert.ToInt32(ViewState["static_circle_sort"]); } set { ViewState["static_circle_sort"]=value; } }
 	
 		#region 编辑、上下移动操作
 		private void DataGrid2_ItemCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
@@ -498,6 +498,7 @@ namespace sylatec.admin
 				DataSet mySet=access.ExceExecuteNonQuery(s1,"aa");
 				if(mySet.Tables[0].Rows.Count>0)
 				{
+					static_circle_sort=Convert.ToInt32(mySet.Tables[0].Rows[0]["circle_id"].ToString()); //保存时按圈友编号修改,删除、上下移动会改变排序
 					txtName.Text=mySet.Tables[0].Rows[0]["circle_name"].ToString();		
 					txtNameboard.Text=mySet.Tables[0].Rows[0]["circle_nameboard"].ToString();
 					txtInternate.Text=mySet.Tables[0].Rows[0]["circle_internate"].ToString();
