@@ -210,6 +210,9 @@ public class AdminShopTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">26</span>", html);
         Assert.Contains("<span id=\"lblPageCount\">2</span>", html);
         Assert.Equal(25, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
+        var other = site.Admin();   // another admin searches meanwhile
+        other.Get("/admin/shopping_List.aspx");
+        other.Post("/admin/shopping_List.aspx", ("txtKeyWord", Unique("无")), ("Button2", "搜索"));
         html = browser.Click("/admin/shopping_List.aspx", "lbnNextPage");
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(1, Regex.Matches(html, ">" + prefix + "\\d\\d<").Count);
@@ -277,6 +280,27 @@ public class AdminShopTests(Site site)
         Assert.Contains("value='" + kept.id + "'", html);
     }
 
+    // Picks page 2 from the drop-down `drop`, then goes on with 下一页; then picks the last page, where 下一页 is off.
+    // Gives the page after 下一页.
+    static string PageOnFromDropDown(Browser browser, string path, string drop)
+    {
+        browser.Click(path, drop, (drop, "2"));
+        var html = browser.Click(path, "lbnNextPage");
+        Assert.Contains("<span id=\"lblCurrentPage\">3</span>", html);
+        browser.Click(path, drop, (drop, Regex.Match(html, "<span id=\"lblPageCount\">(\\d+)</span>").Groups[1].Value));
+        Assert.DoesNotContain("__doPostBack(&#39;lbnNextPage", browser.Html);
+        return html;
+    }
+
+    [Fact]
+    public void AdminPagesProductPicturesFromDropDown()
+    {
+        site.Sql("insert into sylatec_upfile (file_name, file_path, preview, file_ext, Isphoto, logid, addtime) with recursive n(i) as (select 1 union all select i+1 from n where i<41) select 'p.png', '/p.png', '/p.png', '.png', 3, -1, '2001-01-01' from n");
+        var browser = site.Admin();
+        browser.Get("/admin/shopping_Annex.aspx");
+        PageOnFromDropDown(browser, "/admin/shopping_Annex.aspx", "DropDownList1");
+    }
+
     long Order(string name, string state) =>
         (long)site.Sql("insert into sylatec_order (oder_number, oder_name, oder_pay_mode, oder_collect_mode, oder_state, oder_code, oder_address, oder_phone, oder_addtime) values (@p0, @p0, 2, 3, @p1, '100081', '长安街1号', '010-1234', '2024-05-06 07:08:09'); select last_insert_rowid()", name, state);
 
@@ -292,11 +316,24 @@ public class AdminShopTests(Site site)
         Assert.Contains("<a href=\"vieworderform.aspx?oder_id=" + id + "\">" + busy + "</a>", html);
         Assert.Contains("<td>网上支付</td><td>EMS</td>", html);
         Assert.DoesNotContain(waiting, html);
+        var other = site.Admin();   // another admin lists other orders meanwhile
+        other.Get("/admin/shopping_orderform.aspx");
+        other.Post("/admin/shopping_orderform.aspx", ("select", "等待处理"), ("btnselect", "查询"));
 
         var list = RowControl(browser, busy, "DropDownList1");
         ClickImage(browser, "/admin/shopping_orderform.aspx", busy, "ImaBtnEdit", (list, "完成配送"));
         Assert.Contains("alert('修改成功!')", browser.Html);
+        Assert.DoesNotContain(waiting, browser.Html);
         Assert.Equal("完成配送", site.Sql("select oder_state from sylatec_order where oder_id=@p0", id));
+    }
+
+    [Fact]
+    public void AdminPagesOrdersFromDropDown()
+    {
+        site.Sql("insert into sylatec_order (oder_number, oder_name, oder_pay_mode, oder_collect_mode, oder_state) with recursive n(i) as (select 1 union all select i+1 from n where i<51) select 'n', 'n', 1, 1, '正在配送' from n");
+        var browser = site.Admin();
+        browser.Get("/admin/shopping_orderform.aspx");
+        Assert.Contains("<td>51</td>", PageOnFromDropDown(browser, "/admin/shopping_orderform.aspx", "dropPage"));
     }
 
     [Fact]

@@ -33,8 +33,8 @@ namespace sylatec
 		private int RecordCount; // Record count
 		private int PageCount;  // Page count
 		private int CurrentPage; 
-		private static int countSize=0;
-		private static string sqlSelect;
+		private int countSize { get { return Convert.ToInt32(ViewState["countSize"]); } set { ViewState["countSize"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
 		private AccessDataBase access=new AccessDataBase();
 
 		protected System.Web.UI.WebControls.LinkButton Linkbutton4;

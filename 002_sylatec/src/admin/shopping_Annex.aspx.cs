@@ -78,7 +78,10 @@ namespace sylatec.admin
 										delete_imagefile(imagefileMax,imagefileMin);
 									}
 								}  
-								if(accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString()).Read())   {} 
+								System.Data.OleDb.OleDbDataReader dr=accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString());
+								bool found=dr.Read();
+								dr.Close();
+								if(found)   {}
 								else 
 								{
 									Page.RegisterStartupScript("Startup","<script>alert('删除文件成功!')</script>");
@@ -405,6 +408,8 @@ namespace sylatec.admin
 		{
 			
 			CurrentPage = DropDownList1.SelectedIndex;
+			PageCount =(int)this.ViewState["PageCount"];
+			this.ViewState["PageIndex"] = CurrentPage;
 			BindDataList(sqlSelect);
 		}
 		#endregion
@@ -413,13 +418,13 @@ namespace sylatec.admin
 		#region 公共变量/增删改查
 		int PageSize;
 		int RecordCount,PageCount ,CurrentPage;
-		private static string sqlcount;
-		private static string sqlSelect;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
 		
-		private static string imagefileMax;//大图
-		private static string imagefileMin;//小图
+		private string imagefileMax;//大图
+		private string imagefileMin;//小图
 
-		private static int logid;//id是否删除成功
+		private int logid;//id是否删除成功
 		protected System.Web.UI.HtmlControls.HtmlGenericControl types;
 		#endregion
 	}

@@ -27,15 +27,15 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Label lblPageSize;
 		protected System.Web.UI.WebControls.DropDownList dropPage;
 		protected System.Web.UI.WebControls.DropDownList select;
-		public static int orderNo=0;
+		public int orderNo=0;
 		AccessDataBase db = new AccessDataBase();
 		DataSet ds=new DataSet();
 		private int PageSize;
 		private int RecordCount;
 		private int PageCount;
 		private int CurrentPage;
-		private static string sqlcount;
-		private static string sqlSelect;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -212,6 +212,7 @@ namespace sylatec.admin
 				case "next":
 					if(CurrentPage<PageCount-1)//lbnNextPage按钮事件  必须当当前位置<pagecount-1 因为PageCount总个数从1开始 而CurentPage是从0开始
 						CurrentPage+=1;
+					orderNo=CurrentPage*PageSize;
 					break;
 				case "prev":
 					if(CurrentPage>0)//lbnPrevPage按钮事件
@@ -237,6 +238,8 @@ namespace sylatec.admin
 		public void Page_SelectIndexChanged(object sender,EventArgs e)
 		{
             CurrentPage = dropPage.SelectedIndex;
+            PageCount = (int)this.ViewState["PageCount"];
+            this.ViewState["PageIndex"] = CurrentPage;
             orderNo = CurrentPage * PageSize;
             BindDatas(sqlSelect);
 		}
