@@ -132,6 +132,7 @@ public class AdminShopTests(Site site)
         var html = browser.Post("/admin/shopping_Post.aspx", ("textname", name), ("m_file", ("red.png", Png)), ("Button1", "上传"));
         var picture = Regex.Match(html, "<a href='(/files/uploadfiles/\\d{4}-\\d\\d/max/\\d{14}\\.png)' target='_blank'><img src='/admin/images/shop_ico.gif'").Groups[1].Value;
         Assert.NotEqual("", picture);
+        site.Admin().Get("/admin/shopping_Post.aspx");   // another admin opens the form meanwhile
 
         html = browser.Post("/admin/shopping_Post.aspx", ("textprice", "12.5"), ("DropDownList1", cls), ("DropDownList2", "台"), ("x", "红色的"), ("ok", "添加商品"));
         Assert.Contains("alert('添加商品信息成功')", html);
@@ -186,6 +187,7 @@ public class AdminShopTests(Site site)
         Assert.Contains("value=\"" + name + "\"", browser.Html);
         Assert.Contains("<option selected=\"selected\" value=\"个\">", browser.Html);
         Assert.Contains("<option selected=\"selected\" value=\"未分类\">", browser.Html);
+        site.Admin().Get("/admin/shopping_update.aspx?shop_id=" + Product(Unique("别")));   // another admin opens another product
 
         var path = "/admin/shopping_update.aspx?shop_id=" + id;
         var html = browser.Post(path, ("m_file", ("blue.png", Png)), ("submit", "上传"));

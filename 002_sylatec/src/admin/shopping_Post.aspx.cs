@@ -30,14 +30,14 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.TextBox x;
 		protected System.Web.UI.WebControls.Label Message;
 		AccessDataBase db=new AccessDataBase();
-		private static string fileExtension;
-		private static string fileYuanShiName;
-		private static string fileSmallName;
-		private static string serverYuanShiPath;
+		private string fileExtension;
+		private string fileYuanShiName;
+		private string fileSmallName;
+		private string serverYuanShiPath;
 		protected System.Web.UI.WebControls.ImageButton ImageButton1;
-		private static string serverSmallPath;//生存缩略图路径
-		private static int size=0;
-		private static System.Collections.ArrayList arrayfileMaxfile_id;
+		private string serverSmallPath;//生存缩略图路径
+		private int size=0;
+		private System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"]=value; } }
 		public string imgeurlY;//原始图片路径
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 

@@ -12,27 +12,27 @@ namespace sylatec.admin
 	public class shopping_update :  System.Web.UI.Page
 	{
 		#region 一起SDK文件上传变量
-		static string fileExtension="";
+		string fileExtension="";
 		/// <summary>
 		/// 原始图片名称
 		/// </summary>
-		static string fileYuanShiName="";
+		string fileYuanShiName="";
 		/// <summary>
 		/// 小图片名称
 		/// </summary>
-		static string fileSmallName="";
+		string fileSmallName="";
 		/// <summary>
 		/// 原始图片的数据库存储路径
 		/// </summary>
-		static string serverYuanShiPath="";
+		string serverYuanShiPath="";
 		/// <summary>
 		/// 小图片的数据库存储路径
 		/// </summary>
-		static string serverSmallPath="";
+		string serverSmallPath="";
 		/// <summary>
 		/// 文件大小
 		/// </summary>
-		static int size=0;
+		int size=0;
 		#endregion
 
 		protected System.Web.UI.WebControls.Label Message;
@@ -57,7 +57,7 @@ namespace sylatec.admin
 
 		protected System.Web.UI.HtmlControls.HtmlInputFile m_file;
 		protected System.Web.UI.WebControls.TextBox x; 
-		static int shopidtemp;
+		int shopidtemp { get { return Convert.ToInt32(ViewState["shopidtemp"]); } set { ViewState["shopidtemp"]=value; } }
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 		protected System.Web.UI.WebControls.TextBox txtTime;
 
@@ -147,6 +147,7 @@ namespace sylatec.admin
 				x.Text=thisReader["shop_text"].ToString();
 				this.txtTime.Text = thisReader["shop_addtime"].ToString();
 			}
+			thisReader.Close();
 		}
 
 		

@@ -100,6 +100,7 @@ namespace sylatec.admin
 				//差地址
 				strAddress=dr["oder_address"].ToString();
 			}
+			dr.Close();
 
 			//绑定商品购物清单
 			OleDbDataReader dr1=access.DataReader(shop_sql);
@@ -118,6 +119,7 @@ namespace sylatec.admin
 					"</tr>";
 				countsum=countsum+float.Parse(dr1["or_shopprice"].ToString())*Convert.ToInt32(dr1["or_shopsum"].ToString());
 			}
+			dr1.Close();
 		}
 	}
 }
