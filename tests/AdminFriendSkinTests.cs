@@ -131,13 +131,15 @@ public class AdminFriendSkinTests(Site site)
     [Fact]
     public void AdminAddsFriendProductFoundInFriendsShopXml()
     {
-        var (friend, product) = (Unique("fs"), Unique("商品"));
+        var (friend, product, other) = (Unique("fs"), Unique("商品"), Unique("fsb"));
         var id = AddFriend(friend, site.Url);
+        AddFriend(other, site.Url);
         var old = WriteShopXml((product, 12.5, "台"));
         try
         {
             var browser = site.Admin();
             Assert.DoesNotContain("disabled", Field(PickFriend(browser, friend), "txtShopName"));
+            PickFriend(site.Admin(), other);   // another admin picks another friend meanwhile
             var html = browser.Post("/admin/friend_shopping.aspx", ("txtShopName", product), ("txtShopAddress", "http://shop.example/" + product), ("Button1", "确认添加"));
             Assert.Contains("alert('添加圈友商品成功')", html);
             Assert.Contains(">" + product + "<", html);
@@ -185,6 +187,9 @@ public class AdminFriendSkinTests(Site site)
             var html = browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(p1, "lbtnUpdate"));
             Assert.Contains("value=\"确认修改\"", html);
             Assert.Contains("value=\"" + p1 + "\"", Field(html, "txtShopName"));
+            var otherAdmin = site.Admin();   // another admin opens another product meanwhile
+            otherAdmin.Get("/admin/friend_shopping.aspx");
+            otherAdmin.Click("/admin/friend_shopping.aspx", otherAdmin.RowTarget(p2, "lbtnUpdate"));
             browser.Post("/admin/friend_shopping.aspx", ("txtShopName", p3), ("txtShopAddress", "http://shop.example/3"), ("Button1", "确认修改"));
             Assert.Equal(1, site.Count("select count(*) from sylatec_circle_shopping where circle_shopping_id=@p0 and circle_shopping_name=@p1 and circle_shopping_price=33 and circle_shopping_unit='箱' and circle_shopping_internate='http://shop.example/3'", id1, p3));
 
@@ -199,8 +204,31 @@ public class AdminFriendSkinTests(Site site)
             Assert.DoesNotContain(p2, html);
             Assert.Equal(site.Count("select count(*) from sylatec_circle_shopping"), site.Count("select max(circle_shopping_sort) from sylatec_circle_shopping"));
             Assert.DoesNotContain(p2, site.Visitor().Get("/friend.aspx"));
+
+            var p4 = Unique("品四");   // a friend whose shop.xml is not there
+            AddFriendProduct(AddFriend(Unique("fsn"), site.Url + "/none"), p4);
+            browser.Get("/admin/friend_shopping.aspx");
+            browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(p4, "lbtnUpdate"));
+            html = browser.Post("/admin/friend_shopping.aspx", ("txtShopName", p4), ("txtShopAddress", "http://shop.example/4"), ("Button1", "确认修改"));
+            Assert.Contains("alert('圈友网址错误,请确认圈友的网址是否填写正确')", html);
         }
         finally { RestoreShopXml(old); }
+    }
+
+    [Fact]
+    public void FriendProductMovedOnLastPageStaysThere()
+    {
+        var (id, name) = (AddFriend(Unique("fsp"), site.Url), Unique("品末"));
+        try
+        {
+            for (int i = 0; i < 26; i++) AddFriendProduct(id, name + i);
+            var browser = site.Admin();
+            browser.Get("/admin/friend_shopping.aspx");
+            browser.Click("/admin/friend_shopping.aspx", "Linklast");
+            var html = browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(name + "25", "lbtnUp"));
+            Assert.Contains("<span id=\"lblCurrentPage\">" + Regex.Match(html, "<span id=\"lblPageCount\">(\\d+)</span>").Groups[1].Value + "</span>", html);
+        }
+        finally { site.Sql("delete from sylatec_circle_shopping where circle_id=@p0", id); }
     }
 
     // ---- skins ----

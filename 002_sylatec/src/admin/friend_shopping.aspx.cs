@@ -32,9 +32,9 @@ namespace sylatec.admin
 		private int RecordCount;//页面总记录数
 		private int PageCount;    //总页数
         private int CurrentPage;  //页面索引
-		private static int     static_circle_shopping_sort=0;
-		private static string  static_circle_internate;
-		private static int     static_circle_id;
+		private int     static_circle_shopping_sort { get { return Convert.ToInt32(ViewState["static_circle_shopping_sort"]); } set { ViewState["static_circle_shopping_sort"]=value; } }
+		private string  static_circle_internate { get { return (string)ViewState["static_circle_internate"]; } set { ViewState["static_circle_internate"]=value; } }
+		private int     static_circle_id { get { return Convert.ToInt32(ViewState["static_circle_id"]); } set { ViewState["static_circle_id"]=value; } }
 		protected System.Web.UI.WebControls.Button Button1;
 		protected System.Web.UI.WebControls.Label Message;
 		protected System.Web.UI.WebControls.LinkButton Linkbutton4;
@@ -290,6 +290,8 @@ namespace sylatec.admin
 					access.OleDbCommand(s2);//设置当前记录为上一条记录的值
 					access.OleDbCommand(s3);//设置上一条记录的排序号为当前记录的顺序号
 
+					CurrentPage=(int)ViewState["PageIndex"];
+					PageCount=(int)ViewState["PageCount"];
 					BindDataList();
 				}
 			}
@@ -303,6 +305,8 @@ namespace sylatec.admin
  				access.OleDbCommand(s2);//设置当前记录为下一条记录的值
 				access.OleDbCommand(s3);//设置下一条记录的排序号为当前记录的顺序号
 
+				CurrentPage=(int)ViewState["PageIndex"];
+				PageCount=(int)ViewState["PageCount"];
 				BindDataList();
 			}
 		}	
@@ -422,8 +426,16 @@ namespace sylatec.admin
 				DataSet dss=new DataSet();
 				XmlReaderSettings settings=new XmlReaderSettings();
 				settings.DtdProcessing=DtdProcessing.Ignore;
-				using(XmlReader reader=XmlReader.Create(circleTran,settings))
-					dss.ReadXml(reader);  //获取购物URL
+				try
+				{
+					using(XmlReader reader=XmlReader.Create(circleTran,settings))
+						dss.ReadXml(reader);  //获取购物URL
+				}
+				catch(Exception)
+				{
+					Page.RegisterStartupScript("","<script>alert('圈友网址错误,请确认圈友的网址是否填写正确')</script>");
+					return;
+				}
 				int errorNum=0;
 				for(int i=0;i<dss.Tables[0].Rows.Count;i++)      
 				{
@@ -451,6 +463,8 @@ namespace sylatec.admin
 					dropQuanyuan.SelectedIndex=0;
 					Button1.Text="确认添加";
 				}					
+				CurrentPage=(int)ViewState["PageIndex"];
+				PageCount=(int)ViewState["PageCount"];
 				BindDataList();
 			}
             
