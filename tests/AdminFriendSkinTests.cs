@@ -216,19 +216,23 @@ public class AdminFriendSkinTests(Site site)
     }
 
     [Fact]
-    public void FriendProductMovedOnLastPageStaysThere()
+    public void FriendProductMovedOrSavedOnLastPageStaysThere()
     {
         var (id, name) = (AddFriend(Unique("fsp"), site.Url), Unique("品末"));
+        var old = WriteShopXml((name + "25", 1, "个"));
         try
         {
             for (int i = 0; i < 26; i++) AddFriendProduct(id, name + i);
             var browser = site.Admin();
             browser.Get("/admin/friend_shopping.aspx");
-            browser.Click("/admin/friend_shopping.aspx", "Linklast");
-            var html = browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(name + "25", "lbtnUp"));
-            Assert.Contains("<span id=\"lblCurrentPage\">" + Regex.Match(html, "<span id=\"lblPageCount\">(\\d+)</span>").Groups[1].Value + "</span>", html);
+            var last = "<span id=\"lblCurrentPage\">" + Regex.Match(browser.Click("/admin/friend_shopping.aspx", "Linklast"), "<span id=\"lblPageCount\">(\\d+)</span>").Groups[1].Value + "</span>";
+            browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(name + "25", "lbtnUpdate"));
+            var html = browser.Post("/admin/friend_shopping.aspx", ("txtShopAddress", "http://shop.example/25"), ("Button1", "确认修改"));
+            Assert.Contains(">http://shop.example/25<", html);
+            Assert.Contains(last, html);
+            Assert.Contains(last, browser.Click("/admin/friend_shopping.aspx", browser.RowTarget(name + "25", "lbtnUp")));
         }
-        finally { site.Sql("delete from sylatec_circle_shopping where circle_id=@p0", id); }
+        finally { site.Sql("delete from sylatec_circle_shopping where circle_id=@p0", id); RestoreShopXml(old); }
     }
 
     // ---- skins ----
