@@ -97,13 +97,14 @@ public class AdminFileTests(Site site)
         var className = Unique("上传类");
         var classId = FileClass(className);
         var title = Unique("下载");
-        var browser = site.Admin();
+        var (browser, adminId) = AdminPhotoTests.OtherAdmin(site);
         browser.Get("/admin/Files_Post.aspx");
         Assert.Contains("enctype=\"multipart/form-data\"", browser.Html);
         var html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("readme.txt", "plain text")), ("btnUpload", "上传"));
         Assert.Contains("readme.txt----文件上传成功!", html);
         html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("manual.docx", "docx bytes")), ("btnUpload", "继续上传"));
         Assert.Contains("manual.docx----文件上传成功!", html);
+        site.Admin().Get("/admin/Files_Post.aspx");
 
         html = browser.Click("/admin/Files_Post.aspx", "Checkbox3", ("Checkbox3", "on"));
         Assert.Contains("id=\"txtpwd\"", html);
@@ -113,7 +114,7 @@ public class AdminFileTests(Site site)
 
         var id = site.Count("select fileslog_id from sylatec_files_log where fileslog_topic=@p0", title);
         Assert.Equal(classId, site.Count("select fileslog_type_id from sylatec_files_log where fileslog_id=@p0", id));
-        Assert.Equal("1/1/0", site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide from sylatec_files_log where fileslog_id=@p0", id));
+        Assert.Equal("1/1/0/" + adminId, site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||file_author_id from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(Md5("secret"), site.Sql("select fileslog_ispassword from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", id, title));
         var docx = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.docx'", id);
@@ -157,6 +158,9 @@ public class AdminFileTests(Site site)
         Assert.Contains("----已上传成功文件!", html);
         Assert.DoesNotContain(articleName, html);
         Assert.Contains("<option selected=\"selected\" value=\"未选择\">", html);
+        var other = Entry(Unique("他题"));
+        var otherFile = Attachment(other, Unique("o") + ".txt", ".txt");
+        site.Admin().Get("/admin/files_update.aspx?a_id=" + other);
 
         html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("extra.gz", "gzip bytes")), ("btnUpload", "上传"));
         Assert.Contains("extra.gz----文件上传成功!", html);
@@ -168,6 +172,7 @@ public class AdminFileTests(Site site)
             site.Sql("select fileslog_topic||'/'||fileslog_type_id||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||addtime from sylatec_files_log where fileslog_id=@p0", entry));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", entry, title));
         Assert.NotEqual(title, site.Sql("select file_title from sylatec_upfile where fileid=@p0", article));
+        Assert.Equal(other, site.Count("select logid from sylatec_upfile where fileid=@p0", otherFile));
         var gz = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.gz'", entry);
         Assert.Equal("gzip bytes", site.Browser().Get(gz));
     }
@@ -209,6 +214,7 @@ public class AdminFileTests(Site site)
         Assert.Contains("<a href='/files/uploadfiles/t14/" + file + "' class='link' target='_blank'>(1)" + file + "</a>", html);
         Assert.DoesNotContain(prefix + "-11<", html);
 
+        site.Admin().Get("/admin/files_List.aspx");
         html = browser.Click("/admin/files_List.aspx", "DropDownList1", ("DropDownList1", "2"));
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Contains(prefix + "-11<", html);
@@ -277,9 +283,10 @@ public class AdminFileTests(Site site)
     [Fact]
     public void AdminListsAndDeletesOrphanUploads()
     {
-        var name = Unique("orphan") + ".rar";
+        var stem = Unique("orphan");
+        var (name, keptName) = (stem + ".rar", Unique("kept") + ".rar");
         var orphan = Attachment(0, name, ".rar");
-        var kept = Attachment(0, Unique("kept") + ".rar", ".rar");
+        var kept = Attachment(0, keptName, ".rar");
         var path = Disk("/files/uploadfiles/t14/" + name);
         var browser = site.Admin();
         var html = browser.Get("/admin/Files_ListAdd.aspx");
@@ -287,9 +294,13 @@ public class AdminFileTests(Site site)
         Assert.Contains("<A title='" + name + "' href='/files/uploadfiles/t14/" + name + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
         Assert.Contains("<input type='checkbox' name='checkbox_log' value='" + orphan + "'>", html);
 
+        var other = site.Admin();
+        other.Get("/admin/Files_ListAdd.aspx");
+        other.Post("/admin/Files_ListAdd.aspx", ("actions", "4"), ("selectid", ".none"));
         html = browser.Post("/admin/Files_ListAdd.aspx", ("actions", "2"), ("selectid", orphan.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
-        Assert.DoesNotContain(name, html);
+        Assert.DoesNotContain(stem, html);
+        Assert.Contains(keptName, html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where fileid=@p0", orphan));
         Assert.False(File.Exists(path));
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where fileid=@p0", kept));
@@ -311,9 +322,11 @@ public class AdminFileTests(Site site)
         Assert.Contains("value='" + match + "'", html);
         Assert.DoesNotContain("value='" + other + "'", html);
 
+        site.Admin().Get("/admin/FilesAll_Annex.aspx");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", match));
         html = browser.Post("/admin/FilesAll_Annex.aspx", ("actions", "2"), ("selectid", match.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
+        Assert.DoesNotContain("value='" + other + "'", html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where fileid=@p0", match));
         Assert.False(File.Exists(path));
         Assert.Equal(1, site.Count("select count(*) from sylatec_files_log where fileslog_id=@p0", entry));

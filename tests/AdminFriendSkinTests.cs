@@ -275,6 +275,9 @@ public class AdminFriendSkinTests(Site site)
         var html = browser.Post("/admin/template_add.aspx", ("m_file", ("preview.gif", Gif)), ("Button2", "上传"));
         var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.gif)'").Groups[1].Value;
         Assert.NotEqual("", yuan);
+        var other = site.Admin();
+        other.Get("/admin/template_add.aspx");
+        other.Post("/admin/template_add.aspx", SkinForm(Unique("skinother"), "$copyright$", "$copyright$"));
         html = browser.Post("/admin/template_add.aspx", SkinForm(name, "<div class='main'>主</div>$copyright$", "<div>副</div>$copyright$"));
         Assert.Contains("alert('保存模板成功')", html);
         var pic = yuan.Replace("/max/", "/min/");
@@ -320,6 +323,7 @@ public class AdminFriendSkinTests(Site site)
         var html = browser.Get("/admin/template_update.aspx?idtemp=" + id);
         Assert.Contains("value=\"" + name + "\"", Field(html, "TextBox1"));
         Assert.Contains("it&#39;s", html);
+        site.Admin().Get("/admin/template_update.aspx?idtemp=" + AddSkin(Unique("skinother"), "$copyright$"));
         html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("m_file", ("new.png", Gif)), ("Button2", "上传"));
         var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.png)'").Groups[1].Value;
         Assert.NotEqual("", yuan);

@@ -54,6 +54,17 @@ public class AdminPhotoTests(Site site)
         return browser.Post("/admin/Photo_Subject.aspx", (name + ".x", "5"), (name + ".y", "5"));
     }
 
+    // A browser logged in as a second admin made for the test, whose id is not the seeded admin's 1.
+    public static (Browser, long) OtherAdmin(Site site)
+    {
+        var user = Unique("admin");
+        var id = (long)site.Sql("insert into sylatec_admin_login (admin_user, admin_pwd, nickname) values (@p0, @p1, @p0); select last_insert_rowid()", user, Md5("pw"));
+        var browser = site.Browser();
+        browser.Get("/admin/admin_login.aspx");
+        browser.Post("/admin/admin_login.aspx", ("txtUserName", user), ("txtUserPwd", "pw"), ("txtCheckCode", browser.Captcha()), ("Button1", "登录"));
+        return (browser, id);
+    }
+
     long Sort(long classId) => (long)site.Sql("select class_id_sort from sylatec_photo_class where class_id=@p0", classId);
 
     [Fact]
@@ -120,7 +131,7 @@ public class AdminPhotoTests(Site site)
     {
         var (className, title) = (Unique("旅行"), Unique("相册"));
         var classId = AddClass(className);
-        var browser = site.Admin();
+        var (browser, adminId) = OtherAdmin(site);
         browser.Get("/admin/Photo_Post.aspx");
         var html = browser.Upload("/admin/Photo_Post.aspx", "Fileupdate", "btnUpload", "beach.png", Png);
         Assert.Contains("value=\"继续上传\"", html);
@@ -135,13 +146,14 @@ public class AdminPhotoTests(Site site)
         var (width, height) = JpegSize(thumb);
         Assert.True(width <= 80 && height <= 60 && (width == 80 || height == 60), width + "x" + height);
 
+        site.Admin().Get("/admin/Photo_Post.aspx");
         browser.Post("/admin/Photo_Post.aspx", ("Checkbox3", "on"), ("__EVENTTARGET", "Checkbox3"), ("__EVENTARGUMENT", ""));
         Assert.Contains("name=\"txtpwd\"", browser.Html);
         html = browser.Post("/admin/Photo_Post.aspx", ("textfield", title), ("dropTitile1", className), ("CheckBox1", "on"), ("Checkbox2", "on"),
             ("Checkbox3", "on"), ("txtpwd", "secret"), ("__EVENTTARGET", ""), ("ok", "保存"));
         Assert.Contains("alert('保存照片记录成功!')", html);
         var album = (long)site.Sql("select photolog_id from sylatec_photo_log where photolog_topic=@p0", title);
-        Assert.Equal(1, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0 and photolog_type_id=@p1 and photolog_isfufei=1 and photolog_show_hide=1 and photolog_ishide=1 and photolog_ispassword=@p2", album, classId, Md5("secret")));
+        Assert.Equal(1, site.Count("select count(*) from sylatec_photo_log where photolog_id=@p0 and photolog_type_id=@p1 and photolog_isfufei=1 and photolog_show_hide=1 and photolog_ishide=1 and photolog_ispassword=@p2 and photo_author_id=@p3", album, classId, Md5("secret"), adminId));
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where fileid=@p0 and logid=@p1 and file_title=@p2", fileId, album, title));
         var visitor = site.Visitor();
         Assert.Contains(title, visitor.Get("/photo.aspx?view=1&type=" + classId));
@@ -189,6 +201,9 @@ public class AdminPhotoTests(Site site)
         Assert.Contains("name=\"txtpwd\"", html);
         var time = Regex.Match(html, "value=\"([^\"]+)\" name=\"txtTime\"").Groups[1].Value;
         Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), DateTime.Parse(time, System.Globalization.CultureInfo.InvariantCulture));
+        var other = AddAlbum(Unique("他册"));
+        AddPhoto(other);
+        site.Admin().Get("/admin/Photo_update.aspx?a_id=" + other);
 
         html = browser.Upload(path, "Fileupdate", "btnUpload", "more.png", Png);
         var added = (long)site.Sql("select max(fileid) from sylatec_upfile where Isphoto=1");
@@ -256,6 +271,7 @@ public class AdminPhotoTests(Site site)
         Assert.Contains("<span id=\"lblPageCount\">2</span>", html);
         Assert.Equal(10, Regex.Matches(html, "【" + className + "】").Count);
         Assert.Contains("(1张)", html);
+        Search(site.Admin(), "所有相册", Unique("无"));
         html = browser.Post("/admin/Photo_List.aspx", ("__EVENTTARGET", "lbnNextPage"), ("__EVENTARGUMENT", ""));
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(2, Regex.Matches(html, "【" + className + "】").Count);

@@ -29,11 +29,11 @@ namespace sylatec.admin
 		int RecordCount;
 		int PageCount;//总页数
 		int CurrentPage;//当前页面
-		static string sqlcount;
-		static string sqlSelect;
-		static string imagefileMax;
-		static string imagefileMin;
-		static int logid;
+		string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
+		string imagefileMax;
+		string imagefileMin;
+		int logid;
 private void Page_Load(object sender, System.EventArgs e)
 {
 		if(Request.Cookies["login"]!=null)

@@ -39,9 +39,9 @@ namespace sylatec.admin
 		private	int	PageCount;
 		private	int	CurrentPage;
 		//SQL 语句
-		private static string sqlcount;
-		private static string sqlSelect;
-		private static int logids;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
+		private int logids;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 		
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;

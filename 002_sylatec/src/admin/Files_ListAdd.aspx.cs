@@ -47,13 +47,13 @@ namespace sylatec.admin
 		private int CurrentPage; //current page  
 
 
-		private static string sqlcount; //count sql
-		private static string sqlSelect; //select sql
-		private static string imagefileMax;
-		private static string imagefileMin;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"] = value; } } //count sql
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"] = value; } } //select sql
+		private string imagefileMax;
+		private string imagefileMin;
 
 
-		private static int logid;
+		private int logid;
 
 		#endregion
 

@@ -38,12 +38,12 @@ namespace sylatec.admin
 		protected System.Web.UI.HtmlControls.HtmlGenericControl imageupfile;
 		
 		
-        static int int_admin;
-        static System.Collections.ArrayList arrayfilename;
-        static System.Collections.ArrayList arraysize;
-		static System.Collections.ArrayList arrayfileExtension;
-		static System.Collections.ArrayList arrayfileMaxfile_id;
-        static System.Collections.ArrayList arrayfileYname;				
+        int int_admin;
+        System.Collections.ArrayList arrayfilename { get { return (System.Collections.ArrayList)ViewState["arrayfilename"]; } set { ViewState["arrayfilename"]=value; } }
+        System.Collections.ArrayList arraysize { get { return (System.Collections.ArrayList)ViewState["arraysize"]; } set { ViewState["arraysize"]=value; } }
+		System.Collections.ArrayList arrayfileExtension { get { return (System.Collections.ArrayList)ViewState["arrayfileExtension"]; } set { ViewState["arrayfileExtension"]=value; } }
+		System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"]=value; } }
+        System.Collections.ArrayList arrayfileYname { get { return (System.Collections.ArrayList)ViewState["arrayfileYname"]; } set { ViewState["arrayfileYname"]=value; } }				
         string ServerFilePath;
 
 		protected System.Web.UI.WebControls.TextBox txtpwd;
@@ -57,8 +57,8 @@ namespace sylatec.admin
             {
                 HttpCookie cookie = Request.Cookies["login"];
                 string sql = "select count(*) from sylatec_admin_login where admin_id=" + Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString())) + "";
-                int_admin = accdb.ExceExecuteScalar(sql);
-                if (int_admin > 0)
+                int_admin = Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString()));
+                if (accdb.ExceExecuteScalar(sql) > 0)
                 {
 
 

@@ -27,11 +27,11 @@ namespace sylatec.admin
         protected System.Web.UI.WebControls.DropDownList dropTitile1;
         protected System.Web.UI.HtmlControls.HtmlInputFile Fileupdate;
         protected System.Web.UI.HtmlControls.HtmlGenericControl imageupfile;
-        private static System.Collections.ArrayList arrayfilename;
-        private static System.Collections.ArrayList arraysize;
-        private static System.Collections.ArrayList arrayfileExtension;
-        private static System.Collections.ArrayList arrayfileMaxfile_id;
-        private static System.Collections.ArrayList arrayfileYname;
+        private System.Collections.ArrayList arrayfilename { get { return (System.Collections.ArrayList)ViewState["arrayfilename"]; } set { ViewState["arrayfilename"] = value; } }
+        private System.Collections.ArrayList arraysize { get { return (System.Collections.ArrayList)ViewState["arraysize"]; } set { ViewState["arraysize"] = value; } }
+        private System.Collections.ArrayList arrayfileExtension { get { return (System.Collections.ArrayList)ViewState["arrayfileExtension"]; } set { ViewState["arrayfileExtension"] = value; } }
+        private System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"] = value; } }
+        private System.Collections.ArrayList arrayfileYname { get { return (System.Collections.ArrayList)ViewState["arrayfileYname"]; } set { ViewState["arrayfileYname"] = value; } }
         private string ServerFilePath;
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
         protected System.Web.UI.WebControls.TextBox txtTime;

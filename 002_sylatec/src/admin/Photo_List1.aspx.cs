@@ -19,11 +19,11 @@ namespace sylatec.admin
 		private int RecordCount;
 		private int PageCount;
 		private int CurrentPage;
-		private static string sqlcount;
-		private static string sqlSelect;
-		private static int logids;
-		private static string imagefileMax;
-		private static string imagefileMin;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
+		private int logids;
+		private string imagefileMax;
+		private string imagefileMin;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 		protected System.Web.UI.WebControls.Label lblRecordCount;
 		protected System.Web.UI.WebControls.LinkButton LinkFirst;

@@ -30,16 +30,16 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.TextBox txtpwd;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl imageupfile;
 		protected System.Web.UI.HtmlControls.HtmlInputFile Fileupdate;
-		private static System.Collections.ArrayList arrayfilename; //保存照片的名称
-		private static System.Collections.ArrayList arraysize; //保存照片的大小
-		private static System.Collections.ArrayList arrayfileExtension; //保存照片的类型
-		private static System.Collections.ArrayList arrayfileMaxfile_id;  //保存照片的id
+		private System.Collections.ArrayList arrayfilename { get { return (System.Collections.ArrayList)ViewState["arrayfilename"]; } set { ViewState["arrayfilename"]=value; } } //保存照片的名称
+		private System.Collections.ArrayList arraysize { get { return (System.Collections.ArrayList)ViewState["arraysize"]; } set { ViewState["arraysize"]=value; } } //保存照片的大小
+		private System.Collections.ArrayList arrayfileExtension { get { return (System.Collections.ArrayList)ViewState["arrayfileExtension"]; } set { ViewState["arrayfileExtension"]=value; } } //保存照片的类型
+		private System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"]=value; } }  //保存照片的id
 
 		private string ServerFilePath;
 		private string ServersmallFilePath; //小图片的路径
 		private string fileName;
 		
-		private static int int_admin;
+		private int int_admin;
 
 		private AccessDataBase accdb = new AccessDataBase();
 		public int isworter = 1;
@@ -52,9 +52,9 @@ namespace sylatec.admin
 				HttpCookie mycookie=Request.Cookies["login"];
 				int_admin=Convert.ToInt32(Server.HtmlDecode(mycookie.Value.ToString()));	
 				string exists_admin="select count(*) from sylatec_admin_login where admin_id="+int_admin+"";
-				int_admin=accdb.ExceExecuteScalar(exists_admin);
+				int count_admin=accdb.ExceExecuteScalar(exists_admin);
 
-				if(int_admin > 0)
+				if(count_admin > 0)
 				{
 					if(!Page.IsPostBack)
 					{

@@ -25,10 +25,10 @@ namespace sylatec.admin
         protected TextBox txtpwd;
         protected Label lblPwd;
         private DataBaseAccess.AccessDataBase accdb = new DataBaseAccess.AccessDataBase();
-        static private System.Collections.ArrayList arrayfilename;
-        static private System.Collections.ArrayList arraysize;
-        static private System.Collections.ArrayList arrayfileExtension;
-        static private System.Collections.ArrayList arrayfileMaxfile_id;
+        private System.Collections.ArrayList arrayfilename { get { return (System.Collections.ArrayList)ViewState["arrayfilename"]; } set { ViewState["arrayfilename"] = value; } }
+        private System.Collections.ArrayList arraysize { get { return (System.Collections.ArrayList)ViewState["arraysize"]; } set { ViewState["arraysize"] = value; } }
+        private System.Collections.ArrayList arrayfileExtension { get { return (System.Collections.ArrayList)ViewState["arrayfileExtension"]; } set { ViewState["arrayfileExtension"] = value; } }
+        private System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"] = value; } }
         private string ServerFilePath;
         private string ServersmallFilePath;
         private string fileName;//上传文件在客户端的完整路径名

@@ -33,11 +33,11 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Label Message;
 		private DataBaseAccess.AccessDataBase accdb = new DataBaseAccess.AccessDataBase();
 		public string imgeurlY;
-		static string fileExtension="";
-		static string fileYuanShiName="";
-		static string fileSmallName="";
-		static string serverYuanShiPath="";
-		static string serverSmallPath="";
+		string fileExtension="";
+		string fileYuanShiName { get { return (string)ViewState["fileYuanShiName"]; } set { ViewState["fileYuanShiName"]=value; } }
+		string fileSmallName { get { return (string)ViewState["fileSmallName"]; } set { ViewState["fileSmallName"]=value; } }
+		string serverYuanShiPath { get { return (string)ViewState["serverYuanShiPath"]; } set { ViewState["serverYuanShiPath"]=value; } }
+		string serverSmallPath { get { return (string)ViewState["serverSmallPath"]; } set { ViewState["serverSmallPath"]=value; } }
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{

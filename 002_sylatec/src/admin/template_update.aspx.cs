@@ -23,16 +23,16 @@ namespace sylatec.admin
 		protected System.Web.UI.WebControls.Button Rewrite;
 		protected System.Web.UI.WebControls.Button Button1;
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
-		private static string fileExtension="";  //上傳檔案的類型
-		private static string fileYuanShiName=""; //上傳檔案原始的檔名(包含副檔名)
-		private static string fileSmallName=""; //生成小圖檔的檔名(包含副檔名)
-		private static string serverYuanShiPath=""; //原文件的存放目錄(用於修改)
-		private static string serverSmallPath=""; //縮略圖的存放目錄(用於修改)
+		private string fileExtension="";  //上傳檔案的類型
+		private string fileYuanShiName { get { return (string)ViewState["fileYuanShiName"]; } set { ViewState["fileYuanShiName"]=value; } } //上傳檔案原始的檔名(包含副檔名)
+		private string fileSmallName { get { return (string)ViewState["fileSmallName"]; } set { ViewState["fileSmallName"]=value; } } //生成小圖檔的檔名(包含副檔名)
+		private string serverYuanShiPath { get { return (string)ViewState["serverYuanShiPath"]; } set { ViewState["serverYuanShiPath"]=value; } } //原文件的存放目錄(用於修改)
+		private string serverSmallPath { get { return (string)ViewState["serverSmallPath"]; } set { ViewState["serverSmallPath"]=value; } } //縮略圖的存放目錄(用於修改)
 		protected System.Web.UI.WebControls.Button Button2;
 		protected System.Web.UI.HtmlControls.HtmlInputFile m_file;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 		AccessDataBase access=new AccessDataBase();
-		private static int skin_id=0;
+		private int skin_id { get { return Convert.ToInt32(ViewState["skin_id"]); } set { ViewState["skin_id"]=value; } }
 
 		//判空变量声明区
 		protected System.Web.UI.WebControls.TextBox TextBox1;
