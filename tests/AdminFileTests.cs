@@ -125,7 +125,7 @@ public class AdminFileTests(Site site)
     }
 
     [Fact]
-    public void UploadNeedsAFileAndKeepsNamesWithoutExtension()
+    public void UploadNeedsAFileOfAnAllowedTypeAndKeepsNamesWithoutExtension()
     {
         var browser = site.Admin();
         browser.Get("/admin/Files_Post.aspx");
@@ -133,6 +133,9 @@ public class AdminFileTests(Site site)
         Assert.Contains("alert('请上传要保存的文件!')", html);
         html = browser.Post("/admin/Files_Post.aspx", ("btnUpload", "上传"));
         Assert.Contains("alert('请选择上传文件!')", html);
+        html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("page.aspx", "plain text")), ("btnUpload", "上传"));
+        Assert.Contains("alert('不允许上传该类型的文件!')", html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where file_ext='.aspx'"));
 
         html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("README", "no extension")), ("btnUpload", "上传"));
         Assert.Contains("README----文件上传成功!", html);
@@ -162,6 +165,8 @@ public class AdminFileTests(Site site)
         var otherFile = Attachment(other, Unique("o") + ".txt", ".txt");
         site.Admin().Get("/admin/files_update.aspx?a_id=" + other);
 
+        html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("page.aspx", "plain text")), ("btnUpload", "上传"));
+        Assert.Contains("alert('不允许上传该类型的文件!')", html);
         html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("extra.gz", "gzip bytes")), ("btnUpload", "上传"));
         Assert.Contains("extra.gz----文件上传成功!", html);
         var title = Unique("新题");

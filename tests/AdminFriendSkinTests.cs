@@ -272,8 +272,8 @@ public class AdminFriendSkinTests(Site site)
         var (name, next) = (Unique("skinadd"), Unique("skinnext"));
         var browser = site.Admin();
         browser.Get("/admin/template_add.aspx");
-        var html = browser.Post("/admin/template_add.aspx", ("m_file", ("preview.gif", Gif)), ("Button2", "上传"));
-        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.gif)'").Groups[1].Value;
+        var html = browser.Post("/admin/template_add.aspx", ("m_file", ("preview.GIF", Gif)), ("Button2", "上传"));
+        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.GIF)'").Groups[1].Value;
         Assert.NotEqual("", yuan);
         var other = site.Admin();
         other.Get("/admin/template_add.aspx");
@@ -324,8 +324,8 @@ public class AdminFriendSkinTests(Site site)
         Assert.Contains("value=\"" + name + "\"", Field(html, "TextBox1"));
         Assert.Contains("it&#39;s", html);
         site.Admin().Get("/admin/template_update.aspx?idtemp=" + AddSkin(Unique("skinother"), "$copyright$"));
-        html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("m_file", ("new.png", Gif)), ("Button2", "上传"));
-        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.png)'").Groups[1].Value;
+        html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("m_file", ("new.PNG", Gif)), ("Button2", "上传"));
+        var yuan = Regex.Match(html, "href='(/files/skinphotos/max/\\d{14}\\.PNG)'").Groups[1].Value;
         Assert.NotEqual("", yuan);
         html = browser.Post("/admin/template_update.aspx?idtemp=" + id, ("TextBox1", name + "改"), ("btnUpdate", "保存修改"));
         Assert.Contains("alert('修改模板成功')", html);

@@ -201,6 +201,11 @@ namespace sylatec.admin
                 {
                     //获取图片类型
                     string fileExtensioncs = Path.GetExtension(fileName);
+                    if (fileExtensioncs != string.Empty && !Check_FileType(fileExtensioncs))
+                    {
+                        this.Page.RegisterStartupScript("Startup", "<script>alert('不允许上传该类型的文件!')</script>");
+                        return false;
+                    }
                     arrayfileExtension.Add(fileExtensioncs);
 
                     string rootPath = u.ClientFullPathName;
@@ -255,13 +260,13 @@ namespace sylatec.admin
 		{			
 			int i=upfile.LastIndexOf(".");
 			string forldername=upfile.Substring(i);
-			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png"}; 
+			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png",".psd",".txt",".pdf",".doc",".docx",".xls",".xlsx",".xsl",".ppt",".pptx",".rar",".zip",".arj",".sit",".gz",".7z",".mp3",".wav",".wma",".rm",".ra",".ram",".rmvb",".avi",".mpg",".mpeg",".wmv",".media",".swf"}; 
 
 			if(forldername!=string.Empty)
 			{
 				foreach(string s in tmp)
 				{
-					if(forldername.Equals(s))
+					if(forldername.ToLower().Equals(s))
 					{
 						return true;
 					}

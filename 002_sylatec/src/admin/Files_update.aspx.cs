@@ -254,6 +254,11 @@ namespace sylatec.admin
                 if (fileName != string.Empty && fileName != null)
                 {
                     fileExtension = System.IO.Path.GetExtension(fileName);//返回客户文件扩展名
+                    if (fileExtension != string.Empty && !Check_FileType(fileExtension))
+                    {
+                        this.Page.RegisterStartupScript("Startup", "<script>alert('不允许上传该类型的文件!')</script>");
+                        return false;
+                    }
                     arrayfileExtension.Add(fileExtension);
                     filePath = file.ClientFullPathName;
                     string fileloydname = file.ClientFullPathName.Substring(0, file.ClientFullPathName.LastIndexOf("\\") + 1);//客户文件本地地址
@@ -292,17 +297,17 @@ namespace sylatec.admin
 
         private bool Check_FileType(string upfile)
         {
-            //图片格式限制，可根据自己需求修改，新增或减少都行
-            String[] filtname = { ".gif", ".jpg", ".jpeg", ".bmp", ".png" };
+            //允许上传的文件格式(图片、文档、压缩包、媒体)，可根据自己需求修改，新增或减少都行
+            String[] filtname = { ".gif", ".jpg", ".jpeg", ".bmp", ".png", ".psd", ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".xsl", ".ppt", ".pptx", ".rar", ".zip", ".arj", ".sit", ".gz", ".7z", ".mp3", ".wav", ".wma", ".rm", ".ra", ".ram", ".rmvb", ".avi", ".mpg", ".mpeg", ".wmv", ".media", ".swf" };
             int pad = upfile.LastIndexOf(".");
             //获取后缀名
             String filtstr = upfile.Substring(pad);
-            //判断文件的后缀名是不是图片格式
+            //判断文件的后缀名是不是允许的格式
             if (filtstr != string.Empty)
             {
                 for (int i = 0; i < filtname.Length; i++)
                 {
-                    if (filtstr.Equals(filtname[i]))
+                    if (filtstr.ToLower().Equals(filtname[i]))
                     {
                         return true;
                     }

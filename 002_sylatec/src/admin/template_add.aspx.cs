@@ -310,7 +310,7 @@ namespace sylatec.admin
 				allowduo=new string[]{".gif",".jpg",".jpeg",".bmp",".png"};
 				for(int i=0;i<allowduo.Length;i++) //从允许上传的文件类型数组里判断是否存在指定类型
 				{
-					if(dir.Equals(allowduo[i]))
+					if(dir.ToLower().Equals(allowduo[i]))
 						return true;
 				}
 			}

@@ -369,7 +369,7 @@ namespace sylatec.admin
 			{
 				for(int i=0;i<arrfileExt.Length;i++)
 				{
-					if (ext.Equals(arrfileExt[i]))
+					if (ext.ToLower().Equals(arrfileExt[i]))
 						return true;
 				}
 			}
