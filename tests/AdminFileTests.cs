@@ -268,13 +268,17 @@ public class AdminFileTests(Site site)
     [Fact]
     public void AdminDeletesSingleFilesAndTheEntryGoesWithItsLastFile()
     {
-        var entry = Entry(Unique("单删"));
-        var one = Attachment(entry, Unique("s1") + ".txt", ".txt");
+        var title = Unique("单删") + " <b>";
+        var entry = Entry(title);
+        var name = Unique("s1") + "'.txt";
+        var one = Attachment(entry, name, ".txt");
         var two = Attachment(entry, Unique("s2") + ".txt", ".txt");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", one));
         var browser = site.Admin();
         var html = browser.Get("/admin/files_List.aspx");
         Assert.Contains("onclick='return delOnefile(" + one + ")'", html);
+        Assert.Contains(">" + title.Replace("<", "&lt;").Replace(">", "&gt;") + "</a>", html);
+        Assert.Contains("/t14/" + name.Replace("'", "&#39;") + "' class='link' target='_blank'>(1)" + name.Replace("'", "&#39;") + "</a>", html);
         html = browser.Post("/admin/files_List.aspx", ("actions", "4"), ("selectid", one.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
         Assert.False(File.Exists(path));
@@ -289,14 +293,15 @@ public class AdminFileTests(Site site)
     public void AdminListsAndDeletesOrphanUploads()
     {
         var stem = Unique("orphan");
-        var (name, keptName) = (stem + ".rar", Unique("kept") + ".rar");
+        var (name, keptName) = (stem + "'.rar", Unique("kept") + ".rar");
         var orphan = Attachment(0, name, ".rar");
         var kept = Attachment(0, keptName, ".rar");
         var path = Disk("/files/uploadfiles/t14/" + name);
         var browser = site.Admin();
         var html = browser.Get("/admin/Files_ListAdd.aspx");
         Assert.Contains("以下文件为系统无效链接附件,可以清空。", html);
-        Assert.Contains("<A title='" + name + "' href='/files/uploadfiles/t14/" + name + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
+        var shown = name.Replace("'", "&#39;");
+        Assert.Contains("<A title='" + shown + "' href='/files/uploadfiles/t14/" + shown + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
         Assert.Contains("<input type='checkbox' name='checkbox_log' value='" + orphan + "'>", html);
 
         var other = site.Admin();
@@ -316,7 +321,8 @@ public class AdminFileTests(Site site)
     {
         var entry = Entry(Unique("附件题"));
         var ext = "." + Unique("x");
-        var match = Attachment(entry, Unique("m") + ext, ext);
+        var matchName = Unique("m") + "'" + ext;
+        var match = Attachment(entry, matchName, ext);
         var other = Attachment(entry, Unique("o") + ".mp3", ".mp3");
         var browser = site.Admin();
         var html = browser.Get("/admin/FilesAll_Annex.aspx");
@@ -326,6 +332,7 @@ public class AdminFileTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">1</span>", html);
         Assert.Contains("value='" + match + "'", html);
         Assert.DoesNotContain("value='" + other + "'", html);
+        Assert.Contains("<A title='" + matchName.Replace("'", "&#39;") + "'", html);
 
         site.Admin().Get("/admin/FilesAll_Annex.aspx");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", match));

@@ -222,7 +222,7 @@ private void Page_Load(object sender, System.EventArgs e)
 				for(int i=0;i<ds.Tables["sylatec_upfile"].Rows.Count;i++)
 				{ 
 					filesType=ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
-					this.types.InnerHtml+="| <a href='#' class='color' onclick=\"btnAup('"+filesType+"')\" runat='server'>"+filesType+"</a> ";
+					this.types.InnerHtml+="| <a href='#' class='color' onclick=\"btnAup('"+Server.HtmlEncode(HttpUtility.JavaScriptStringEncode(filesType))+"')\" runat='server'>"+Server.HtmlEncode(filesType)+"</a> ";
 					
 				}
 				this.types.InnerHtml+="</td>";
@@ -400,7 +400,7 @@ private void Page_Load(object sender, System.EventArgs e)
 					this.contents.InnerHtml+="<TR>";
 					this.contents.InnerHtml+="<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='"+2+"' height='70px'>";
 					this.contents.InnerHtml+="<DIV class='fileimg'>";
-					this.contents.InnerHtml+="<A title='"+ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()+"' href='"+ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()+"' target=_blank>";
+					this.contents.InnerHtml+="<A title='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString())+"' href='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString())+"' target=_blank>";
 					this.contents.InnerHtml+=imgmodel.ToString();
 					this.contents.InnerHtml+="</A>";
 					this.contents.InnerHtml+="</DIV>";

@@ -349,7 +349,7 @@ namespace sylatec.admin
 					contents.InnerHtml=contents.InnerHtml+"<table width='90%' height='20' border='0' cellpadding='0' cellspacing='0' bgcolor='#ebebeb'>";
 					contents.InnerHtml=contents.InnerHtml+"<tr bgcolor='#fcfcfc'>";
 					contents.InnerHtml=contents.InnerHtml+"<td height='20' align='left' bgcolor='#fcfcfc'><input type='checkbox' name='checkbox_log' value='"+fileslogids+"'>";
-					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>【"+logname+"】</span><a href='files_update.aspx?a_id="+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_id"].ToString()+"' class='blue'>"+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_topic"].ToString()+"</a> <span class='font11_red'>";
+					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>【"+Server.HtmlEncode(logname)+"】</span><a href='files_update.aspx?a_id="+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_id"].ToString()+"' class='blue'>"+Server.HtmlEncode(ds.Tables["sylatec_files_log"].Rows[a]["fileslog_topic"].ToString())+"</a> <span class='font11_red'>";
 					contents.InnerHtml=contents.InnerHtml+"("+sum.ToString()+"个) </span>";
 					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>";
 					contents.InnerHtml=contents.InnerHtml+ds.Tables["sylatec_files_log"].Rows[a]["addtime"].ToString()+"</span>";
@@ -390,8 +390,8 @@ namespace sylatec.admin
 						for(int i3=0;i3<fileds.Tables["sylatec_upfile"].Rows.Count;i3++)
 						{
 							string itemArray=fileds.Tables["sylatec_upfile"].Rows[i3]["file_name"].ToString();
-							contents.InnerHtml=contents.InnerHtml+"<a href='"+fileds.Tables["sylatec_upfile"].Rows[i3]["file_path"].ToString()+"' class='link' target='_blank'>";
-							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+itemArray+"";
+							contents.InnerHtml=contents.InnerHtml+"<a href='"+Server.HtmlEncode(fileds.Tables["sylatec_upfile"].Rows[i3]["file_path"].ToString())+"' class='link' target='_blank'>";
+							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+Server.HtmlEncode(itemArray)+"";
                             contents.InnerHtml = contents.InnerHtml + "</a>&nbsp;&nbsp;<a href='#' ><img src='/admin/images/Recovery_ico.gif' onclick='return delOnefile("+fileds.Tables["sylatec_upfile"].Rows[i3]["fileid"].ToString()+")'width='9' height='9' align='absMiddle'></a><br>";
 						}
 						contents.InnerHtml=contents.InnerHtml+"</td>";

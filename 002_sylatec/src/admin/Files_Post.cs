@@ -152,7 +152,7 @@ namespace sylatec.admin
                 imageupfile.InnerHtml = imageupfile.InnerHtml + "<tr valign=middle class='blue1'>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<td align=left>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<p>";
-				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+filename.ToString()+"----文件上传成功!";
+				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+Server.HtmlEncode(filename.ToString())+"----文件上传成功!";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</p>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</td>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</tr>";
