@@ -93,7 +93,8 @@ private void Page_Load(object sender, System.EventArgs e)
 									delete_imagefile(imagefileMax,imagefileMin);
 								}
 							}
-							if(accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString()).Read())
+							System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString());
+							if(odr.Read())
 							{
 							}
 							else
@@ -109,6 +110,7 @@ private void Page_Load(object sender, System.EventArgs e)
 									this.DropDownList1.Items.Add(j.ToString());
 								}
 							}
+							odr.Close();
 							break;
 							//按条件查询
 						case "4":

@@ -169,7 +169,8 @@ namespace sylatec.admin
 								//执行
 								accdb.ExceExecuteNonQuery(onedelsql);
 								//判断当前日志是否还有附件
-								if(accdb.DataReader("select * from sylatec_upfile where Isphoto=2 and logid="+logids.ToString()+"").Read())
+								System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where Isphoto=2 and logid="+logids.ToString()+"");
+								if(odr.Read())
 								{
 									this.Page.RegisterStartupScript("Startup", "<script>alert('删除文件成功!')</script>");
 									BindDataList(sqlSelect);
@@ -192,6 +193,7 @@ namespace sylatec.admin
 										DropDownList1.Items.Add(k.ToString());
 									}
 								}
+								odr.Close();
 								
 								//删除文件库里面的文件附件
 								delete_imagefile(otherpath,otherpath2);

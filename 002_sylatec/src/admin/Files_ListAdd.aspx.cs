@@ -166,6 +166,7 @@ namespace sylatec.admin
 										}
 
 									}
+									odrgl.Close();
 
 
 									break;

@@ -110,7 +110,8 @@ namespace sylatec.admin
 									 
 									 
 									 //判断照片是否已全部删除
-									 if(accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString()).Read()==true)
+									 System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString());
+									 if(odr.Read()==true)
 									 {
 										 this.Page.RegisterStartupScript("Startup","<script>alert('删除成功!')</script>");
 										 BindDataList(sqlSelect);
@@ -130,6 +131,7 @@ namespace sylatec.admin
 					                        this.DropDownList1.Items.Add(num.ToString());
 				                         }
 									 }
+									 odr.Close();
 									 
 									 break;
 								 }
@@ -146,7 +148,8 @@ namespace sylatec.admin
 									 
 									 
 										 //判断照片是否已全部移走
-									 if(accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString()).Read()==true)
+									 System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString());
+									 if(odr.Read()==true)
 									 {
 										 this.Page.RegisterStartupScript("Startup","<script>alert('移动成功!')</script>");
 										 BindDataList(sqlSelect);
@@ -166,6 +169,7 @@ namespace sylatec.admin
 					                        this.DropDownList1.Items.Add(num.ToString());
 				                         }
 									 }
+									 odr.Close();
 									 break;
 								 }
 								case "2":
@@ -240,7 +244,8 @@ namespace sylatec.admin
 										accdb.ExceExecuteNonQuery(strSql);
 									 
 									 //判断照片是否已全部删除
-									 if(accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString()).Read()==true)
+									 System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where Isphoto=1 and logid="+logids.ToString());
+									 if(odr.Read()==true)
 									 {
 										 this.Page.RegisterStartupScript("Startup","<script>alert('删除成功!')</script>");
 										 BindDataList(sqlSelect);
@@ -260,6 +265,7 @@ namespace sylatec.admin
 					                        this.DropDownList1.Items.Add(num.ToString());
 				                         }
 									 }
+									 odr.Close();
 									 this.delete_imagefile(imagefileMax,imagefileMin);
 						             break;
 								 }
