@@ -97,13 +97,14 @@ public class AdminFileTests(Site site)
         var className = Unique("上传类");
         var classId = FileClass(className);
         var title = Unique("下载");
-        var browser = site.Admin();
+        var (browser, adminId) = AdminPhotoTests.OtherAdmin(site);
         browser.Get("/admin/Files_Post.aspx");
         Assert.Contains("enctype=\"multipart/form-data\"", browser.Html);
         var html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("readme.txt", "plain text")), ("btnUpload", "上传"));
         Assert.Contains("readme.txt----文件上传成功!", html);
         html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("manual.docx", "docx bytes")), ("btnUpload", "继续上传"));
         Assert.Contains("manual.docx----文件上传成功!", html);
+        site.Admin().Get("/admin/Files_Post.aspx");
 
         html = browser.Click("/admin/Files_Post.aspx", "Checkbox3", ("Checkbox3", "on"));
         Assert.Contains("id=\"txtpwd\"", html);
@@ -113,7 +114,7 @@ public class AdminFileTests(Site site)
 
         var id = site.Count("select fileslog_id from sylatec_files_log where fileslog_topic=@p0", title);
         Assert.Equal(classId, site.Count("select fileslog_type_id from sylatec_files_log where fileslog_id=@p0", id));
-        Assert.Equal("1/1/0", site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide from sylatec_files_log where fileslog_id=@p0", id));
+        Assert.Equal("1/1/0/" + adminId, site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||file_author_id from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(Md5("secret"), site.Sql("select fileslog_ispassword from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", id, title));
         var docx = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.docx'", id);
@@ -124,7 +125,7 @@ public class AdminFileTests(Site site)
     }
 
     [Fact]
-    public void UploadNeedsAFileAndKeepsNamesWithoutExtension()
+    public void UploadNeedsAFileOfAnAllowedTypeAndKeepsNamesWithoutExtension()
     {
         var browser = site.Admin();
         browser.Get("/admin/Files_Post.aspx");
@@ -132,6 +133,9 @@ public class AdminFileTests(Site site)
         Assert.Contains("alert('请上传要保存的文件!')", html);
         html = browser.Post("/admin/Files_Post.aspx", ("btnUpload", "上传"));
         Assert.Contains("alert('请选择上传文件!')", html);
+        html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("page.aspx", "plain text")), ("btnUpload", "上传"));
+        Assert.Contains("alert('不允许上传该类型的文件!')", html);
+        Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where file_ext='.aspx'"));
 
         html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("README", "no extension")), ("btnUpload", "上传"));
         Assert.Contains("README----文件上传成功!", html);
@@ -157,7 +161,12 @@ public class AdminFileTests(Site site)
         Assert.Contains("----已上传成功文件!", html);
         Assert.DoesNotContain(articleName, html);
         Assert.Contains("<option selected=\"selected\" value=\"未选择\">", html);
+        var other = Entry(Unique("他题"));
+        var otherFile = Attachment(other, Unique("o") + ".txt", ".txt");
+        site.Admin().Get("/admin/files_update.aspx?a_id=" + other);
 
+        html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("page.aspx", "plain text")), ("btnUpload", "上传"));
+        Assert.Contains("alert('不允许上传该类型的文件!')", html);
         html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("extra.gz", "gzip bytes")), ("btnUpload", "上传"));
         Assert.Contains("extra.gz----文件上传成功!", html);
         var title = Unique("新题");
@@ -168,6 +177,7 @@ public class AdminFileTests(Site site)
             site.Sql("select fileslog_topic||'/'||fileslog_type_id||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||addtime from sylatec_files_log where fileslog_id=@p0", entry));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", entry, title));
         Assert.NotEqual(title, site.Sql("select file_title from sylatec_upfile where fileid=@p0", article));
+        Assert.Equal(other, site.Count("select logid from sylatec_upfile where fileid=@p0", otherFile));
         var gz = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.gz'", entry);
         Assert.Equal("gzip bytes", site.Browser().Get(gz));
     }
@@ -209,6 +219,7 @@ public class AdminFileTests(Site site)
         Assert.Contains("<a href='/files/uploadfiles/t14/" + file + "' class='link' target='_blank'>(1)" + file + "</a>", html);
         Assert.DoesNotContain(prefix + "-11<", html);
 
+        site.Admin().Get("/admin/files_List.aspx");
         html = browser.Click("/admin/files_List.aspx", "DropDownList1", ("DropDownList1", "2"));
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Contains(prefix + "-11<", html);
@@ -257,13 +268,17 @@ public class AdminFileTests(Site site)
     [Fact]
     public void AdminDeletesSingleFilesAndTheEntryGoesWithItsLastFile()
     {
-        var entry = Entry(Unique("单删"));
-        var one = Attachment(entry, Unique("s1") + ".txt", ".txt");
+        var title = Unique("单删") + " <b>";
+        var entry = Entry(title);
+        var name = Unique("s1") + "'.txt";
+        var one = Attachment(entry, name, ".txt");
         var two = Attachment(entry, Unique("s2") + ".txt", ".txt");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", one));
         var browser = site.Admin();
         var html = browser.Get("/admin/files_List.aspx");
         Assert.Contains("onclick='return delOnefile(" + one + ")'", html);
+        Assert.Contains(">" + title.Replace("<", "&lt;").Replace(">", "&gt;") + "</a>", html);
+        Assert.Contains("/t14/" + name.Replace("'", "&#39;") + "' class='link' target='_blank'>(1)" + name.Replace("'", "&#39;") + "</a>", html);
         html = browser.Post("/admin/files_List.aspx", ("actions", "4"), ("selectid", one.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
         Assert.False(File.Exists(path));
@@ -277,19 +292,25 @@ public class AdminFileTests(Site site)
     [Fact]
     public void AdminListsAndDeletesOrphanUploads()
     {
-        var name = Unique("orphan") + ".rar";
+        var stem = Unique("orphan");
+        var (name, keptName) = (stem + "'.rar", Unique("kept") + ".rar");
         var orphan = Attachment(0, name, ".rar");
-        var kept = Attachment(0, Unique("kept") + ".rar", ".rar");
+        var kept = Attachment(0, keptName, ".rar");
         var path = Disk("/files/uploadfiles/t14/" + name);
         var browser = site.Admin();
         var html = browser.Get("/admin/Files_ListAdd.aspx");
         Assert.Contains("以下文件为系统无效链接附件,可以清空。", html);
-        Assert.Contains("<A title='" + name + "' href='/files/uploadfiles/t14/" + name + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
+        var shown = name.Replace("'", "&#39;");
+        Assert.Contains("<A title='" + shown + "' href='/files/uploadfiles/t14/" + shown + "' target=_blank><IMG height=60 src='images/filestype/rar.gif'", html);
         Assert.Contains("<input type='checkbox' name='checkbox_log' value='" + orphan + "'>", html);
 
+        var other = site.Admin();
+        other.Get("/admin/Files_ListAdd.aspx");
+        other.Post("/admin/Files_ListAdd.aspx", ("actions", "4"), ("selectid", ".none"));
         html = browser.Post("/admin/Files_ListAdd.aspx", ("actions", "2"), ("selectid", orphan.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
-        Assert.DoesNotContain(name, html);
+        Assert.DoesNotContain(stem, html);
+        Assert.Contains(keptName, html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where fileid=@p0", orphan));
         Assert.False(File.Exists(path));
         Assert.Equal(1, site.Count("select count(*) from sylatec_upfile where fileid=@p0", kept));
@@ -300,7 +321,8 @@ public class AdminFileTests(Site site)
     {
         var entry = Entry(Unique("附件题"));
         var ext = "." + Unique("x");
-        var match = Attachment(entry, Unique("m") + ext, ext);
+        var matchName = Unique("m") + "'" + ext;
+        var match = Attachment(entry, matchName, ext);
         var other = Attachment(entry, Unique("o") + ".mp3", ".mp3");
         var browser = site.Admin();
         var html = browser.Get("/admin/FilesAll_Annex.aspx");
@@ -310,10 +332,13 @@ public class AdminFileTests(Site site)
         Assert.Contains("<span id=\"lblRecordCount\">1</span>", html);
         Assert.Contains("value='" + match + "'", html);
         Assert.DoesNotContain("value='" + other + "'", html);
+        Assert.Contains("<A title='" + matchName.Replace("'", "&#39;") + "'", html);
 
+        site.Admin().Get("/admin/FilesAll_Annex.aspx");
         var path = Disk((string)site.Sql("select file_path from sylatec_upfile where fileid=@p0", match));
         html = browser.Post("/admin/FilesAll_Annex.aspx", ("actions", "2"), ("selectid", match.ToString()));
         Assert.Contains("alert('删除文件成功!')", html);
+        Assert.DoesNotContain("value='" + other + "'", html);
         Assert.Equal(0, site.Count("select count(*) from sylatec_upfile where fileid=@p0", match));
         Assert.False(File.Exists(path));
         Assert.Equal(1, site.Count("select count(*) from sylatec_files_log where fileslog_id=@p0", entry));

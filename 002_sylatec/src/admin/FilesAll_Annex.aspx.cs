@@ -29,11 +29,11 @@ namespace sylatec.admin
 		int RecordCount;
 		int PageCount;//总页数
 		int CurrentPage;//当前页面
-		static string sqlcount;
-		static string sqlSelect;
-		static string imagefileMax;
-		static string imagefileMin;
-		static int logid;
+		string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
+		string imagefileMax;
+		string imagefileMin;
+		int logid;
 private void Page_Load(object sender, System.EventArgs e)
 {
 		if(Request.Cookies["login"]!=null)
@@ -93,7 +93,8 @@ private void Page_Load(object sender, System.EventArgs e)
 									delete_imagefile(imagefileMax,imagefileMin);
 								}
 							}
-							if(accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString()).Read())
+							System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString());
+							if(odr.Read())
 							{
 							}
 							else
@@ -109,6 +110,7 @@ private void Page_Load(object sender, System.EventArgs e)
 									this.DropDownList1.Items.Add(j.ToString());
 								}
 							}
+							odr.Close();
 							break;
 							//按条件查询
 						case "4":
@@ -222,7 +224,7 @@ private void Page_Load(object sender, System.EventArgs e)
 				for(int i=0;i<ds.Tables["sylatec_upfile"].Rows.Count;i++)
 				{ 
 					filesType=ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
-					this.types.InnerHtml+="| <a href='#' class='color' onclick=\"btnAup('"+filesType+"')\" runat='server'>"+filesType+"</a> ";
+					this.types.InnerHtml+="| <a href='#' class='color' onclick=\"btnAup('"+Server.HtmlEncode(HttpUtility.JavaScriptStringEncode(filesType))+"')\" runat='server'>"+Server.HtmlEncode(filesType)+"</a> ";
 					
 				}
 				this.types.InnerHtml+="</td>";
@@ -400,7 +402,7 @@ private void Page_Load(object sender, System.EventArgs e)
 					this.contents.InnerHtml+="<TR>";
 					this.contents.InnerHtml+="<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='"+2+"' height='70px'>";
 					this.contents.InnerHtml+="<DIV class='fileimg'>";
-					this.contents.InnerHtml+="<A title='"+ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()+"' href='"+ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()+"' target=_blank>";
+					this.contents.InnerHtml+="<A title='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString())+"' href='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString())+"' target=_blank>";
 					this.contents.InnerHtml+=imgmodel.ToString();
 					this.contents.InnerHtml+="</A>";
 					this.contents.InnerHtml+="</DIV>";

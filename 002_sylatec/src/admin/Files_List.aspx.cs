@@ -39,9 +39,9 @@ namespace sylatec.admin
 		private	int	PageCount;
 		private	int	CurrentPage;
 		//SQL 语句
-		private static string sqlcount;
-		private static string sqlSelect;
-		private static int logids;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"]=value; } }
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"]=value; } }
+		private int logids;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl contents;
 		
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
@@ -169,7 +169,8 @@ namespace sylatec.admin
 								//执行
 								accdb.ExceExecuteNonQuery(onedelsql);
 								//判断当前日志是否还有附件
-								if(accdb.DataReader("select * from sylatec_upfile where Isphoto=2 and logid="+logids.ToString()+"").Read())
+								System.Data.OleDb.OleDbDataReader odr=accdb.DataReader("select * from sylatec_upfile where Isphoto=2 and logid="+logids.ToString()+"");
+								if(odr.Read())
 								{
 									this.Page.RegisterStartupScript("Startup", "<script>alert('删除文件成功!')</script>");
 									BindDataList(sqlSelect);
@@ -192,6 +193,7 @@ namespace sylatec.admin
 										DropDownList1.Items.Add(k.ToString());
 									}
 								}
+								odr.Close();
 								
 								//删除文件库里面的文件附件
 								delete_imagefile(otherpath,otherpath2);
@@ -349,7 +351,7 @@ namespace sylatec.admin
 					contents.InnerHtml=contents.InnerHtml+"<table width='90%' height='20' border='0' cellpadding='0' cellspacing='0' bgcolor='#ebebeb'>";
 					contents.InnerHtml=contents.InnerHtml+"<tr bgcolor='#fcfcfc'>";
 					contents.InnerHtml=contents.InnerHtml+"<td height='20' align='left' bgcolor='#fcfcfc'><input type='checkbox' name='checkbox_log' value='"+fileslogids+"'>";
-					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>【"+logname+"】</span><a href='files_update.aspx?a_id="+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_id"].ToString()+"' class='blue'>"+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_topic"].ToString()+"</a> <span class='font11_red'>";
+					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>【"+Server.HtmlEncode(logname)+"】</span><a href='files_update.aspx?a_id="+ds.Tables["sylatec_files_log"].Rows[a]["fileslog_id"].ToString()+"' class='blue'>"+Server.HtmlEncode(ds.Tables["sylatec_files_log"].Rows[a]["fileslog_topic"].ToString())+"</a> <span class='font11_red'>";
 					contents.InnerHtml=contents.InnerHtml+"("+sum.ToString()+"个) </span>";
 					contents.InnerHtml=contents.InnerHtml+"<span class='font11_black'>";
 					contents.InnerHtml=contents.InnerHtml+ds.Tables["sylatec_files_log"].Rows[a]["addtime"].ToString()+"</span>";
@@ -390,8 +392,8 @@ namespace sylatec.admin
 						for(int i3=0;i3<fileds.Tables["sylatec_upfile"].Rows.Count;i3++)
 						{
 							string itemArray=fileds.Tables["sylatec_upfile"].Rows[i3]["file_name"].ToString();
-							contents.InnerHtml=contents.InnerHtml+"<a href='"+fileds.Tables["sylatec_upfile"].Rows[i3]["file_path"].ToString()+"' class='link' target='_blank'>";
-							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+itemArray+"";
+							contents.InnerHtml=contents.InnerHtml+"<a href='"+Server.HtmlEncode(fileds.Tables["sylatec_upfile"].Rows[i3]["file_path"].ToString())+"' class='link' target='_blank'>";
+							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+Server.HtmlEncode(itemArray)+"";
                             contents.InnerHtml = contents.InnerHtml + "</a>&nbsp;&nbsp;<a href='#' ><img src='/admin/images/Recovery_ico.gif' onclick='return delOnefile("+fileds.Tables["sylatec_upfile"].Rows[i3]["fileid"].ToString()+")'width='9' height='9' align='absMiddle'></a><br>";
 						}
 						contents.InnerHtml=contents.InnerHtml+"</td>";

@@ -47,13 +47,13 @@ namespace sylatec.admin
 		private int CurrentPage; //current page  
 
 
-		private static string sqlcount; //count sql
-		private static string sqlSelect; //select sql
-		private static string imagefileMax;
-		private static string imagefileMin;
+		private string sqlcount { get { return (string)ViewState["sqlcount"]; } set { ViewState["sqlcount"] = value; } } //count sql
+		private string sqlSelect { get { return (string)ViewState["sqlSelect"]; } set { ViewState["sqlSelect"] = value; } } //select sql
+		private string imagefileMax;
+		private string imagefileMin;
 
 
-		private static int logid;
+		private int logid;
 
 		#endregion
 
@@ -166,6 +166,7 @@ namespace sylatec.admin
 										}
 
 									}
+									odrgl.Close();
 
 
 									break;
@@ -503,7 +504,7 @@ namespace sylatec.admin
 					contents.InnerHtml = contents.InnerHtml + "<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='2' height='70px'>";
 					contents.InnerHtml = contents.InnerHtml + "<DIV class='fileimg'>";
 
-					contents.InnerHtml = contents.InnerHtml + "<A title='" + ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString() + "' href='" + ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString() + "' target=_blank>";
+					contents.InnerHtml = contents.InnerHtml + "<A title='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()) + "' href='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()) + "' target=_blank>";
 					contents.InnerHtml = contents.InnerHtml + images.ToString() + "";
 
 					contents.InnerHtml = contents.InnerHtml + "</A>";

@@ -38,12 +38,12 @@ namespace sylatec.admin
 		protected System.Web.UI.HtmlControls.HtmlGenericControl imageupfile;
 		
 		
-        static int int_admin;
-        static System.Collections.ArrayList arrayfilename;
-        static System.Collections.ArrayList arraysize;
-		static System.Collections.ArrayList arrayfileExtension;
-		static System.Collections.ArrayList arrayfileMaxfile_id;
-        static System.Collections.ArrayList arrayfileYname;				
+        int int_admin;
+        System.Collections.ArrayList arrayfilename { get { return (System.Collections.ArrayList)ViewState["arrayfilename"]; } set { ViewState["arrayfilename"]=value; } }
+        System.Collections.ArrayList arraysize { get { return (System.Collections.ArrayList)ViewState["arraysize"]; } set { ViewState["arraysize"]=value; } }
+		System.Collections.ArrayList arrayfileExtension { get { return (System.Collections.ArrayList)ViewState["arrayfileExtension"]; } set { ViewState["arrayfileExtension"]=value; } }
+		System.Collections.ArrayList arrayfileMaxfile_id { get { return (System.Collections.ArrayList)ViewState["arrayfileMaxfile_id"]; } set { ViewState["arrayfileMaxfile_id"]=value; } }
+        System.Collections.ArrayList arrayfileYname { get { return (System.Collections.ArrayList)ViewState["arrayfileYname"]; } set { ViewState["arrayfileYname"]=value; } }				
         string ServerFilePath;
 
 		protected System.Web.UI.WebControls.TextBox txtpwd;
@@ -57,8 +57,8 @@ namespace sylatec.admin
             {
                 HttpCookie cookie = Request.Cookies["login"];
                 string sql = "select count(*) from sylatec_admin_login where admin_id=" + Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString())) + "";
-                int_admin = accdb.ExceExecuteScalar(sql);
-                if (int_admin > 0)
+                int_admin = Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString()));
+                if (accdb.ExceExecuteScalar(sql) > 0)
                 {
 
 
@@ -152,7 +152,7 @@ namespace sylatec.admin
                 imageupfile.InnerHtml = imageupfile.InnerHtml + "<tr valign=middle class='blue1'>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<td align=left>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<p>";
-				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+filename.ToString()+"----文件上传成功!";
+				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+Server.HtmlEncode(filename.ToString())+"----文件上传成功!";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</p>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</td>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</tr>";
@@ -201,6 +201,11 @@ namespace sylatec.admin
                 {
                     //获取图片类型
                     string fileExtensioncs = Path.GetExtension(fileName);
+                    if (fileExtensioncs != string.Empty && !Check_FileType(fileExtensioncs))
+                    {
+                        this.Page.RegisterStartupScript("Startup", "<script>alert('不允许上传该类型的文件!')</script>");
+                        return false;
+                    }
                     arrayfileExtension.Add(fileExtensioncs);
 
                     string rootPath = u.ClientFullPathName;
@@ -255,13 +260,13 @@ namespace sylatec.admin
 		{			
 			int i=upfile.LastIndexOf(".");
 			string forldername=upfile.Substring(i);
-			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png"}; 
+			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png",".psd",".txt",".pdf",".doc",".docx",".xls",".xlsx",".xsl",".ppt",".pptx",".rar",".zip",".arj",".sit",".gz",".7z",".mp3",".wav",".wma",".rm",".ra",".ram",".rmvb",".avi",".mpg",".mpeg",".wmv",".media",".swf"}; 
 
 			if(forldername!=string.Empty)
 			{
 				foreach(string s in tmp)
 				{
-					if(forldername.Equals(s))
+					if(forldername.ToLower().Equals(s))
 					{
 						return true;
 					}
