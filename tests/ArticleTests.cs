@@ -42,6 +42,8 @@ public class ArticleTests(Site site)
             Assert.DoesNotContain(draft, html);
             Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
             Assert.Contains($"href=\"article.aspx?type={type}&view=0&page=2\"", html);
+            browser.Post("/article.aspx?typeidtemp=" + type);
+            Assert.Contains("<option selected=\"selected\" value=\"0\">", site.Visitor().Get("/article.aspx"));
 
             html = browser.Get($"/article.aspx?type={type}&view=0&page=2");
             Assert.Contains(older, html);

@@ -125,6 +125,8 @@ public class PhotoFileTests(Site site)
             html = browser.Get($"/photo.aspx?typeidtemp={type}&view=1");
             Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
             Assert.Contains($"photo.aspx?type={type}&view=1&page=2", Pages(html));
+            browser.Post($"/photo.aspx?typeidtemp={type}&view=1");
+            Assert.Contains("<option selected=\"selected\" value=\"0\">", site.Visitor().Get("/photo.aspx"));
 
             browser.Get("/photo.aspx?view=1");
             html = browser.Post("/photo.aspx?view=1", ("type_id", type.ToString()));
@@ -188,6 +190,7 @@ public class PhotoFileTests(Site site)
 
         html = browser.Post($"/photo_read.aspx?id={album}&photoid={photos[6]}", ("actives", "Next"));
         Assert.Equal(new[] { photos[5], photos[6] }, Strip(html));
+        Assert.Equal(photos[0], Strip(site.Visitor().Get($"/photo_read.aspx?id={album}&page=1"))[0]);
 
         html = browser.Post($"/photo_read.aspx?id={album}&photoid={photos[6]}", ("actives", "Prv"), ("selects", photos[1].ToString()));
         Assert.Equal(photos[0], Strip(html)[0]);
@@ -208,6 +211,7 @@ public class PhotoFileTests(Site site)
         Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
         Assert.Contains(topic, html);
         Assert.DoesNotContain("article_view", html.Replace("getElementById(\"article_view\")", ""));
+        Assert.DoesNotContain(topic, site.Visitor().Get("/photo_read.aspx"));
     }
 
     [Fact]
@@ -411,6 +415,8 @@ public class PhotoFileTests(Site site)
             Assert.Contains($"<option selected=\"selected\" value=\"{type}\">", html);
             Assert.DoesNotContain(other, html);
             Assert.Contains($"files.aspx?type={type}&view=1&page=2", Pages(html));
+            browser.Post("/files.aspx?typeidtemp=" + type);
+            Assert.Contains("<option selected=\"selected\" value=\"0\">", site.Visitor().Get("/files.aspx"));
 
             browser.Get("/files.aspx");
             html = browser.Post("/files.aspx", ("type_id", type.ToString()));

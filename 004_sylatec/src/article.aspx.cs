@@ -12,7 +12,7 @@ namespace sylatec
     {
         //透明用的类变量
         private static int type=0;
-        private static int typeSum=0;
+        private int typeSum=0;
         public string strsite_url = "";
         public string strTitle = "" ;
         public string strName="";

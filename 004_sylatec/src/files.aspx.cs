@@ -20,10 +20,9 @@ public class files : System.Web.UI.Page
     /// </summary>
     private static int type = 0;
     /// <summary>
-    /// This is static and therefore shared across requests. It is raised when a typeidtemp link
-    /// arrives and reset to 0 on every first load, once it has been read.
+    /// It is raised when this request came by a typeidtemp link and read on the first load.
     /// </summary>
-    private static int typeSum = 0;
+    private int typeSum = 0;
     DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
     MyFunctionsClass Myf = new MyFunctionsClass();
     public string strTitle = "";

@@ -28,7 +28,7 @@ namespace sylatec
         private int dPages = 0;
         private int dRecordCount = 0;
         private int dCurrentPage = 1;
-        private static int dPerPage = 0;
+        private int dPerPage = 0;
         private string strSqlWhere = "";
         protected System.Web.UI.WebControls.DropDownList SelectType;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
@@ -39,7 +39,7 @@ namespace sylatec
         protected System.Web.UI.HtmlControls.HtmlGenericControl divContent;
         private int dType = 0;
         private static int type = 0;
-        private static int typeSum = 0;
+        private int typeSum = 0;
         public string imgsrc = "";
         private int inta_type_id = 0;
         private string strArticleID = "";

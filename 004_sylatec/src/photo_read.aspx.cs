@@ -17,9 +17,9 @@ namespace sylatec
 		public static string strCss="";
 		//存储相片宽度
 
-		private static int a_id=0;
-		private static int page1=0;
-		private static int cPages=0;
+		private int a_id=0;
+		private int page1 { get { return Convert.ToInt32(ViewState["page1"]); } set { ViewState["page1"]=value; } }
+		private int cPages=0;
 		DataBaseAccess.AccessDataBase accdb = new AccessDataBase();
 		protected string strTitle="";
 		protected string strName="";
