@@ -355,6 +355,7 @@ public class PhotoFileTests(Site site)
         var zip = Unique("pack") + ".zip";
         File(entries[14], song);
         File(entries[14], zip);
+        File(entries[14], Unique("readme")); // no extension
         var browser = site.Visitor();
 
         var html = browser.Get($"/files.aspx?type={type}");

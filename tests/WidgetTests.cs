@@ -275,6 +275,7 @@ public class WidgetTests(Site site)
         foreach (var (name, ext, day) in new[] { ("w3c.txt", ".txt", 1), ("w3b.mp3", ".MP3", 2), ("w3a.wma", ".wma", 3) })
             site.Sql("insert into sylatec_upfile (file_name, file_path, file_ext, file_size, Isphoto, logid, addtime) values (@p0, @p1, @p2, 42, 2, @p3, @p4)",
                 name, "/files/uploadfiles/" + name, ext, files, $"2001-01-0{day} 00:00:00");
+        site.Sql("insert into sylatec_upfile (file_name, Isphoto, logid, addtime) values ('w3d', 2, @p0, '2000-01-01 00:00:00')", files);
         try
         {
             var photos = Get($"/Show_LogPhotos.aspx?id={album}");
@@ -289,6 +290,7 @@ public class WidgetTests(Site site)
             Assert.Contains("(3)w3c.txt", table);
             Assert.DoesNotContain("file=%2ffiles%2fuploadfiles%2fw3c.txt", table);
             Assert.Contains("<a href='/files/uploadfiles/w3c.txt' target='_blank'><img src='/skin/default/css/img/download.gif'", table);
+            Assert.Contains("(4)w3d</td>", table);
         }
         finally
         {

@@ -167,12 +167,11 @@ namespace sylatec
                             Response.Write("<td class='table_style_color1'>(" + (sum = sum + 1) + ")" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_name"].ToString()) + "</td>");
                             Response.Write("<td class='table_style_color1'>" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_size"].ToString()) + "</td>");
                             string aaa = "";
-                            if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                            if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                             {
 
                                 aaa = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
-                                // Drops the leading dot, so ".MP3" becomes "mp3". An empty
-                                // extension makes Substring throw.
+                                // Drops the leading dot, so ".MP3" becomes "mp3".
                                 aaa = aaa.Substring(1, aaa.Length - 1).ToLower();
 
                             }
@@ -198,7 +197,7 @@ namespace sylatec
                             Response.Write("<td class='table_style_color1'>(" + (sum = sum + 1) + ")" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_name"].ToString()) + "</td>");
                             Response.Write("<td class='table_style_color1'>" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_size"].ToString()) + "</td>");
                             string cccc = "";
-                            if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                            if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                             {
 
                                 cccc = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();

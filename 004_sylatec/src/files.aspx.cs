@@ -489,7 +489,7 @@ public class files : System.Web.UI.Page
                         strHtml += "<td >(" + (++sum) + ")" + ds.Tables[0].Rows[i]["file_name"].ToString() + "</td>";
                         strHtml += "<td >" + ds.Tables[0].Rows[i]["file_size"].ToString() + "</td>";
                         string ext = "";
-                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                         {
                             ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
                             // This drops the leading character, for example ".MP3" becomes "mp3",
@@ -516,7 +516,7 @@ public class files : System.Web.UI.Page
                         strHtml += "<td >(" + (++sum) + ")" + ds.Tables[0].Rows[i]["file_name"].ToString() + "</td>";
                         strHtml += "<td >" + ds.Tables[0].Rows[i]["file_size"].ToString() + "</td>";
                         string ext = "";
-                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                         {
                             ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
                             ext = ext.Substring(1, ext.Length - 1).ToLower();
