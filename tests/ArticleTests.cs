@@ -212,9 +212,9 @@ public class ArticleTests(Site site)
     [Fact]
     public void VisitorPostsCommentWithApostrophe()
     {
-        var (browser, id) = Comment(("username", "Tom"), ("content", "it's-fine"));
+        var (browser, id) = Comment(("username", "Tom"), ("content", "it's fine\nthanks"));
         Assert.Contains("评论已成功发表", browser.Html);
-        Assert.Equal("it's-fine", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='Tom'", id));
+        Assert.Equal("it's&nbsp;fine<br>thanks", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='Tom'", id));
         Assert.Equal(1, site.Count("select a_text_num from sylatec_article where a_id=@p0", id));
     }
 
@@ -225,7 +225,7 @@ public class ArticleTests(Site site)
         try
         {
             var (browser, id) = Comment(("username", "Tom"), ("ifguest", "1"), ("content", "darn,what the heck"));
-            Assert.Equal("***,whatthe***", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='匿名'", id));
+            Assert.Equal("***,what&nbsp;the&nbsp;***", site.Sql("select ar_content from sylatec_article_review where a_id=@p0 and ar_name='匿名'", id));
         }
         finally { site.Sql("update sylatec_setup set max_badstr_num=''"); }
     }
