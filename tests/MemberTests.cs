@@ -131,10 +131,11 @@ public class MemberTests(Site site)
         Assert.Contains("initQt('" + name + "','','','1',", browser.Get("/user_alter.aspx"));
         var renamed = name + "x";
         var html = browser.Post("/user_alter.aspx", ("select_num1", "2"), ("Text_name", renamed), ("Text_truename", "张三"), ("Text_tel", "010-1234"),
-            ("Text_datatiem", "1980-1-2"), ("province", "广东"), ("city", "深圳"), ("Text_homepage", "http://z.example/"));
+            ("Text_datatiem", "1980-1-2"), ("province", "广东"), ("city", "深圳"), ("Text_homepage", "http://z.example/"), ("Text_address", "O'Neil Road"));
         Assert.Contains("alert('修改用户信息成功!');window.location.href='/welcome.aspx'", html);
         Assert.Equal(1L, site.Count("select count(*) from sylatec_user where user_name=@p0 and user_sex=2 and user_truename='张三' and user_tel='010-1234' and user_city='深圳' and user_datatiem like '1980-01-02%'", renamed));
         Assert.Contains(renamed + " 欢迎您", browser.Get("/welcome.aspx"));
+        Assert.Contains("'O\\u0027Neil Road'", browser.Get("/user_alter.aspx"));
     }
 
     [Fact]

@@ -240,9 +240,9 @@ namespace sylatec
 					userHomepage=ds.Tables[0].Rows[0]["user_homepage"].ToString();//个人主页
 
 
-					this.java_server_call="initprovcity('"+ds.Tables[0].Rows[0]["user_province"].ToString()+"','"+ds.Tables[0].Rows[0]["user_city"].ToString()+"');";
+					this.java_server_call="initprovcity('"+HttpUtility.JavaScriptStringEncode(ds.Tables[0].Rows[0]["user_province"].ToString())+"','"+HttpUtility.JavaScriptStringEncode(ds.Tables[0].Rows[0]["user_city"].ToString())+"');";
 
-					this.java_server_call=this.java_server_call+"initQt('"+userName+"','"+userEmail+"','"+userTrueName+"','"+userSex+"','"+userDataTime+"','"+userAddress+"','"+userQq+"','"+userTel+"','"+userQuestion+"','"+userAnswer+"','"+userMsn+"','"+userHomepage+"');";
+					this.java_server_call=this.java_server_call+"initQt('"+HttpUtility.JavaScriptStringEncode(userName)+"','"+HttpUtility.JavaScriptStringEncode(userEmail)+"','"+HttpUtility.JavaScriptStringEncode(userTrueName)+"','"+HttpUtility.JavaScriptStringEncode(userSex)+"','"+HttpUtility.JavaScriptStringEncode(userDataTime)+"','"+HttpUtility.JavaScriptStringEncode(userAddress)+"','"+HttpUtility.JavaScriptStringEncode(userQq)+"','"+HttpUtility.JavaScriptStringEncode(userTel)+"','"+HttpUtility.JavaScriptStringEncode(userQuestion)+"','"+HttpUtility.JavaScriptStringEncode(userAnswer)+"','"+HttpUtility.JavaScriptStringEncode(userMsn)+"','"+HttpUtility.JavaScriptStringEncode(userHomepage)+"');";
 				}
 			}
 		}
