@@ -57,6 +57,19 @@ public class WidgetTests(Site site)
     }
 
     [Fact]
+    public void ArticleWidgetLocksProtectedArticleUntilItsPasswordIsGiven()
+    {
+        var id = Id("insert into sylatec_article (a_topic, a_text, a_ishide, a_ispassword) values ('W3locked', 'x', 1, @p0)", Make.Md5("pw"));
+        try
+        {
+            const string widget = "/show_article.aspx?t1=100000&t2=30&t3=0&t4=1&t5=1&t6=111";
+            Assert.Contains($"HideDiv(article{id})'>  W3locked", Get(widget));
+            Assert.Contains($"article_read.aspx?id={id}&", site.Browser().Post(widget, ("txtmesspwd", "pw"), ("txtmessid", id.ToString())));
+        }
+        finally { site.Sql("delete from sylatec_article where a_id=@p0", id); }
+    }
+
+    [Fact]
     public void ArticleWidgetSummaryShowsTheFlagsItIsGiven()
     {
         var cls = Id("insert into sylatec_article_class (class_name) values ('W3摘要类')");
@@ -275,6 +288,7 @@ public class WidgetTests(Site site)
         foreach (var (name, ext, day) in new[] { ("w3c.txt", ".txt", 1), ("w3b.mp3", ".MP3", 2), ("w3a.wma", ".wma", 3) })
             site.Sql("insert into sylatec_upfile (file_name, file_path, file_ext, file_size, Isphoto, logid, addtime) values (@p0, @p1, @p2, 42, 2, @p3, @p4)",
                 name, "/files/uploadfiles/" + name, ext, files, $"2001-01-0{day} 00:00:00");
+        site.Sql("insert into sylatec_upfile (file_name, Isphoto, logid, addtime) values ('w3d', 2, @p0, '2000-01-01 00:00:00')", files);
         try
         {
             var photos = Get($"/Show_LogPhotos.aspx?id={album}");
@@ -289,6 +303,7 @@ public class WidgetTests(Site site)
             Assert.Contains("(3)w3c.txt", table);
             Assert.DoesNotContain("file=%2ffiles%2fuploadfiles%2fw3c.txt", table);
             Assert.Contains("<a href='/files/uploadfiles/w3c.txt' target='_blank'><img src='/skin/default/css/img/download.gif'", table);
+            Assert.Contains("(4)w3d</td>", table);
         }
         finally
         {

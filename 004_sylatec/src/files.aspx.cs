@@ -20,10 +20,9 @@ public class files : System.Web.UI.Page
     /// </summary>
     private static int type = 0;
     /// <summary>
-    /// This is static and therefore shared across requests. It is raised when a typeidtemp link
-    /// arrives and reset to 0 on every first load, once it has been read.
+    /// It is raised when this request came by a typeidtemp link and read on the first load.
     /// </summary>
-    private static int typeSum = 0;
+    private int typeSum = 0;
     DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
     MyFunctionsClass Myf = new MyFunctionsClass();
     public string strTitle = "";
@@ -490,7 +489,7 @@ public class files : System.Web.UI.Page
                         strHtml += "<td >(" + (++sum) + ")" + ds.Tables[0].Rows[i]["file_name"].ToString() + "</td>";
                         strHtml += "<td >" + ds.Tables[0].Rows[i]["file_size"].ToString() + "</td>";
                         string ext = "";
-                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                         {
                             ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
                             // This drops the leading character, for example ".MP3" becomes "mp3",
@@ -517,7 +516,7 @@ public class files : System.Web.UI.Page
                         strHtml += "<td >(" + (++sum) + ")" + ds.Tables[0].Rows[i]["file_name"].ToString() + "</td>";
                         strHtml += "<td >" + ds.Tables[0].Rows[i]["file_size"].ToString() + "</td>";
                         string ext = "";
-                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"] != null)
+                        if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                         {
                             ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
                             ext = ext.Substring(1, ext.Length - 1).ToLower();
