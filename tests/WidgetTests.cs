@@ -57,19 +57,6 @@ public class WidgetTests(Site site)
     }
 
     [Fact]
-    public void ArticleWidgetLocksProtectedArticleUntilItsPasswordIsGiven()
-    {
-        var id = Id("insert into sylatec_article (a_topic, a_text, a_ishide, a_ispassword) values ('W3locked', 'x', 1, @p0)", Make.Md5("pw"));
-        try
-        {
-            const string widget = "/show_article.aspx?t1=100000&t2=30&t3=0&t4=1&t5=1&t6=111";
-            Assert.Contains($"HideDiv(article{id})'>  W3locked", Get(widget));
-            Assert.Contains($"article_read.aspx?id={id}&", site.Browser().Post(widget, ("txtmesspwd", "pw"), ("txtmessid", id.ToString())));
-        }
-        finally { site.Sql("delete from sylatec_article where a_id=@p0", id); }
-    }
-
-    [Fact]
     public void ArticleWidgetSummaryShowsTheFlagsItIsGiven()
     {
         var cls = Id("insert into sylatec_article_class (class_name) values ('W3摘要类')");

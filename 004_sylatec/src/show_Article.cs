@@ -153,13 +153,13 @@ namespace sylatec
 			switch(t4temp)
 			{
 					case 1:
-						strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 order by a_istop desc,a_addtime desc";
+						strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_addtime desc";
 						break;
 					case 2:
-						strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 order by a_istop desc,a_view_num desc";
+						strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_view_num desc";
 						break;
 					case 3:
-						strSql="select top "+t1temp1+"  * from sylatec_article where a_isdraft=0 order by a_istop desc,a_text_num desc";
+						strSql="select top "+t1temp1+"  * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_text_num desc";
 						break;
 			}
 			DataSet ds=access.ExceExecuteNonQuery(strSql,"sylatec_article");
@@ -307,13 +307,13 @@ namespace sylatec
 			switch(t4temp)
 			{
 				case 1:
-					strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 order by a_istop desc,a_addtime desc";
+					strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_addtime desc";
 					break;
 				case 2:
-					strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 order by a_istop desc,a_view_num desc";
+					strSql="select top "+t1temp1+" * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_view_num desc";
 					break;
 				case 3:
-					strSql="select top "+t1temp1+"  * from sylatec_article where a_isdraft=0 order by a_istop desc,a_text_num desc";
+					strSql="select top "+t1temp1+"  * from sylatec_article where a_isdraft=0 and a_ishide=0 order by a_istop desc,a_text_num desc";
 					break;
 			}
 			DataSet ds=access.ExceExecuteNonQuery(strSql,"sylatec_article");
