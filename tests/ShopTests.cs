@@ -60,7 +60,7 @@ public class ShopTests(Site site)
         Assert.Contains("<span class='font14_color_noline'>茶壶V2</span>", html);
         Assert.Contains("<img src='/files/uploadfiles/v2.jpg'>", html);
         Assert.Contains("12.5元/把", html);
-        Assert.Contains("紫砂茶壶", html);
+        Assert.Contains("紫砂 茶壶", html);
         Assert.Contains("onclick=\"Recrid(" + id + ");\"", html);
 
         var buy = Regex.Match(html, "window.location='(shopping_information.aspx\\?[^']*)'").Groups[1].Value;

@@ -66,7 +66,7 @@ namespace sylatec
             Regex objRegExp = new Regex("<(.|\\n)+?>");
             //create a new Regular Expression
             string strOutput = objRegExp.Replace(strHtml, "");
-            strOutput = Regex.Replace(strOutput, "\\s{1,}", "");//去掉多余的空格
+            strOutput = Regex.Replace(strOutput, "\\s{1,}", " ");//去掉多余的空格
             strOutput = strOutput.Replace("<", "&lt;");
             strOutput = strOutput.Replace(">", "&gt;");
             return strOutput;
