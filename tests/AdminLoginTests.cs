@@ -197,7 +197,7 @@ public class AdminLoginTests(Site site)
     [Fact]
     public void AdminChangesNicknameAndPassword()
     {
-        site.Sql("insert into sylatec_admin_login (admin_id, admin_user, admin_pwd, nickname) values (2, 'other', 'X', 'other')");
+        var other = site.Sql("insert into sylatec_admin_login (admin_user, admin_pwd, nickname) values ('other', 'X', 'other'); select last_insert_rowid()");
         try
         {
             var admin = site.Admin();
@@ -208,11 +208,11 @@ public class AdminLoginTests(Site site)
             html = admin.Post("/admin/admin_password.aspx", ("textNice", "boss"), ("textPwdYs", "admin"), ("textPwdNew", "n3w-pass"), ("textPwdNewQr", "n3w-pass"), ("btnok", "确定修改"));
             Assert.Contains("修改管理员信息成功", html);
             Assert.Equal("boss", site.Sql("select nickname from sylatec_admin_login where admin_id=1"));
-            Assert.Equal(1, site.Count("select count(*) from sylatec_admin_login where admin_id=2 and admin_pwd='X' and nickname='other'"));
+            Assert.Equal(1, site.Count("select count(*) from sylatec_admin_login where admin_id=@p0 and admin_pwd='X' and nickname='other'", other));
             Assert.Equal("1", Login("n3w-pass").Cookie("login"));
             Assert.Null(Login("admin").Cookie("login"));
         }
-        finally { site.Sql("update sylatec_admin_login set admin_pwd=@p0, nickname='admin' where admin_id=1; delete from sylatec_admin_login where admin_id=2", AdminMd5); }
+        finally { site.Sql("update sylatec_admin_login set admin_pwd=@p0, nickname='admin' where admin_id=1; delete from sylatec_admin_login where admin_id=@p1", AdminMd5, other); }
     }
 
     [Fact]
