@@ -275,9 +275,10 @@ public class AdminPhotoTests(Site site)
         html = browser.Post("/admin/Photo_List.aspx", ("__EVENTTARGET", "lbnNextPage"), ("__EVENTARGUMENT", ""));
         Assert.Contains("<span id=\"lblCurrentPage\">2</span>", html);
         Assert.Equal(2, Regex.Matches(html, "【" + className + "】").Count);
-        html = Search(browser, "所有相册", className + "-07");
+        site.Sql("update sylatec_photo_log set photolog_topic=photolog_topic||'<b>' where photolog_topic=@p0", className + "-07");
+        html = Search(browser, "所有相册", className + "-07<b>");
         Assert.Contains("<span id=\"lblRecordCount\">1</span>", html);
-        Assert.Contains(">" + className + "-07</a>", html);
+        Assert.Contains(">" + className + "-07&lt;b&gt;</a>", html);
     }
 
     [Fact]

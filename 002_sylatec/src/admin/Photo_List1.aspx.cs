@@ -391,7 +391,7 @@ namespace sylatec.admin
 						contents.InnerHtml=contents.InnerHtml  + "<table width='90%' height='20' border='0' cellpadding='0' cellspacing='0' bgcolor='#ebebeb'>";
 						contents.InnerHtml=contents.InnerHtml  + "<tr bgcolor='#fcfcfc'>";
 						contents.InnerHtml=contents.InnerHtml  + "<td height='25' width='100%'  align='left' bgcolor='#fcfcfc' nowrap><input type='checkbox' name='checkbox_log' value='"+photocheckbox+"'>";
-						contents.InnerHtml=contents.InnerHtml	+ "<span class='font11_black'>【"+photoClass+"】</span><a href='Photo_update.aspx?a_id=" + objDataSet.Tables["sylatec_photo_log"].Rows[i]["photolog_id"].ToString()+"' class='blue'>"+objDataSet.Tables["sylatec_photo_log"].Rows[i]["photolog_topic"].ToString()+"</a> <span class='font11_red'>";
+						contents.InnerHtml=contents.InnerHtml	+ "<span class='font11_black'>【"+Server.HtmlEncode(photoClass)+"】</span><a href='Photo_update.aspx?a_id=" + objDataSet.Tables["sylatec_photo_log"].Rows[i]["photolog_id"].ToString()+"' class='blue'>"+Server.HtmlEncode(objDataSet.Tables["sylatec_photo_log"].Rows[i]["photolog_topic"].ToString())+"</a> <span class='font11_red'>";
 						contents.InnerHtml=contents.InnerHtml + "("+photosum.ToString()+"张)</span><span class='font11_black'> ";
 						contents.InnerHtml=contents.InnerHtml  + objDataSet.Tables["sylatec_photo_log"].Rows[i]["addtime"].ToString();
 						contents.InnerHtml=contents.InnerHtml	+ "</span>";
@@ -425,7 +425,7 @@ namespace sylatec.admin
 						contents.InnerHtml=contents.InnerHtml  + "<table width='90' border='0' cellpadding='0' cellspacing='1'>";
 						contents.InnerHtml=contents.InnerHtml + "<tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='70' colspan='2' align='center' bgcolor='#ffffff'><div class='fileimg'>";
-						contents.InnerHtml=contents.InnerHtml + "<a href='"+ phototitle.ToString() +"' title='"+photoid.ToString()+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
+						contents.InnerHtml=contents.InnerHtml + "<a href='"+ Server.HtmlEncode(phototitle.ToString()) +"' title='"+Server.HtmlEncode(photoid.ToString())+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
 						contents.InnerHtml=contents.InnerHtml + "<div></div></div>";
 						contents.InnerHtml=contents.InnerHtml  + "</td></tr><tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='18' colspan='2' align='center' bgcolor='#f6f6f6' class='font11_black'>size:"+ photoinfo+ "K</td>";
@@ -450,7 +450,7 @@ namespace sylatec.admin
 						
 						for(int m=0;m<objData.Tables["sylatec_photo_log"].Rows.Count;m++)
 						{
-							contents.InnerHtml=contents.InnerHtml	+ "<option selected value='"+objData.Tables["sylatec_photo_log"].Rows[m]["photolog_id"].ToString()+"'>"+objData.Tables["sylatec_photo_log"].Rows[m]["photolog_topic"].ToString()+"</option>";
+							contents.InnerHtml=contents.InnerHtml	+ "<option selected value='"+objData.Tables["sylatec_photo_log"].Rows[m]["photolog_id"].ToString()+"'>"+Server.HtmlEncode(objData.Tables["sylatec_photo_log"].Rows[m]["photolog_topic"].ToString())+"</option>";
 
 							}
 						contents.InnerHtml=contents.InnerHtml	+ "</select>";
