@@ -224,6 +224,21 @@ public class AdminFriendSkinTests(Site site)
     }
 
     [Fact]
+    public void FriendMovedOnLastPageStaysThere()
+    {
+        var prefix = Unique("末友");
+        for (int i = 0; i < 26; i++) AddFriend(prefix + i, "http://x.example/");
+        try
+        {
+            var browser = site.Admin();
+            browser.Get("/admin/Circle_Friend.aspx");
+            var last = "<span id=\"lblCurrentPage\">" + Regex.Match(browser.Click("/admin/Circle_Friend.aspx", "Linklast"), "<span id=\"lblPageCount\">(\\d+)</span>").Groups[1].Value + "</span>";
+            Assert.Contains(last, browser.Click("/admin/Circle_Friend.aspx", browser.RowTarget(prefix + 25, "lbtnUp")));
+        }
+        finally { site.Sql("delete from sylatec_circle where circle_name like @p0", prefix + "%"); }
+    }
+
+    [Fact]
     public void FriendProductMovedOrSavedOnLastPageStaysThere()
     {
         var (id, name) = (AddFriend(Unique("fsp"), site.Url), Unique("品末"));

@@ -556,6 +556,8 @@ namespace sylatec.admin
 					access.OleDbCommand(url1);
 					access.OleDbCommand(url2);
 					access.OleDbCommand(url3);
+					this.CurrentPage=(int)ViewState["PageIndex"];
+					this.PageCount=(int)ViewState["PageCount"];
 					this.BindDataList();
 
 				}
@@ -570,6 +572,8 @@ namespace sylatec.admin
 					access.OleDbCommand(url1);
 					access.OleDbCommand(url2);
 					access.OleDbCommand(url3);
+					this.CurrentPage=(int)ViewState["PageIndex"];
+					this.PageCount=(int)ViewState["PageCount"];
 					this.BindDataList();
 			}
 		}
