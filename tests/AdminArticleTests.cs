@@ -354,7 +354,7 @@ public class AdminArticleTests(Site site)
         var before = site.Count("select count(*) from sylatec_upfile");
         var html = browser.Post("/admin/Article_Post.aspx", ("Button1", "上传"));
         Assert.Contains("alert('请选择上传的文件')", html);
-        foreach (var page in new[] { "/admin/Article_Post.aspx", "/admin/Article_update.aspx?a_id=" + AddArticle(Unique("传")) })
+        foreach (var page in new[] { "/admin/Article_Post.aspx", "/admin/Article_update.aspx?a_id=" + AddArticle(Unique("传")), "/admin/Placard_Post.aspx" })
         {
             browser.Get(page);
             Assert.Contains("alert('不能上传该类型的文件')", browser.Upload(page, "m_file", "Button1", "page.aspx", Encoding.UTF8.GetBytes("页")));

@@ -436,8 +436,8 @@ namespace sylatec.admin
         #endregion
 
         #region 是否为image
-        //图片之外允许上传的附件类型
-        private static readonly string[] a_AnnexExt = { ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".ppt", ".pptx", ".xsl", ".psd", ".rar", ".zip", ".arj", ".sit", ".mp3", ".wma", ".rm", ".ram", ".wmv", ".avi", ".mpg", ".media", ".swf" };
+        //图片之外允许上传的附件类型(文章修改、公告发布也用)
+        internal static readonly string[] a_AnnexExt = { ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".ppt", ".pptx", ".xsl", ".psd", ".rar", ".zip", ".arj", ".sit", ".mp3", ".wma", ".rm", ".ram", ".wmv", ".avi", ".mpg", ".media", ".swf" };
         private bool Check_FileType(string upfile)
         {
             int pos = upfile.LastIndexOf(".");

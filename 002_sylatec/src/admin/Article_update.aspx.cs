@@ -385,7 +385,7 @@ namespace sylatec.admin
 				//给文件加上新名字
 				string newfile =System.DateTime.Now.ToString("yyyyMMddHHmmss"); 
 				fileExtension = System.IO.Path.GetExtension(file.ClientFullPathName);
-				if(!Check_FileType(fileExtension) && Array.IndexOf(annexkz,fileExtension.ToLower()) < 0)
+				if(!Check_FileType(fileExtension) && Array.IndexOf(Article_Post.a_AnnexExt,fileExtension.ToLower()) < 0)
 				{
 					Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
 					return;
@@ -444,9 +444,6 @@ namespace sylatec.admin
 			return path;
 		}
 			
-
-		//图片之外允许上传的附件类型
-		private static readonly string[] annexkz = {".txt",".pdf",".doc",".docx",".xls",".xlsx",".ppt",".pptx",".xsl",".psd",".rar",".zip",".arj",".sit",".mp3",".wma",".rm",".ram",".wmv",".avi",".mpg",".media",".swf"};
 
 		/// <summary>
 		/// 判断文件的属性
