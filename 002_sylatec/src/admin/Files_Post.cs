@@ -253,6 +253,9 @@ namespace sylatec.admin
 
         }
 
+		//允许上传的文件格式(图片、文档、压缩包、媒体)，文件修改也用
+		internal static readonly string[] FilesExt={".gif",".jpg",".jpeg",".bmp",".png",".psd",".txt",".pdf",".doc",".docx",".xls",".xlsx",".xsl",".ppt",".pptx",".rar",".zip",".arj",".sit",".gz",".7z",".mp3",".wav",".wma",".rm",".ra",".ram",".rmvb",".avi",".mpg",".mpeg",".wmv",".media",".swf"};
+
 		/// <summary>
 		/// 判断上传文件类型是否是在数组里定义的类型
 		/// </summary>
@@ -260,7 +263,7 @@ namespace sylatec.admin
 		{			
 			int i=upfile.LastIndexOf(".");
 			string forldername=upfile.Substring(i);
-			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png",".psd",".txt",".pdf",".doc",".docx",".xls",".xlsx",".xsl",".ppt",".pptx",".rar",".zip",".arj",".sit",".gz",".7z",".mp3",".wav",".wma",".rm",".ra",".ram",".rmvb",".avi",".mpg",".mpeg",".wmv",".media",".swf"}; 
+			string[]tmp=FilesExt; 
 
 			if(forldername!=string.Empty)
 			{

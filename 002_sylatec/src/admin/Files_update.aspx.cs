@@ -297,8 +297,8 @@ namespace sylatec.admin
 
         private bool Check_FileType(string upfile)
         {
-            //允许上传的文件格式(图片、文档、压缩包、媒体)，可根据自己需求修改，新增或减少都行
-            String[] filtname = { ".gif", ".jpg", ".jpeg", ".bmp", ".png", ".psd", ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".xsl", ".ppt", ".pptx", ".rar", ".zip", ".arj", ".sit", ".gz", ".7z", ".mp3", ".wav", ".wma", ".rm", ".ra", ".ram", ".rmvb", ".avi", ".mpg", ".mpeg", ".wmv", ".media", ".swf" };
+            //允许上传的文件格式(图片、文档、压缩包、媒体)，与文件发布共用 Files_Post.FilesExt
+            String[] filtname = Files_Post.FilesExt;
             int pad = upfile.LastIndexOf(".");
             //获取后缀名
             String filtstr = upfile.Substring(pad);
