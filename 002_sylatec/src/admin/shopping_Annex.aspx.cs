@@ -79,9 +79,7 @@ namespace sylatec.admin
 									}
 								}  
 								System.Data.OleDb.OleDbDataReader dr=accdb.DataReader("select * from sylatec_upfile where fileid="+logid.ToString());
-								bool found=dr.Read();
-								dr.Close();
-								if(found)   {}
+								if(dr.Read())   {}
 								else 
 								{
 									Page.RegisterStartupScript("Startup","<script>alert('删除文件成功!')</script>");
@@ -96,6 +94,7 @@ namespace sylatec.admin
 									}
 									#endregion
 								}
+								dr.Close();
 								
 								break;
 							case "4"://查询
