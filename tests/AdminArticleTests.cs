@@ -347,7 +347,7 @@ public class AdminArticleTests(Site site)
     }
 
     [Fact]
-    public void UploadWithoutAFileOrOfAServerPageIsRefused()
+    public void UploadWithoutAFileOrOfAServerPageIsRefusedButADataSheetIsSaved()
     {
         var browser = site.Admin();
         browser.Get("/admin/Article_Post.aspx");
@@ -361,6 +361,10 @@ public class AdminArticleTests(Site site)
         }
         Assert.Equal(before, site.Count("select count(*) from sylatec_upfile"));
         Assert.Empty(Directory.GetFiles(site.Root + "/files", "*.aspx", SearchOption.AllDirectories));
+        browser.Get("/admin/Article_Post.aspx");
+        html = browser.Upload("/admin/Article_Post.aspx", "m_file", "Button1", "data.csv", Encoding.UTF8.GetBytes("a,b"));
+        var link = Regex.Match(html, "&lt;a href=&#39;(/files/uploadfiles/\\d{4}-\\d{2}/files/\\d{14}\\.csv)&#39;&gt;").Groups[1].Value;
+        Assert.Equal("a,b", Encoding.UTF8.GetString(site.Served(link)));
     }
 
     [Fact]

@@ -102,8 +102,8 @@ public class AdminFileTests(Site site)
         Assert.Contains("enctype=\"multipart/form-data\"", browser.Html);
         var html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("readme.txt", "plain text")), ("btnUpload", "上传"));
         Assert.Contains("readme.txt----文件上传成功!", html);
-        html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("manual.docx", "docx bytes")), ("btnUpload", "继续上传"));
-        Assert.Contains("manual.docx----文件上传成功!", html);
+        html = browser.Post("/admin/Files_Post.aspx", ("Fileupdate", Upload("data.csv", "csv bytes")), ("btnUpload", "继续上传"));
+        Assert.Contains("data.csv----文件上传成功!", html);
         site.Admin().Get("/admin/Files_Post.aspx");
 
         html = browser.Click("/admin/Files_Post.aspx", "Checkbox3", ("Checkbox3", "on"));
@@ -117,15 +117,15 @@ public class AdminFileTests(Site site)
         Assert.Equal("1/1/0/" + adminId, site.Sql("select fileslog_ishide||'/'||fileslog_isfufei||'/'||fileslog_show_hide||'/'||file_author_id from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(Md5("secret"), site.Sql("select fileslog_ispassword from sylatec_files_log where fileslog_id=@p0", id));
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", id, title));
-        var docx = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.docx'", id);
-        Assert.Matches("^/files/uploadfiles/\\d{4}-\\d\\d/files/\\d{14}\\.docx$", docx);
-        Assert.Equal("docx bytes", site.Browser().Get(docx));
+        var csv = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.csv'", id);
+        Assert.Matches("^/files/uploadfiles/\\d{4}-\\d\\d/files/\\d{14}\\.csv$", csv);
+        Assert.Equal("csv bytes", site.Browser().Get(csv));
         var visitor = site.Visitor();
         Assert.Contains(title, visitor.Get("/files.aspx?type=" + classId));
     }
 
     [Fact]
-    public void UploadNeedsAFileOfAnAllowedTypeAndKeepsNamesWithoutExtension()
+    public void UploadNeedsAFileThatIsNoServerPageAndKeepsNamesWithoutExtension()
     {
         var browser = site.Admin();
         browser.Get("/admin/Files_Post.aspx");
@@ -167,8 +167,8 @@ public class AdminFileTests(Site site)
 
         html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("page.aspx", "plain text")), ("btnUpload", "上传"));
         Assert.Contains("alert('不允许上传该类型的文件!')", html);
-        html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("extra.gz", "gzip bytes")), ("btnUpload", "上传"));
-        Assert.Contains("extra.gz----文件上传成功!", html);
+        html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("Fileupdate", Upload("setup.exe", "exe bytes")), ("btnUpload", "上传"));
+        Assert.Contains("setup.exe----文件上传成功!", html);
         var title = Unique("新题");
         html = browser.Post("/admin/files_update.aspx?a_id=" + entry, ("textfield", title), ("dropTitile1", className), ("CheckBox1", "on"), ("Checkbox2", null), ("txtTime", "2021-06-02 08:30:00"), ("ok", "保存"));
         Assert.Contains("alert('修改文件记录成功!')", html);
@@ -178,8 +178,8 @@ public class AdminFileTests(Site site)
         Assert.Equal(2, site.Count("select count(*) from sylatec_upfile where Isphoto=2 and logid=@p0 and file_title=@p1", entry, title));
         Assert.NotEqual(title, site.Sql("select file_title from sylatec_upfile where fileid=@p0", article));
         Assert.Equal(other, site.Count("select logid from sylatec_upfile where fileid=@p0", otherFile));
-        var gz = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.gz'", entry);
-        Assert.Equal("gzip bytes", site.Browser().Get(gz));
+        var exe = (string)site.Sql("select file_path from sylatec_upfile where Isphoto=2 and logid=@p0 and file_ext='.exe'", entry);
+        Assert.Equal("exe bytes", site.Browser().Get(exe));
     }
 
     [Fact]

@@ -358,7 +358,7 @@ namespace sylatec.admin
                     string time_image_now = DateTime.Now.ToString("yyyyMMddHHmmss"); //目前时间用来做新文件名称 
 
                     fileExtension = Path.GetExtension(Up.ClientFullPathName); //获取上传文件后缀名 
-                    if (!Check_FileType(fileExtension) && Array.IndexOf(a_AnnexExt, fileExtension.ToLower()) < 0)
+                    if (Array.IndexOf(a_ServerExt, fileExtension.ToLower()) >= 0)
                     {
                         Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
                         return;
@@ -436,8 +436,8 @@ namespace sylatec.admin
         #endregion
 
         #region 是否为image
-        //图片之外允许上传的附件类型(文章修改、公告发布也用)
-        internal static readonly string[] a_AnnexExt = { ".txt", ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".ppt", ".pptx", ".xsl", ".psd", ".rar", ".zip", ".arj", ".sit", ".mp3", ".wma", ".rm", ".ram", ".wmv", ".avi", ".mpg", ".media", ".swf" };
+        //服务器当作程序运行的文件类型,不允许上传(文章修改、公告发布、文件发布和修改也用)
+        internal static readonly string[] a_ServerExt = { ".aspx", ".ashx", ".asmx", ".asax", ".ascx", ".master", ".config", ".soap", ".rem", ".svc" };
         private bool Check_FileType(string upfile)
         {
             int pos = upfile.LastIndexOf(".");

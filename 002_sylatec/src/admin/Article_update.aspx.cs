@@ -385,7 +385,7 @@ namespace sylatec.admin
 				//给文件加上新名字
 				string newfile =System.DateTime.Now.ToString("yyyyMMddHHmmss"); 
 				fileExtension = System.IO.Path.GetExtension(file.ClientFullPathName);
-				if(!Check_FileType(fileExtension) && Array.IndexOf(Article_Post.a_AnnexExt,fileExtension.ToLower()) < 0)
+				if(Array.IndexOf(Article_Post.a_ServerExt,fileExtension.ToLower()) >= 0)
 				{
 					Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
 					return;

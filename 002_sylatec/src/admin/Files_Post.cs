@@ -201,7 +201,7 @@ namespace sylatec.admin
                 {
                     //获取图片类型
                     string fileExtensioncs = Path.GetExtension(fileName);
-                    if (fileExtensioncs != string.Empty && !Check_FileType(fileExtensioncs))
+                    if (Array.IndexOf(Article_Post.a_ServerExt, fileExtensioncs.ToLower()) >= 0)
                     {
                         this.Page.RegisterStartupScript("Startup", "<script>alert('不允许上传该类型的文件!')</script>");
                         return false;
@@ -253,9 +253,6 @@ namespace sylatec.admin
 
         }
 
-		//允许上传的文件格式(图片、文档、压缩包、媒体)，文件修改也用
-		internal static readonly string[] FilesExt={".gif",".jpg",".jpeg",".bmp",".png",".psd",".txt",".pdf",".doc",".docx",".xls",".xlsx",".xsl",".ppt",".pptx",".rar",".zip",".arj",".sit",".gz",".7z",".mp3",".wav",".wma",".rm",".ra",".ram",".rmvb",".avi",".mpg",".mpeg",".wmv",".media",".swf"};
-
 		/// <summary>
 		/// 判断上传文件类型是否是在数组里定义的类型
 		/// </summary>
@@ -263,13 +260,13 @@ namespace sylatec.admin
 		{			
 			int i=upfile.LastIndexOf(".");
 			string forldername=upfile.Substring(i);
-			string[]tmp=FilesExt; 
+			string[]tmp={".gif",".jpg",".jpeg",".bmp",".png"}; 
 
 			if(forldername!=string.Empty)
 			{
 				foreach(string s in tmp)
 				{
-					if(forldername.ToLower().Equals(s))
+					if(forldername.Equals(s))
 					{
 						return true;
 					}

@@ -254,7 +254,7 @@ namespace sylatec.admin
                 if (fileName != string.Empty && fileName != null)
                 {
                     fileExtension = System.IO.Path.GetExtension(fileName);//返回客户文件扩展名
-                    if (fileExtension != string.Empty && !Check_FileType(fileExtension))
+                    if (Array.IndexOf(Article_Post.a_ServerExt, fileExtension.ToLower()) >= 0)
                     {
                         this.Page.RegisterStartupScript("Startup", "<script>alert('不允许上传该类型的文件!')</script>");
                         return false;
@@ -297,17 +297,17 @@ namespace sylatec.admin
 
         private bool Check_FileType(string upfile)
         {
-            //允许上传的文件格式(图片、文档、压缩包、媒体)，与文件发布共用 Files_Post.FilesExt
-            String[] filtname = Files_Post.FilesExt;
+            //图片格式限制，可根据自己需求修改，新增或减少都行
+            String[] filtname = { ".gif", ".jpg", ".jpeg", ".bmp", ".png" };
             int pad = upfile.LastIndexOf(".");
             //获取后缀名
             String filtstr = upfile.Substring(pad);
-            //判断文件的后缀名是不是允许的格式
+            //判断文件的后缀名是不是图片格式
             if (filtstr != string.Empty)
             {
                 for (int i = 0; i < filtname.Length; i++)
                 {
-                    if (filtstr.ToLower().Equals(filtname[i]))
+                    if (filtstr.Equals(filtname[i]))
                     {
                         return true;
                     }

@@ -114,7 +114,7 @@ namespace sylatec.admin
 				string formattedTimeNow = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 
 				fileExtension = System.IO.Path.GetExtension(myUploadFile.ClientFullPathName);//取得的完整字符,传上来的文件名称
-				if(!Check_FileType(fileExtension) && Array.IndexOf(Article_Post.a_AnnexExt,fileExtension.ToLower()) < 0)
+				if(Array.IndexOf(Article_Post.a_ServerExt,fileExtension.ToLower()) >= 0)
 				{
 					Message.Text = "<script language='javascript'>alert('不能上传该类型的文件');</script>";
 					return;
