@@ -12,7 +12,7 @@ namespace DataBaseAccess
 	public class AccessDataBase
 	{
 
-		private string MyAccessConnString=@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + HttpContext.Current.Server.MapPath(System.Configuration.ConfigurationSettings.AppSettings["DBAccess"]) +"";
+		private string MyAccessConnString=@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + HttpContext.Current.Server.MapPath(System.Configuration.ConfigurationSettings.AppSettings["DBAccess"]);
 
 		public AccessDataBase()
 		{
@@ -30,26 +30,25 @@ namespace DataBaseAccess
 		//*********************************************************
 		//过程名：ExceExecuteNonQuery(SQL语句,起始记录,记录数,数据源表);
 		//作 用：执行查询 SELECT 并返回指定范围记录的数据集。
-		//参 数：（sql:要执行的SQL语句，StartIndex:起始记录，PageSize:记录数，ss:要填充的数据表）;
+		//参 数：（sql:要执行的SQL语句，StartIndex:起始记录，PageSize:记录数，tablename:要填充的数据表）;
 		//备注：返回数据集 DataSet
 		//*********************************************************
-		public DataSet ExceExecuteNonQuery(string sql,int StartIndex,int PageSize,string ss)
+		public DataSet ExceExecuteNonQuery(string sql,int StartIndex,int PageSize,string tablename)
 		{
 			OleDbConnection acctconnection=createAccess();		
-			DataSet dsCustomers =new DataSet();	
+			DataSet mydataset =new DataSet();	
 			try
 			{			
-				dsCustomers.Clear();
-				OleDbDataAdapter dapCustomers;
-				dapCustomers= new OleDbDataAdapter(sql,acctconnection);
-				dapCustomers.Fill(dsCustomers,StartIndex,PageSize,ss); 
+				mydataset.Clear();
+				OleDbDataAdapter myAdapter= new OleDbDataAdapter(sql,acctconnection);
+				myAdapter.Fill(mydataset,StartIndex,PageSize,tablename); 
 			}
 				
 			catch(OleDbException e)
 			{
-				MessageBox(e.Message.ToString());
+				MessageBox(e.Message);
 			} 		
-			return dsCustomers; 
+			return mydataset; 
 		}
 							
 		//*********************************************************
@@ -57,7 +56,7 @@ namespace DataBaseAccess
 		//作 用：执行插入，删除，更改等命令，返回新增，删除，更改成功的行数（boole型）；
 		//参 数：SQL:要执行的SQL语句；
 		//使用示例：System.String strinsert="insert into newtable values('OleDb', '001')";
-		//调用示例：bool dbret=FunUnit.OleExeSqlInt(strinsert);
+		//调用示例：bool dbret=access.ExceExecuteNonQuery(strinsert);
 		//备注：如果返回 TRUE 则命令执行成功，否则执行失败！
 		//*********************************************************
 		public bool ExceExecuteNonQuery(String sql)
@@ -66,18 +65,18 @@ namespace DataBaseAccess
 			bool bn=false;	
 			try
 			{
-				OleDbCommand myAOleDbCommandCe = new OleDbCommand();
-				myAOleDbCommandCe.Connection =acctconnection;		
-				myAOleDbCommandCe.CommandText= sql;			
+				OleDbCommand myOleDbCommand = new OleDbCommand();
+				myOleDbCommand.Connection =acctconnection;		
+				myOleDbCommand.CommandText= sql;			
 			    acctconnection.Open();			
-				if(myAOleDbCommandCe.ExecuteNonQuery()>0)	
+				if(myOleDbCommand.ExecuteNonQuery()>0)	
 				    bn=true;
 				else
 					bn=false;
 			}
 			catch(Exception E)
 			{
-				MessageBox(E.Message.ToString());
+				MessageBox(E.Message);
 			}
 			finally
 			{
@@ -90,30 +89,29 @@ namespace DataBaseAccess
 		//作 用：查询数据库，并将结果填入指定名称的数据表；
 		//参 数：SQL，表名;
 		//使用示例：string mysql="select * from users";
-		//调用示例：DataSet mess=UnitBittany.ExceExecuteNonQuery(mysql,"users");
+		//调用示例：DataSet mess=access.ExceExecuteNonQuery(mysql,"users");
 		//备注：返回数据集 DataSet
 		//*********************************************************
 		public DataSet ExceExecuteNonQuery(string sql,string tablename)
 		{
 			OleDbConnection acctconnection=createAccess();				
-			DataSet dsCustomers =new DataSet();
+			DataSet mydataset =new DataSet();
 			try
 			{
-				dsCustomers.Clear();		
-				OleDbDataAdapter dapCustomers;
-				dapCustomers= new OleDbDataAdapter(sql, acctconnection);
-				dapCustomers.Fill(dsCustomers,tablename);
+				mydataset.Clear();		
+				OleDbDataAdapter myAdapter= new OleDbDataAdapter(sql, acctconnection);
+				myAdapter.Fill(mydataset,tablename);
 	
 			}
 			catch(Exception E)
 			{
-				MessageBox(E.Message.ToString());
+				MessageBox(E.Message);
 			}
 			finally
 			{
 				acctconnection.Close();
 			}
-		return dsCustomers; 
+		return mydataset; 
 }
 
         //*********************************************************
@@ -121,28 +119,28 @@ namespace DataBaseAccess
         //作 用：执行查询 SELECT 并返回第一行第一列的整数值，出错时返回 0。
         //参 数：SQL:要执行的SQL语句;
         //使用示例：(string sql="select count(*) from Suerinfo") 
-        //调用示例：intTest=FunUnit.ExceExecuteScalar(sql);
+        //调用示例：intTest=access.ExceExecuteScalar(sql);
         //*********************************************************
         public int ExceExecuteScalar(string sql)
 		{
 			OleDbConnection acctconnection=createAccess();
-			int strTest=0;
+			int intTest=0;
 			try
 			{
 				acctconnection.Open();
 				OleDbCommand myOleDbCommand=new OleDbCommand(sql,acctconnection);
-				strTest=Convert.ToInt32(myOleDbCommand.ExecuteScalar());							
+				intTest=Convert.ToInt32(myOleDbCommand.ExecuteScalar());							
 			}
 			catch(Exception)
 			{
-				strTest=0;
+				intTest=0;
 			}
 			finally
 			{
 				if(acctconnection.State==ConnectionState.Open)
 					acctconnection.Close();
 			}
-			return strTest;
+			return intTest;
 		}
 
 				public OleDbDataReader DataReader(string sql)
@@ -152,13 +150,13 @@ namespace DataBaseAccess
           acctconnection.Open();
           try
           {
-              OleDbCommand MenuCmd=new OleDbCommand(sql,acctconnection);
-              sqlDr=MenuCmd.ExecuteReader(CommandBehavior.CloseConnection);
+              OleDbCommand myOleDbCommand=new OleDbCommand(sql,acctconnection);
+              sqlDr=myOleDbCommand.ExecuteReader(CommandBehavior.CloseConnection);
           }
           catch  (OleDbException e) 
           {
               acctconnection.Close();
-              MessageBox(e.Message.ToString());
+              MessageBox(e.Message);
           }
           return sqlDr ; 
         }
@@ -167,7 +165,7 @@ namespace DataBaseAccess
 				//作 用：执行命令，并给出受影响的行数；
 				//参 数：SQL;
 				//使用示例：(System.String mysql="delete from menu")		
-				//调用示例：rowrel=acceobj.OleDbCommand(mysql);
+				//调用示例：rowrel=access.OleDbCommand(mysql);
 				//备注：返回受影响的行数 int 类型
 				//*********************************************************
 				public int OleDbCommand(System.String sql)
@@ -182,7 +180,7 @@ namespace DataBaseAccess
 					}
 					catch(OleDbException e)
 					{
-						MessageBox(e.Message.ToString());	
+						MessageBox(e.Message);	
 					}
 					finally
 					{
@@ -198,7 +196,7 @@ namespace DataBaseAccess
 		//参 数：
 		//		SQL：要执行的SQL语句;
 		//使用示例：(string sql="select count(*) from Suerinfo")
-		//调用示例：sqlstr=FunUnit.ExceExecuteScalar2(sql);
+		//调用示例：sqlstr=access.ExceExecuteScalar2(sql);
 		//备注：直将返回集合的第一行，第一列的数值,特别适合于SQL服务器上如：SELECT COUNT(*) FROM TABLE1类似这样的查询
 		//*********************************************************			
 			public string ExceExecuteScalar2(string sql)
@@ -216,7 +214,7 @@ namespace DataBaseAccess
 				}
 				catch(Exception E)
 				{
-					MessageBox(E.Message.ToString());
+					MessageBox(E.Message);
 				}
 				finally
 				{
