@@ -16,8 +16,7 @@ namespace MelviVik
 			AccessDataBase myAccess= new AccessDataBase();
 			string strSiteMain=null;
 			string strSql="SELECT skin_main FROM sylatec_skin Where isdefault=1";
-			DataSet mydataset;
-			mydataset=myAccess.ExceExecuteNonQuery(strSql,"table01");
+			DataSet mydataset=myAccess.ExceExecuteNonQuery(strSql,"table01");
 			// The non-short-circuit & evaluates both sides, so a null DataSet throws here instead
 			// of being skipped.
 			if( mydataset != null & mydataset.Tables[0].Rows.Count>0){
@@ -33,7 +32,7 @@ namespace MelviVik
 		/// is the query string built from the tag's parameters. Element 2 is the widget page path
 		/// and element 3 is the JavaScript call that loads that page into the div.
 		/// </summary>
-		static public object Model_TransactTags( string str, string tagname){
+		static public object Module_TransactTags( string str, string tagname){
 			string[] mystrTag= new string[4] ; //数组记录参数
 			string siteurl="/"; //系统存放网站标签的文件目录
 			string mystrPattern=null; //正则表达式

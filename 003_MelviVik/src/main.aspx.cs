@@ -50,11 +50,9 @@ namespace MelviVik
 		private void SetSetupInfo()
 		{
 			AccessDataBase myAccess=new AccessDataBase();
-			DataSet mydataset;
-			mydataset=null;
 			// Only the first row of sylatec_setup is read. If the table is empty, Rows[0] throws,
 			// and nothing here catches it.
-			mydataset = myAccess.ExceExecuteNonQuery("SELECT * FROM sylatec_setup","table01");
+			DataSet mydataset = myAccess.ExceExecuteNonQuery("SELECT * FROM sylatec_setup","table01");
 			if( mydataset != null){
 				this.strSiteName=mydataset.Tables[0].Rows[0]["site_name"].ToString();
 				this.strSiteTitle=mydataset.Tables[0].Rows[0]["site_title"].ToString();
@@ -79,77 +77,77 @@ namespace MelviVik
 				string[] mystrTags ;
 				// Element 0 of the result is the rewritten skin and element 3 is the script line.
 				// Each call gets the output of the one before, so the rewrites build up in order.
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_placard");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_placard");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_article");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_article");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"artical_class");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"artical_class");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"photo_class");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"photo_class");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_photo");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_photo");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_photolist");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_photolist");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"files_class");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"files_class");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_files");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_files");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"shopping_class");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"shopping_class");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_shopping");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_shopping");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_cf");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_cf");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_cfshopping");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_cfshopping");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_login");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_login");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_friends");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_friends");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
 				}
-				mystrTags =(string[]) MelviVikModule.Model_TransactTags(this.strSkinContent,"show_count");
+				mystrTags =(string[]) MelviVikModule.Module_TransactTags(this.strSkinContent,"show_count");
 				if( mystrTags != null){
 					this.strSkinContent=mystrTags[0];
 					this.strJavascript+=mystrTags[3];
@@ -158,7 +156,7 @@ namespace MelviVik
 			catch( Exception ex){
 				// Any failure is written straight into the response. The widgets handled before it
 				// keep their rewrites and script.
-				this.Response.Write(ex.Message.ToString());
+				this.Response.Write(ex.Message);
 			}
 			// strJavascript stays null when no widget tag matched, so no empty script block is
 			// emitted. Otherwise the calls are wrapped in one script element.
