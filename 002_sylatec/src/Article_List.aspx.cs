@@ -147,8 +147,8 @@ namespace sylatec
 
             DataGrid1.DataSource = null;
 
-            string fruitSQL = "select a_id,A_topic,A_addtime,a_type_id from sylatec_article where a_isdraft=0 order by a_addtime desc";
-            DataSet ds = access.ExceExecuteNonQuery(fruitSQL, recordNumber, PageSize, "ss");
+            string articleSQL = "select a_id,A_topic,A_addtime,a_type_id from sylatec_article where a_isdraft=0 order by a_addtime desc";
+            DataSet ds = access.ExceExecuteNonQuery(articleSQL, recordNumber, PageSize, "ss");
 
             ds.Tables[0].Columns.Add(new DataColumn("article_type", Type.GetType("System.String")));
             DataSet ds_class = access.ExceExecuteNonQuery("select * from sylatec_article_class", "sylatec_article_class");
@@ -609,9 +609,9 @@ namespace sylatec
                     {
                         int articleClass_id = 0;
                         articleClass_id = access.ExceExecuteScalar("select class_id from sylatec_article_class where class_name='" + SqlQuote((sender == Linkbutton5 ? dropTitile3 : dropTitile2).SelectedValue) + "'");
-                        string sql_del = "update sylatec_article set a_type_id=" + articleClass_id + " where a_id=" + Convert.ToInt32(this.DataGrid1.DataKeys[i.ItemIndex].ToString()) + "";
+                        string sql_move = "update sylatec_article set a_type_id=" + articleClass_id + " where a_id=" + Convert.ToInt32(this.DataGrid1.DataKeys[i.ItemIndex].ToString()) + "";
 
-                        if (access.ExceExecuteNonQuery(sql_del))
+                        if (access.ExceExecuteNonQuery(sql_move))
                         {
                             //移动成功
                         }
