@@ -432,7 +432,7 @@ namespace sylatec
 			}
 			catch(Exception ee)
 			{
-				access.MessageBox(ee.Message.ToString());
+				access.MessageBox(ee.Message);
 			}
 		}
 
