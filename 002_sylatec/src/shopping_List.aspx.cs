@@ -119,10 +119,10 @@ namespace sylatec
 		private void BindDataList()
 		{
 			this.lblPageSize.Text=PageSize.ToString();
-			int iCount=CurrentPage*PageSize;
+			int recordNumber=CurrentPage*PageSize;
 			this.DataGrid1.DataSource=null;
 			string sql="select * from sylatec_shop order by shop_addtime desc";
-			DataSet ds0=access.ExceExecuteNonQuery(sql,iCount,PageSize,"ss");
+			DataSet ds0=access.ExceExecuteNonQuery(sql,recordNumber,PageSize,"ss");
 			ds0.Tables[0].Columns.Add(new DataColumn("article_type",System.Type.GetType("System.String")));
 			DataSet ds=access.ExceExecuteNonQuery("select * from sylatec_shop_class","sylatec_shop_class");
 			for(int i=0;i<ds0.Tables[0].Rows.Count;i++)
@@ -161,9 +161,9 @@ namespace sylatec
 		private void BindDataList(string sql)
 		{
 			this.lblPageSize.Text=PageSize.ToString();
-			int iCount=CurrentPage*PageSize;
+			int recordNumber=CurrentPage*PageSize;
 			this.DataGrid1.DataSource=null;
-			DataSet ds0=access.ExceExecuteNonQuery(sql,iCount,PageSize,"ss");
+			DataSet ds0=access.ExceExecuteNonQuery(sql,recordNumber,PageSize,"ss");
 			ds0.Tables[0].Columns.Add(new DataColumn("article_type",System.Type.GetType("System.String")));
 			DataSet ds=access.ExceExecuteNonQuery("select * from sylatec_shop_class","sylatec_shop_class");
 			for(int i=0;i<ds0.Tables[0].Rows.Count;i++)
