@@ -208,8 +208,7 @@ namespace sylatec.admin
         private void isTypeBindData()
         {
             string strsql = "select distinct file_ext from sylatec_upfile where Isphoto=0 and logid<>0 ";
-            DataSet ds = new DataSet();
-            ds = accdb.ExceExecuteNonQuery(strsql, "sylatec_upfile");
+            DataSet ds = accdb.ExceExecuteNonQuery(strsql, "sylatec_upfile");
             this.types.InnerHtml = "";
             if (ds.Tables["sylatec_upfile"].Rows.Count > 0)
             {
@@ -382,7 +381,7 @@ namespace sylatec.admin
                     this.contents.InnerHtml += "<TR>";
                     this.contents.InnerHtml += "<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='2' height='70px'>";
                     this.contents.InnerHtml += "<DIV class='fileimg'>";
-                    this.contents.InnerHtml += "<A title='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()) + "' href='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()) + "' target=_blank>" + images.ToString() + "</A>";
+                    this.contents.InnerHtml += "<A title='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()) + "' href='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()) + "' target=_blank>" + images + "</A>";
                     this.contents.InnerHtml += "</DIV>";
                     this.contents.InnerHtml += "</TD>";
                     this.contents.InnerHtml += "</TR>";

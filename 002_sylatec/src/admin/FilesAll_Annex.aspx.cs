@@ -209,9 +209,7 @@ private void Page_Load(object sender, System.EventArgs e)
 		private void isTypeBindData()//图片分类
 		{
 			string sql="select distinct file_ext from sylatec_upfile where Isphoto=2 and logid<>0 ";
-			DataSet ds=new DataSet();
-
-			ds=accdb.ExceExecuteNonQuery(sql,"sylatec_upfile");
+			DataSet ds=accdb.ExceExecuteNonQuery(sql,"sylatec_upfile");
 			this.types.InnerHtml="";
 			if(ds.Tables["sylatec_upfile"].Rows.Count>0)
 			{
@@ -403,7 +401,7 @@ private void Page_Load(object sender, System.EventArgs e)
 					this.contents.InnerHtml+="<TD class='font11_black' align='center' bgColor='#ffffff' colSpan='"+2+"' height='70px'>";
 					this.contents.InnerHtml+="<DIV class='fileimg'>";
 					this.contents.InnerHtml+="<A title='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString())+"' href='"+Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString())+"' target=_blank>";
-					this.contents.InnerHtml+=imgmodel.ToString();
+					this.contents.InnerHtml+=imgmodel;
 					this.contents.InnerHtml+="</A>";
 					this.contents.InnerHtml+="</DIV>";
 					this.contents.InnerHtml+="</TD>";

@@ -505,7 +505,7 @@ namespace sylatec.admin
 					contents.InnerHtml = contents.InnerHtml + "<DIV class='fileimg'>";
 
 					contents.InnerHtml = contents.InnerHtml + "<A title='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["file_title"].ToString()) + "' href='" + Server.HtmlEncode(ds.Tables["sylatec_upfile"].Rows[i]["File_path"].ToString()) + "' target=_blank>";
-					contents.InnerHtml = contents.InnerHtml + images.ToString() + "";
+					contents.InnerHtml = contents.InnerHtml + images + "";
 
 					contents.InnerHtml = contents.InnerHtml + "</A>";
 					contents.InnerHtml = contents.InnerHtml + "</DIV>";
