@@ -81,9 +81,8 @@ namespace sylatec.admin
   #region 数据绑定
   private void BindDataList()
   { 
-   DataSet ds=new DataSet(); 
    string sql="select class_id,class_id_sort,class_name from sylatec_article_class order by class_id_sort"; 
-   ds=accdb.ExceExecuteNonQuery(sql,"sylatec_article_class"); 
+   DataSet ds=accdb.ExceExecuteNonQuery(sql,"sylatec_article_class"); 
    DataGrid1.DataSource=null; 
    DataGrid1.DataSource=ds.Tables["sylatec_article_class"].DefaultView; 
         DataGrid1.DataKeyField = "class_id";
@@ -143,7 +142,7 @@ namespace sylatec.admin
    }
    else
    {
-     switch(submit1.Text.ToString())
+     switch(submit1.Text)
      {
        case "增加新分类"://新增分类时
       {  
@@ -158,7 +157,7 @@ namespace sylatec.admin
        else
         int_MAXSORT=int_result+1;
          
-       string txtfiled_str=textfiled.Text.ToString().Replace("'","''"); 
+       string txtfiled_str=textfiled.Text.Replace("'","''"); 
        string sql="insert into sylatec_article_class ("
         +"class_name,class_id_sort) values('"
         +txtfiled_str+"',"
@@ -181,13 +180,13 @@ namespace sylatec.admin
        if(Request.QueryString["a_id"]==null)
         return;
        
-       string a_id_str=Request.QueryString["a_id"].ToString();
+       string a_id_str=Request.QueryString["a_id"];
        int a_id_num;
        if(!int.TryParse(a_id_str,out a_id_num))
         return;
        
        //分类名称 
-       string textfiled_str =textfiled.Text.ToString().Replace("'","''"); 
+       string textfiled_str =textfiled.Text.Replace("'","''"); 
        
        string sql ="update sylatec_article_class set class_name='"+textfiled_str+"'"+"where class_id="+a_id_num; 
         
@@ -301,7 +300,7 @@ namespace sylatec.admin
        if(Request.QueryString["a_id"]==null) 
         return; 
        
-       string topic=Request.QueryString["a_id"].ToString(); 
+       string topic=Request.QueryString["a_id"]; 
        //初始化状态 
        if(topic=="") 
        { 
@@ -325,7 +324,7 @@ namespace sylatec.admin
          { 
           string class_name=dr["class_name"].ToString(); 
         
-          textfiled.Text=class_name.ToString(); //分类名称 
+          textfiled.Text=class_name; //分类名称 
          }
 
          dr.Close();

@@ -87,9 +87,8 @@ namespace sylatec.admin
 
 		private void BindDataList()
 		{
-			System.Data.DataSet ds=new System.Data.DataSet();
 			string sql="select class_id,class_id_sort,class_name from sylatec_files_class order by class_id_sort";
-			ds=accdb.ExceExecuteNonQuery(sql,"sylatec_files_class");
+			System.Data.DataSet ds=accdb.ExceExecuteNonQuery(sql,"sylatec_files_class");
 			DataGrid1.DataSource=null;
 			DataGrid1.DataSource=ds.Tables["sylatec_files_class"].DefaultView;
 			DataGrid1.DataKeyField="class_id";			
@@ -142,7 +141,7 @@ namespace sylatec.admin
 			else
 			{
                 
-				string action=submit1.Text.ToString();
+				string action=submit1.Text;
 				string TitileName=textfiled.Text.Trim();
 				int codesort=0;
 				int ndResult=0;
@@ -192,12 +191,12 @@ namespace sylatec.admin
 					case "修改分类":
 						if(Request.QueryString["a_id"]==null) 
 							return;
-						string strid=Request.QueryString["a_id"].ToString();
+						string strid=Request.QueryString["a_id"];
 						int editid;
 						if(!int.TryParse(strid, out editid))
 							return;
 						strid=editid.ToString();
-						TitileName		=textfiled.Text.ToString();
+						TitileName		=textfiled.Text;
 
 						//出现重复值
 						string cmdtxt2="select class_id from sylatec_files_class where class_name='"+SqlText(TitileName)+"' and class_id not in("+strid+")";
@@ -302,7 +301,7 @@ namespace sylatec.admin
 				case "Edit":					
 					if(Request.QueryString["a_id"]==null) 
 						return;
-					string id=Request.QueryString["a_id"].ToString();
+					string id=Request.QueryString["a_id"];
 					if(id=="")
 					{
 						textfiled.Text="";
@@ -323,7 +322,7 @@ namespace sylatec.admin
 							if(myDataReader.Read())
 							{
 								string topiccontent=myDataReader["class_name"].ToString();
-								textfiled.Text=topiccontent.ToString();
+								textfiled.Text=topiccontent;
 							}
 							myDataReader.Close();
 						}
