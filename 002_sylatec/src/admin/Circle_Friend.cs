@@ -149,8 +149,8 @@ namespace sylatec.admin
 			for(int i=0;i<DataGrid2.Items.Count;i++)
 			{
 				CheckBox box=(CheckBox)DataGrid2.Items[i].FindControl("Checkbox1");
-				((WebControl)DataGrid2.Items[i]).Attributes.Add("id","tr"+i.ToString());
-				((WebControl)box).Attributes.Add("onclick","checkme(this,tr"+i.ToString()+");");   
+				DataGrid2.Items[i].Attributes.Add("id","tr"+i.ToString());
+				box.Attributes.Add("onclick","checkme(this,tr"+i.ToString()+");");   
 			}
 
 		}

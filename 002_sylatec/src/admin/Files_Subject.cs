@@ -97,7 +97,7 @@ namespace sylatec.admin
 		
 		private void DataGrid1_ItemDataBound(object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)
 		{
-			if(e.Item.ItemType==(ListItemType) ListItemType.Item || e.Item.ItemType==(ListItemType) ListItemType.AlternatingItem)
+			if(e.Item.ItemType==ListItemType.Item || e.Item.ItemType==ListItemType.AlternatingItem)
 			{
 				e.Item.Attributes.Add("onMouseOver", "this.style.backgroundColor='#C1C7E8';this.style.cursor='hand';" ); 
 				e.Item.Attributes.Add("onMouseOut", "this.style.backgroundColor='';this.style.cursor='hand';" ); 
@@ -230,7 +230,7 @@ namespace sylatec.admin
 
 		private void DataGrid1_DeleteCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
-			int id=Convert.ToInt32(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString());
+			int id=Convert.ToInt32(DataGrid1.DataKeys[e.Item.ItemIndex].ToString());
 			string cmdtxt="delete * from sylatec_files_class where class_id="+id+"";
 			string cmdtxt2="update sylatec_files_log set fileslog_type_id=0 where fileslog_type_id="+id+"";
 			if(accdb.ExceExecuteNonQuery(cmdtxt))
@@ -267,7 +267,7 @@ namespace sylatec.admin
 
 		private void DataGrid1_ItemCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{			
-			string id=DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString();
+			string id=DataGrid1.DataKeys[e.Item.ItemIndex].ToString();
 			string cmdtxt="select class_id_sort from sylatec_files_class where class_id="+id;			
 			System.Data.OleDb.OleDbDataReader myDataReader=accdb.DataReader(cmdtxt);
 			int class_id_sort=0;			
@@ -280,13 +280,13 @@ namespace sylatec.admin
 			switch(e.CommandName)
             {
 	            case "Edit":
-		            ImgBtnEdit_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"Edit");					
+		            ImgBtnEdit_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"Edit");					
 		            break;
 	            case "up":
-		            ImgBtnup_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"up",class_id_sort);
+		            ImgBtnup_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"up",class_id_sort);
 		            break;
 	            case "down":
-		            ImgBtndown_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"down",class_id_sort);
+		            ImgBtndown_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"down",class_id_sort);
 		            break;
             }
 		}
