@@ -154,7 +154,7 @@ namespace sylatec.admin
                     }
                     else
                     {
-                        txtpwd_temp = FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(), "MD5").ToUpper();
+                        txtpwd_temp = FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(), "MD5").ToUpper();
                     }
                 }
                 else
@@ -250,7 +250,7 @@ namespace sylatec.admin
                     }
                     else
                     {
-                        txtpwd_temp = FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(), "MD5").ToUpper();
+                        txtpwd_temp = FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(), "MD5").ToUpper();
                     }
                 }
                 else

@@ -175,7 +175,7 @@ namespace sylatec.admin
 						encriptpwd = "";
 					else
 					{
-						encriptpwd = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(), "MD5").ToUpper();
+						encriptpwd = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(), "MD5").ToUpper();
 					}
 				}
 				else
@@ -283,7 +283,7 @@ namespace sylatec.admin
 						encriptpwd = "";
 					else
 					{
-						encriptpwd = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(), "MD5").ToUpper();
+						encriptpwd = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(), "MD5").ToUpper();
 					}
 				}
 				else

@@ -333,7 +333,7 @@ namespace sylatec.admin
 						return;
 				    }
 				    else
-					    strpwd	    = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(),"MD5").ToUpper();
+					    strpwd	    = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(),"MD5").ToUpper();
 				} 
 				else 
 					isPassword		= 0;

@@ -378,7 +378,7 @@ namespace sylatec.admin
                     if (this.txtpwd.Text.Length == 0)
                         PwdMD5 = "";
                     else
-                        PwdMD5 = FormsAuthentication.HashPasswordForStoringInConfigFile(this.txtpwd.Text.Trim().ToString(), "MD5").ToUpper(); 
+                        PwdMD5 = FormsAuthentication.HashPasswordForStoringInConfigFile(this.txtpwd.Text.Trim(), "MD5").ToUpper(); 
 
                     ispwd = 1;
                 }
