@@ -50,7 +50,7 @@ namespace sylatec.admin
 						arrayfileMaxfile_id = new ArrayList();
 						if(Request["a_id"] != null)
 						{
-							a_id = Convert.ToInt32(Server.UrlDecode(Request["a_id"].ToString()));
+							a_id = Convert.ToInt32(Server.UrlDecode(Request["a_id"]));
 							System.Data.DataSet dsnews =  access.ExceExecuteNonQuery("select * from sylatec_article where a_id=" + a_id,"sylatec_article");
 					
 							System.Data.DataSet ds = access.ExceExecuteNonQuery("select * from sylatec_article_class","sylatec_ article_class");

@@ -163,7 +163,7 @@ namespace sylatec.admin
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<tr valign=middle class='blue1'>";
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<td align=left>";
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<p>";
-                           this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Server.HtmlEncode(uf.ToString()) + "----已上传成功文件!";
+                           this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Server.HtmlEncode(uf) + "----已上传成功文件!";
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</p>";
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</td>";
                            this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</tr>";
@@ -207,7 +207,7 @@ namespace sylatec.admin
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<tr valign=middle class='blue1'>";
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<td align=left>";
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "<p>";
-                this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Server.HtmlEncode(uf.ToString())+"----文件上传成功!";
+                this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Server.HtmlEncode(uf)+"----文件上传成功!";
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</p>";
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</td>";
                 this.imageupfile.InnerHtml = this.imageupfile.InnerHtml + "</tr>";
