@@ -65,8 +65,7 @@ namespace sylatec.admin
                     if (!this.IsPostBack)
                     {
                         string cmdtxt = "select class_name from sylatec_files_class";
-                        System.Data.DataSet ds = new System.Data.DataSet();
-                        ds = accdb.ExceExecuteNonQuery(cmdtxt, "sylatec_files_class");
+                        System.Data.DataSet ds = accdb.ExceExecuteNonQuery(cmdtxt, "sylatec_files_class");
                         for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                         {
                             dropTitile1.Items.Add(ds.Tables["sylatec_files_class"].Rows[i]["class_name"].ToString());
@@ -152,7 +151,7 @@ namespace sylatec.admin
                 imageupfile.InnerHtml = imageupfile.InnerHtml + "<tr valign=middle class='blue1'>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<td align=left>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "<p>";
-				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+Server.HtmlEncode(filename.ToString())+"----文件上传成功!";
+				imageupfile.InnerHtml = imageupfile.InnerHtml + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;"+Server.HtmlEncode(filename)+"----文件上传成功!";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</p>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</td>";
 				imageupfile.InnerHtml = imageupfile.InnerHtml + "</tr>";
