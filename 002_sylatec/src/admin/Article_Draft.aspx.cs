@@ -42,8 +42,8 @@ namespace sylatec.admin
 			if(Request.Cookies["login"]!=null)
 			{
 				HttpCookie myCookie = Request.Cookies["login"];
-				int ihkkk=access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString())));
-                if (ihkkk > 0)
+				int sum=access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString())));
+                if (sum > 0)
 				{
 					PageSize=25 ;
 					lblPageSize.Text = PageSize.ToString();
@@ -101,10 +101,10 @@ namespace sylatec.admin
 
 		private void BindDataList()
 		{
-			int ldnowpage=CurrentPage*PageSize;
+			int recordNumber=CurrentPage*PageSize;
 			DataGrid1.DataSource=null;
-			string tid1="select a_id,A_topic,A_addtime,a_type_id from sylatec_article where a_isdraft=1 order by a_addtime desc";
-			DataSet ds1=access.ExceExecuteNonQuery(tid1,ldnowpage,PageSize,"ss");
+			string sql="select a_id,A_topic,A_addtime,a_type_id from sylatec_article where a_isdraft=1 order by a_addtime desc";
+			DataSet ds1=access.ExceExecuteNonQuery(sql,recordNumber,PageSize,"ss");
 
 			ds1.Tables[0].Columns.Add(new DataColumn("article_type",System.Type.GetType("System.String")));
 			DataSet ds2=access.ExceExecuteNonQuery("select * from sylatec_article_class","sylatec_article_class");				
@@ -136,12 +136,12 @@ namespace sylatec.admin
 			if(CurrentPage == 0)
 				lbnPrevPage.Enabled=false;
 			lblCurrentPage.Text=(CurrentPage+1).ToString();
-			for(int try1=0;try1<DataGrid1.Items.Count;try1++)
+			for(int x=0;x<DataGrid1.Items.Count;x++)
 			{
-				CheckBox chkall1;
-				chkall1=(CheckBox)this.DataGrid1.Items[try1].FindControl("Checkbox1");
-				DataGrid1.Items[try1].Attributes.Add("id","tr"+try1.ToString());
-				chkall1.Attributes.Add("onclick","checkme(this,tr"+try1.ToString()+");");
+				CheckBox cbi;
+				cbi=(CheckBox)this.DataGrid1.Items[x].FindControl("Checkbox1");
+				DataGrid1.Items[x].Attributes.Add("id","tr"+x.ToString());
+				cbi.Attributes.Add("onclick","checkme(this,tr"+x.ToString()+");");
 			}
 		}
 
