@@ -61,13 +61,13 @@ namespace sylatec.admin
                         {
                             arrayfileMaxfile_id = new System.Collections.ArrayList();
 
-                            DataSet bb = access.ExceExecuteNonQuery("select * from sylatec_article_class", "sylatec_ article_class");
+                            DataSet ds_class = access.ExceExecuteNonQuery("select * from sylatec_article_class", "sylatec_ article_class");
 
-                            int icount = bb.Tables[0].Rows.Count;
+                            int icount = ds_class.Tables[0].Rows.Count;
                             for (int i = 0; i < icount; i++)
                             {
 
-                                dropTitile.Items.Add(bb.Tables[0].Rows[i]["class_name"].ToString());
+                                dropTitile.Items.Add(ds_class.Tables[0].Rows[i]["class_name"].ToString());
 
                             }
 
