@@ -181,11 +181,11 @@ namespace sylatec.admin
 				else
 					encipt = 0;
 
-				int body1;//置顶
+				int istop;//置顶
 				if (chkTop.Checked)
-					body1 = 1;
+					istop = 1;
 				else
-					body1 = 0;
+					istop = 0;
 
 				int reverst;//评论
 				if (chkRevert.Checked)
@@ -210,7 +210,7 @@ namespace sylatec.admin
 				//非加密文章
 				if((encipt==1 && encriptpwd.Length ==0) || encipt ==0)
 				{
-					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+body1+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 0 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_addtime='"+addTime+"' where a_id=" + a_id;
+					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+istop+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 0 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_addtime='"+addTime+"' where a_id=" + a_id;
 	
 					if(access.ExceExecuteNonQuery(sqlstr1))
 					{
@@ -223,7 +223,7 @@ namespace sylatec.admin
 				}
 				else
 				{
-					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+body1+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 0 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_ispassword='"+encriptpwd+"',a_addtime='"+addTime+"' where a_id=" + a_id;
+					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+istop+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 0 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_ispassword='"+encriptpwd+"',a_addtime='"+addTime+"' where a_id=" + a_id;
 	
 					if(access.ExceExecuteNonQuery(sqlstr1))
 					{
@@ -289,11 +289,11 @@ namespace sylatec.admin
 				else
 					encipt =0;
 
-				int body1;//置顶
+				int istop;//置顶
 				if (chkTop.Checked)
-					body1 = 1;
+					istop = 1;
 				else
-					body1 = 0;
+					istop = 0;
 
 				int reverst;//评论
 				if (chkRevert.Checked)
@@ -318,7 +318,7 @@ namespace sylatec.admin
 				//非加密文章
 				if((encipt==1 && encriptpwd.Length ==0) || encipt ==0)
 				{
-					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+body1+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 1 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_addtime='"+addTime+"' where a_id=" + a_id;
+					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+istop+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 1 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_addtime='"+addTime+"' where a_id=" + a_id;
 	
 					if(access.ExceExecuteNonQuery(sqlstr1))
 					{
@@ -331,7 +331,7 @@ namespace sylatec.admin
 				}
 				else
 				{
-					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+body1+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 1 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_ispassword='"+encriptpwd+"',a_addtime='"+addTime+"' where a_id=" + a_id;
+					string sqlstr1 = "update sylatec_article set a_topic='"+newsTitle+"',a_text='"+newsConent+"',a_istop="+istop+",a_iscomment="+reverst+",a_type_id=" + newstype + ",a_isdraft=" + 1 + ",a_isfufei="+isfufei+",a_show_hide="+isphoto+",a_ishide="+encipt+",a_ispassword='"+encriptpwd+"',a_addtime='"+addTime+"' where a_id=" + a_id;
 	
 					if(access.ExceExecuteNonQuery(sqlstr1))
 					{
