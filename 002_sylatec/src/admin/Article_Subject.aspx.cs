@@ -111,21 +111,21 @@ namespace sylatec.admin
    int m_class_id_sort=0;
    int i=0;
    string sql_maxid="select count(class_id) from [sylatec_article_class]";
-   int[] aa=new int[accdb.ExceExecuteScalar(sql_maxid)];
+   int[] classids=new int[accdb.ExceExecuteScalar(sql_maxid)];
    string sql="select class_id from [sylatec_article_class] order by class_id_sort";
    
    OleDbDataReader dr=accdb.DataReader(sql);  
    while(dr.Read()) 
    { 
-    aa[i]=System.Convert.ToInt32(dr["class_id"].ToString());
+    classids[i]=System.Convert.ToInt32(dr["class_id"].ToString());
     i++; 
    }
    dr.Close(); 
 
    m_class_id_sort=1;
-   for(int ii=0;ii<aa.Length;ii++)
+   for(int ii=0;ii<classids.Length;ii++)
    {
-    string up_sql="update sylatec_article_class set class_id_sort="+m_class_id_sort+" where class_id="+aa[ii]+"";
+    string up_sql="update sylatec_article_class set class_id_sort="+m_class_id_sort+" where class_id="+classids[ii]+"";
     accdb.OleDbCommand(up_sql);
     m_class_id_sort++;
    }

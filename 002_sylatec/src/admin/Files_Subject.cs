@@ -112,20 +112,20 @@ namespace sylatec.admin
 			int n=0;
 			int i=0;
 			string sql="select count(class_id) from ["+"sylatec_files_class"+"]";			
-			int[] s=new int[accdb.ExceExecuteScalar(sql)];
+			int[] classids=new int[accdb.ExceExecuteScalar(sql)];
 			string sql2="select class_id from ["+"sylatec_files_class" +"]"+ " order by class_id_sort";
 			System.Data.OleDb.OleDbDataReader myDataReader=accdb.DataReader(sql2);			
 			while(myDataReader.Read())			
 			{
-				s[i]=Convert.ToInt32(myDataReader["class_id"].ToString());
+				classids[i]=Convert.ToInt32(myDataReader["class_id"].ToString());
 				i++;
 			}		
 			myDataReader.Close();
 			
 			n=1;
-			for(i=0;i<s.Length;i++)
+			for(i=0;i<classids.Length;i++)
 			{				
-				string sql3="update "+"sylatec_files_class"+" set class_id_sort="+ n +" where class_id="+s[i]+"";
+				string sql3="update "+"sylatec_files_class"+" set class_id_sort="+ n +" where class_id="+classids[i]+"";
 				accdb.OleDbCommand(sql3);
 				n++;
 			}
