@@ -331,22 +331,22 @@ namespace sylatec.admin
                 
 				case "up":
                 				
-					int nowsort=0;
-					int nextsort=0;
+					int oldid=0;
+					int oldsort=0;
 
 					if(Request.QueryString["a_id"]==null) 
 						return;
-					nowsort=Convert.ToInt32(Request.QueryString["a_id"].ToString());
+					oldid=Convert.ToInt32(Request.QueryString["a_id"].ToString());
 
 					if(Request.QueryString["class"]==null) 
 						return;
-					nextsort=Convert.ToInt32(Request.QueryString["class"].ToString());
+					oldsort=Convert.ToInt32(Request.QueryString["class"].ToString());
 					
-					if(nextsort-1>0)
+					if(oldsort-1>0)
 					{
-						string sql3="update [sylatec_files_class]"+" set class_id_sort=9999 where class_id_sort="+(nextsort-1);
-						string sql="update [sylatec_files_class] set class_id_sort=class_id_sort-1 where class_id_sort="+nextsort;
-						string sql2="update [sylatec_files_class]"+" set class_id_sort="+nextsort+" where class_id_sort=9999";
+						string sql3="update [sylatec_files_class]"+" set class_id_sort=9999 where class_id_sort="+(oldsort-1);
+						string sql="update [sylatec_files_class] set class_id_sort=class_id_sort-1 where class_id_sort="+oldsort;
+						string sql2="update [sylatec_files_class]"+" set class_id_sort="+oldsort+" where class_id_sort=9999";
 						accdb.OleDbCommand(sql3);
 						accdb.OleDbCommand(sql);
 						accdb.OleDbCommand(sql2);
@@ -357,25 +357,25 @@ namespace sylatec.admin
 					break;
 				case "down":
 
-					int nowsort1=0;
-					int nextsort1=0;
+					int oldid1=0;
+					int oldsort1=0;
 
 					if(Request.QueryString["a_id"]==null) 
 						return;
-					nowsort1=Convert.ToInt32(Request.QueryString["a_id"].ToString());
+					oldid1=Convert.ToInt32(Request.QueryString["a_id"].ToString());
 
 					if(Request.QueryString["class"]==null) 
 						return;
-					nextsort1=Convert.ToInt32(Request.QueryString["class"].ToString());
+					oldsort1=Convert.ToInt32(Request.QueryString["class"].ToString());
 
 
 					string sql4="select Max(class_id_sort) from sylatec_files_class";
 					int ndResult=accdb.ExceExecuteScalar(sql4);	
-					if(nextsort1<ndResult)
+					if(oldsort1<ndResult)
 					{
-						string sql5="update [sylatec_files_class]"+" set class_id_sort=9999 where class_id_sort="+(nextsort1+1);
-						string sql6="update [sylatec_files_class] set class_id_sort=class_id_sort+1 where class_id_sort="+nextsort1;
-						string sql7="update [sylatec_files_class]"+" set class_id_sort="+nextsort1+" where class_id_sort=9999";
+						string sql5="update [sylatec_files_class]"+" set class_id_sort=9999 where class_id_sort="+(oldsort1+1);
+						string sql6="update [sylatec_files_class] set class_id_sort=class_id_sort+1 where class_id_sort="+oldsort1;
+						string sql7="update [sylatec_files_class]"+" set class_id_sort="+oldsort1+" where class_id_sort=9999";
 						accdb.OleDbCommand(sql5);
 						accdb.OleDbCommand(sql6);
 						accdb.OleDbCommand(sql7);
