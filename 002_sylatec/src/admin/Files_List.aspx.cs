@@ -53,9 +53,9 @@ namespace sylatec.admin
 			{
 				//取 Cookie
 				HttpCookie  cookie = Request.Cookies["login"];
-				string Sqlof="select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString()))+"";
-				int  Of= accdb.ExceExecuteScalar(Sqlof);
-				if(Of>0)
+				string sqladmin="select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString()))+"";
+				int  count= accdb.ExceExecuteScalar(sqladmin);
+				if(count>0)
 				{
 
 					//初始化每页大小，默认为 10
@@ -391,9 +391,9 @@ namespace sylatec.admin
 						contents.InnerHtml=contents.InnerHtml+"<td bgcolor='#fcfcfc' class='font11_black'>";
 						for(int i3=0;i3<fileds.Tables["sylatec_upfile"].Rows.Count;i3++)
 						{
-							string itemArray=fileds.Tables["sylatec_upfile"].Rows[i3]["file_name"].ToString();
+							string fileName=fileds.Tables["sylatec_upfile"].Rows[i3]["file_name"].ToString();
 							contents.InnerHtml=contents.InnerHtml+"<a href='"+Server.HtmlEncode(fileds.Tables["sylatec_upfile"].Rows[i3]["file_path"].ToString())+"' class='link' target='_blank'>";
-							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+Server.HtmlEncode(itemArray)+"";
+							contents.InnerHtml=contents.InnerHtml+"("+(i3+1).ToString()+")"+Server.HtmlEncode(fileName)+"";
                             contents.InnerHtml = contents.InnerHtml + "</a>&nbsp;&nbsp;<a href='#' ><img src='/admin/images/Recovery_ico.gif' onclick='return delOnefile("+fileds.Tables["sylatec_upfile"].Rows[i3]["fileid"].ToString()+")'width='9' height='9' align='absMiddle'></a><br>";
 						}
 						contents.InnerHtml=contents.InnerHtml+"</td>";
