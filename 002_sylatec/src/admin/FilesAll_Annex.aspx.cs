@@ -392,7 +392,7 @@ private void Page_Load(object sender, System.EventArgs e)
 				for(int i=0;i<ds.Tables["sylatec_upfile"].Rows.Count;i++)
 				{
 					imgmodel=getimages(ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString());//文件类型图标
-					string addstr=ds.Tables["sylatec_upfile"].Rows[i]["fileid"].ToString();
+					string fileid=ds.Tables["sylatec_upfile"].Rows[i]["fileid"].ToString();
 
 
 					this.contents.InnerHtml+="<DIV class='filepic'>";
@@ -426,7 +426,7 @@ private void Page_Load(object sender, System.EventArgs e)
 					this.contents.InnerHtml+="</TR>";
 					this.contents.InnerHtml+="<TR>";
 					this.contents.InnerHtml+="<TD align='center' class='font11_black' bgColor='#f6f6f6' height='20px'>";
-					this.contents.InnerHtml+="<input type='checkbox' name='checkbox_log' value='"+addstr+"'>";
+					this.contents.InnerHtml+="<input type='checkbox' name='checkbox_log' value='"+fileid+"'>";
 					this.contents.InnerHtml+="复选按钮";
 					this.contents.InnerHtml+="</TD>";				
 					this.contents.InnerHtml+="</TR>";
