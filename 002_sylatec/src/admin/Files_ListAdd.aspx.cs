@@ -118,11 +118,11 @@ namespace sylatec.admin
 
 								case "2": //删除
 
-									string[] strclassid = Request.Form["selectid"].Split(',');
-									for (int i = 0; i < strclassid.Length; i++)
+									string[] strfileid = Request.Form["selectid"].Split(',');
+									for (int i = 0; i < strfileid.Length; i++)
 									{
 										int fileId;
-										if (!int.TryParse(strclassid[i], out fileId))
+										if (!int.TryParse(strfileid[i], out fileId))
 										{
 											continue;
 										}
@@ -342,9 +342,9 @@ namespace sylatec.admin
 
 
 
-			int pageSizeInt = RecordCount % PageSize;
+			int mod = RecordCount % PageSize;
 
-			if (pageSizeInt == 0)
+			if (mod == 0)
 				PageCount = RecordCount / PageSize;
 			else
 			{
@@ -581,9 +581,9 @@ namespace sylatec.admin
 			CurrentPage = (int)this.ViewState["PageIndex"];
 			PageCount = (int)this.ViewState["PageCount"];
 
-			string bLast = e.CommandName;
+			string cmd = e.CommandName;
 
-			switch (bLast)
+			switch (cmd)
 			{
 				case "next":
 					if (CurrentPage < PageCount - 1)
