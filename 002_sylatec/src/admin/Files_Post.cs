@@ -339,15 +339,15 @@ namespace sylatec.admin
 
 				string Titile		= textfield.Text;
 				string addtime		= DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); 
-				int titile			= 0;
+				int classid			= 0;
 				
 				if(dropTitile1.SelectedIndex==0)
-					titile			= 0;
+					classid			= 0;
 				else
 				{								
 					string sqlclassid	= "select class_id from sylatec_files_class where class_name='" + SqlText(dropTitile1.SelectedValue) + "'";								
-					titile				= accdb.ExceExecuteScalar(sqlclassid);
-					if(titile<=0)
+					classid				= accdb.ExceExecuteScalar(sqlclassid);
+					if(classid<=0)
 					    return;
 				}			
 
@@ -365,7 +365,7 @@ namespace sylatec.admin
 				e_sql				= e_sql + "" + isPassword + ",";
 				e_sql				= e_sql + "" + ispic + ",";
 				e_sql				= e_sql + "" + isPublic + ",";
-				e_sql				= e_sql + "" + titile + ",";
+				e_sql				= e_sql + "" + classid + ",";
 				e_sql				= e_sql + "'" + addtime + "',";
 				e_sql				= e_sql + "" + int_admin + ",";
 				e_sql				= e_sql + "'" + strpwd + "')";
