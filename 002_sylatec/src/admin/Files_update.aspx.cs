@@ -124,24 +124,24 @@ namespace sylatec.admin
             {
                     this.textfield.Text = dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_topic"].ToString();
 
-                    string aaaa = accdb.ExceExecuteScalar2("select class_name from sylatec_files_class where class_id=" + dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_type_id"]);
-                    if(aaaa=="")
+                    string classname = accdb.ExceExecuteScalar2("select class_name from sylatec_files_class where class_id=" + dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_type_id"]);
+                    if(classname=="")
                         this.dropTitile1.SelectedValue ="未选择" ;
                     else
-                        this.dropTitile1.SelectedValue = aaaa;
+                        this.dropTitile1.SelectedValue = classname;
 
-                    int c = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_isfufei"].ToString());
-                    if (c == 1)
+                    int fufei = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_isfufei"].ToString());
+                    if (fufei == 1)
                         this.CheckBox1.Checked = true;
                     else
                         this.CheckBox1.Checked = false;
-                    int d = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_show_hide"].ToString());
-                    if (d == 1)
+                    int showhide = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_show_hide"].ToString());
+                    if (showhide == 1)
                         this.Checkbox2.Checked = true;
                     else
                         this.Checkbox2.Checked = false;
-                    int e = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_ishide"].ToString());
-                    if (e == 1)
+                    int ishide = Convert.ToInt32(dsnews.Tables["sylatec_files_log"].Rows[0]["fileslog_ishide"].ToString());
+                    if (ishide == 1)
                     {
                         this.txtpwd.Visible =true;
                         this.lblPwd.Visible = true;
