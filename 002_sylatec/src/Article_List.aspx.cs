@@ -607,8 +607,7 @@ namespace sylatec
                 {
                     if (c.Checked)
                     {
-                        int articleClass_id = 0;
-                        articleClass_id = access.ExceExecuteScalar("select class_id from sylatec_article_class where class_name='" + SqlQuote((sender == Linkbutton5 ? dropTitile3 : dropTitile2).SelectedValue) + "'");
+                        int articleClass_id = access.ExceExecuteScalar("select class_id from sylatec_article_class where class_name='" + SqlQuote((sender == Linkbutton5 ? dropTitile3 : dropTitile2).SelectedValue) + "'");
                         string sql_move = "update sylatec_article set a_type_id=" + articleClass_id + " where a_id=" + Convert.ToInt32(this.DataGrid1.DataKeys[i.ItemIndex].ToString()) + "";
 
                         if (access.ExceExecuteNonQuery(sql_move))

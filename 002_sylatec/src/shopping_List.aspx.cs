@@ -510,8 +510,7 @@ namespace sylatec
 				System.Web.UI.WebControls.CheckBox checkboxItem=(System.Web.UI.WebControls.CheckBox)row.FindControl("CheckBox1");
 				if(checkboxItem!=null&&checkboxItem.Checked)
 				{
-					int class_id=0;
-					class_id= access.ExceExecuteScalar("select class_id from sylatec_shop_class where class_name='"+(sender==this.Linkbutton5 ? this.dropTitile3 : this.dropTitile2).SelectedValue.Replace("'","''")+"'");
+					int class_id= access.ExceExecuteScalar("select class_id from sylatec_shop_class where class_name='"+(sender==this.Linkbutton5 ? this.dropTitile3 : this.dropTitile2).SelectedValue.Replace("'","''")+"'");
 					string sql="update sylatec_shop set shop_class_id="+class_id+" where shop_id="+Convert.ToInt32(DataGrid1.DataKeys[row.ItemIndex].ToString())+"";
 					if(access.ExceExecuteNonQuery(sql))
 					{
