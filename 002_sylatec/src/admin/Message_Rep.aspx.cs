@@ -29,7 +29,7 @@ namespace sylatec.admin
                 HttpCookie cookie=Request.Cookies["login"];
 				int adminid=System.Convert.ToInt32(Server.HtmlDecode(cookie.Value.ToString()));
 				string sql="select count(*) from sylatec_admin_login where admin_id="+adminid+"";
-				int total=(int)access.ExceExecuteScalar(sql);
+				int total=access.ExceExecuteScalar(sql);
 				if(total>0)
 				{			
 					Message.Text="";

@@ -202,7 +202,7 @@ namespace sylatec.admin
 
 		private void DataGrid1_DeleteCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
-			int c_id=Convert.ToInt32(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString());
+			int c_id=Convert.ToInt32(DataGrid1.DataKeys[e.Item.ItemIndex].ToString());
 
 			string sqlcom="delete * from sylatec_photo_class where class_id="+c_id;
 			string sqlcom1="update sylatec_photo_log set photolog_type_id=0 where photolog_type_id="+c_id+"";
@@ -238,7 +238,7 @@ namespace sylatec.admin
 		private void DataGrid1_ItemCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
 
-			string c_id=DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString();
+			string c_id=DataGrid1.DataKeys[e.Item.ItemIndex].ToString();
 
 			string strsql="select class_id_sort from sylatec_photo_class where class_id="+c_id;
 
@@ -254,15 +254,15 @@ namespace sylatec.admin
 
 			if (e.CommandName=="Edit")
 			{
-				ImgBtnEdit_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"Edit");		
+				ImgBtnEdit_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"Edit");		
 			}
 			if (e.CommandName=="up")
 			{
-				ImgBtnup_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"up",class_sort1);		
+				ImgBtnup_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"up",class_sort1);		
 			}
 			if (e.CommandName=="down")
 			{
-				ImgBtndown_Click(DataGrid1.DataKeys[(int)e.Item.ItemIndex].ToString(),"down",class_sort1);		
+				ImgBtndown_Click(DataGrid1.DataKeys[e.Item.ItemIndex].ToString(),"down",class_sort1);		
 			}
 		}
 		//------------------------------------------------初始化 修改  排序 
