@@ -425,7 +425,7 @@ namespace sylatec.admin
 						contents.InnerHtml=contents.InnerHtml  + "<table width='90' border='0' cellpadding='0' cellspacing='1'>";
 						contents.InnerHtml=contents.InnerHtml + "<tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='70' colspan='2' align='center' bgcolor='#ffffff'><div class='fileimg'>";
-						contents.InnerHtml=contents.InnerHtml + "<a href='"+ Server.HtmlEncode(phototitle.ToString()) +"' title='"+Server.HtmlEncode(photoid.ToString())+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
+						contents.InnerHtml=contents.InnerHtml + "<a href='"+ Server.HtmlEncode(phototitle) +"' title='"+Server.HtmlEncode(photoid)+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
 						contents.InnerHtml=contents.InnerHtml + "<div></div></div>";
 						contents.InnerHtml=contents.InnerHtml  + "</td></tr><tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='18' colspan='2' align='center' bgcolor='#f6f6f6' class='font11_black'>size:"+ photoinfo+ "K</td>";
@@ -611,7 +611,7 @@ namespace sylatec.admin
 				}
 				catch(Exception myerr)
 				{
-					accdb.MessageBox(myerr.Message.ToString());
+					accdb.MessageBox(myerr.Message);
 					flg=false;
 
 				}
@@ -630,7 +630,7 @@ namespace sylatec.admin
 				}
 				catch(Exception myerr)
 				{
-					accdb.MessageBox(myerr.Message.ToString());
+					accdb.MessageBox(myerr.Message);
 					flg=false;
 
 				}

@@ -184,7 +184,7 @@ namespace sylatec.admin
 			}
 			catch(Exception ex)
 			{
-				accdb.MessageBox(ex.Message.ToString());
+				accdb.MessageBox(ex.Message);
 				return false;
 			}
 		}
@@ -413,7 +413,7 @@ namespace sylatec.admin
 						this.Page.RegisterStartupScript("Startup","<script>alert('相册密码不能为空')</script>");
 						return;
 					}
-					photopwd=FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(),"MD5").ToUpper(); 
+					photopwd=FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(),"MD5").ToUpper(); 
 				}
 				else
 					ispassword=0;

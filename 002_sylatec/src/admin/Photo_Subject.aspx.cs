@@ -132,7 +132,7 @@ namespace sylatec.admin
 			}	
 			else
 			{
-				string submitvalue=submit1.Text.ToString();
+				string submitvalue=submit1.Text;
 				string photoisnot=textfiled.Text.Trim();
 				int class_sort=0;
 				int rown=0;
@@ -173,10 +173,10 @@ namespace sylatec.admin
 						break;
 					case "修改分类":        // 修改数据
 						if(Request.QueryString["a_id"]==null) break ;
-						string c_id=Request.QueryString["a_id"].ToString();
+						string c_id=Request.QueryString["a_id"];
 						int c_idnum;
 						if (!int.TryParse(c_id, out c_idnum)) break;
-						photoisnot=textfiled.Text.ToString();
+						photoisnot=textfiled.Text;
 						//判断是否存在此分类
 						string judgeA="select class_id from sylatec_photo_class where class_name='"+photoisnot.Replace("'","''")+"' and class_id not in("+c_idnum+")";
 						int num1=accdb.ExceExecuteScalar(judgeA);
@@ -274,7 +274,7 @@ namespace sylatec.admin
 			{
 				case "Edit":    
 					if (Request.QueryString["a_id"]==null) break ;
-					string c_id=Request.QueryString["a_id"].ToString();
+					string c_id=Request.QueryString["a_id"];
 					if (c_id=="") // 增加
 					{
 						textfiled.Text="";
@@ -292,7 +292,7 @@ namespace sylatec.admin
 							if (myread.Read())
 							{
 								String class_name1=myread["class_name"].ToString();
-								textfiled.Text=class_name1.ToString();
+								textfiled.Text=class_name1;
 							}
 							myread.Close();
 						}

@@ -186,7 +186,7 @@ namespace sylatec.admin
             }
             catch (System.Exception ex)
             {
-                accdb.MessageBox(ex.Message.ToString());
+                accdb.MessageBox(ex.Message);
                 return false;
             }
 
@@ -519,7 +519,7 @@ namespace sylatec.admin
                     {
                         password="";
                     }else
-                        password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim().ToString(),"MD5").ToUpper();
+                        password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtpwd.Text.Trim(),"MD5").ToUpper();
                 }
                 else
                     ispassword = 0;

@@ -153,7 +153,7 @@ namespace sylatec.admin
 				this.Page.RegisterStartupScript("aa","<script>alert('分类名称不能为空')</script>");
 			else
 			{
-				string str=submit1.Text.ToString();
+				string str=submit1.Text;
 				string name=textfiled.Text.Trim().Replace("'","''");
 				int flag=0;
 				int tempcount=0;
@@ -191,8 +191,8 @@ namespace sylatec.admin
 						if(Request.QueryString["a_id"]!=null)
 						{
 							int aid;
-							int.TryParse(Request.QueryString["a_id"].ToString(), out aid);
-							name=textfiled.Text.ToString().Replace("'","''");
+							int.TryParse(Request.QueryString["a_id"], out aid);
+							name=textfiled.Text.Replace("'","''");
 
 							string strupdates="update sylatec_shop_class set class_name='"+name+"'"+"where class_id="+aid;
 							tempcount=accdb.OleDbCommand(strupdates);
@@ -286,7 +286,7 @@ namespace sylatec.admin
 				case "Edit":
 						if(Request.QueryString["a_id"]==null) return;
 
-						string a_id=Request.QueryString["a_id"].ToString();
+						string a_id=Request.QueryString["a_id"];
 
 						if(a_id=="")
 						{
@@ -307,7 +307,7 @@ namespace sylatec.admin
 								if(thisreader.Read())
 								{
 									string aids=thisreader["class_name"].ToString();
-									textfiled.Text=aids.ToString();
+									textfiled.Text=aids;
 								}
 					
 								thisreader.Close();

@@ -242,10 +242,10 @@ namespace sylatec.admin
 				HyperLink HyperLink1=(HyperLink)DataGrid1.Items[e.Item.ItemIndex].Cells[1].FindControl("HyperLink1");
 				string strbrotherrestrict=HyperLink1.Text;
 				string[] strrestrict=strbrotherrestrict.Split('.');
-				Text1.Value=strrestrict[0].ToString();
-				Text2.Value=strrestrict[1].ToString();
-				Text3.Value=strrestrict[2].ToString();
-				Text4.Value=strrestrict[3].ToString();
+				Text1.Value=strrestrict[0];
+				Text2.Value=strrestrict[1];
+				Text3.Value=strrestrict[2];
+				Text4.Value=strrestrict[3];
 
 				Button1.Text="确认修改";
 			}

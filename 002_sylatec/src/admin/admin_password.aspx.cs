@@ -81,7 +81,7 @@ namespace sylatec.admin
 			str_admin_nice=textNice.Value.Trim();
 			str_admin_pwdys=textPwdYs.Value.Trim();
 			
-			str_admin_pwdys=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdYs.Value.Trim().ToString(),"MD5").ToUpper();
+			str_admin_pwdys=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdYs.Value.Trim(),"MD5").ToUpper();
 			
 			str_admin_pwdnew=textPwdNew.Value.Trim();
 			str_admin_pwdnewqr=textPwdNewQr.Value.Trim();
@@ -103,10 +103,10 @@ namespace sylatec.admin
 			}
 			else
 			{
-				str_admin_pwdnew=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdNew.Value.Trim().ToString(),"MD5").ToUpper();
+				str_admin_pwdnew=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdNew.Value.Trim(),"MD5").ToUpper();
 
 				string str;
-				str="update sylatec_admin_login set nickname='"+str_admin_nice.ToString().Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew.ToString()+"' where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString()));
+				str="update sylatec_admin_login set nickname='"+str_admin_nice.Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew+"' where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString()));
 				if(accdb.ExceExecuteNonQuery(str))
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('修改管理员信息成功!')</script>");

@@ -79,7 +79,7 @@ namespace sylatec.admin
 		{
 			string str_clause_manage="";
 			
-			str_clause_manage=x.Text.ToString();
+			str_clause_manage=x.Text;
 			
 			if(str_clause_manage==string.Empty||str_clause_manage=="")
 			{

@@ -115,7 +115,7 @@ namespace sylatec.admin
 			}
 			else
 			{
-				strpwd=System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(textPwd.Value.Trim().ToString(),"MD5").ToUpper();
+				strpwd=System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(textPwd.Value.Trim(),"MD5").ToUpper();
 				
 			}
 			stremail=textEmail.Value.Trim().Replace("'","''");
@@ -126,7 +126,7 @@ namespace sylatec.admin
 				intsex=2;
 			try
 			{ 
-				if(textDate.Value.Trim().ToString()!="")
+				if(textDate.Value.Trim()!="")
 					structdata=Convert.ToDateTime(textDate.Value.Trim()).ToString();
 			}
 			catch(Exception Exerr)

@@ -213,7 +213,7 @@ namespace sylatec.admin
 			}
 			else
 			{
-				strpwd=System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(textPwd.Value.Trim().ToString(),"MD5").ToUpper();
+				strpwd=System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(textPwd.Value.Trim(),"MD5").ToUpper();
 				
 			}
 			stremail=textEmail.Value.Trim().Replace("'","''");
@@ -224,7 +224,7 @@ namespace sylatec.admin
 				intsex=2;
 			try
 			{ 
-				if(textDate.Value.Trim().ToString()!="")
+				if(textDate.Value.Trim()!="")
 					structdata=Convert.ToDateTime(textDate.Value.Trim()).ToString();
 			}
 			catch(Exception Exerr)
@@ -268,7 +268,7 @@ namespace sylatec.admin
 			}
 			try
 			{ 
-				if(textlasttime.Value.Trim().ToString()!="")
+				if(textlasttime.Value.Trim()!="")
 					strlasttime=Convert.ToDateTime(textlasttime.Value.Trim()).ToString();
 			}
 			catch(Exception Exerr)

@@ -255,7 +255,7 @@ namespace sylatec.admin
 			}	
 			catch(Exception ee)
 			{
-                access.MessageBox(ee.Message.ToString()); 
+                access.MessageBox(ee.Message); 
 			}
 		}
 		#endregion	

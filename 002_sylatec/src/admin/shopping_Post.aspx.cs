@@ -116,7 +116,7 @@ namespace sylatec.admin
 					int class_id=db.ExceExecuteScalar("select class_id from sylatec_shop_class where class_name='"+this.DropDownList1.SelectedValue.Replace("'","''")+"'");
 					float price=float.Parse(this.textprice.Text.Trim());
 					string unit=this.DropDownList2.SelectedValue.Replace("'","''");
-					string text=this.x.Text.ToString().Trim().Replace("'","''");
+					string text=this.x.Text.Trim().Replace("'","''");
 					string addtime=System.DateTime.Now.ToShortDateString();
 					string sql="";
                     sql = "insert into sylatec_shop (shop_name,shop_class_id,shop_price,shop_unit,shop_text,shop_addtime) values ('" + name + "'," + class_id + "," + price + ",'" + unit + "','" + text + "','" + addtime + "')";
@@ -222,7 +222,7 @@ namespace sylatec.admin
 			}
 			catch(Exception ex)
 			{
-				db.MessageBox(ex.Message.ToString());
+				db.MessageBox(ex.Message);
 				return false;
 			}
 		}

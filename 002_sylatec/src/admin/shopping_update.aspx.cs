@@ -193,7 +193,7 @@ namespace sylatec.admin
 				numbershop_class_id=db.ExceExecuteScalar("select class_id from sylatec_shop_class where class_name='"+DropDownList1.SelectedValue.Replace("'","''")+"'");
 				numbershop_price=float.Parse(textprice.Text.Trim());
 				numbershop_unit=DropDownList2.SelectedValue.Replace("'","''");
-					strshop_text=x.Text.ToString().Replace("'","''");
+					strshop_text=x.Text.Replace("'","''");
 				
 				
 
@@ -293,7 +293,7 @@ namespace sylatec.admin
 			}
 			catch (Exception ex)
 			{
-				db.MessageBox(ex.Message.ToString());
+				db.MessageBox(ex.Message);
 
 				return false;
 			}

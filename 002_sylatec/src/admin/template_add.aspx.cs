@@ -100,17 +100,17 @@ namespace sylatec.admin
 			string skin_main="";
 			string skin_aux_content="";
 			string s="";
-			skin_name=Textskin_name.Text.ToString();
+			skin_name=Textskin_name.Text;
 			if(skin_name==string.Empty||skin_name=="")
 				Message.Text="<script language='javascript'>alert('模板标题不能为空');</script>";
 			else
 			{
-				skin_aux=Textskin_aux.Text.ToString();
+				skin_aux=Textskin_aux.Text;
 				if(skin_aux==string.Empty||skin_aux=="")
 					Message.Text="<script language='javascript'>alert('模板作者不能为空');</script>";
 				else
 				{
-					skin_main=x1.Text.ToString().Replace(">",">\n").Replace("'","''");
+					skin_main=x1.Text.Replace(">",">\n").Replace("'","''");
 					if(skin_main==string.Empty||skin_main=="")
 						Message.Text="<script language='javascript'>alert('主模板内容不能为空');</script>";
 					else
@@ -119,7 +119,7 @@ namespace sylatec.admin
 							Message.Text="<script language='javascript'>alert('主模板内容没有版权标签,无法添加该主模板');</script>";
 						else
 						{
-							skin_aux_content=x2.Text.ToString().Replace(">",">\n").Replace("'","''");
+							skin_aux_content=x2.Text.Replace(">",">\n").Replace("'","''");
 							if(skin_aux_content==string.Empty||skin_aux_content=="")
 								Message.Text="<script language='javascript'>alert('副模板内容不能为空');</script>";
 							else
@@ -225,7 +225,7 @@ namespace sylatec.admin
 			}
 			catch(Exception error)
 			{
-				accdb.MessageBox(error.Message.ToString());
+				accdb.MessageBox(error.Message);
 				return false;
 			}
 		}

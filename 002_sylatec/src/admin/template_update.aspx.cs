@@ -103,8 +103,8 @@ namespace sylatec.admin
 			//获取变量区域
 			string tname=TextBox1.Text.Trim().Replace("'","''");
 			string tauthor=TextBox2.Text.Trim().Replace("'","''");
-			string str2=txtMainTemplate.Text.ToString().Replace(">",">\n").Replace("'","''");
-			string str3=txtAuxTemplate.Text.Trim().ToString().Replace(">",">\n").Replace("'","''");
+			string str2=txtMainTemplate.Text.Replace(">",">\n").Replace("'","''");
+			string str3=txtAuxTemplate.Text.Trim().Replace(">",">\n").Replace("'","''");
 
 
 			//修改判断操作
@@ -331,7 +331,7 @@ namespace sylatec.admin
 			}
 			catch(Exception ex)
 			{
-				access.MessageBox(ex.Message.ToString());
+				access.MessageBox(ex.Message);
 				return false;
 			}
 		}
