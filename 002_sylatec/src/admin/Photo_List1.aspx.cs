@@ -67,8 +67,7 @@ namespace sylatec.admin
 					}
 					
 					//取类名
-					string sql;
-					sql="select class_name from sylatec_photo_class";
+					string sql="select class_name from sylatec_photo_class";
 					DataSet   objDataSet=accdb.ExceExecuteNonQuery(sql,"sylatec_ article_class");
 					for(int i=0;i<objDataSet.Tables[0].Rows.Count;i++)
 					{
@@ -93,8 +92,7 @@ namespace sylatec.admin
 								case "0":
 								 {	
 									 
-									 string[] selectids;
-									 selectids = Request.Form["selectid"].Split(',');
+									 string[] selectids = Request.Form["selectid"].Split(',');
 									 logids=accdb.ExceExecuteScalar("select logid from sylatec_upfile where fileid="+SqlNumber(selectids[0]));
 									 
 								 	 for(int i=0;i<selectids.Length;i++)
@@ -137,8 +135,7 @@ namespace sylatec.admin
 								 }
 								case "1":
 								 {
-									 string[] selectids;
-									 selectids = Request.Form["selectid"].Split(',');
+									 string[] selectids = Request.Form["selectid"].Split(',');
 									 logids=accdb.ExceExecuteScalar("select logid from sylatec_upfile where fileid="+SqlNumber(selectids[0]));
 									 for(int i=0;i<selectids.Length;i++)
 	                                 {
@@ -174,8 +171,7 @@ namespace sylatec.admin
 								 }
 								case "2":
 								 {
-									 string[] selectids;
-									 selectids = Request.Form["selectid"].Split(',');
+									 string[] selectids = Request.Form["selectid"].Split(',');
 														
 		                             //删除操作
 									 string userSelectId="",strSql;
@@ -214,8 +210,7 @@ namespace sylatec.admin
 								 }
 								case "3":
 								 {
-									 string[] selectids;
-									 selectids = Request.Form["selectid"].Split(',');
+									 string[] selectids = Request.Form["selectid"].Split(',');
 									 string strSql="select class_id from sylatec_photo_class where class_name='"+SqlText(Request.Form["movetoid"])+"'";
 									 int id=accdb.ExceExecuteScalar(strSql);
 									 //判断是否存在数据

@@ -75,9 +75,8 @@ namespace sylatec.admin
 
 		private void BindDataList()
 		{
-			DataSet ds =new DataSet();
 			String strSql="select class_id,class_id_sort,class_name from sylatec_photo_class order by class_id_sort";
-			ds=accdb.ExceExecuteNonQuery(strSql,"sylatec_photo_class");
+			DataSet ds=accdb.ExceExecuteNonQuery(strSql,"sylatec_photo_class");
 			DataGrid1.DataSource=null;
 			DataGrid1.DataSource=ds.Tables["sylatec_photo_class"].DefaultView;
             DataGrid1.DataKeyField="class_id";

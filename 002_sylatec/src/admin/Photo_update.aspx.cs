@@ -195,8 +195,7 @@ namespace sylatec.admin
         //绑定显示数据
         private void BindDataPage(int a_id)
         {
-            int ids=a_id;
-            string sql = "select * from sylatec_photo_log where photolog_id=" + ids;
+            string sql = "select * from sylatec_photo_log where photolog_id=" + a_id;
             DataSet ds = accdb.ExceExecuteNonQuery(sql, "sylatec_photo_log");
             if (ds.Tables["sylatec_photo_log"].Rows.Count > 0)
             {
@@ -237,7 +236,7 @@ namespace sylatec.admin
                     Checkbox3.Checked = false;
 
                 txtTime.Text = ds.Tables["sylatec_photo_log"].Rows[0]["addtime"].ToString();
-                string sql2 = "select * from sylatec_upfile where Isphoto=1 and logid=" + ids;
+                string sql2 = "select * from sylatec_upfile where Isphoto=1 and logid=" + a_id;
                 DataSet ds2 = accdb.ExceExecuteNonQuery(sql2, "sylatec_upfile");
                 if (ds2.Tables["sylatec_upfile"].Rows.Count > 0)
                 {
@@ -286,7 +285,6 @@ namespace sylatec.admin
             btnUpload.Text = "继续上传";
             imageupfile.InnerHtml = "";
 
-            string thetimes = showtimes;
             int colCounti = arrayfilename.Count;
             string imageurl="";
             string imageurlmin="";
@@ -356,8 +354,7 @@ namespace sylatec.admin
                 if (fileName != null && fileName != string.Empty)
                 {
 
-                    string fileExtension;
-                    fileExtension = System.IO.Path.GetExtension(fileName);
+                    string fileExtension = System.IO.Path.GetExtension(fileName);
                     arrayfileExtension.Add(fileExtension);//保存遍历的文件类型
                     filetitle = file.ClientFullPathName;
                     //获取上载文件的客户端目录路径
@@ -531,7 +528,7 @@ namespace sylatec.admin
                
                 try
                 {
-                    string timecstime = System.Convert.ToDateTime(txtTime.Text.Trim()).ToString();
+                    System.Convert.ToDateTime(txtTime.Text.Trim());
                 }
                 catch (Exception)
                 {

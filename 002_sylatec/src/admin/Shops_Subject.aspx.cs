@@ -81,9 +81,8 @@ namespace sylatec.admin
 
 		private void BindDataList()
 		{
-			DataSet myDataSet=new DataSet();
 			string strsql="select class_id,class_id_sort,class_name from sylatec_shop_class order by class_id_sort";
-			myDataSet=accdb.ExceExecuteNonQuery(strsql,"sylatec_shop_class");
+			DataSet myDataSet=accdb.ExceExecuteNonQuery(strsql,"sylatec_shop_class");
 			DataGrid1.DataSource = null;
 			DataGrid1.DataSource=myDataSet.Tables["sylatec_shop_class"].DefaultView;
 			DataGrid1.DataKeyField="class_id" ;

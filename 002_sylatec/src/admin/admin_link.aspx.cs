@@ -79,8 +79,7 @@ namespace sylatec.admin
 
 		private void btnok_Click(object sender, System.EventArgs e)
 		{
-			string linkstring="";
-			linkstring=x.Text;
+			string linkstring=x.Text;
 
 			////SQL语句
 			string str="update sylatec_setup set upset_links='"+linkstring.Replace("'","''")+"' where id="+Upid.ToString();

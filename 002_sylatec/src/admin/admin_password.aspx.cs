@@ -79,7 +79,6 @@ namespace sylatec.admin
 			string str_admin_pwdnewqr="";
 			
 			str_admin_nice=textNice.Value.Trim();
-			str_admin_pwdys=textPwdYs.Value.Trim();
 			
 			str_admin_pwdys=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdYs.Value.Trim(),"MD5").ToUpper();
 			
@@ -105,8 +104,7 @@ namespace sylatec.admin
 			{
 				str_admin_pwdnew=FormsAuthentication.HashPasswordForStoringInConfigFile(textPwdNew.Value.Trim(),"MD5").ToUpper();
 
-				string str;
-				str="update sylatec_admin_login set nickname='"+str_admin_nice.Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew+"' where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString()));
+				string str="update sylatec_admin_login set nickname='"+str_admin_nice.Replace("'","''")+"',admin_pwd='"+str_admin_pwdnew+"' where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(myCookie.Value.ToString()));
 				if(accdb.ExceExecuteNonQuery(str))
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('修改管理员信息成功!')</script>");

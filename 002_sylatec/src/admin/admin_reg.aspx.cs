@@ -34,8 +34,7 @@ namespace sylatec.admin
 					if(!IsPostBack)
 					{
 						string str="select clause_manage from sylatec_clause where clause_id="+Upid.ToString();
-						string strx;
-						strx=accdb.ExceExecuteScalar2(str);
+						string strx=accdb.ExceExecuteScalar2(str);
 						if((strx!="")||(strx!=null))
 							x.Text=strx;
 					}
@@ -77,9 +76,8 @@ namespace sylatec.admin
 
 		private void btnok_Click(object sender, System.EventArgs e)
 		{
-			string str_clause_manage="";
 			
-			str_clause_manage=x.Text;
+			string str_clause_manage=x.Text;
 			
 			if(str_clause_manage==string.Empty||str_clause_manage=="")
 			{
@@ -87,8 +85,7 @@ namespace sylatec.admin
 			}
 			else
 			{
-				string str;
-				str="update sylatec_clause set clause_manage='"+str_clause_manage.Replace("'","''")+"' where clause_id="+Upid.ToString();
+				string str="update sylatec_clause set clause_manage='"+str_clause_manage.Replace("'","''")+"' where clause_id="+Upid.ToString();
 				if(accdb.ExceExecuteNonQuery(str))
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('保存注册条款成功!')</script>");

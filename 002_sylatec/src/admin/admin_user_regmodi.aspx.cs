@@ -289,8 +289,7 @@ namespace sylatec.admin
 			//****************************获取表单数据**************************//
 			
 			//****************************修改数据**************************//
-			string strinsert="";
-			strinsert="update sylatec_user set ";
+			string strinsert="update sylatec_user set ";
 			//日期
 			if(structdata=="")
 				if(strpwd=="")

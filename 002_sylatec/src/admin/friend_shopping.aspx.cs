@@ -343,8 +343,7 @@ namespace sylatec.admin
 						}
 					}
 					/********************获取对方的购物xml的商品信息***************************************/
-					string circleTran="";
-					circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
+					string circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
 					int errorNum       =0;
 					DataSet dss        =new DataSet();
 					try
@@ -421,8 +420,7 @@ namespace sylatec.admin
 					}
 				}
 				/********************获取对方的购物xml的商品信息***************************************/
-				string circleTran="";
-				circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
+				string circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
 				DataSet dss=new DataSet();
 				XmlReaderSettings settings=new XmlReaderSettings();
 				settings.DtdProcessing=DtdProcessing.Ignore;

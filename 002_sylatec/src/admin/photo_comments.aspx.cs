@@ -75,8 +75,7 @@ namespace sylatec.admin
 		{
 			int startRecord = CurrentPage * PageSize;
 			DataGrid1.DataSource = null;
-			string sqltxt;
-			sqltxt="select * from sylatec_photo_review order by ph_addtime asc";
+			string sqltxt="select * from sylatec_photo_review order by ph_addtime asc";
 			DataSet objDataSet = access.ExceExecuteNonQuery(sqltxt,startRecord,PageSize,"ss");
 			DataGrid1.DataSource = objDataSet.Tables["ss"].DefaultView;
 			DataGrid1.DataKeyField ="ph_id";
@@ -169,8 +168,7 @@ namespace sylatec.admin
 
 			RecordCount = AspNetPagerCount();
 			lblRecordCount.Text = RecordCount.ToString();
-			int m = 0;
-			m = RecordCount % PageSize;
+			int m = RecordCount % PageSize;
 			if(m == 0)
 				PageCount = RecordCount / PageSize;
 			else

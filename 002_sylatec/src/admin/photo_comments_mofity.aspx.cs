@@ -40,8 +40,7 @@ namespace sylatec.admin
 						ar_id=Convert.ToInt32(Server.UrlDecode(Request["ar_id"].ToString()));
 
 
-						string sqlU;
-						sqlU="select * from sylatec_photo_review where ph_id="+ar_id;
+						string sqlU="select * from sylatec_photo_review where ph_id="+ar_id;
 						DataSet ds2= accdb.ExceExecuteNonQuery(sqlU,"sylatec_photo_review");
 						txtTitle.Text=ds2.Tables[0].Rows[0]["ph_title"].ToString();
 						x11.Text=ds2.Tables[0].Rows[0]["ph_content"].ToString();
@@ -87,9 +86,8 @@ namespace sylatec.admin
 					string strval=x11.Text.Trim();
 					string repstr=strval.Replace("'","");
 
-					string strSql;
 
-					strSql="update sylatec_photo_review set ph_content='"+repstr+"' where ph_id="+ar_id+"";
+					string strSql="update sylatec_photo_review set ph_content='"+repstr+"' where ph_id="+ar_id+"";
 
 					if(accdb.ExceExecuteNonQuery(strSql))
 					{

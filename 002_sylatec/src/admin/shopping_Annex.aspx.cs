@@ -158,10 +158,8 @@ namespace sylatec.admin
 		private bool delete_imagefile(string Max,string Min)
 		{
 			bool returnvalue=false;     
-			string oldMax;
-			string oldMin;
-			oldMax=Server.MapPath(Max);
-			oldMin=Server.MapPath(Min);
+			string oldMax=Server.MapPath(Max);
+			string oldMin=Server.MapPath(Min);
 			if (Max=="" || Max==string.Empty){}
 			else
 			{

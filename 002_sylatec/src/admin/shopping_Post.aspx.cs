@@ -99,7 +99,7 @@ namespace sylatec.admin
 			{
 				try
 				{
-					double price=Convert.ToDouble(this.textprice.Text.Trim());
+					Convert.ToDouble(this.textprice.Text.Trim());
 				}
 				catch(Exception ex)
 				{
@@ -118,8 +118,7 @@ namespace sylatec.admin
 					string unit=this.DropDownList2.SelectedValue.Replace("'","''");
 					string text=this.x.Text.Trim().Replace("'","''");
 					string addtime=System.DateTime.Now.ToShortDateString();
-					string sql="";
-                    sql = "insert into sylatec_shop (shop_name,shop_class_id,shop_price,shop_unit,shop_text,shop_addtime) values ('" + name + "'," + class_id + "," + price + ",'" + unit + "','" + text + "','" + addtime + "')";
+                    string sql = "insert into sylatec_shop (shop_name,shop_class_id,shop_price,shop_unit,shop_text,shop_addtime) values ('" + name + "'," + class_id + "," + price + ",'" + unit + "','" + text + "','" + addtime + "')";
                     if (db.ExceExecuteNonQuery(sql))
                     {
 					//获取编号最大的ID

@@ -197,8 +197,7 @@ namespace sylatec.admin
 				
 				
 
-				string strresult="";
-				strresult="update sylatec_shop set shop_name='"+strshop_name+"',shop_class_id="+numbershop_class_id+",shop_price="+numbershop_price+",shop_unit='"+numbershop_unit+"',shop_text='"+strshop_text+"',shop_addtime='" + strTime.Replace("'","''") + "' where shop_id="+shopidtemp;
+				string strresult="update sylatec_shop set shop_name='"+strshop_name+"',shop_class_id="+numbershop_class_id+",shop_price="+numbershop_price+",shop_unit='"+numbershop_unit+"',shop_text='"+strshop_text+"',shop_addtime='" + strTime.Replace("'","''") + "' where shop_id="+shopidtemp;
                 
 				if(db.ExceExecuteNonQuery(strresult))
 				{
@@ -207,8 +206,7 @@ namespace sylatec.admin
 					string strnewssql="select * from sylatec_shop";
 					string file_name=Server.MapPath("/files/localfiles/shop.xml");//xml文件名
 					FileXml(file_name);
-					DataSet newsds = new DataSet();
-					newsds=db.ExceExecuteNonQuery(strnewssql,"ss");
+					DataSet newsds=db.ExceExecuteNonQuery(strnewssql,"ss");
 					newsds.WriteXml(file_name, XmlWriteMode.WriteSchema);//创建xml文件
 				}
 				else

@@ -301,8 +301,7 @@ namespace sylatec.admin
 		/// <returns>true表示允许上传，false表示不允许上传</returns>
 		private bool Check_FileType(string upfile)
 		{
-			int mydian=0;
-			mydian=upfile.LastIndexOf(".");
+			int mydian=upfile.LastIndexOf(".");
 			string dir=mydian>=0?upfile.Substring(mydian):string.Empty;
 			string[] allowduo;
 			if(dir!=string.Empty)//如果文件名没有扩展名,则返回false

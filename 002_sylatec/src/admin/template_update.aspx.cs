@@ -215,7 +215,6 @@ namespace sylatec.admin
 		private void Button2_Click(object sender, System.EventArgs e)
 		{
 			string argPath = Server.MapPath("/files/skinphotos/"); //保存路径
-			string year=System.DateTime.Now.ToString("yyyy-MM");
 
 			WebbUpload up = new WebbUpload();//上傳組件
 			UploadFile file=up.GetUploadFile("m_file");

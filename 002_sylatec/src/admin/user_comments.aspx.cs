@@ -96,8 +96,7 @@ namespace sylatec.admin
 		//绑定数据		
 		private void BindDataList()
 		{
-			int iPageIndex;
-			iPageIndex=CurrentPage*PageSize;
+			int iPageIndex=CurrentPage*PageSize;
 			DataGrid1.DataSource=null;						
 			string sql2 = "select * from sylatec_article_review order by ar_datatiem asc";
 			DataSet Ds=access.ExceExecuteNonQuery(sql2,iPageIndex,PageSize,"ss");
