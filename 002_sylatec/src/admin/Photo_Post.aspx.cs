@@ -58,10 +58,10 @@ namespace sylatec.admin
 				{
 					if(!Page.IsPostBack)
 					{
-						string selasdfa="select class_name from sylatec_photo_class";
-						DataSet dsasdfa=accdb.ExceExecuteNonQuery(selasdfa,"sylatec_photo_class");
-						for(int i=0;i<dsasdfa.Tables[0].Rows.Count;i++)
-							dropTitile1.Items.Add(dsasdfa.Tables[0].Rows[i]["class_name"].ToString());
+						string sel_class="select class_name from sylatec_photo_class";
+						DataSet dsclass=accdb.ExceExecuteNonQuery(sel_class,"sylatec_photo_class");
+						for(int i=0;i<dsclass.Tables[0].Rows.Count;i++)
+							dropTitile1.Items.Add(dsclass.Tables[0].Rows[i]["class_name"].ToString());
 
 						arrayfilename=new ArrayList();
 						arraysize=new ArrayList();
