@@ -132,14 +132,14 @@ namespace sylatec.admin
 			else
 			{
 				string submitvalue=submit1.Text;
-				string photoisnot=textfiled.Text.Trim();
+				string classname=textfiled.Text.Trim();
 				int class_sort=0;
 				int rown=0;
 				switch (submitvalue)
 				{
 					case "增加新分类":       // 增加新分类
 						//判断是否存在此分类
-						string judge="select class_id from sylatec_photo_class where class_name='"+photoisnot.Replace("'","''")+"'";
+						string judge="select class_id from sylatec_photo_class where class_name='"+classname.Replace("'","''")+"'";
 						int num=accdb.ExceExecuteScalar(judge);
 						if (num>0)
 						{
@@ -159,7 +159,7 @@ namespace sylatec.admin
 							{
 								class_sort=rown+1;
 							}
-							string sqlcom="insert into sylatec_photo_class (class_name,class_id_sort) values('"+photoisnot.Replace("'","''")+"',"+class_sort.ToString()+")";
+							string sqlcom="insert into sylatec_photo_class (class_name,class_id_sort) values('"+classname.Replace("'","''")+"',"+class_sort.ToString()+")";
 							rown=accdb.OleDbCommand(sqlcom);
 							if (rown!=0)
 							{
@@ -175,9 +175,9 @@ namespace sylatec.admin
 						string c_id=Request.QueryString["a_id"];
 						int c_idnum;
 						if (!int.TryParse(c_id, out c_idnum)) break;
-						photoisnot=textfiled.Text;
+						classname=textfiled.Text;
 						//判断是否存在此分类
-						string judgeA="select class_id from sylatec_photo_class where class_name='"+photoisnot.Replace("'","''")+"' and class_id not in("+c_idnum+")";
+						string judgeA="select class_id from sylatec_photo_class where class_name='"+classname.Replace("'","''")+"' and class_id not in("+c_idnum+")";
 						int num1=accdb.ExceExecuteScalar(judgeA);
 						if (num1>0)
 						{
@@ -186,7 +186,7 @@ namespace sylatec.admin
 						}
 						else
 						{
-							string strsql="update sylatec_photo_class set class_name='"+photoisnot.Replace("'","''")+"'where class_id="+c_idnum;
+							string strsql="update sylatec_photo_class set class_name='"+classname.Replace("'","''")+"'where class_id="+c_idnum;
 							rown=accdb.OleDbCommand(strsql);
 							BindDataList();
 							textfiled.Text="";
