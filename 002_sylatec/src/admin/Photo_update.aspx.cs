@@ -536,18 +536,18 @@ namespace sylatec.admin
                     return;
                 }
 
-                int artileTypeid = 0;
+                int class_id = 0;
 
                 if (dropTitile1.SelectedIndex == 0)
                 {
-                    artileTypeid = 0;
+                    class_id = 0;
                 }
                 else
                 {
                     string sqlbijiao = "select class_id from sylatec_photo_class where class_name='" + dropTitile1.SelectedValue.Replace("'", "''") + "'";
-                    artileTypeid = accdb.ExceExecuteScalar(sqlbijiao);
+                    class_id = accdb.ExceExecuteScalar(sqlbijiao);
 
-                    if (artileTypeid <= 0)
+                    if (class_id <= 0)
                         return;
                 }
                 //把记录列表的内容进行更新保存
@@ -556,28 +556,28 @@ namespace sylatec.admin
 
                 if (ispassword == 1 && password == "" || ispassword == 0)
                 {
-                    int admin_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
-                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + artileTypeid + ",addtime='" + time + "' where photolog_id=" + admin_id;
+                    int photolog_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
+                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + class_id + ",addtime='" + time + "' where photolog_id=" + photolog_id;
                     accdb.ExceExecuteNonQuery(strin);
                     //根据文件名，保存到材料表中
                     for (int i = 0; i < count; i++)
                     {
                         int ids = System.Convert.ToInt32(arrayfileMaxfile_id[i].ToString());
-                        string sql = "update sylatec_upfile set logid=" + admin_id + ",file_title='" + thetext + "' where fileid=" + ids;
+                        string sql = "update sylatec_upfile set logid=" + photolog_id + ",file_title='" + thetext + "' where fileid=" + ids;
                         accdb.ExceExecuteNonQuery(sql);
                     }
 
                 }
                 else
                 {
-                    int admin_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
-                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + artileTypeid + ",addtime='" + time + "',photolog_ispassword='" + password + "' where photolog_id=" + admin_id;
+                    int photolog_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
+                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + class_id + ",addtime='" + time + "',photolog_ispassword='" + password + "' where photolog_id=" + photolog_id;
                     accdb.ExceExecuteNonQuery(strin);
                     //根据文件名，保存到材料表中
                     for (int i = 0; i < count; i++)
                     {
                         int ids = System.Convert.ToInt32(arrayfileMaxfile_id[i].ToString());
-                        string sql = "update sylatec_upfile set logid=" + admin_id + ",file_title='" + thetext + "' where fileid=" + ids;
+                        string sql = "update sylatec_upfile set logid=" + photolog_id + ",file_title='" + thetext + "' where fileid=" + ids;
                         accdb.ExceExecuteNonQuery(sql);
                     }
 
