@@ -404,7 +404,7 @@ namespace sylatec.admin
 					DataSet objDataSet1=accdb.ExceExecuteNonQuery(strSelect1,"sylatec_upfile");;
 					if(objDataSet1.Tables["sylatec_upfile"].Rows.Count>0)
 					{
-						string photosrc="",phototitle="",photoinfo="",photoid="";
+						string photosrc="",photopath="",photosize="",phototitle="";
 						contents.InnerHtml=contents.InnerHtml  + "<table width='100%' border='0' cellpadding='0' cellspacing='0' bgcolor='#e6e6e6'>";
 						contents.InnerHtml=contents.InnerHtml  + "<tr>";
 						contents.InnerHtml=contents.InnerHtml	 + "<td width='25'>&nbsp;</td>";
@@ -412,18 +412,18 @@ namespace sylatec.admin
 					for(int j=0;j<objDataSet1.Tables["sylatec_upfile"].Rows.Count;j++)
 					 {
 						photosrc=objDataSet1.Tables["sylatec_upfile"].Rows[j]["preview"].ToString();
-						phototitle=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_path"].ToString();
-						photoinfo=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_size"].ToString();
-						photoid=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_title"].ToString();
+						photopath=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_path"].ToString();
+						photosize=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_size"].ToString();
+						phototitle=objDataSet1.Tables["sylatec_upfile"].Rows[j]["file_title"].ToString();
 						string photofile=objDataSet1.Tables["sylatec_upfile"].Rows[j]["fileid"].ToString();
 						contents.InnerHtml=contents.InnerHtml  + "<div class='filepic'>";
 						contents.InnerHtml=contents.InnerHtml  + "<table width='90' border='0' cellpadding='0' cellspacing='1'>";
 						contents.InnerHtml=contents.InnerHtml + "<tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='70' colspan='2' align='center' bgcolor='#ffffff'><div class='fileimg'>";
-						contents.InnerHtml=contents.InnerHtml + "<a href='"+ Server.HtmlEncode(phototitle) +"' title='"+Server.HtmlEncode(photoid)+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
+						contents.InnerHtml=contents.InnerHtml + "<a href='"+ Server.HtmlEncode(photopath) +"' title='"+Server.HtmlEncode(phototitle)+"' target='_blank'><img src='"+ photosrc +"' border='0'></a>";						
 						contents.InnerHtml=contents.InnerHtml + "<div></div></div>";
 						contents.InnerHtml=contents.InnerHtml  + "</td></tr><tr>";
-						contents.InnerHtml=contents.InnerHtml + "<td height='18' colspan='2' align='center' bgcolor='#f6f6f6' class='font11_black'>size:"+ photoinfo+ "K</td>";
+						contents.InnerHtml=contents.InnerHtml + "<td height='18' colspan='2' align='center' bgcolor='#f6f6f6' class='font11_black'>size:"+ photosize+ "K</td>";
 						contents.InnerHtml=contents.InnerHtml + "</tr><tr>";
 						contents.InnerHtml=contents.InnerHtml + "<td height='20' align='center' bgcolor='#f6f6f6'><input name='photo_"+photocheckbox+"' type='checkbox' value='"+photofile+"'></td>";
 						contents.InnerHtml=contents.InnerHtml	+ "<td align='center' valign='middle' bgcolor='#f6f6f6'>";
