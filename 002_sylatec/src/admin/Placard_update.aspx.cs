@@ -38,10 +38,10 @@ namespace sylatec.admin
 				{
 					pm_id=Convert.ToInt32(Request["pm_id"].ToString());
 					string loadssql="select * from sylatec_placard where pm_id="+pm_id;
-					DataSet depi=access.ExceExecuteNonQuery(loadssql,"sylatec_placard");
-					txtTitle.Text=depi.Tables[0].Rows[0]["pm_topic"].ToString();
-					x11.Text=depi.Tables[0].Rows[0]["pm_content"].ToString();
-					if(depi.Tables[0].Rows[0]["pm_zhiding"].ToString()=="1")
+					DataSet ds=access.ExceExecuteNonQuery(loadssql,"sylatec_placard");
+					txtTitle.Text=ds.Tables[0].Rows[0]["pm_topic"].ToString();
+					x11.Text=ds.Tables[0].Rows[0]["pm_content"].ToString();
+					if(ds.Tables[0].Rows[0]["pm_zhiding"].ToString()=="1")
 						chZhiding.Checked=true;
 					else
 						chZhiding.Checked=false;
@@ -65,10 +65,10 @@ namespace sylatec.admin
 			else
 				zhiding=0;
 
-			string insertsql="update sylatec_placard set pm_sender='"+sender1+"',"+
+			string updatesql="update sylatec_placard set pm_sender='"+sender1+"',"+
 				"pm_incept='"+incept+"',pm_topic='"+topic+"',pm_content='"+pm_content+"',"+
 				"pm_readed="+readered+",pm_zhiding="+zhiding+" where pm_id="+pm_id+"";
-			if(access.ExceExecuteNonQuery(insertsql))
+			if(access.ExceExecuteNonQuery(updatesql))
 				this.Page.RegisterStartupScript("Startup","<script>alert('修改公告成功')</script>");
 			else
 			{
