@@ -24,13 +24,13 @@ namespace sylatec.admin
             {
                 HttpCookie aCookie = Request.Cookies["login"];
 
-                int strcount = accdb.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id=" + Convert.ToInt32(Server.HtmlDecode(aCookie.Value.ToString())));
+                int count = accdb.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id=" + Convert.ToInt32(Server.HtmlDecode(aCookie.Value.ToString())));
 
 
 
 
 
-                if (strcount > 0)
+                if (count > 0)
                 {
 				
 				
@@ -154,7 +154,7 @@ namespace sylatec.admin
 			{
 				string str=submit1.Text;
 				string name=textfiled.Text.Trim().Replace("'","''");
-				int flag=0;
+				int class_sort=0;
 				int tempcount=0;
 				switch(str)
 				{
@@ -171,10 +171,10 @@ namespace sylatec.admin
 						string strsqlab="select Max(class_id_sort) from sylatec_shop_class";
 						tempcount=accdb.ExceExecuteScalar(strsqlab);
 						if(tempcount==0) 
-							flag=1;
+							class_sort=1;
 						else 
-							flag=tempcount+1;
-						string strinsert="insert into sylatec_shop_class (class_name,class_id_sort) values('"+name+"',"+flag.ToString()+")";
+							class_sort=tempcount+1;
+						string strinsert="insert into sylatec_shop_class (class_name,class_id_sort) values('"+name+"',"+class_sort.ToString()+")";
 						tempcount=accdb.OleDbCommand(strinsert);
 						if(tempcount!=0)
 						{	
@@ -305,8 +305,8 @@ namespace sylatec.admin
 					
 								if(thisreader.Read())
 								{
-									string aids=thisreader["class_name"].ToString();
-									textfiled.Text=aids;
+									string class_name=thisreader["class_name"].ToString();
+									textfiled.Text=class_name;
 								}
 					
 								thisreader.Close();
