@@ -102,12 +102,12 @@ namespace sylatec.admin
 		void AspNetPagerCount(string sql)
 		{
 			/*根据表Name得到表的记录数量*/
-			string sqlcount="";		
+			string countsql="";		
 			if(sql==""||sql==null)
-                sqlcount = "select Count(*) from sylatec_user";
+                countsql = "select Count(*) from sylatec_user";
 			else
-				sqlcount=sql;
-			RecordCount=accdb.ExceExecuteScalar(sqlcount);	
+				countsql=sql;
+			RecordCount=accdb.ExceExecuteScalar(countsql);	
 		}
 		void isFirstLoad(string sql)
 		{
@@ -290,19 +290,19 @@ namespace sylatec.admin
 					
 					try
 					{
-						int admin_id=System.Convert.ToInt32(datagrid1.DataKeys[e.Item.ItemIndex].ToString());
+						int user_id=System.Convert.ToInt32(datagrid1.DataKeys[e.Item.ItemIndex].ToString());
 						
 						//设能单字段修改操作
-                        string strartAuditing = "select user_Auditing from sylatec_user where user_id=" + admin_id;
-						int isint=accdb.ExceExecuteScalar(strartAuditing);
+                        string strAuditing = "select user_Auditing from sylatec_user where user_id=" + user_id;
+						int isint=accdb.ExceExecuteScalar(strAuditing);
 						string str="";
 						if(isint==0)
 						{
-                            str = "update sylatec_user set user_Auditing=1 where user_id=" + admin_id;
+                            str = "update sylatec_user set user_Auditing=1 where user_id=" + user_id;
 						}
 						else if(isint==1)
 						{
-                            str = "update sylatec_user set user_Auditing=0 where user_id=" + admin_id;
+                            str = "update sylatec_user set user_Auditing=0 where user_id=" + user_id;
 						}
                         accdb.ExceExecuteNonQuery(str, "sylatec_user");
 					}
@@ -320,19 +320,19 @@ namespace sylatec.admin
 					
 					try
 					{
-						int admin_id=System.Convert.ToInt32(datagrid1.DataKeys[e.Item.ItemIndex].ToString());
+						int user_id=System.Convert.ToInt32(datagrid1.DataKeys[e.Item.ItemIndex].ToString());
 						
 						//设能单字段修改操作
-                        string strartAuditing = "select user_ingear from sylatec_user where user_id=" + admin_id;
-						int isint=accdb.ExceExecuteScalar(strartAuditing);
+                        string strIngear = "select user_ingear from sylatec_user where user_id=" + user_id;
+						int isint=accdb.ExceExecuteScalar(strIngear);
 						string str="";
 						if(isint==0)
 						{
-                            str = "update sylatec_user set user_ingear=1 where user_id=" + admin_id;
+                            str = "update sylatec_user set user_ingear=1 where user_id=" + user_id;
 						}
 						else if(isint==1)
 						{
-                            str = "update sylatec_user set user_ingear=0 where user_id=" + admin_id;
+                            str = "update sylatec_user set user_ingear=0 where user_id=" + user_id;
 						}
                         accdb.ExceExecuteNonQuery(str, "sylatec_user");
 					}
