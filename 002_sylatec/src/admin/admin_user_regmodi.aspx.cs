@@ -289,34 +289,34 @@ namespace sylatec.admin
 			//****************************获取表单数据**************************//
 			
 			//****************************修改数据**************************//
-			string strinsert="update sylatec_user set ";
+			string strupdate="update sylatec_user set ";
 			//日期
 			if(structdata=="")
 				if(strpwd=="")
-					strinsert+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 						"',user_answer='"+stranswer+"',user_province='"+strprovince+"'";					
 				else
-					strinsert+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 					"',user_answer='"+stranswer+"',user_province='"+strprovince+"'";					
 			
 			else
 				if(strpwd=="")
-					strinsert+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+structdata+"'";					
 				else
-					strinsert+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+structdata+"'";					
-			strinsert+=",user_city='"+strcity+"',user_address='"+straddress+"',user_tel='"+strtel+"',user_qq='"+strqq+
+			strupdate+=",user_city='"+strcity+"',user_address='"+straddress+"',user_tel='"+strtel+"',user_qq='"+strqq+
 						"',user_msn='"+strmsn+"',user_homepage='"+strhomepage+"'";					
-			strinsert+=",user_Auditing="+intAuditing.ToString()+",user_ingear="+intingear.ToString();					
+			strupdate+=",user_Auditing="+intAuditing.ToString()+",user_ingear="+intingear.ToString();					
 			if(strlasttime=="")
 			{
-				strinsert+=",user_loginip='"+strIP+"',user_logintimes="+intsum.ToString();					
+				strupdate+=",user_loginip='"+strIP+"',user_logintimes="+intsum.ToString();					
 						
 			}
 			else
 			{
-				strinsert+=",user_logintime='"+strlasttime+"',user_loginip='"+strIP+"',user_logintimes="+intsum.ToString();					
+				strupdate+=",user_logintime='"+strlasttime+"',user_loginip='"+strIP+"',user_logintimes="+intsum.ToString();					
 			}
 			int intid;
 			try
@@ -330,9 +330,9 @@ namespace sylatec.admin
 				return;
 			}
 					
-			strinsert+=" where user_id="+intid.ToString();
+			strupdate+=" where user_id="+intid.ToString();
 								
-			if (accdb.ExceExecuteNonQuery(strinsert))
+			if (accdb.ExceExecuteNonQuery(strupdate))
 			{
 				this.Page.RegisterStartupScript("Startup","<script>alert('修改用户信息成功!')</script>");
 				//***********************初始化页面数据********************//
