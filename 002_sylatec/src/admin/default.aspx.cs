@@ -20,8 +20,8 @@ namespace sylatec.admin
 			DataBaseAccess.AccessDataBase access = new DataBaseAccess.AccessDataBase();
 			if (Request.Cookies["login"]!=null)
 			{
-				HttpCookie cookie9 = Request.Cookies["login"];
-				string m=cookie9.Value.ToString();		
+				HttpCookie cookie = Request.Cookies["login"];
+				string m=cookie.Value.ToString();		
 				int f= access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(m))+"");
 				if (f>0)
 				{
