@@ -32,9 +32,9 @@ namespace sylatec.admin
 		private int RecordCount;//页面总记录数
 		private int PageCount;    //总页数
         private int CurrentPage;  //页面索引
-		private int     static_circle_shopping_sort { get { return Convert.ToInt32(ViewState["static_circle_shopping_sort"]); } set { ViewState["static_circle_shopping_sort"]=value; } }
-		private string  static_circle_internate { get { return (string)ViewState["static_circle_internate"]; } set { ViewState["static_circle_internate"]=value; } }
-		private int     static_circle_id { get { return Convert.ToInt32(ViewState["static_circle_id"]); } set { ViewState["static_circle_id"]=value; } }
+		private int     edit_shopping_sort { get { return Convert.ToInt32(ViewState["static_circle_shopping_sort"]); } set { ViewState["static_circle_shopping_sort"]=value; } }
+		private string  circle_internate { get { return (string)ViewState["static_circle_internate"]; } set { ViewState["static_circle_internate"]=value; } }
+		private int     circle_id { get { return Convert.ToInt32(ViewState["static_circle_id"]); } set { ViewState["static_circle_id"]=value; } }
 		protected System.Web.UI.WebControls.Button Button1;
 		protected System.Web.UI.WebControls.Label Message;
 		protected System.Web.UI.WebControls.LinkButton Linkbutton4;
@@ -46,8 +46,8 @@ namespace sylatec.admin
             if( Request.Cookies["login"]!=null )
             {			    
                 HttpCookie pcookie=Request.Cookies["login"];	
-                int NewLast=access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(pcookie.Value.ToString()))); 
-                if( NewLast>0 )
+                int count=access.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+System.Convert.ToInt32(Server.HtmlDecode(pcookie.Value.ToString()))); 
+                if( count>0 )
                 {
                      Message.Text="";
 			         PageSize=25;
@@ -223,21 +223,21 @@ namespace sylatec.admin
 					}     
 				}						
 				int kk=0,k=0;		
-				string myConnection="select count(*) from [sylatec_circle_shopping]";
-				int[] RedValue=new int[access.ExceExecuteScalar(myConnection)];                                        //动态定义数组
+				string countsql="select count(*) from [sylatec_circle_shopping]";
+				int[] shopping_ids=new int[access.ExceExecuteScalar(countsql)];                                        //动态定义数组
 				string sql="select circle_shopping_id from [sylatec_circle_shopping] order by circle_shopping_sort";  //sql字符串
 				OleDbDataReader dr=access.DataReader(sql);                                                             //查询数据库
 				while (dr.Read())                                                                                      // 读取数据
 				{
-					RedValue[k] =Convert.ToInt32(dr["circle_shopping_id"].ToString());
+					shopping_ids[k] =Convert.ToInt32(dr["circle_shopping_id"].ToString());
 					k=k+1;
 				}
 				dr.Close();
 				kk=1;
 				k=0;
-				while(k<RedValue.Length)
+				while(k<shopping_ids.Length)
 				{
-					string mycommintcommd="update sylatec_circle_shopping set circle_shopping_sort="+kk+" where circle_shopping_id="+RedValue[k]+"";
+					string mycommintcommd="update sylatec_circle_shopping set circle_shopping_sort="+kk+" where circle_shopping_id="+shopping_ids[k]+"";
 					access.OleDbCommand(mycommintcommd);
 					kk=kk+1;
 					k=k+1;
@@ -264,14 +264,14 @@ namespace sylatec.admin
 		{
 			if(e.CommandName=="update")
 			{
-				static_circle_shopping_sort=Convert.ToInt32(DataGrid2.DataKeys[e.Item.ItemIndex].ToString());
-				string str     =@"select * from sylatec_circle_shopping where circle_shopping_sort="+static_circle_shopping_sort;
+				edit_shopping_sort=Convert.ToInt32(DataGrid2.DataKeys[e.Item.ItemIndex].ToString());
+				string str     =@"select * from sylatec_circle_shopping where circle_shopping_sort="+edit_shopping_sort;
 				DataSet  dd    =access.ExceExecuteNonQuery(str,"aa");
 				if(dd.Tables[0].Rows.Count>0)
 				{
 					string str2=access.ExceExecuteScalar2("select circle_name from sylatec_circle where circle_id="+Convert.ToInt32(dd.Tables[0].Rows[0]["circle_id"].ToString()));
 					dropQuanyuan.SelectedValue=str2;
-					static_circle_internate=access.ExceExecuteScalar2("select circle_internate from sylatec_circle where circle_id="+Convert.ToInt32(dd.Tables[0].Rows[0]["circle_id"].ToString()));
+					circle_internate=access.ExceExecuteScalar2("select circle_internate from sylatec_circle where circle_id="+Convert.ToInt32(dd.Tables[0].Rows[0]["circle_id"].ToString()));
 					txtShopName.Text           =dd.Tables[0].Rows[0]["circle_shopping_name"].ToString();
 					txtShopAddress.Text        =dd.Tables[0].Rows[0]["circle_shopping_internate"].ToString();
 					Button1.Text                = "确认修改";
@@ -319,7 +319,7 @@ namespace sylatec.admin
 				try  
 				{
 					string shopname   =txtShopName.Text.Trim();
-					string truechopkie="";
+					string trueshopname="";
 					string trueunit   ="";
 					float  trueprice  =0.0f;
 					if((shopname.Length==0)||(shopname==""))
@@ -343,7 +343,7 @@ namespace sylatec.admin
 						}
 					}
 					/********************获取对方的购物xml的商品信息***************************************/
-					string circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
+					string circleTran=circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
 					int errorNum       =0;
 					DataSet dss        =new DataSet();
 					try
@@ -363,7 +363,7 @@ namespace sylatec.admin
 					{
 						if(shopname==dss.Tables[0].Rows[i]["shop_name"].ToString())
 						{
-							truechopkie=dss.Tables[0].Rows[i]["shop_name"].ToString();
+							trueshopname=dss.Tables[0].Rows[i]["shop_name"].ToString();
 							trueunit=dss.Tables[0].Rows[i]["shop_unit"].ToString();
 							trueprice=float.Parse(dss.Tables[0].Rows[i]["shop_price"].ToString());
 							errorNum++;
@@ -378,7 +378,7 @@ namespace sylatec.admin
 					int ii=    access.ExceExecuteScalar("select max(circle_shopping_sort) from sylatec_circle_shopping");
 					if( ii==0 ) ii=1;
 					string s="insert into sylatec_circle_shopping(circle_shopping_internate,circle_id,circle_shopping_name,circle_shopping_sort,circle_shopping_unit,circle_shopping_price)"+		
-						"values('"+shopAddress.Replace("'","''")+"',"+static_circle_id+",'"+truechopkie.Replace("'","''")+"',"+(ii+1)+",'"+trueunit.Replace("'","''")+"',"+trueprice+")";
+						"values('"+shopAddress.Replace("'","''")+"',"+circle_id+",'"+trueshopname.Replace("'","''")+"',"+(ii+1)+",'"+trueunit.Replace("'","''")+"',"+trueprice+")";
 					if(access.ExceExecuteNonQuery(s) )//保存数据
 					{
 						Message.Text="<script language='javascript'> alert('添加圈友商品成功');</script>";
@@ -401,7 +401,7 @@ namespace sylatec.admin
 			else  if(Button1.Text=="确认修改")
 			{
 				string shopname   =txtShopName.Text.Trim();
-				string truechopkie="";
+				string trueshopname="";
 				string trueunit   ="";
 				float  trueprice  =0.0f;
 				string shopAddress=txtShopAddress.Text.Trim();
@@ -420,7 +420,7 @@ namespace sylatec.admin
 					}
 				}
 				/********************获取对方的购物xml的商品信息***************************************/
-				string circleTran=static_circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
+				string circleTran=circle_internate+"/files/localfiles/shop.xml";   //得到购物的url
 				DataSet dss=new DataSet();
 				XmlReaderSettings settings=new XmlReaderSettings();
 				settings.DtdProcessing=DtdProcessing.Ignore;
@@ -439,7 +439,7 @@ namespace sylatec.admin
 				{
 					if(shopname==dss.Tables[0].Rows[i]["shop_name"].ToString())
 					{
-						truechopkie=dss.Tables[0].Rows[i]["shop_name"].ToString();
+						trueshopname=dss.Tables[0].Rows[i]["shop_name"].ToString();
 						trueunit=dss.Tables[0].Rows[i]["shop_unit"].ToString();
 						trueprice=float.Parse(dss.Tables[0].Rows[i]["shop_price"].ToString());
 						errorNum++;
@@ -452,8 +452,8 @@ namespace sylatec.admin
 				}
 				/**************************************************************************************/
 				string mycommint="update sylatec_circle_shopping set circle_shopping_internate='"+shopAddress.Replace("'","''")+
-					"',circle_shopping_name='"+truechopkie.Replace("'","''")+
-					"',circle_shopping_price="+trueprice+",circle_shopping_unit='"+trueunit.Replace("'","''")+"' where circle_shopping_sort="+static_circle_shopping_sort+"";   
+					"',circle_shopping_name='"+trueshopname.Replace("'","''")+
+					"',circle_shopping_price="+trueprice+",circle_shopping_unit='"+trueunit.Replace("'","''")+"' where circle_shopping_sort="+edit_shopping_sort+"";   
 				if(access.ExceExecuteNonQuery(mycommint) )//保存数据
 				{
 					txtShopName.Text=	txtShopAddress.Text="";
@@ -476,8 +476,8 @@ namespace sylatec.admin
 			   txtShopName.Enabled=true;txtShopAddress.Enabled=true;
                string str     =@"select * from sylatec_circle where circle_name='"+object_sort.Replace("'","''")+@"'";
 			   DataSet  d     =access.ExceExecuteNonQuery(str,"aa");	
-			   static_circle_id=Convert.ToInt32(d.Tables[0].Rows[0]["circle_id"].ToString());
-			   static_circle_internate=d.Tables[0].Rows[0]["circle_internate"].ToString();
+			   circle_id=Convert.ToInt32(d.Tables[0].Rows[0]["circle_id"].ToString());
+			   circle_internate=d.Tables[0].Rows[0]["circle_internate"].ToString();
 			   Button1.Enabled=true;
 			}
 			else
