@@ -36,8 +36,8 @@ namespace sylatec.admin
 			if (Request.Cookies["login"]!=null)
 			{				
 				HttpCookie ck=Request.Cookies["login"];
-				int id=accdb.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(ck.Value.ToString())));
-				if (id>0)
+				int count=accdb.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(ck.Value.ToString())));
+				if (count>0)
 				{
 					PageSize=20;
 					if (!Page.IsPostBack) 
@@ -197,8 +197,8 @@ namespace sylatec.admin
 			int rowscount=0;
 			if (sql=="" || sql==null)
 			{
-				string sqlcount="select Count(*) from sylatec_upfile where Isphoto=3 and logid<>0 ";
-				rowscount=accdb.ExceExecuteScalar(sqlcount);
+				string countsql="select Count(*) from sylatec_upfile where Isphoto=3 and logid<>0 ";
+				rowscount=accdb.ExceExecuteScalar(countsql);
 			}
 			else
 			{
@@ -302,8 +302,8 @@ namespace sylatec.admin
 			currentRecord = CurrentPage * PageSize;
 			DataSet ds;
 			if (sql==""){
-				string sqlSelect="select * from sylatec_upfile  where Isphoto=3 and logid<>0 order by addtime desc";
-				ds=accdb.ExceExecuteNonQuery(sqlSelect,currentRecord,PageSize,"sylatec_upfile");
+				string selectsql="select * from sylatec_upfile  where Isphoto=3 and logid<>0 order by addtime desc";
+				ds=accdb.ExceExecuteNonQuery(selectsql,currentRecord,PageSize,"sylatec_upfile");
 			}
 			else
 			{	
