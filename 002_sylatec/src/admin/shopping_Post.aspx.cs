@@ -260,10 +260,10 @@ namespace sylatec.admin
 					ReducedImages(80,60,fminname+fileSmallName,ficonname+fileYuanShiName);
 					imgeurlY=serverYuanShiPath+fileYuanShiName;
 					//原始大图路径  sylatec_upfile
-					string url="insert into sylatec_upfile(file_name,file_path,file_ext,file_size,"+
+					string insertsql="insert into sylatec_upfile(file_name,file_path,file_ext,file_size,"+
 						"Isphoto,Preview) values('"+ fileYuanShiName+"','"+serverYuanShiPath+""+fileYuanShiName+"','"+fileExtension+"',"+size+","+
 						3+",'"+serverSmallPath+""+fileSmallName+"')";
-					if(db.ExceExecuteNonQuery(url))//上传的图片
+					if(db.ExceExecuteNonQuery(insertsql))//上传的图片
 					{
 						string maxNow="select max(fileid) from sylatec_upfile";
 						int max=db.ExceExecuteScalar(maxNow);
