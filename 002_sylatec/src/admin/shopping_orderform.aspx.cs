@@ -310,9 +310,9 @@ namespace sylatec.admin
 			{
 				int id=Convert.ToInt32(DataGrid1.DataKeys[e.Item.ItemIndex].ToString());
 				DropDownList dropsta=(DropDownList)DataGrid1.Items[e.Item.ItemIndex].Cells[6].FindControl("DropDownList1");
-				string did=dropsta.SelectedValue;
+				string state=dropsta.SelectedValue;
                 
-                string sql = "update sylatec_order set oder_state='" + did.Replace("'", "''") + "' where oder_id="+id.ToString();
+                string sql = "update sylatec_order set oder_state='" + state.Replace("'", "''") + "' where oder_id="+id.ToString();
                 if (db.ExceExecuteNonQuery(sql))
                 {
                     db.MessageBox("修改成功!");
