@@ -49,7 +49,7 @@ namespace sylatec.admin
 		private string strshop_name; //商品名称
 		private int numbershop_class_id;//商品类别编号
 		private float numbershop_price;//商品价格
-		private string numbershop_unit;//商品单位
+		private string strshop_unit;//商品单位
 		private string strshop_path;  //商品图片
 		private string strpreview;   //商品预览
 	
@@ -67,16 +67,16 @@ namespace sylatec.admin
 			{
 				HttpCookie aCookie =Request.Cookies["login"];
 
-				int strcount=db.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(aCookie.Value.ToString())));
-				if(strcount>0)
+				int count=db.ExceExecuteScalar("select count(*) from sylatec_admin_login where admin_id="+Convert.ToInt32(Server.HtmlDecode(aCookie.Value.ToString())));
+				if(count>0)
 				{
 
 
 				
 					if(!IsPostBack)
 					{
-						string class_name="select class_name  from sylatec_shop_class";
-						DataSet ds=db.ExceExecuteNonQuery(class_name,"sylatec_shops_class");
+						string sql_class="select class_name  from sylatec_shop_class";
+						DataSet ds=db.ExceExecuteNonQuery(sql_class,"sylatec_shops_class");
 						for(int i=0;i<ds.Tables[0].Rows.Count;i++)
 							DropDownList1.Items.Add(ds.Tables[0].Rows[i]["class_name"].ToString());
 					
@@ -192,22 +192,22 @@ namespace sylatec.admin
 				strshop_name=textname.Text.Trim().Replace("'","''");
 				numbershop_class_id=db.ExceExecuteScalar("select class_id from sylatec_shop_class where class_name='"+DropDownList1.SelectedValue.Replace("'","''")+"'");
 				numbershop_price=float.Parse(textprice.Text.Trim());
-				numbershop_unit=DropDownList2.SelectedValue.Replace("'","''");
+				strshop_unit=DropDownList2.SelectedValue.Replace("'","''");
 					strshop_text=x.Text.Replace("'","''");
 				
 				
 
-				string strresult="update sylatec_shop set shop_name='"+strshop_name+"',shop_class_id="+numbershop_class_id+",shop_price="+numbershop_price+",shop_unit='"+numbershop_unit+"',shop_text='"+strshop_text+"',shop_addtime='" + strTime.Replace("'","''") + "' where shop_id="+shopidtemp;
+				string strresult="update sylatec_shop set shop_name='"+strshop_name+"',shop_class_id="+numbershop_class_id+",shop_price="+numbershop_price+",shop_unit='"+strshop_unit+"',shop_text='"+strshop_text+"',shop_addtime='" + strTime.Replace("'","''") + "' where shop_id="+shopidtemp;
                 
 				if(db.ExceExecuteNonQuery(strresult))
 				{
 					Message.Text="<script language='javascript'>alert('更新商品信息成功');</script>";
                     //写入商品列表给前台读取
-					string strnewssql="select * from sylatec_shop";
+					string strshopsql="select * from sylatec_shop";
 					string file_name=Server.MapPath("/files/localfiles/shop.xml");//xml文件名
 					FileXml(file_name);
-					DataSet newsds=db.ExceExecuteNonQuery(strnewssql,"ss");
-					newsds.WriteXml(file_name, XmlWriteMode.WriteSchema);//创建xml文件
+					DataSet shopds=db.ExceExecuteNonQuery(strshopsql,"ss");
+					shopds.WriteXml(file_name, XmlWriteMode.WriteSchema);//创建xml文件
 				}
 				else
 					Message.Text="<script language='javascript'>alert('更新商品信息失败');</script>";
