@@ -193,12 +193,12 @@ namespace sylatec.admin
 			}
 		}
 
-		private void updateMoBan(int idsss)
+		private void updateMoBan(int skinid)
 		{
-			if(idsss!=0)
+			if(skinid!=0)
 			{
                 idtemp = accdb.ExceExecuteScalar("select id from sylatec_skin where isdefault=1");
-				string s2="update sylatec_skin set isdefault=1 where id="+idsss+"";
+				string s2="update sylatec_skin set isdefault=1 where id="+skinid+"";
 				string s1="update sylatec_skin set isdefault=0 where id="+idtemp+"";
                 bool flag = accdb.ExceExecuteNonQuery(s1);
 				if (flag)
