@@ -96,7 +96,7 @@ namespace sylatec.admin
 		private void Button1_Click(object sender, System.EventArgs e)
 		{
 			string skin_name="";
-			string skin_aux="";
+			string skin_author="";
 			string skin_main="";
 			string skin_aux_content="";
 			string s="";
@@ -105,8 +105,8 @@ namespace sylatec.admin
 				Message.Text="<script language='javascript'>alert('模板标题不能为空');</script>";
 			else
 			{
-				skin_aux=Textskin_aux.Text;
-				if(skin_aux==string.Empty||skin_aux=="")
+				skin_author=Textskin_aux.Text;
+				if(skin_author==string.Empty||skin_author=="")
 					Message.Text="<script language='javascript'>alert('模板作者不能为空');</script>";
 				else
 				{
@@ -130,7 +130,7 @@ namespace sylatec.admin
 								{
 									string bigUrl=serverYuanShiPath+fileYuanShiName;
 									string smallUrl=serverSmallPath+fileSmallName;
-									string sql="insert into sylatec_skin (skin_name,skin_main,skin_aux,skin_author,skin_author_url,skin_pic_path,skin_yuan_path) values ('"+skin_name.Replace("'","''")+"','"+skin_main+"','"+skin_aux_content+"','"+skin_aux.Replace("'","''")+"','','"+smallUrl+"','"+bigUrl+"')";
+									string sql="insert into sylatec_skin (skin_name,skin_main,skin_aux,skin_author,skin_author_url,skin_pic_path,skin_yuan_path) values ('"+skin_name.Replace("'","''")+"','"+skin_main+"','"+skin_aux_content+"','"+skin_author.Replace("'","''")+"','','"+smallUrl+"','"+bigUrl+"')";
                                     bool ss = accdb.ExceExecuteNonQuery(sql);
 									if(ss)
 									{
@@ -302,14 +302,14 @@ namespace sylatec.admin
 		private bool Check_FileType(string upfile)
 		{
 			int mydian=upfile.LastIndexOf(".");
-			string dir=mydian>=0?upfile.Substring(mydian):string.Empty;
+			string ext=mydian>=0?upfile.Substring(mydian):string.Empty;
 			string[] allowduo;
-			if(dir!=string.Empty)//如果文件名没有扩展名,则返回false
+			if(ext!=string.Empty)//如果文件名没有扩展名,则返回false
 			{
 				allowduo=new string[]{".gif",".jpg",".jpeg",".bmp",".png"};
 				for(int i=0;i<allowduo.Length;i++) //从允许上传的文件类型数组里判断是否存在指定类型
 				{
-					if(dir.ToLower().Equals(allowduo[i]))
+					if(ext.ToLower().Equals(allowduo[i]))
 						return true;
 				}
 			}
