@@ -103,8 +103,8 @@ namespace sylatec.admin
 			//获取变量区域
 			string tname=TextBox1.Text.Trim().Replace("'","''");
 			string tauthor=TextBox2.Text.Trim().Replace("'","''");
-			string str2=txtMainTemplate.Text.Replace(">",">\n").Replace("'","''");
-			string str3=txtAuxTemplate.Text.Trim().Replace(">",">\n").Replace("'","''");
+			string tmain=txtMainTemplate.Text.Replace(">",">\n").Replace("'","''");
+			string taux=txtAuxTemplate.Text.Trim().Replace(">",">\n").Replace("'","''");
 
 
 			//修改判断操作
@@ -116,19 +116,19 @@ namespace sylatec.admin
 			{				
 				Message.Text="<script language='javascript'> alert('模板作者不能为空');</script>";
 			}
-			else if(str2.Length==0)
+			else if(tmain.Length==0)
 			{				
 				Message.Text="<script language='javascript'> alert('主模板内空不能为空');</script>";
 			}
-			else if(str2.IndexOf("$copyright$")==-1)
+			else if(tmain.IndexOf("$copyright$")==-1)
 			{				
 				Message.Text="<script language='javascript'>alert('主模板内容没有版权标签,无法添加该主模板');</script>";
 			}
-			else if(str3.Length==0)
+			else if(taux.Length==0)
 			{				
 				Message.Text="<script language='javascript'> alert('副模板内空不能为空');</script>";
 			}
-			else if(str3.IndexOf("$copyright$")==-1)
+			else if(taux.IndexOf("$copyright$")==-1)
 			{				
 				Message.Text="<script language='javascript'>alert('副模板内容没有版权标签,无法添加该副模板');</script>";
 			}
@@ -138,7 +138,7 @@ namespace sylatec.admin
 				//SQL更新模板（内容方式）
 				string serveryuanshi=serverYuanShiPath+fileYuanShiName;
 				string serversmall=serverSmallPath+fileSmallName;
-				string sql="update sylatec_skin set skin_name='"+tname+"',skin_main='"+str2+"',skin_aux='"+str3+"',skin_author='"+tauthor+"',skin_pic_path='"+serversmall+"',skin_yuan_path='"+serveryuanshi+"' where id="+skin_id+"";
+				string sql="update sylatec_skin set skin_name='"+tname+"',skin_main='"+tmain+"',skin_aux='"+taux+"',skin_author='"+tauthor+"',skin_pic_path='"+serversmall+"',skin_yuan_path='"+serveryuanshi+"' where id="+skin_id+"";
 
 				//SQL更新模板
 				string sqlSelect="select * from sylatec_skin where id="+skin_id;
@@ -146,7 +146,7 @@ namespace sylatec.admin
 				
 				if(serveryuanshi.Length==0 && serversmall.Length==0)
 				{
-					string sql2="update sylatec_skin set skin_name='"+tname+"',skin_main='"+str2+"',skin_aux='"+str3+"',skin_author='"+tauthor+"' where id="+skin_id+"";
+					string sql2="update sylatec_skin set skin_name='"+tname+"',skin_main='"+tmain+"',skin_aux='"+taux+"',skin_author='"+tauthor+"' where id="+skin_id+"";
 
 					bool b=access.ExceExecuteNonQuery(sql2);
 					if(b)
