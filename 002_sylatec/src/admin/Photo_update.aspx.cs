@@ -217,8 +217,8 @@ namespace sylatec.admin
                 else
                     CheckBox1.Checked = false;
 
-                int linewpublich = System.Convert.ToInt32(ds.Tables["sylatec_photo_log"].Rows[0]["photolog_show_hide"].ToString());
-                if (linewpublich == 1)
+                int isdir = System.Convert.ToInt32(ds.Tables["sylatec_photo_log"].Rows[0]["photolog_show_hide"].ToString());
+                if (isdir == 1)
                 {
                     Checkbox2.Checked = true;
                 }
@@ -496,15 +496,15 @@ namespace sylatec.admin
                     isfufei = 0;
                 }
 
-                int line = 0;
+                int isdir = 0;
                 if (Checkbox2.Checked == true)
                 {
-                    line = 1;
+                    isdir = 1;
 
                 }
                 else
                 {
-                    line = 0;
+                    isdir = 0;
                 }
 
                 int ispassword = 0;
@@ -557,7 +557,7 @@ namespace sylatec.admin
                 if (ispassword == 1 && password == "" || ispassword == 0)
                 {
                     int photolog_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
-                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + class_id + ",addtime='" + time + "' where photolog_id=" + photolog_id;
+                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + isdir + ",photolog_type_id=" + class_id + ",addtime='" + time + "' where photolog_id=" + photolog_id;
                     accdb.ExceExecuteNonQuery(strin);
                     //根据文件名，保存到材料表中
                     for (int i = 0; i < count; i++)
@@ -571,7 +571,7 @@ namespace sylatec.admin
                 else
                 {
                     int photolog_id = System.Convert.ToInt32(Request.QueryString["a_id"].ToString());
-                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + line + ",photolog_type_id=" + class_id + ",addtime='" + time + "',photolog_ispassword='" + password + "' where photolog_id=" + photolog_id;
+                    string strin = "update sylatec_photo_log set photolog_topic='" + thetext + "',photolog_ishide=" + ispassword + ",photolog_isfufei=" + isfufei + ",photolog_show_hide=" + isdir + ",photolog_type_id=" + class_id + ",addtime='" + time + "',photolog_ispassword='" + password + "' where photolog_id=" + photolog_id;
                     accdb.ExceExecuteNonQuery(strin);
                     //根据文件名，保存到材料表中
                     for (int i = 0; i < count; i++)
