@@ -91,9 +91,9 @@ namespace sylatec.admin
 			string strname="";
 			string strpwd="";
 			string stremail="";
-			string structname="";
+			string strtruename="";
 			int intsex=1;
-			string structdata="";
+			string strdate="";
 			string strquestion="";
 			string stranswer="";
 			string strprovince="";
@@ -119,7 +119,7 @@ namespace sylatec.admin
 				
 			}
 			stremail=textEmail.Value.Trim().Replace("'","''");
-			structname=textName.Value.Trim().Replace("'","''");
+			strtruename=textName.Value.Trim().Replace("'","''");
 			if(rbtnsex1.Checked)
 				intsex=1;
 			else if(rbtnsex2.Checked)
@@ -127,7 +127,7 @@ namespace sylatec.admin
 			try
 			{ 
 				if(textDate.Value.Trim()!="")
-					structdata=Convert.ToDateTime(textDate.Value.Trim()).ToString();
+					strdate=Convert.ToDateTime(textDate.Value.Trim()).ToString();
 			}
 			catch(Exception Exerr)
 			{
@@ -179,16 +179,16 @@ namespace sylatec.admin
 			{                      
 				string strinsert="";
 				//日期
-				if(structdata!="")
+				if(strdate!="")
 				{
 					strinsert="insert into sylatec_user(user_name,user_pwd,user_email,user_truename,user_sex,user_datatiem,user_question,user_answer,user_province,user_city,user_address,user_tel,user_qq,user_msn,user_homepage,user_Auditing,user_ingear)values"+
-						"('"+strname+"','"+strpwd+"','"+stremail+"','"+structname+"',"+intsex.ToString()+",'"+structdata+"','"+strquestion+"','"+stranswer+"','"+
+						"('"+strname+"','"+strpwd+"','"+stremail+"','"+strtruename+"',"+intsex.ToString()+",'"+strdate+"','"+strquestion+"','"+stranswer+"','"+
 						strprovince+"','"+strcity+"','"+straddress+"','"+strtel+"','"+strqq+"','"+strmsn+"','"+strhomepage+"',"+intAuditing.ToString()+","+intingear.ToString()+")";
 				}
 				else
 				{
 					strinsert="insert into sylatec_user(user_name,user_pwd,user_email,user_truename,user_sex,user_question,user_answer,user_province,user_city,user_address,user_tel,user_qq,user_msn,user_homepage,user_Auditing,user_ingear)values"+
-						"('"+strname+"','"+strpwd+"','"+stremail+"','"+structname+"',"+intsex.ToString()+",'"+strquestion+"','"+stranswer+"','"+
+						"('"+strname+"','"+strpwd+"','"+stremail+"','"+strtruename+"',"+intsex.ToString()+",'"+strquestion+"','"+stranswer+"','"+
 						strprovince+"','"+strcity+"','"+straddress+"','"+strtel+"','"+strqq+"','"+strmsn+"','"+strhomepage+"',"+intAuditing.ToString()+","+intingear.ToString()+")";
 				}
 								

@@ -189,9 +189,9 @@ namespace sylatec.admin
 			string strname="";
 			string strpwd="";
 			string stremail="";
-			string structname="";
+			string strtruename="";
 			int intsex=1;
-			string structdata="";
+			string strdate="";
 			string strquestion="";
 			string stranswer="";
 			string strprovince="";
@@ -217,7 +217,7 @@ namespace sylatec.admin
 				
 			}
 			stremail=textEmail.Value.Trim().Replace("'","''");
-			structname=textName.Value.Trim().Replace("'","''");
+			strtruename=textName.Value.Trim().Replace("'","''");
 			if(rbtnsex1.Checked)
 				intsex=1;
 			else if(rbtnsex2.Checked)
@@ -225,7 +225,7 @@ namespace sylatec.admin
 			try
 			{ 
 				if(textDate.Value.Trim()!="")
-					structdata=Convert.ToDateTime(textDate.Value.Trim()).ToString();
+					strdate=Convert.ToDateTime(textDate.Value.Trim()).ToString();
 			}
 			catch(Exception Exerr)
 			{
@@ -291,21 +291,21 @@ namespace sylatec.admin
 			//****************************修改数据**************************//
 			string strupdate="update sylatec_user set ";
 			//日期
-			if(structdata=="")
+			if(strdate=="")
 				if(strpwd=="")
-					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+strtruename+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 						"',user_answer='"+stranswer+"',user_province='"+strprovince+"'";					
 				else
-					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+strtruename+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
 					"',user_answer='"+stranswer+"',user_province='"+strprovince+"'";					
 			
 			else
 				if(strpwd=="")
-					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
-						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+structdata+"'";					
+					strupdate+=" user_name='"+strname+"',user_email='"+stremail+"',user_truename='"+strtruename+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+strdate+"'";					
 				else
-					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+structname+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
-						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+structdata+"'";					
+					strupdate+=" user_name='"+strname+"',user_pwd='"+strpwd+"',user_email='"+stremail+"',user_truename='"+strtruename+"',user_sex="+intsex.ToString()+",user_question='"+strquestion+
+						"',user_answer='"+stranswer+"',user_province='"+strprovince+"',user_datatiem='"+strdate+"'";					
 			strupdate+=",user_city='"+strcity+"',user_address='"+straddress+"',user_tel='"+strtel+"',user_qq='"+strqq+
 						"',user_msn='"+strmsn+"',user_homepage='"+strhomepage+"'";					
 			strupdate+=",user_Auditing="+intAuditing.ToString()+",user_ingear="+intingear.ToString();					
