@@ -228,7 +228,7 @@ namespace sylatec.admin
 
 		private bool delete_imagefile(string Max,string Min)
 		{
-			bool i=false;
+			bool flg=false;
 			string max_path = Server.MapPath(Max);
 			string min_path = Server.MapPath(Min);
 			if((Max=="")||(Max==string.Empty))
@@ -238,11 +238,11 @@ namespace sylatec.admin
 				try
 				{
 					File.Delete(max_path);
-					i=true;
+					flg=true;
 				}
 				catch(Exception)
 				{
-					i=false;
+					flg=false;
 				}
 				
 			}
@@ -253,16 +253,16 @@ namespace sylatec.admin
 				try
 				{
 					File.Delete(min_path);
-                    i = true;
+                    flg = true;
 				}
 				catch(Exception)
 				{
-					i=false;
+					flg=false;
 				}
 				
 			}
             
-			return(i);	
+			return(flg);	
 		}
 	}
 }
