@@ -101,10 +101,10 @@ namespace sylatec.admin
 		//计算数据记录数
 		int AspNetPagerCount()
 		{
-			int ll=0;
+			int count=0;
 			string strtxt="select count(*) from sylatec_photo_review";
-			ll= access.ExceExecuteScalar(strtxt);
-			return ll;
+			count= access.ExceExecuteScalar(strtxt);
+			return count;
 		}
  
 
