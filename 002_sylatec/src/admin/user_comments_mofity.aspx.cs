@@ -88,7 +88,7 @@ namespace sylatec.admin
 
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			string str=txtContent.Text.Trim();;
+			string str=txtContent.Text.Trim();
 			string sql="update sylatec_article_review set ar_content='"+str.Replace("'","''")+"' where ar_id="+ar_id+"";
 
 			bool b=access.ExceExecuteNonQuery(sql);
