@@ -1,1 +1,1 @@
-<%@ Page language="c#" Codebehind="Show_Files.aspx.cs" AutoEventWireup="false" Inherits="sylatec.Files_Class" %>
+<%@ Page language="c#" Codebehind="Files_Class.aspx.cs" AutoEventWireup="false" Inherits="sylatec.Files_Class" %>

@@ -1,1 +1,1 @@
-<%@ Page language="c#" Codebehind="Show_Files.2.aspx.cs" AutoEventWireup="false" Inherits="sylatec.Show_Files" %>
+<%@ Page language="c#" Codebehind="Show_Files.aspx.cs" AutoEventWireup="false" Inherits="sylatec.Show_Files" %>
