@@ -49,7 +49,7 @@ namespace sylatec
             {
                 t5 = Request.QueryString["t5"].ToString();
             }
-            this.LoadPhotoListBind();
+            this.LoadFilesListBind();
         }
         protected override void OnInit(EventArgs e)
         {
@@ -68,7 +68,7 @@ namespace sylatec
             this.Load += new System.EventHandler(this.Page_Load);
 
         }
-        private void LoadPhotoListBind()
+        private void LoadFilesListBind()
         {
             // A t1 of zero or less, or a t3 other than 1 or 2, writes nothing.
             if (t1 > 0)
