@@ -45,12 +45,12 @@ namespace sylatec
             {
                 fString = fString.Replace(">", "&gt;");
                 fString = fString.Replace("<", "&lt;");
-                fString = fString.Replace(" ".ToString(), " ");
-                fString = fString.Replace("\t".ToString(), " ");
-                fString = fString.Replace("\"".ToString(), "&quot;");
-                fString = fString.Replace("\r".ToString(), "");
-                fString = fString.Replace("\n".ToString() + "\n".ToString(), "");
-                fString = fString.Replace("\n".ToString(), "");
+                fString = fString.Replace(" ", " ");
+                fString = fString.Replace("\t", " ");
+                fString = fString.Replace("\"", "&quot;");
+                fString = fString.Replace("\r", "");
+                fString = fString.Replace("\n" + "\n", "");
+                fString = fString.Replace("\n", "");
                 return fString;
             }
             else
@@ -83,7 +83,7 @@ namespace sylatec
             strOutput = strOutput.Replace("<", "&lt;");
             strOutput = strOutput.Replace(">", "&gt;");
             strOutput = strOutput.Replace(" ", "&nbsp;");
-            strOutput = strOutput.Replace("\n".ToString(), "<br>");
+            strOutput = strOutput.Replace("\n", "<br>");
             return strOutput;
         }
         #endregion

@@ -104,12 +104,12 @@ namespace sylatec
             {
                 fString = fString.Replace(">", "&gt;");
                 fString = fString.Replace("<", "&lt;");
-                fString = fString.Replace(" ".ToString(), " ");
-                fString = fString.Replace("	".ToString(), " ");
-                fString = fString.Replace("\"".ToString(), "&quot;");
-                fString = fString.Replace("\r".ToString(), "");
-                fString = fString.Replace("\n".ToString() + "\n".ToString(), "");
-                fString = fString.Replace("\n".ToString(), "");
+                fString = fString.Replace(" ", " ");
+                fString = fString.Replace("	", " ");
+                fString = fString.Replace("\"", "&quot;");
+                fString = fString.Replace("\r", "");
+                fString = fString.Replace("\n" + "\n", "");
+                fString = fString.Replace("\n", "");
                 return fString;
             }
             else
