@@ -121,7 +121,7 @@ namespace sylatec
                             }
                             else
                             {
-                                Response.Write("【" + Server.HtmlEncode(class_name.ToString()) + "】");
+                                Response.Write("【" + Server.HtmlEncode(class_name) + "】");
                             }
 
                         }

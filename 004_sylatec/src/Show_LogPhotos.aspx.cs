@@ -70,7 +70,7 @@ namespace sylatec
 
                         // The preview path is HTML-encoded, and the single quote is encoded too
                         // because the src attribute is single-quoted.
-                        Response.Write("<img src='" + Server.HtmlEncode(previewpath.ToString()).Replace("'", "&#39;") + "'>");
+                        Response.Write("<img src='" + Server.HtmlEncode(previewpath).Replace("'", "&#39;") + "'>");
                         Response.Write("</a>");
                         Response.Write("</span>");
                         Response.Write("</div>");

@@ -68,7 +68,7 @@ namespace sylatec
                         Response.Write("<a href='photo_read.aspx?id=" + ds.Tables["sylatec_upfile"].Rows[i]["logid"].ToString() + "&photoid=" + ds.Tables["sylatec_upfile"].Rows[i]["fileid"].ToString() + "' target='_blank'>");
                         // The single quote is encoded on top of HtmlEncode because the src
                         // attribute is single-quoted.
-                        Response.Write("<img src='" + Server.HtmlEncode(previewpath.ToString()).Replace("'", "&#39;") + "'>");
+                        Response.Write("<img src='" + Server.HtmlEncode(previewpath).Replace("'", "&#39;") + "'>");
                         Response.Write("</a>");
                         Response.Write("</span>");
                         Response.Write("</div>");

@@ -128,7 +128,7 @@ namespace sylatec
                             }
                             else
                             {
-                                Response.Write("【" + Server.HtmlEncode(class_name.ToString()) + "】");
+                                Response.Write("【" + Server.HtmlEncode(class_name) + "】");
                             }
                         }
                         Response.Write("&nbsp;");
