@@ -87,7 +87,7 @@ namespace sylatec
                 {
                     if (Request.Form["txtmesspwd"].Length != 0)
                     {
-                        string strmesspwd = Request.Form["txtmesspwd"].ToString();
+                        string strmesspwd = Request.Form["txtmesspwd"];
                         string sql = "select count(*) from sylatec_article where a_ispassword='" +
                         FormsAuthentication.HashPasswordForStoringInConfigFile(strmesspwd, "MD5").ToUpper()
                         + "' and a_id=" + Convert.ToInt32(Request.Form["txtmessid"].ToString()) + "";//sql语句判断密码是否存在
@@ -607,10 +607,10 @@ namespace sylatec
         {
             imgsrc = SkinImg();
             //此方法主要实现的是当下拉列表框中的文章分类被选中时，改变此分类的查询SQL语句
-            if (SelectType.SelectedIndex != 0) strSqlWhere = " WHERE a_isdraft=0 and a_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString();
+            if (SelectType.SelectedIndex != 0) strSqlWhere = " WHERE a_isdraft=0 and a_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value;
             else strSqlWhere = "WHERE a_isdraft=0";
 
-            dType = Convert.ToInt32(SelectType.Items[SelectType.SelectedIndex].Value.ToString());
+            dType = Convert.ToInt32(SelectType.Items[SelectType.SelectedIndex].Value);
             PageCount();
             ViewPage();
              LoadSkin();

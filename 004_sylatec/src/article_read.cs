@@ -340,7 +340,7 @@ namespace sylatec
 		private void SelectType_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			
-			Response.Write("<script language=javascript>location.replace(\"article.aspx?view=0&type="+SelectType.Items[SelectType.SelectedIndex].Value.ToString()+"\")</script>");
+			Response.Write("<script language=javascript>location.replace(\"article.aspx?view=0&type="+SelectType.Items[SelectType.SelectedIndex].Value+"\")</script>");
 			Response.End();
 		}
 

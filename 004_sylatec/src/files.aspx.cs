@@ -78,7 +78,7 @@ public class files : System.Web.UI.Page
                 inta_type_id = Convert.ToInt32(Request.Form["type_id"].ToString());
             if (Request.Form["txtmesspwd"] != null && Request.Form["txtmesspwd"] != "")
             {
-                string strPwd = Request.Form["txtmesspwd"].ToString();
+                string strPwd = Request.Form["txtmesspwd"];
                 // The stored password is compared as an uppercase MD5 hex string. An entry opens
                 // only when the row with this id has that exact hash, and at most one id is
                 // unlocked per request.
@@ -402,7 +402,7 @@ public class files : System.Web.UI.Page
         // Index 0 means no filter. Any other index filters on the chosen item's value, including
         // the synthetic type + 1 value.
         if (SelectType.SelectedIndex != 0)
-            strSqlWhere = "where fileslog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString();
+            strSqlWhere = "where fileslog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value;
         else
             strSqlWhere = "";
         dType = Convert.ToInt32(SelectType.Items[SelectType.SelectedIndex].Value);
