@@ -279,7 +279,7 @@ namespace sylatec
                 i++;
             }
             SelectType.Items.Add("未分类");
-            SelectType.Items[i+1].Value = (Convert.ToInt32(type)+1).ToString();
+            SelectType.Items[i+1].Value = (type+1).ToString();
             if(dType==type+1) SelectType.SelectedIndex=i+1;
         }
 

@@ -67,7 +67,7 @@ namespace sylatec
 				}
 
 				//判断是否是隐藏文章
-				string strHide = "select count(*) from sylatec_article where a_ishide=1 and a_id="+Convert.ToInt32(a_id)+"";
+				string strHide = "select count(*) from sylatec_article where a_ishide=1 and a_id="+a_id+"";
 				if(access.ExceExecuteScalar(strHide)>0)
 				{
 					//判断cookies[] 是否存在
@@ -299,7 +299,7 @@ namespace sylatec
 				count++;
 			}
 			SelectType.Items.Add("未分类");
-			SelectType.Items[count+1].Value = (Convert.ToInt32(type)+1).ToString();
+			SelectType.Items[count+1].Value = (type+1).ToString();
 		}
 
 		/// <summary>

@@ -271,7 +271,7 @@ public class files : System.Web.UI.Page
         SelectType.Items.Add("未分类");
         // The "unclassified" item's value is one more than the largest class_id, so it can never
         // collide with a real class.
-        SelectType.Items[k + 1].Value = (Convert.ToInt32(type) + 1).ToString();
+        SelectType.Items[k + 1].Value = (type + 1).ToString();
         if (dType == type + 1)
             SelectType.SelectedIndex = k + 1;
     }
