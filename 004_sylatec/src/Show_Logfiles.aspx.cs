@@ -79,11 +79,11 @@ namespace sylatec
             DataSet ds = accdb.ExceExecuteNonQuery(sqls, "sylatec_skin");
             // Doubled single quotes in the stored markup are turned back into single quotes before
             // matching.
-            string Boxsidebar = ds.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''", "'");
+            string skinHtml = ds.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''", "'");
             string myStr = "";
             //css路径提取
             string pattern = "href=\"(?<NeedData>.*?)/*?.css\"";
-            MatchCollection mc = Regex.Matches(Boxsidebar, pattern);
+            MatchCollection mc = Regex.Matches(skinHtml, pattern);
 
             foreach (Match myMatch in mc)
             {
@@ -166,16 +166,16 @@ namespace sylatec
                             // sum numbers the rows from 1 in the order shown.
                             Response.Write("<td class='table_style_color1'>(" + (sum = sum + 1) + ")" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_name"].ToString()) + "</td>");
                             Response.Write("<td class='table_style_color1'>" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_size"].ToString()) + "</td>");
-                            string aaa = "";
+                            string ext = "";
                             if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                             {
 
-                                aaa = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
+                                ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
                                 // Drops the leading dot, so ".MP3" becomes "mp3".
-                                aaa = aaa.Substring(1, aaa.Length - 1).ToLower();
+                                ext = ext.Substring(1, ext.Length - 1).ToLower();
 
                             }
-                            if ((Check(aaa)))
+                            if ((Check(ext)))
                             {
 
                                 Response.Write("<td width='40' align='center'>\n");
@@ -196,16 +196,16 @@ namespace sylatec
                             Response.Write("<td align='center' class='table_style_color2'><img src='" + strsite_url + imgsrc + "img/flash.gif' width='18' height='18' /></td>");
                             Response.Write("<td class='table_style_color1'>(" + (sum = sum + 1) + ")" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_name"].ToString()) + "</td>");
                             Response.Write("<td class='table_style_color1'>" + Server.HtmlEncode(ds.Tables[0].Rows[i]["file_size"].ToString()) + "</td>");
-                            string cccc = "";
+                            string ext = "";
                             if (ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString() != "")
                             {
 
-                                cccc = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
-                                cccc = cccc.Substring(1, cccc.Length - 1).ToLower();
+                                ext = ds.Tables["sylatec_upfile"].Rows[i]["file_ext"].ToString();
+                                ext = ext.Substring(1, ext.Length - 1).ToLower();
 
                             }
 
-                            if (Check(cccc))
+                            if (Check(ext))
                             {
                                 Response.Write("<td width='40' align='center'>");
                                 Response.Write("<a href=fileplay.aspx?file=" + UrlParam(ds.Tables["sylatec_upfile"].Rows[i]["file_path"].ToString()) + " target='_blank'>");
