@@ -96,7 +96,7 @@ public class files : System.Web.UI.Page
                     {
                         // Type id 0 from a typeidtemp link means "unclassified". It selects the
                         // synthetic type + 1 list item, and 99999 marks it so that PageCount and
-                        // show_photologTitle filter on fileslog_type_id=0.
+                        // show_fileslogTitle filter on fileslog_type_id=0.
                         Request_typeid = type + 1;
                         inta_type_id = 99999;
                     }
@@ -150,7 +150,7 @@ public class files : System.Web.UI.Page
 
     void ViewPage()
     {
-        divContent.InnerHtml = show_photologTitle();
+        divContent.InnerHtml = show_fileslogTitle();
     }
 
     void PageCount()
@@ -276,7 +276,7 @@ public class files : System.Web.UI.Page
             SelectType.SelectedIndex = k + 1;
     }
 
-    private string show_photologTitle()
+    private string show_fileslogTitle()
     {
         string strHtml = "";
         string strsql = "";
@@ -450,9 +450,9 @@ public class files : System.Web.UI.Page
     {
         // The extension must match one of these exactly. Callers pass it lower-cased and without
         // the dot. An empty string never matches.
-        string[] sss = { "mp3", "wav", "rm", "ra", "avi", "mpeg", "flash", "wmv", "rmvb", "wma", "swf" };
-        for (int i = 0; i < sss.Length; i++)
-            if (file != string.Empty && file.Equals(sss[i]))
+        string[] TypeArr = { "mp3", "wav", "rm", "ra", "avi", "mpeg", "flash", "wmv", "rmvb", "wma", "swf" };
+        for (int i = 0; i < TypeArr.Length; i++)
+            if (file != string.Empty && file.Equals(TypeArr[i]))
                 return true;
         return false;
     }
