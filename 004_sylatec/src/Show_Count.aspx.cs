@@ -14,7 +14,7 @@ namespace sylatec
     public partial class Show_Count : System.Web.UI.Page
     {
         /// <summary>
-        /// One data-access instance per page request; every count below goes through it.
+        /// One data-access instance per page request; every table count below goes through it.
         /// </summary>
         AccessDataBase accdb = new AccessDataBase();
 

@@ -135,7 +135,7 @@ namespace sylatec
                         temp = SpliStr_Contents(tpx, t2, true);
                         Response.Write(Server.HtmlEncode(temp));
                         Response.Write("&nbsp;");
-                        // Counts only files (Isphoto=2) that belong to this album.
+                        // Counts only files (Isphoto=2) that belong to this entry.
                         int number = accdb.ExceExecuteScalar("select Count(*) from sylatec_upfile where Isphoto=2 and logid=" + ds.Tables["sylatec_files_log"].Rows[i]["fileslog_id"].ToString());
                         Response.Write("(" + number.ToString() + ")张");
                     }

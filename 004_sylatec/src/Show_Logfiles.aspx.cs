@@ -135,7 +135,7 @@ namespace sylatec
             {
                 imgsrc = SkinImg();
                 string sqls;
-                // Only files (isphoto=2) of this album are listed, newest first.
+                // Only files (isphoto=2) of this entry are listed, newest first.
                 sqls = "select f.* from sylatec_upfile f where f.logid=" + logid + "  and f.isphoto=2 ";
                 //排序
                 sqls = sqls + " order by f.addtime desc";

@@ -111,7 +111,7 @@ public class files : System.Web.UI.Page
             {
                 imgsrc = SkinImg();
                 SelectType_SelectedIndexChanged(SelectType, new System.EventArgs());
-                // This reset runs after the postback has already rendered, so it affects nothing
+                // This reset runs after the list and page links are built, so it affects nothing
                 // shown on this request. The page links carry their own page number.
                 dCurrentPage = 1;
             }
@@ -123,8 +123,6 @@ public class files : System.Web.UI.Page
     {
         // CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
         InitializeComponent();
-        // InitializeComponent must run before base.OnInit so that Page_Load is attached before the
-        // Load event fires.
         base.OnInit(e);
     }
 
@@ -176,7 +174,7 @@ public class files : System.Web.UI.Page
         }
         else
         {
-            // A type in the query string equal to type + 1 is the "unclassified" item, so only
+            // A chosen type equal to type + 1 is the "unclassified" item, so only
             // rows with type id 0 are counted.
             if (dType == (type + 1))
                 typestr = " and fileslog_type_id=0";
@@ -412,8 +410,6 @@ public class files : System.Web.UI.Page
         ViewPage();
         LoadSkin();
         LinkView1.NavigateUrl = "files.aspx?view=1&type=" + dType.ToString() + "&page=" + dCurrentPage;
-        // DataBind makes the public strings such as strTitle and strSkinTop available to
-        // data-binding expressions in the markup.
         this.DataBind();
     }
     #endregion
