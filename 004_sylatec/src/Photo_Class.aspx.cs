@@ -51,11 +51,8 @@ namespace sylatec
 
         private void LoadHorizontal()
         {
-            string strSql;
-            strSql = "select * from sylatec_photo_class order by class_id_sort";
-            OleDbDataReader sqlsRead;
-
-            sqlsRead = accdb.DataReader(strSql);
+            string strSql = "select * from sylatec_photo_class order by class_id_sort";
+            OleDbDataReader sqlsRead = accdb.DataReader(strSql);
             while (sqlsRead.Read())
             {
                 Response.Write("<a href='/photo.aspx?typeidtemp=" + sqlsRead["class_id"].ToString() + "'>");
@@ -68,11 +65,8 @@ namespace sylatec
         // 垂直反馈
         private void LoadVertical()
         {
-            string strSql;
-            strSql = "select * from sylatec_photo_class order by class_id_sort";
-            OleDbDataReader sqlsRead;
-
-            sqlsRead = accdb.DataReader(strSql);
+            string strSql = "select * from sylatec_photo_class order by class_id_sort";
+            OleDbDataReader sqlsRead = accdb.DataReader(strSql);
             while (sqlsRead.Read())
             {
                 Response.Write("<li>");

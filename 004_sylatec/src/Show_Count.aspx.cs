@@ -44,23 +44,16 @@ namespace sylatec
         /// </summary>
         private void LoadCount()
         {
-            double count1 = 0;
-            double count2 = 0;
-            double count3 = 0;
-            double count4 = 0;
-            double count5 = 0;
-            double count6 = 0;
-
-            count1 = accdb.ExceExecuteScalar("select Count(*) from sylatec_article");
+            double count1 = accdb.ExceExecuteScalar("select Count(*) from sylatec_article");
             // Isphoto=1 marks uploaded photos and Isphoto=2 marks plain files; the same codes are
             // used by the album pages.
-            count2 = accdb.ExceExecuteScalar("select Count(*) from sylatec_upfile where Isphoto=1");
-            count3 = accdb.ExceExecuteScalar("select Count(*) from sylatec_upfile where Isphoto=2");
-            count4 = accdb.ExceExecuteScalar("select Count(*) from sylatec_shop");
-            count5 = accdb.ExceExecuteScalar("select Count(*) from sylatec_message");
+            double count2 = accdb.ExceExecuteScalar("select Count(*) from sylatec_upfile where Isphoto=1");
+            double count3 = accdb.ExceExecuteScalar("select Count(*) from sylatec_upfile where Isphoto=2");
+            double count4 = accdb.ExceExecuteScalar("select Count(*) from sylatec_shop");
+            double count5 = accdb.ExceExecuteScalar("select Count(*) from sylatec_message");
             // Goes through ToString so any stored type converts; a non-numeric value throws
             // FormatException.
-            count6 = Convert.ToDouble(Application["LoginTimes"].ToString());
+            double count6 = Convert.ToDouble(Application["LoginTimes"].ToString());
 
             Response.Write("<li>");
             Response.Write("文章数:");
