@@ -127,12 +127,12 @@ namespace sylatec
                         }
                         Response.Write("&nbsp;");
                     }
-                    string tpx = ds.Tables["sylatec_files_log"].Rows[i]["fileslog_topic"].ToString();
+                    string topic = ds.Tables["sylatec_files_log"].Rows[i]["fileslog_topic"].ToString();
                     string temp = "";
                     // The title and its file count appear only when a width is given.
                     if (t2 > 0)
                     {
-                        temp = SpliStr_Contents(tpx, t2, true);
+                        temp = SpliStr_Contents(topic, t2, true);
                         Response.Write(Server.HtmlEncode(temp));
                         Response.Write("&nbsp;");
                         // Counts only files (Isphoto=2) that belong to this entry.

@@ -133,11 +133,11 @@ namespace sylatec
                         }
                         Response.Write("&nbsp;");
                     }
-                    string tpx = ds.Tables["sylatec_photo_log"].Rows[i]["photolog_topic"].ToString();
+                    string topic = ds.Tables["sylatec_photo_log"].Rows[i]["photolog_topic"].ToString();
                     string temp = "";
                     if (t2 > 0)
                     {
-                        temp = SpliStr_Contents(tpx, t2, true);
+                        temp = SpliStr_Contents(topic, t2, true);
                         Response.Write(Server.HtmlEncode(temp));
                         Response.Write("&nbsp;");
                         // Counts only photos (Isphoto=1) of this album.

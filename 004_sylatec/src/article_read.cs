@@ -491,9 +491,9 @@ namespace sylatec
 			string str="";
 			string pattern = "href=\"(?<NeedData>.*?)/*?.css\"";
 			System.Text.RegularExpressions.MatchCollection Mc = System.Text.RegularExpressions.Regex.Matches(skinHtml,pattern);
-			foreach(System.Text.RegularExpressions.Match id in Mc)
+			foreach(System.Text.RegularExpressions.Match m in Mc)
 			{
-				str = id.Groups["NeedData"].Value;
+				str = m.Groups["NeedData"].Value;
 			}
 			return str.Substring(1,str.LastIndexOf("/"));
 		}
