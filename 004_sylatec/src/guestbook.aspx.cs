@@ -169,9 +169,9 @@ namespace sylatec
 			string sqlstr="insert into sylatec_message(user_name,mess_user_ispwd,mess_user_pwd,mess_text,mess_addip,user_homepage,mess_sex,is_mess)values('"+name.Replace("'","''")+"',"+states+",'"+PWD+"','"+content.Replace("'","''")+"','"+Request .UserHostAddress+"','"+url.Replace("'","''")+"',"+sex+","+0+")";
 
 
-			bool str1=access.ExceExecuteNonQuery (sqlstr);
+			bool isAdded=access.ExceExecuteNonQuery (sqlstr);
 	
-			if(str1==true)
+			if(isAdded==true)
 			{
 				txtContent.Value="";
 				txtInternate.Value="http://";
