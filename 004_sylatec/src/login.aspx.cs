@@ -186,7 +186,7 @@ namespace sylatec
                                 if (ds_user.Tables[0].Rows[0]["user_ingear"].ToString() == "0")
                                 {
                                     HttpCookie loginCookie = new HttpCookie("loginname");
-                                    loginCookie.Value = username.ToString();
+                                    loginCookie.Value = username;
                                     Response.Cookies.Add(loginCookie);
                                 Session["loginname"]=loginCookie.Value;
                                     Response.Redirect(strsite_url + "welcome.aspx");
@@ -210,7 +210,7 @@ namespace sylatec
                             if (access.ExceExecuteNonQuery(strsqlfmet))
                             {
                                 HttpCookie loginCookie = new HttpCookie("loginname");
-                                loginCookie.Value = username.ToString();
+                                loginCookie.Value = username;
                                 Response.Cookies.Add(loginCookie);
                                 Session["loginname"]=loginCookie.Value;
                                 Response.Redirect(strsite_url+"welcome.aspx");
