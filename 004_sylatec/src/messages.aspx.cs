@@ -46,8 +46,8 @@ namespace sylatec
                 {
                     if (Request.Form["txtmesspwd"] != null && Request.Form["txtmesspwd"].Length != 0)
                     {
-                        string dsMessPwd = "select count(*) from sylatec_message where mess_user_pwd='" + System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(Request.Form["txtmesspwd"].ToString(), "MD5").ToUpper() + "' and mess_id=" + Convert.ToInt32(Request.Form["txtmessid"].ToString());
-                        if (access.ExceExecuteScalar(dsMessPwd) > 0)
+                        string strMessPwd = "select count(*) from sylatec_message where mess_user_pwd='" + System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(Request.Form["txtmesspwd"], "MD5").ToUpper() + "' and mess_id=" + Convert.ToInt32(Request.Form["txtmessid"].ToString());
+                        if (access.ExceExecuteScalar(strMessPwd) > 0)
                         {
                             messidstemp = Request.Form["txtmessid"].ToString();
                         }
