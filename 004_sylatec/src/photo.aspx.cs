@@ -42,7 +42,7 @@ namespace sylatec
         private int typeSum = 0;
         public string imgsrc = "";
         private int inta_type_id = 0;
-        private string strArticleID = "";
+        private string strPhotologID = "";
         private int Request_typeid = 0;
         public string strsite_url = "";
 
@@ -88,10 +88,10 @@ namespace sylatec
                         if (access.ExceExecuteScalar(strSql) > 0)
                         {
 
-                            strArticleID = Request.Form["txtmessid"].ToString();
+                            strPhotologID = Request.Form["txtmessid"].ToString();
                             //取得私有文章ID
                             HttpCookie cookie = new HttpCookie("photoid");
-                            cookie.Value = strArticleID;
+                            cookie.Value = strPhotologID;
                             Response.Cookies.Add(cookie);
                             Session["photoid"]=cookie.Value;
 
@@ -102,7 +102,7 @@ namespace sylatec
                 //如果没有发出Post请求
                 if (!Page.IsPostBack)
                 {
-                    atrical_Class();
+                    photo_Class();
                     if (typeSum > 0)
                     {
                         if (Request_typeid == 0)
@@ -254,7 +254,7 @@ namespace sylatec
         }
 
         ///加载分类管理
-        private void atrical_Class()
+        private void photo_Class()
         {//４开始
             DataSet ds1;
 
@@ -385,7 +385,7 @@ namespace sylatec
                 if (ds.Tables[0].Rows[i]["photolog_ishide"].ToString() == "1")
                 {
 
-                    if (strArticleID == "" || strArticleID.Length == 0)
+                    if (strPhotologID == "" || strPhotologID.Length == 0)
                     {
                         strphotolog += "<div class='table_width'>";
                         strphotolog += "<img src='" + imgsrc + "img/ico_list.gif' align='absmiddle'>&nbsp;<span class='font11_color'>[</span><span class='typecolor'><a href='#' onclick='typeid(" + ds.Tables[0].Rows[i]["photolog_type_id"].ToString() + ")'>" + ds.Tables[0].Rows[i]["photolog_type"].ToString() + "</a></span><span class='font11_color'>]</span><a href='javascript:HideDiv(article" + ds.Tables[0].Rows[i]["photolog_id"].ToString() + ")'>" + Myf.stripHtml(ds.Tables[0].Rows[i]["photolog_topic"].ToString()) + " &nbsp;<img src='" + imgsrc + "img/ico_lock.gif' align='absmiddle'></a>";
@@ -395,7 +395,7 @@ namespace sylatec
                         strphotolog += "<img id='" + ds.Tables[0].Rows[i]["photolog_id"].ToString() + "'style='CURSOR: hand' src='" + imgsrc + "img/pass_btn.gif' align='absmiddle' onclick=\"txtKeyPess1(this,'" + ds.Tables[0].Rows[i]["photolog_id"].ToString() + "')\">";
                         strphotolog += "</div>";
                     }
-                    else if (ds.Tables[0].Rows[i]["photolog_ishide"].ToString() == "1" && ds.Tables[0].Rows[i]["photolog_id"].ToString().Equals(strArticleID))
+                    else if (ds.Tables[0].Rows[i]["photolog_ishide"].ToString() == "1" && ds.Tables[0].Rows[i]["photolog_id"].ToString().Equals(strPhotologID))
                     {    //对私有区域的登录
                         strphotolog += "<div class='table_width'>";
                         strphotolog += "<img src='" + imgsrc + "img/ico_list.gif' align='absmiddle'>&nbsp;<span class='font11_color'>[</span><span class='typecolor'><a href='#' onclick='typeid(" + ds.Tables[0].Rows[i]["photolog_type_id"].ToString() + ")'>" + ds.Tables[0].Rows[i]["photolog_type"].ToString() + "</a></span><span class='font11_color'>]</span>" + Myf.stripHtml(ds.Tables[0].Rows[i]["photolog_topic"].ToString());
@@ -407,7 +407,7 @@ namespace sylatec
                         strphotolog += LoadRecord(ds.Tables[0].Rows[i]["photolog_id"].ToString());
                         strphotolog += "</div>";
                         strphotolog += "</div>";
-                        strArticleID = "";
+                        strPhotologID = "";
                     }
                     else
                     {
