@@ -63,7 +63,7 @@ namespace sylatec
 			imgsrc=SkinImg();
 			if(!IsPostBack)
 			{
-				atrical_Class();
+				shop_Class();
 				SelectType_SelectedIndexChanged(SelectType,new System.EventArgs());				
 			}
 			else
@@ -161,7 +161,7 @@ namespace sylatec
 		}
 
 		//读取列出系统中的分类
-		private void atrical_Class()
+		private void shop_Class()
 		{
 			string sqlClass="select * from sylatec_shop_class order by class_id_sort ";
 			DataSet tempDs=access.ExceExecuteNonQuery(sqlClass,"sylatec_shop_class");
