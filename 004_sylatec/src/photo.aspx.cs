@@ -82,7 +82,7 @@ namespace sylatec
                 {
                     if (Request.Form["txtmesspwd"].Length != 0)
                     {
-                        strmesspwd = Request.Form["txtmesspwd"].ToString();
+                        strmesspwd = Request.Form["txtmesspwd"];
                         strSql = "select count(*) from sylatec_photo_log where photolog_ispassword='" + FormsAuthentication.HashPasswordForStoringInConfigFile(strmesspwd, "MD5").ToUpper() + "' and photolog_id=" + Convert.ToInt32(Request.Form["txtmessid"].ToString());
 
                         if (access.ExceExecuteScalar(strSql) > 0)
@@ -150,8 +150,7 @@ namespace sylatec
 
         private void PoweredUrl()
         {
-            string strSql;
-            strSql = "select * from sylatec_setup";
+            string strSql = "select * from sylatec_setup";
             DataSet ds2 = access.ExceExecuteNonQuery(strSql, "sylatec_setup");
             if (ds2.Tables[0].Rows.Count > 0)
                 strsite_url = ds2.Tables[0].Rows[0]["site_url"].ToString();
@@ -196,16 +195,14 @@ namespace sylatec
             switch (dView)
             {
                 case 0:
-                    DataSet ds1;
-                    ds1 = access.ExceExecuteNonQuery("select photo_num from sylatec_setup where id=1", "sylatec_setup");
+                    DataSet ds1 = access.ExceExecuteNonQuery("select photo_num from sylatec_setup where id=1", "sylatec_setup");
                     dPerPage = Convert.ToInt32(ds1.Tables[0].Rows[0]["photo_num"].ToString());
                     
                     StrSqlCount = "SELECT Count(*) from sylatec_upfile f INNER JOIN sylatec_photo_log l ON f.logid = l.photolog_id  WHERE f.Isphoto=1 and l.photolog_ishide=0 " + strSqlWhere;
                     break;
 
                 case 1:
-                    DataSet ds2;
-                    ds2 = access.ExceExecuteNonQuery("select photo_list_num from sylatec_setup where id=1", "sylatec_setup");
+                    DataSet ds2 = access.ExceExecuteNonQuery("select photo_list_num from sylatec_setup where id=1", "sylatec_setup");
                     dPerPage = Convert.ToInt32(ds2.Tables[0].Rows[0]["photo_list_num"].ToString());
                     if (sqlwhere == "")
                         StrSqlCount = "SELECT count(*) as RecordCound FROM sylatec_photo_log " + strSqlWhere;
@@ -256,10 +253,8 @@ namespace sylatec
         ///加载分类管理
         private void photo_Class()
         {//４开始
-            DataSet ds1;
-
             string strSql = "select * from sylatec_photo_class order by class_id_sort";
-            ds1 = access.ExceExecuteNonQuery(strSql, "sylatec_article_class");
+            DataSet ds1 = access.ExceExecuteNonQuery(strSql, "sylatec_article_class");
 
             SelectType.Items.Clear();
             SelectType.Items.Add("请选择相册分类");
@@ -280,7 +275,7 @@ namespace sylatec
 
             }
             SelectType.Items.Add("未分类");
-            SelectType.Items[j + 1].Value = (Convert.ToInt32(type) + 1).ToString();
+            SelectType.Items[j + 1].Value = (type + 1).ToString();
             if (dType == type + 1)
                 SelectType.SelectedIndex = j + 1;
 
@@ -312,11 +307,10 @@ namespace sylatec
         private string show_photolist()
         {
             string strphoto = "";
-            string strSql;
-            strSql = "SELECT f.*, l.photolog_ishide from sylatec_upfile f INNER JOIN sylatec_photo_log l ON f.logid = l.photolog_id  WHERE f.Isphoto=1 and l.photolog_ishide=0 " + strSqlWhere;
+            string strSql = "SELECT f.*, l.photolog_ishide from sylatec_upfile f INNER JOIN sylatec_photo_log l ON f.logid = l.photolog_id  WHERE f.Isphoto=1 and l.photolog_ishide=0 " + strSqlWhere;
 
             strSql += " order by f.addtime desc";
-            DataSet ds = access.ExceExecuteNonQuery(strSql, (dCurrentPage - 1) * dPerPage, dPerPage, "sylatec_upfile"); ;
+            DataSet ds = access.ExceExecuteNonQuery(strSql, (dCurrentPage - 1) * dPerPage, dPerPage, "sylatec_upfile");
             string strFilePath = "", strPreviewPath = "";
             if (ds.Tables["sylatec_upfile"].Rows.Count > 0)
             {
@@ -327,7 +321,7 @@ namespace sylatec
                     strphoto += "<div class='photo_pic'>";
                     strphoto += "<span class='photo'>";
                     strphoto += "<a href='photo_read.aspx?id=" + ds.Tables["sylatec_upfile"].Rows[i]["logid"].ToString() + "&photoid=" + ds.Tables["sylatec_upfile"].Rows[i]["fileid"].ToString() + "' target='_blank'>";
-                    strphoto += "<img src='" + strPreviewPath.ToString() + "'>";
+                    strphoto += "<img src='" + strPreviewPath + "'>";
                     strphoto += "</a>";
                     strphoto += "</span>";
                     strphoto += "</div>";
@@ -478,13 +472,13 @@ namespace sylatec
                     if (SelectType.SelectedIndex == SelectType.Items.Count - 1)
                         strSqlWhere = " AND photolog_type_id=0";
                     else if (SelectType.SelectedIndex != 0)
-                        strSqlWhere = " AND photolog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString();
+                        strSqlWhere = " AND photolog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value;
                     else
                         strSqlWhere = "";
                     break;
                 case 1:
                     if (SelectType.SelectedIndex != 0)
-                        strSqlWhere = " Where photolog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString();
+                        strSqlWhere = " Where photolog_type_id=" + SelectType.Items[SelectType.SelectedIndex].Value;
                     else
                         strSqlWhere = "";
                     break;
@@ -508,8 +502,7 @@ namespace sylatec
         private void SetSetupInfo()
         {
             //开始
-            DataSet ds4;
-            ds4 = access.ExceExecuteNonQuery("SELECT * FROM sylatec_setup", "table01");
+            DataSet ds4 = access.ExceExecuteNonQuery("SELECT * FROM sylatec_setup", "table01");
             if (ds4 != null)
             {
                 strName = ds4.Tables[0].Rows[0]["site_name"].ToString();
@@ -535,11 +528,10 @@ namespace sylatec
             string strRecord = "";
             if (Convert.ToInt32(logid) > 0)
             {
-                string str;
-                str = "select f.* from sylatec_upfile f where f.logid=" + logid + "  and f.isphoto=1 ";
+                string str = "select f.* from sylatec_upfile f where f.logid=" + logid + "  and f.isphoto=1 ";
 
                 str += " order by f.addtime desc";
-                DataSet ds = access.ExceExecuteNonQuery(str, "sylatec_upfile"); ;
+                DataSet ds = access.ExceExecuteNonQuery(str, "sylatec_upfile");
                 string strFilePath = "", strPreviewPath = "";
                 if (ds.Tables["sylatec_upfile"].Rows.Count > 0)
                 {
@@ -550,7 +542,7 @@ namespace sylatec
                         strRecord += "<div class='photo_pic'>";
                         strRecord += "<span class='photo'>";
                         strRecord += "<a href='photo_read.aspx?id=" + ds.Tables["sylatec_upfile"].Rows[i]["logid"].ToString() + "&photoid=" + ds.Tables["sylatec_upfile"].Rows[i]["fileid"].ToString() + "' target='_blank'>";
-                        strRecord += "<img src='" + strPreviewPath.ToString() + "'>";
+                        strRecord += "<img src='" + strPreviewPath + "'>";
                         strRecord += "</a>";
                         strRecord += "</span>";
                         strRecord += "</div>";
