@@ -64,7 +64,7 @@ namespace sylatec
 					a_id=Convert.ToInt32(Request["id"].ToString()); 
 				}
 				//判断当前的id是否不是列表页式点击的返回此地址
-				string strSql = "select count(*) from sylatec_photo_log where photolog_ishide=1 and photolog_id=" + Convert.ToInt32(a_id) +"" ;
+				string strSql = "select count(*) from sylatec_photo_log where photolog_ishide=1 and photolog_id=" + a_id +"" ;
 				if (accdb.ExceExecuteScalar(strSql)>0)
 				{
 					if(Request.Cookies["photoid"]==null)
@@ -256,8 +256,8 @@ namespace sylatec
 			//备用修改方法
 			if(Request.Form["selects"]!=null && Request.Form["selects"]!="")
 			{
-				int strView = Convert.ToInt32(Request.Form["selects"].ToString());
-				string strViewUrl="select file_path from sylatec_upfile where fileid="+strView; 
+				int intFileID = Convert.ToInt32(Request.Form["selects"].ToString());
+				string strViewUrl="select file_path from sylatec_upfile where fileid="+intFileID; 
 				string resultFilePath = accdb.ExceExecuteScalar2(strViewUrl);
 				strHtml+="<div id='article_view' style='display:none;'>";
 				strHtml+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='table_width'>";
@@ -269,8 +269,8 @@ namespace sylatec
 			}
 			else if(Request.QueryString["photoid"]!=null && Request.QueryString["photoid"]!="")
 			{
-				int strView = Convert.ToInt32(Request.QueryString["photoid"].ToString());
-				string strViewUrl="select file_path from sylatec_upfile where fileid="+strView; 
+				int intFileID = Convert.ToInt32(Request.QueryString["photoid"].ToString());
+				string strViewUrl="select file_path from sylatec_upfile where fileid="+intFileID; 
 				string resultFilePath = accdb.ExceExecuteScalar2(strViewUrl);
 				strHtml+="<div id='article_view' style='display:none;'>";
 				strHtml+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='table_width'>";
@@ -473,7 +473,7 @@ namespace sylatec
 		//下拉相册分类
 		private void SelectType_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			Response.Write("<script language=javascript>location.replace(\"photo.aspx?view=1&type=" + SelectType.Items[SelectType.SelectedIndex].Value.ToString() + "\")</script>");
+			Response.Write("<script language=javascript>location.replace(\"photo.aspx?view=1&type=" + SelectType.Items[SelectType.SelectedIndex].Value + "\")</script>");
 			Response.End();
 		}
 		//设置站点信息
@@ -546,13 +546,11 @@ namespace sylatec
 					}
 					else//只有管理员评论功能打开时才可以评论，否则关闭评论功能
 					{
-						string strSql ="";
-						strSql= "select photolog_topic from sylatec_photo_log where photolog_id=" + a_id;
+						string strSql= "select photolog_topic from sylatec_photo_log where photolog_id=" + a_id;
 						string strTitle=accdb.ExceExecuteScalar2(strSql);	
 						//检查是否含有敏感词汇
-						string[] tmpstr;
-						tmpstr = Max_badstr_num.Split(new Char[] { '|' });
-						string strContent = Request.Form["content"].ToString();
+						string[] tmpstr = Max_badstr_num.Split(new Char[] { '|' });
+						string strContent = Request.Form["content"];
 						strContent = strContent.Replace("'","");
 						strSql="INSERT INTO sylatec_photo_review(ph_name,ph_title,ph_content,photo_id,ph_addtime) Values(";
 						//是否匿名发表
@@ -622,13 +620,11 @@ namespace sylatec
 						}
 						else//只有管理员评论功能打开时才可以评论，否则关闭评论功能
 						{
-							string strSql ="";
-							strSql= "select photolog_topic from sylatec_photo_log where photolog_id=" + a_id;
+							string strSql= "select photolog_topic from sylatec_photo_log where photolog_id=" + a_id;
 							string strTitle=accdb.ExceExecuteScalar2(strSql);	
 							//检查是否含有敏感词汇
-							string[] tmpstr;
-							tmpstr = Max_badstr_num.Split(new Char[] { '|' });
-							string strContent = Request.Form["content"].ToString();
+							string[] tmpstr = Max_badstr_num.Split(new Char[] { '|' });
+							string strContent = Request.Form["content"];
 							strContent = strContent.Replace("'","");
 							strSql="INSERT INTO sylatec_photo_review(ph_name,ph_title,ph_content,photo_id,ph_addtime) Values(";
 							//是否匿名发表
