@@ -35,8 +35,8 @@ namespace sylatec
 					{
 						for(int i=0;i<photo_url.Length;i++) 
 						{	
-							str_javascript = str_javascript + "bannerAD[" + i + "]='" + photo_url[i].ToString() + "';\n";                        
-							str_javascript = str_javascript + "bannerADlink[" + i + "]='" + photo_url[i].ToString() + "';\n";							
+							str_javascript = str_javascript + "bannerAD[" + i + "]='" + photo_url[i] + "';\n";                        
+							str_javascript = str_javascript + "bannerADlink[" + i + "]='" + photo_url[i] + "';\n";							
 							str_javascript = str_javascript + "bannerImgB[" + i + "]='';\n";
 							str_javascript = str_javascript + "bannerImgR[" + i + "]='';\n";							
 						
@@ -53,8 +53,8 @@ namespace sylatec
 					{
 						for(int i=0;i<photo_url.Length;i++) 
 						{
-							str_javascript = str_javascript + "bannerAD[" + i + "]='" + photo_url[i].ToString() + "';\n";                        
-							str_javascript = str_javascript + "bannerADlink[" + i + "]='" + photo_url[i].ToString() + "';\n";							
+							str_javascript = str_javascript + "bannerAD[" + i + "]='" + photo_url[i] + "';\n";                        
+							str_javascript = str_javascript + "bannerADlink[" + i + "]='" + photo_url[i] + "';\n";							
 							str_javascript = str_javascript + "bannerImgB[" + i + "]='';\n";
 							str_javascript = str_javascript + "bannerImgR[" + i + "]='';\n";							
 						}					
@@ -88,8 +88,7 @@ namespace sylatec
 		private void PoweredUrl()
 		{
 			string str_sql_setup="select * from sylatec_setup";
-			DataSet ds_setup=new DataSet();
-			ds_setup=access.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
+			DataSet ds_setup=access.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
 			if(ds_setup.Tables[0].Rows.Count>0)
 			{
 				strsite_url=ds_setup.Tables[0].Rows[0]["site_url"].ToString();
@@ -98,7 +97,7 @@ namespace sylatec
         private string[] getPhoto(int photo_type_id) 
 		{
 			string[] ret=null;
-            DataSet ds = new DataSet();			
+            DataSet ds;
 			if(photo_type_id == 0) 
 			{
 				ds = access.ExceExecuteNonQuery("select file_path from sylatec_upfile where Isphoto=1","sylatec_upfile");
@@ -117,8 +116,7 @@ namespace sylatec
 		private string[] getPhotoID(int phototitle) 
 		{
 			string[] ret=null;
-            DataSet ds = new DataSet();			
-			ds = access.ExceExecuteNonQuery("select file_path from sylatec_upfile where Isphoto=1 and logid=" + phototitle ,"sylatec_upfile");
+			DataSet ds = access.ExceExecuteNonQuery("select file_path from sylatec_upfile where Isphoto=1 and logid=" + phototitle ,"sylatec_upfile");
             ret=new string[ds.Tables[0].Rows.Count];	
 			for(int i=0;i<ds.Tables[0].Rows.Count;i++) 
 			{				
