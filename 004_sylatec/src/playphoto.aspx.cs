@@ -14,7 +14,7 @@ namespace sylatec
 
 		public	string str_javascript="";//自定义javascript
 		private int classtype = 0;
-		private int phototitle = 0;                                    
+		private int photologid = 0;                                    
        
 		public string strsite_url="";
 		private void Page_Load(object sender, System.EventArgs e)
@@ -46,9 +46,9 @@ namespace sylatec
 				else if(Request.QueryString["id"] != null) 
 				{
 					
-					phototitle = Convert.ToInt32(Request.QueryString["id"].ToString());
+					photologid = Convert.ToInt32(Request.QueryString["id"].ToString());
 					
-					string[] photo_url = getPhotoID(phototitle);
+					string[] photo_url = getPhotoID(photologid);
 					if(photo_url.Length > 0) 
 					{
 						for(int i=0;i<photo_url.Length;i++) 
@@ -113,10 +113,10 @@ namespace sylatec
 			} 
 			return ret;
 		}
-		private string[] getPhotoID(int phototitle) 
+		private string[] getPhotoID(int photologid) 
 		{
 			string[] ret=null;
-			DataSet ds = access.ExceExecuteNonQuery("select file_path from sylatec_upfile where Isphoto=1 and logid=" + phototitle ,"sylatec_upfile");
+			DataSet ds = access.ExceExecuteNonQuery("select file_path from sylatec_upfile where Isphoto=1 and logid=" + photologid ,"sylatec_upfile");
             ret=new string[ds.Tables[0].Rows.Count];	
 			for(int i=0;i<ds.Tables[0].Rows.Count;i++) 
 			{				
