@@ -71,8 +71,7 @@ namespace sylatec
 		private void PoweredUrl()
 		{
 			string str_sql_setup="select * from sylatec_setup";
-			DataSet ds_setup=new DataSet();
-			ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
+			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
 			if(ds_setup.Tables[0].Rows.Count>0)
 			{
 				strsite_url=ds_setup.Tables[0].Rows[0]["site_url"].ToString();
@@ -82,8 +81,7 @@ namespace sylatec
 		private void Load_register()
 		{
 			string str_sql_setup="select * from sylatec_setup";
-			DataSet ds_setup=new DataSet();		
-			ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
+			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
 			if(ds_setup.Tables["sylatec_setup"].Rows.Count>0)
 			{
 				string site_title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
@@ -100,8 +98,7 @@ namespace sylatec
 				}
 			}				
 			string str_sql_skin="select * from sylatec_skin where isdefault=1";
-			DataSet ds_skin=new DataSet();
-			ds_skin=accdb.ExceExecuteNonQuery(str_sql_skin,"sylatec_skin");
+			DataSet ds_skin=accdb.ExceExecuteNonQuery(str_sql_skin,"sylatec_skin");
 			if(ds_skin.Tables["sylatec_skin"].Rows.Count>0)
 			{
 				string htmlbody=ds_skin.Tables["sylatec_skin"].Rows[0]["skin_aux"].ToString().Replace("''","'");
@@ -209,7 +206,7 @@ namespace sylatec
 			string qq="";
 			string msn="";
 			string homepage="";
-			UserName=Request["Text_name"].Trim().ToString().Replace("'","''");
+			UserName=Request["Text_name"].Trim().Replace("'","''");
 			string str_exits="select user_id from sylatec_user where user_name='" + UserName + "'";		
 			if (accdb.ExceExecuteScalar(str_exits)>0)
 			{
@@ -217,10 +214,10 @@ namespace sylatec
 			}
 			else
 			{
-				pwd=Request["Text_pwd"].Trim().ToString();				
+				pwd=Request["Text_pwd"].Trim();				
 				pwd = FormsAuthentication.HashPasswordForStoringInConfigFile (pwd,"md5");				
-				Email=Request["Text_email"].Trim().ToString().Replace("'","''");
-				truename=Request["Text_truename"].Trim().ToString().Replace("'","''");			
+				Email=Request["Text_email"].Trim().Replace("'","''");
+				truename=Request["Text_truename"].Trim().Replace("'","''");			
 				user_sex=sex.ToString();			
 				try
 				{
@@ -231,14 +228,14 @@ namespace sylatec
 					this.Page.RegisterStartupScript("", "<script>alert('日期格式不正确!');history.go(-1);</script>");
 					return;
 				}
-				question=Request["Text_question"].Trim().ToString().Replace("'","''");
-				answer=Request["Text_answer"].Trim().ToString().Replace("'","''");
-				province=Request["province"].Trim().ToString().Replace("'","''");
-				city=Request["city"].Trim().ToString().Replace("'","''");
-				address=Request["Text_address"].Trim().ToString().Replace("'","''");
-				tel=Request["Text_tel"].Trim().ToString().Replace("'","''");
-				qq=Request["Text_qq"].Trim().ToString().Replace("'","''");
-				msn=Request["Text_msn"].Trim().ToString().Replace("'","''");
+				question=Request["Text_question"].Trim().Replace("'","''");
+				answer=Request["Text_answer"].Trim().Replace("'","''");
+				province=Request["province"].Trim().Replace("'","''");
+				city=Request["city"].Trim().Replace("'","''");
+				address=Request["Text_address"].Trim().Replace("'","''");
+				tel=Request["Text_tel"].Trim().Replace("'","''");
+				qq=Request["Text_qq"].Trim().Replace("'","''");
+				msn=Request["Text_msn"].Trim().Replace("'","''");
 				if(Request["Text_homepage"].Trim().Length<7)
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('请输入正确的网址格式!');history.go(-1);</script>");
@@ -261,13 +258,13 @@ namespace sylatec
 					if(datatiem!="")
 					{
 						insert_sql="insert into sylatec_user(user_name,user_pwd,user_email,user_truename,user_sex,user_datatiem,user_question,user_answer,user_province,user_city,user_address,user_tel,user_qq,user_msn,user_homepage,user_Auditing,user_ingear)values"
-							+ "('"+UserName+"','"+pwd+"','"+Email+"','"+truename+"',"+user_sex.ToString()+",'"+datatiem+"','"+question+"','"+answer+"','"+province+"'"
+							+ "('"+UserName+"','"+pwd+"','"+Email+"','"+truename+"',"+user_sex+",'"+datatiem+"','"+question+"','"+answer+"','"+province+"'"
 							+ ",'"+city+"','"+address+"','"+tel+"','"+qq+"','"+msn+"','"+homepage+"'";
 					}
 					else
 					{
 						insert_sql="insert into sylatec_user(user_name,user_pwd,user_email,user_truename,user_sex,user_question,user_answer,user_province,user_city,user_address,user_tel,user_qq,user_msn,user_homepage,user_Auditing,user_ingear)values"
-							+ "('"+UserName+"','"+pwd+"','"+Email+"','"+truename+"',"+user_sex.ToString()+",'"+question+"','"+answer+"','"+province+"'"
+							+ "('"+UserName+"','"+pwd+"','"+Email+"','"+truename+"',"+user_sex+",'"+question+"','"+answer+"','"+province+"'"
 							+ ",'"+city+"','"+address+"','"+tel+"','"+qq+"','"+msn+"','"+homepage+"'";
 					}
 					insert_sql=insert_sql+",0,"+0+")";
