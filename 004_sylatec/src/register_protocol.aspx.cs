@@ -55,8 +55,7 @@ namespace sylatec
 		private void PoweredUrl()
 		{
 			string str_sql_setup="select * from sylatec_setup";
-			DataSet ds_setup=new DataSet();
-			ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
+			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");
 			if(ds_setup.Tables[0].Rows.Count>0)
 			{
 				strsite_url=ds_setup.Tables[0].Rows[0]["site_url"].ToString();
@@ -66,8 +65,7 @@ namespace sylatec
 		private void Load_register()
 		{
 			string str_sql_setup="select * from sylatec_setup";
-			DataSet ds_setup=new DataSet();		
-			ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
+			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
 			if(ds_setup.Tables["sylatec_setup"].Rows.Count>0)
 			{
 				string site_title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
@@ -84,8 +82,7 @@ namespace sylatec
 				}
 			}				
 			string str_sql_skin="select * from sylatec_skin where isdefault=1";
-			DataSet ds_skin=new DataSet();
-			ds_skin=accdb.ExceExecuteNonQuery(str_sql_skin,"sylatec_skin");
+			DataSet ds_skin=accdb.ExceExecuteNonQuery(str_sql_skin,"sylatec_skin");
 			if(ds_skin.Tables["sylatec_skin"].Rows.Count>0)
 			{
 				string htmlbody=ds_skin.Tables["sylatec_skin"].Rows[0]["skin_aux"].ToString().Replace("''","'");
@@ -105,7 +102,7 @@ namespace sylatec
 				string clause_manage="";
 				if(ds_get_giveup.Tables[0].Rows.Count>0)
 				{
-					clause_manage=ds_get_giveup.Tables[0].Rows[0]["clause_manage"].ToString();;
+					clause_manage=ds_get_giveup.Tables[0].Rows[0]["clause_manage"].ToString();
 				}
 				strhtml+=clause_manage;
 				strhtml+="\t</td>";
