@@ -84,9 +84,9 @@ namespace sylatec
 			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
 			if(ds_setup.Tables["sylatec_setup"].Rows.Count>0)
 			{
-				string site_title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
+				string site_name=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
 				string title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_title"].ToString();
-				P_title	=site_title+"-"+title+"|sylatec V1.0";
+				P_title	=site_name+"-"+title+"|sylatec V1.0";
 				P_Keyword=ds_setup.Tables["sylatec_setup"].Rows[0]["site_keyword"].ToString();
 			
 				DataSet ds2 = accdb.ExceExecuteNonQuery("select * from sylatec_logion","sylatec_logion");	
