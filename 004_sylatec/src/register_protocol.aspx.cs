@@ -26,7 +26,7 @@ namespace sylatec
 			{
 				if (!IsPostBack)
 				{
-					Load_register();
+					Load_protocol();
 				} 
 			}
 		}
@@ -62,15 +62,15 @@ namespace sylatec
 			}
 		}
 		
-		private void Load_register()
+		private void Load_protocol()
 		{
 			string str_sql_setup="select * from sylatec_setup";
 			DataSet ds_setup=accdb.ExceExecuteNonQuery(str_sql_setup,"sylatec_setup");	
 			if(ds_setup.Tables["sylatec_setup"].Rows.Count>0)
 			{
-				string site_title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
+				string site_name=ds_setup.Tables["sylatec_setup"].Rows[0]["site_name"].ToString();
 				string title=ds_setup.Tables["sylatec_setup"].Rows[0]["site_title"].ToString();
-				P_title	=site_title+"-"+title+"|sylatec V1.0";
+				P_title	=site_name+"-"+title+"|sylatec V1.0";
 				P_Keyword=ds_setup.Tables["sylatec_setup"].Rows[0]["site_keyword"].ToString();
 			
 				DataSet ds2 = accdb.ExceExecuteNonQuery("select * from sylatec_logion","sylatec_logion");	
@@ -97,12 +97,12 @@ namespace sylatec
 				strhtml+="<table width='530' border='0' cellpadding='0' cellspacing='0' class='table_width'>";
 				strhtml+="<tr>";
 				strhtml+="<td>";
-				string str_get_giveup="select * from sylatec_clause where clause_id=1";
-				DataSet ds_get_giveup=accdb.ExceExecuteNonQuery(str_get_giveup,"sylatec_clause");
+				string str_get_clause="select * from sylatec_clause where clause_id=1";
+				DataSet ds_get_clause=accdb.ExceExecuteNonQuery(str_get_clause,"sylatec_clause");
 				string clause_manage="";
-				if(ds_get_giveup.Tables[0].Rows.Count>0)
+				if(ds_get_clause.Tables[0].Rows.Count>0)
 				{
-					clause_manage=ds_get_giveup.Tables[0].Rows[0]["clause_manage"].ToString();
+					clause_manage=ds_get_clause.Tables[0].Rows[0]["clause_manage"].ToString();
 				}
 				strhtml+=clause_manage;
 				strhtml+="\t</td>";
