@@ -236,10 +236,10 @@ namespace sylatec
 		private void SelectType_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if(SelectType.SelectedIndex!=0)
-				strSqlWhere=" WHERE Shop_class_id="+SelectType.Items[SelectType.SelectedIndex].Value.ToString();
+				strSqlWhere=" WHERE Shop_class_id="+SelectType.Items[SelectType.SelectedIndex].Value;
 			else
 				strSqlWhere="";
-			dType=Convert.ToInt32(SelectType.Items[SelectType.SelectedIndex].Value.ToString());
+			dType=Convert.ToInt32(SelectType.Items[SelectType.SelectedIndex].Value);
 			LoadSkin();			
 			PageCount();
 			ViewPage();
