@@ -35,7 +35,7 @@ namespace sylatec
 		private int dType=0;          //分类编码
 		private string imgsrc="";
 
-		private int intShop=0;
+		private int intShopAbstract=0;
 
 		protected System.Web.UI.WebControls.DropDownList SelectType;
 		protected System.Web.UI.WebControls.HyperLink LinkView0;
@@ -221,7 +221,7 @@ namespace sylatec
 				strResult+="</tr>\n";				
 				strResult+="<tr>\n";
 
-				strResult+="<td>说明："+Myf.InterceptStr(Myf.stripHtml(ds.Tables[0].Rows[i]["shop_text"].ToString().Replace("''","'")),intShop,true)+"[<a href='shopping_read.aspx?id="+ds.Tables[0].Rows[i]["shop_id"].ToString()+"' target='_blank'>详细信息</a>]</tr>\n";
+				strResult+="<td>说明："+Myf.InterceptStr(Myf.stripHtml(ds.Tables[0].Rows[i]["shop_text"].ToString().Replace("''","'")),intShopAbstract,true)+"[<a href='shopping_read.aspx?id="+ds.Tables[0].Rows[i]["shop_id"].ToString()+"' target='_blank'>详细信息</a>]</tr>\n";
 				strResult+="<tr>\n";
 
 				strResult+="<td align='right'><img src='"+strsite_url+imgsrc+"img/buy_cart.gif'> <a href='shopping_information.aspx?id="+ds.Tables[0].Rows[i]["shop_id"].ToString()+"'>立即购买</a></td>\n";
@@ -283,7 +283,7 @@ namespace sylatec
 						strCopyright=ds.Tables[0].Rows[0]["site_copyright"].ToString();	
 				}
 
-				intShop=Convert.ToInt32(ds.Tables[0].Rows[0]["shop_abstract"].ToString());
+				intShopAbstract=Convert.ToInt32(ds.Tables[0].Rows[0]["shop_abstract"].ToString());
 			}
 		}
 		#endregion
