@@ -94,8 +94,7 @@ namespace sylatec
 		{
 			//读取系统设置来替换换肤中的内容
 			string strReg="select * from sylatec_setup";
-			DataSet ds1=new DataSet();
-			ds1=accdb.ExceExecuteNonQuery(strReg,"sylatec_setup");
+			DataSet ds1=accdb.ExceExecuteNonQuery(strReg,"sylatec_setup");
 			string strName,strTitle;
 			if(ds1.Tables["sylatec_setup"].Rows.Count>0)
 			{
@@ -108,8 +107,7 @@ namespace sylatec
 
 			//读取换肤规则来替换换肤中的内容					
 			string strSkin="select * from sylatec_skin where isdefault=1";
-			DataSet ds=new DataSet();
-			ds=accdb.ExceExecuteNonQuery(strSkin,"sylatec_skin");
+			DataSet ds=accdb.ExceExecuteNonQuery(strSkin,"sylatec_skin");
 			if(ds.Tables["sylatec_skin"].Rows.Count>0)
 			{
 				string SkinPage=ds.Tables["sylatec_skin"].Rows[0]["skin_aux"].ToString().Replace("''","'");
@@ -193,8 +191,8 @@ namespace sylatec
 			string remark="";
 			string status="等待处理";
 
-			username=Request["Textusername"].Trim().ToString().Replace("'","''");
-			address=Request["Textaddress"].Trim().ToString().Replace("'","''");
+			username=Request["Textusername"].Trim().Replace("'","''");
+			address=Request["Textaddress"].Trim().Replace("'","''");
 			try
 			{
 				int idcoder=Convert.ToInt32(Request["TextNumber"].Trim());
@@ -211,10 +209,10 @@ namespace sylatec
 				this.Page.RegisterStartupScript("","<script>alert('请输入正确的邮编格式(非字符)!');history.go(-1);</script>");
 				return;
 			}
-			phone=Request["TextTel"].Trim().ToString().Replace("'","''");
+			phone=Request["TextTel"].Trim().Replace("'","''");
 			pay_mode=Convert.ToInt32(Request["SelectPayMoneny"].ToString());
 			collect_mode=Convert.ToInt32(Request["SelectCendreder"].ToString());
-			remark=Request["TEXTAREA1"].Trim().ToString().Replace("'","''");
+			remark=Request["TEXTAREA1"].Trim().Replace("'","''");
 
 			string sql="insert into sylatec_order (oder_number,oder_name,oder_pay_mode,oder_collect_mode,oder_state,oder_code,oder_address,oder_phone,oder_remark) values('"+number+"','"+username+"',"+pay_mode+","+collect_mode+",'"+status+"','"+code+"','"+address+"','"+phone+"','"+remark+"')";
 			try
@@ -223,8 +221,7 @@ namespace sylatec
 				{
 					if(Session["myCartTable"] != null)
 					{
-						DataTable myCartTable =new DataTable ("nowCartTable3");
-						myCartTable=(DataTable)Session["myCartTable"];
+						DataTable myCartTable=(DataTable)Session["myCartTable"];
 						if(myCartTable.Rows.Count>0)
 						{							
 							for(int tempi=0;tempi<=myCartTable.Rows.Count-1;tempi++)
