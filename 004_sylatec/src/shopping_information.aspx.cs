@@ -47,7 +47,7 @@ namespace sylatec
 				{
 					Response.Redirect(strsite_url+"shopping_vehicle.aspx?shop_id="+Request.QueryString["id"].ToString());
 				}
-				Load_register();
+				Load_information();
 			}
 			else
 			{
@@ -90,7 +90,7 @@ namespace sylatec
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
 
-		private void Load_register()
+		private void Load_information()
 		{
 			//读取系统设置来替换换肤中的内容
 			string strReg="select * from sylatec_setup";
