@@ -107,10 +107,10 @@ public class shopping_order : System.Web.UI.Page
                 returnString += " <td width='85'>查看详细</td>";
                 returnString += " </tr>";
                 string strListInfo = "select * from sylatec_order";
-                int tempint = (CurrentPage - 1) * PageSize;
-                if (tempint >= 0)
+                int CurrentRecordIndex = (CurrentPage - 1) * PageSize;
+                if (CurrentRecordIndex >= 0)
                 {
-                    System.Data.DataSet dsList = accdb.ExceExecuteNonQuery(strListInfo, tempint, PageSize, "sylatec_order");
+                    System.Data.DataSet dsList = accdb.ExceExecuteNonQuery(strListInfo, CurrentRecordIndex, PageSize, "sylatec_order");
                     if (dsList.Tables[0].Rows.Count > 0)
                     {
                         for (int i = 0; i < dsList.Tables[0].Rows.Count; i++)
@@ -143,12 +143,12 @@ public class shopping_order : System.Web.UI.Page
                 returnString += "<table width='530' height='25' border='0' cellpadding='0' cellspacing='0' class='table_width'>";
                 returnString += " <tr>";
                 returnString += " <td align='center' class='Page_list'>";
-                string PageDisplayStyle = "";
+                string strCountSql = "";
                 string   Pageend = "";
                 string strPageLinkPre = "shopping_order.aspx?&Page=";
                 int n=0;               
-                PageDisplayStyle = "SELECT count(*) as RecordCound FROM sylatec_order ";
-                dRecordCount = accdb.ExceExecuteScalar(PageDisplayStyle);
+                strCountSql = "SELECT count(*) as RecordCound FROM sylatec_order ";
+                dRecordCount = accdb.ExceExecuteScalar(strCountSql);
                 dPages = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(dRecordCount) / Convert.ToDouble(PageSize))); 
                 n = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(CurrentPage) / Convert.ToDouble(9)));
                 sum = (CurrentPage - 1) * PageSize;           
