@@ -79,8 +79,7 @@ public class shopping_read : System.Web.UI.Page
             if (Convert.ToInt32(dsLogion.Tables[0].Rows[0]["isupfile"].ToString()) == 2)                   
                 strCopyright = dsSite.Tables[0].Rows[0]["site_copyright"].ToString();
         }
-        string strPos;
-        strPos = "<table border='0' cellpadding='0' cellspacing='0' class='nav'>\n";
+        string strPos = "<table border='0' cellpadding='0' cellspacing='0' class='nav'>\n";
         strPos += "<tr>\n";
         strPos += "<td align='left'>您目前所在位置：主页&gt;店铺</td>\n";
         strPos += "<td align='right' valign='middle'></td>\n";
