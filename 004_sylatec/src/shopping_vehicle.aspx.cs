@@ -33,21 +33,21 @@ public class shopping_vehicle : System.Web.UI.Page
           {
             if (Request["shop_id"] != null)
                   shop_id = Convert.ToInt32(Request["shop_id"].ToString());
-              if (Request.Form["deleID"] != null && Request.Form["deleID"].ToString().Length != 0)
+              if (Request.Form["deleID"] != null && Request.Form["deleID"].Length != 0)
               {
                   deleteTable(Convert.ToInt32(Request.Form["deleID"].ToString()));
                   shop_id = 0;
               }
-              if (Request.Form["intcount"] != null && Request.Form["shopid"] != null && Request.Form["intcount"].ToString().Length != 0 && Request.Form["shopid"].ToString().Length != 0)
+              if (Request.Form["intcount"] != null && Request.Form["shopid"] != null && Request.Form["intcount"].Length != 0 && Request.Form["shopid"].Length != 0)
               {
                   shopid = Convert.ToInt32(Request.Form["shopid"].ToString());
                   intcount = Convert.ToInt32(Request.Form["intcount"].ToString());
                   update(shopid, intcount);
                   shop_id = 0;
               }
-              if (Request.Form["strcount"] != null && Request.Form["strcount"].ToString().Length != 0)
+              if (Request.Form["strcount"] != null && Request.Form["strcount"].Length != 0)
               {
-                  strcount = Request.Form["strcount"].ToString().Split(',');
+                  strcount = Request.Form["strcount"].Split(',');
                   updateFor(strcount);
                   shop_id = 0;
               }
@@ -107,8 +107,7 @@ public class shopping_vehicle : System.Web.UI.Page
         returnString += "<td width='70'>删除商品</td>\n";
         returnString += "</tr>\n";
         UpdateShoppingCart();
-        System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-        dt = (System.Data.DataTable)Session["myCartTable"];
+        System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
         if (dt.Rows.Count > 0)
         {           
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -184,25 +183,21 @@ public class shopping_vehicle : System.Web.UI.Page
     {
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable");
-            dt = (System.Data.DataTable)Session["myCartTable"];            
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];            
         }
     }
 
     private void WriteShoppingCart()
     {
-        System.Data.DataTable dt = new System.Data.DataTable("nowCartTable");
-        dt = (System.Data.DataTable)Session["myCartTable"];
+        System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
         int rsCount = dt.Rows.Count;
 
         int i = 0;
 
-        bool isFind;
-        isFind = false;
+        bool isFind = false;
         while (i < rsCount && !isFind)
         {
-            int iChkID = 0;
-            iChkID = int.Parse(dt.Rows[i][0].ToString());
+            int iChkID = int.Parse(dt.Rows[i][0].ToString());
             if (iChkID == shop_id)
                 isFind = true;
             else
@@ -247,11 +242,10 @@ public class shopping_vehicle : System.Web.UI.Page
     private double Caculator()
     {
 
-        double Cart_Total = (double)0;
+        double Cart_Total = 0;
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-            dt = (System.Data.DataTable)Session["myCartTable"];
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
@@ -267,8 +261,7 @@ public class shopping_vehicle : System.Web.UI.Page
         int shopcount=0;
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-            dt = (System.Data.DataTable)Session["myCartTable"];
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)                
@@ -283,8 +276,7 @@ public class shopping_vehicle : System.Web.UI.Page
     {
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-            dt = (System.Data.DataTable)Session["myCartTable"];
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
@@ -301,8 +293,7 @@ public class shopping_vehicle : System.Web.UI.Page
     {
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-            dt = (System.Data.DataTable)Session["myCartTable"];
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
@@ -319,8 +310,7 @@ public class shopping_vehicle : System.Web.UI.Page
     {
         if (Session["myCartTable"] != null)
         {
-            System.Data.DataTable dt = new System.Data.DataTable("nowCartTable3");
-            dt = (System.Data.DataTable)Session["myCartTable"];
+            System.Data.DataTable dt = (System.Data.DataTable)Session["myCartTable"];
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i <= dt.Rows.Count - 1; ++i)
