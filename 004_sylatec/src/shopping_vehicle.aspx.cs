@@ -151,21 +151,21 @@ public class shopping_vehicle : System.Web.UI.Page
          System.Data.DataTable CartTable = new System.Data.DataTable("CartTable");
          dsCart.Tables.Add(CartTable);
 
-         System.Data.DataColumn wareId = new System.Data.DataColumn("shop_id", System.Type.GetType("System.Int32"));
-         dsCart.Tables["CartTable"].Columns.Add(wareId);
+         System.Data.DataColumn cartColumn = new System.Data.DataColumn("shop_id", System.Type.GetType("System.Int32"));
+         dsCart.Tables["CartTable"].Columns.Add(cartColumn);
 
-         wareId = new System.Data.DataColumn("shop_name", System.Type.GetType("System.String"));
-         dsCart.Tables["CartTable"].Columns.Add(wareId);
+         cartColumn = new System.Data.DataColumn("shop_name", System.Type.GetType("System.String"));
+         dsCart.Tables["CartTable"].Columns.Add(cartColumn);
 
-         wareId = new System.Data.DataColumn("shop_price", System.Type.GetType("System.Double"));
-         dsCart.Tables["CartTable"].Columns.Add(wareId);
+         cartColumn = new System.Data.DataColumn("shop_price", System.Type.GetType("System.Double"));
+         dsCart.Tables["CartTable"].Columns.Add(cartColumn);
 
-         wareId = new System.Data.DataColumn("shop_unit", System.Type.GetType("System.String"));
-         dsCart.Tables["CartTable"].Columns.Add(wareId);
+         cartColumn = new System.Data.DataColumn("shop_unit", System.Type.GetType("System.String"));
+         dsCart.Tables["CartTable"].Columns.Add(cartColumn);
 
-         wareId = new System.Data.DataColumn("ProdCount", System.Type.GetType("System.Int32"));
-         wareId.DefaultValue = 1;
-         dsCart.Tables["CartTable"].Columns.Add(wareId);            
+         cartColumn = new System.Data.DataColumn("ProdCount", System.Type.GetType("System.Int32"));
+         cartColumn.DefaultValue = 1;
+         dsCart.Tables["CartTable"].Columns.Add(cartColumn);            
          Session["myCartTable"] = CartTable;
      }
     private void UpdateShoppingCart()
