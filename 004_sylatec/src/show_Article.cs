@@ -51,11 +51,11 @@ namespace sylatec
 			if(Request["t5"]!=null)
 				t5=Convert.ToInt32(Request["t5"].ToString());
 			if(Request["t6"]!=null)
-				t6=Request["t6"].ToString();
+				t6=Request["t6"];
 			
 			if(Request.Form["txtmesspwd"]!=null && Request.Form["txtmesspwd"].Length!=0)
 			{
-				string strSql="select count(*) from sylatec_article where a_ispassword='"+FormsAuthentication.HashPasswordForStoringInConfigFile(Request.Form["txtmesspwd"].ToString(),"MD5").ToUpper()+"' and a_id="+Convert.ToInt32(Request.Form["txtmessid"].ToString()) ;
+				string strSql="select count(*) from sylatec_article where a_ispassword='"+FormsAuthentication.HashPasswordForStoringInConfigFile(Request.Form["txtmesspwd"],"MD5").ToUpper()+"' and a_id="+Convert.ToInt32(Request.Form["txtmessid"].ToString()) ;
 				if(access.ExceExecuteScalar(strSql)>0)
 					strArticleID=Request.Form["txtmessid"].ToString();
 			}
