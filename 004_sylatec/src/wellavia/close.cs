@@ -27,7 +27,7 @@ namespace wellavia
 		{
 			//获取服务器传过来的值
 			if(Request["info"]!=null)
-				strCloseInfo = Server.HtmlDecode(Request["info"].ToString());
+				strCloseInfo = Server.HtmlDecode(Request["info"]);
 			ResponseHTML();
 		}
 

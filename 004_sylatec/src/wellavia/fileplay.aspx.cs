@@ -36,7 +36,7 @@ namespace wellavia
                 // Decoding before encoding keeps an already-encoded file value from being encoded
                 // twice.
                 if (Request.QueryString["file"] != null) //获取文件路径参数
-                    strmove = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["file"].ToString()));
+                    strmove = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["file"]));
 
                 string strSql = "select * from sylatec_setup";
                 DataSet ds = access.ExceExecuteNonQuery(strSql, "sylatec_setup");

@@ -80,7 +80,7 @@ namespace wellavia
 			if(Request.Cookies["loginname"]!=null)
 			{
 			    HttpCookie cookie= Request.Cookies["loginname"];
-			    username = (string)cookie.Value.ToString();
+			    username = cookie.Value.ToString();
 			}
 
             string strSql = "select * from sylatec_setup";
