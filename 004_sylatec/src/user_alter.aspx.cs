@@ -99,8 +99,7 @@ namespace sylatec
 		private void Load_register()
 		{
 			string sqlString1 = "select * from sylatec_setup";
-			DataSet ds1=new DataSet();
-			ds1 = accdb.ExceExecuteNonQuery(sqlString1,"sylatec_setup");
+			DataSet ds1=accdb.ExceExecuteNonQuery(sqlString1,"sylatec_setup");
 			if(ds1.Tables["sylatec_setup"].Rows.Count>0)
 			{
 				string sqlsite_name,sqlsite_title;
@@ -111,12 +110,10 @@ namespace sylatec
 				this.strCopyright=ds1.Tables["sylatec_setup"].Rows[0]["site_copyright"].ToString();
 			}
 			string sqlString2="select * from sylatec_skin where isdefault=1";
-			DataSet ds2=new DataSet();
-			ds2 = accdb.ExceExecuteNonQuery(sqlString2,"sylatec_skin");
+			DataSet ds2=accdb.ExceExecuteNonQuery(sqlString2,"sylatec_skin");
 			if(ds2.Tables["sylatec_skin"].Rows.Count>0)
 			{
-				string skin_aux;
-				skin_aux=ds2.Tables["sylatec_skin"].Rows[0]["skin_aux"].ToString().Replace("''","'");
+				string skin_aux=ds2.Tables["sylatec_skin"].Rows[0]["skin_aux"].ToString().Replace("''","'");
 				skin_aux=System.Text.RegularExpressions.Regex.Replace(skin_aux,@"\${1}(copyright){1}\${1}",this.strCopyright,System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
 				string ordermenustr="";
@@ -200,9 +197,8 @@ namespace sylatec
 			{
 				HttpCookie myCookie = Request.Cookies["loginname"];
 				string  yhcookie = myCookie.Value.ToString();//客户名称
-				string sqlString="select * from sylatec_user where user_name='"+SqlText(yhcookie.ToString())+"'";
-				DataSet ds=new DataSet();
-				ds = accdb.ExceExecuteNonQuery(sqlString,"sylatec_user");
+				string sqlString="select * from sylatec_user where user_name='"+SqlText(yhcookie)+"'";
+				DataSet ds=accdb.ExceExecuteNonQuery(sqlString,"sylatec_user");
 				if(ds.Tables[0].Rows.Count>0)
 				{
 					string userName ="";//用户名
@@ -256,7 +252,7 @@ namespace sylatec
 
 			HttpCookie myCookie = Request.Cookies["loginname"];
 			string  yhcookie = myCookie.Value.ToString();//客户名称
-			string sqlString="select user_id from sylatec_user where user_name='"+SqlText(yhcookie.ToString())+"'";
+			string sqlString="select user_id from sylatec_user where user_name='"+SqlText(yhcookie)+"'";
 			string user_id=accdb.ExceExecuteScalar2(sqlString);
 
 			string userName ="";//用户名
@@ -274,7 +270,7 @@ namespace sylatec
 			string userMsn ="";//MSN
 			string userHomepage="";//个人主页
 			
-			userName = Request["Text_name"].Trim().ToString();//用户名
+			userName = Request["Text_name"].Trim();//用户名
 			string sqlString1="select user_id from sylatec_user where user_name='"+SqlText(userName)+"' and user_id not in("+user_id+")";
 			int i =accdb.ExceExecuteScalar(sqlString1);
 			if (i>0)
@@ -283,8 +279,8 @@ namespace sylatec
 			}
 			else
 			{
-				userEmail=Request["Text_email"].Trim().ToString();
-				userTrueName =Request["Text_truename"].Trim().ToString();
+				userEmail=Request["Text_email"].Trim();
+				userTrueName =Request["Text_truename"].Trim();
 				userSex =sex;
 				try
 				{
@@ -298,14 +294,14 @@ namespace sylatec
 					this.Page.RegisterStartupScript("","<script>alert('日期格式不正确!');history.go(-1);</script>");
 					return;
 				}
-				userQuestion=Request["Text_question"].Trim().ToString();
-				userAnswer=Request["Text_answer"].Trim().ToString();
-				userProvince=Request["province"].Trim().ToString();
-				userCity=Request["city"].Trim().ToString();
-				userAddress =Request["Text_address"].Trim().ToString();
-				userTel=Request["Text_tel"].Trim().ToString();
-				userQq=Request["Text_qq"].Trim().ToString();
-				userMsn =Request["Text_msn"].Trim().ToString();
+				userQuestion=Request["Text_question"].Trim();
+				userAnswer=Request["Text_answer"].Trim();
+				userProvince=Request["province"].Trim();
+				userCity=Request["city"].Trim();
+				userAddress =Request["Text_address"].Trim();
+				userTel=Request["Text_tel"].Trim();
+				userQq=Request["Text_qq"].Trim();
+				userMsn =Request["Text_msn"].Trim();
 				if (Request["Text_homepage"].Trim().Length<7)
 				{
 					this.Page.RegisterStartupScript("Startup","<script>alert('请输入正确的网址格式!');history.go(-1);</script>");
