@@ -83,8 +83,7 @@ namespace sylatec
 		private void LoadVieworder()
 		{
 			string sqlString1 = "select * from sylatec_setup";
-			DataSet ds1=new DataSet();
-			ds1 = accdb.ExceExecuteNonQuery(sqlString1,"sylatec_setup");
+			DataSet ds1=accdb.ExceExecuteNonQuery(sqlString1,"sylatec_setup");
 			if(ds1.Tables[0].Rows.Count>0)
 			{
 				string sqlsite_name,sqlsite_title;
@@ -110,12 +109,10 @@ namespace sylatec
 				}
 			}
 			string sqlString2="select * from sylatec_skin where isdefault=1";
-			DataSet ds2=new DataSet();
-			ds2 = accdb.ExceExecuteNonQuery(sqlString2,"sylatec_skin");
+			DataSet ds2=accdb.ExceExecuteNonQuery(sqlString2,"sylatec_skin");
 			if(ds2.Tables[0].Rows.Count>0)
 			{
-				string skin_aux;
-				skin_aux=ds2.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''","'");
+				string skin_aux=ds2.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''","'");
 				skin_aux=System.Text.RegularExpressions.Regex.Replace(skin_aux,@"\${1}(copyright){1}\${1}",this.strCopyright,System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
 				if(Request.QueryString["a_id"]!=null)
