@@ -84,10 +84,10 @@ namespace wellavia
         private void PoweredUrl()
         {
             string strSql = "select * from sylatec_setup";
-            DataSet Poweredsql = access.ExceExecuteNonQuery(strSql, "sylatec_setup");
-            if (Poweredsql.Tables[0].Rows.Count > 0)
+            DataSet dsPowered = access.ExceExecuteNonQuery(strSql, "sylatec_setup");
+            if (dsPowered.Tables[0].Rows.Count > 0)
             {
-                strsite_url = Poweredsql.Tables[0].Rows[0]["site_url"].ToString();
+                strsite_url = dsPowered.Tables[0].Rows[0]["site_url"].ToString();
             }
 
         }
