@@ -63,12 +63,12 @@ namespace wellavia
             string strdbsql = "select skin_aux from sylatec_skin where isdefault=1";
             DataSet dsdb = access.ExceExecuteNonQuery(strdbsql, "sylatec_skin");
             string strSkin = dsdb.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''", "'");
-            string Scriptsrc = "";
+            string strCssPath = "";
            string  reg = "href=\"(?<NeedData>.*?)/*?.css\"";
             MatchCollection matArr = Regex.Matches(strSkin, reg);
             foreach (Match mat in matArr)
-                Scriptsrc = mat.Groups["NeedData"].Value;
-            return Scriptsrc.Substring(1, Scriptsrc.LastIndexOf("/"));
+                strCssPath = mat.Groups["NeedData"].Value;
+            return strCssPath.Substring(1, strCssPath.LastIndexOf("/"));
 
         }
 	
@@ -108,22 +108,21 @@ namespace wellavia
 
 
 
-			string strSkin_Array="";
 			//进入内容区的表格...
-			strSkin_Array="<br/>\n";
-			strSkin_Array+="<br/>\n";
-			strSkin_Array+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='welcome_bg'>\n";
-			strSkin_Array+="<tr>\n";
-			strSkin_Array+="<td width='25' height='30'>&nbsp;</td>\n";
-			strSkin_Array+="<td width='440' height='30' valign='bottom'><img src='"+strsite_url+strimg+"img/friend_ico.gif' width='18' height='18' align='absmiddle'>"+HttpUtility.HtmlEncode(this.username)+" 欢迎您</td>\n";
-			strSkin_Array+="</tr>\n";
-			strSkin_Array+="<tr align='center'>\n";
-			strSkin_Array+="<td height='106' colspan='2'><a href='"+strsite_url+"user_alter.aspx'><img src='"+strsite_url+strimg+"img/xiugai.gif' width='125' height='39' border='0'></a> <a href='"+strsite_url+"changepasswd.aspx'><img src='"+strsite_url+strimg+"img/mima.gif' width='125' height='39' border='0'></a> <a href='"+strsite_url+"shopping_vehicle.aspx'><img src='"+strsite_url+strimg+"img/gouwu.gif' width='125' height='39' border='0'></a></td>\n";
-			strSkin_Array+="</tr>\n";
-			strSkin_Array+="<tr align='center' valign='top'>\n";
-			strSkin_Array+="<td height='65' colspan='2'><a href='"+strsite_url+"shopping_order.aspx'><img src='"+strsite_url+strimg+"img/dingdan.gif' width='125' height='39' border='0'></a> <img src='"+strsite_url+strimg+"img/kuochong.gif' width='125' height='39'> <a href='#'><img src='"+strsite_url+strimg+"img/tuichu.gif' width='125' height='39' border='0'></a></td>\n";
-			strSkin_Array+="</tr>\n";
-			strSkin_Array+=" </table>\n";
+			string strContent="<br/>\n";
+			strContent+="<br/>\n";
+			strContent+="<table width='100%'  border='0' cellpadding='0' cellspacing='0' class='welcome_bg'>\n";
+			strContent+="<tr>\n";
+			strContent+="<td width='25' height='30'>&nbsp;</td>\n";
+			strContent+="<td width='440' height='30' valign='bottom'><img src='"+strsite_url+strimg+"img/friend_ico.gif' width='18' height='18' align='absmiddle'>"+HttpUtility.HtmlEncode(this.username)+" 欢迎您</td>\n";
+			strContent+="</tr>\n";
+			strContent+="<tr align='center'>\n";
+			strContent+="<td height='106' colspan='2'><a href='"+strsite_url+"user_alter.aspx'><img src='"+strsite_url+strimg+"img/xiugai.gif' width='125' height='39' border='0'></a> <a href='"+strsite_url+"changepasswd.aspx'><img src='"+strsite_url+strimg+"img/mima.gif' width='125' height='39' border='0'></a> <a href='"+strsite_url+"shopping_vehicle.aspx'><img src='"+strsite_url+strimg+"img/gouwu.gif' width='125' height='39' border='0'></a></td>\n";
+			strContent+="</tr>\n";
+			strContent+="<tr align='center' valign='top'>\n";
+			strContent+="<td height='65' colspan='2'><a href='"+strsite_url+"shopping_order.aspx'><img src='"+strsite_url+strimg+"img/dingdan.gif' width='125' height='39' border='0'></a> <img src='"+strsite_url+strimg+"img/kuochong.gif' width='125' height='39'> <a href='#'><img src='"+strsite_url+strimg+"img/tuichu.gif' width='125' height='39' border='0'></a></td>\n";
+			strContent+="</tr>\n";
+			strContent+=" </table>\n";
 
 
 
@@ -132,7 +131,7 @@ namespace wellavia
             string strSkin = ds2.Tables[0].Rows[0]["skin_aux"].ToString().Replace("''", "'");
 			strSkin = System.Text.RegularExpressions.Regex.Replace(strSkin, @"\${1}(copyright){1}\${1}", strCopyright, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
-			strSkin = strSkin.Replace("$content$",strSkin_Array+"<br><br><br>\n");
+			strSkin = strSkin.Replace("$content$",strContent+"<br><br><br>\n");
 
 			strSkin_Temp = strSkin;
 
