@@ -86,10 +86,10 @@ namespace sylatec
 			DataSet ds1=accdb.ExceExecuteNonQuery(sqlString1,"sylatec_setup");
 			if(ds1.Tables[0].Rows.Count>0)
 			{
-				string sqlsite_name,sqlsite_title;
-				sqlsite_name=ds1.Tables[0].Rows[0]["site_name"].ToString();
-				sqlsite_title=ds1.Tables[0].Rows[0]["site_title"].ToString();
-				this.P_title=sqlsite_name+"-"+sqlsite_title+"|sylatec V1.0";
+				string strsite_name,strsite_title;
+				strsite_name=ds1.Tables[0].Rows[0]["site_name"].ToString();
+				strsite_title=ds1.Tables[0].Rows[0]["site_title"].ToString();
+				this.P_title=strsite_name+"-"+strsite_title+"|sylatec V1.0";
 				this.P_Keyword=ds1.Tables[0].Rows[0]["site_keyword"].ToString();
 				DataSet logionds=accdb.ExceExecuteNonQuery("select * from sylatec_logion","sylatec_logion");
 				if (logionds!=null)
