@@ -49,7 +49,7 @@ public class files : System.Web.UI.Page
     public string imgsrc = "";
     protected System.Web.UI.WebControls.DropDownList SelectType;
     int inta_type_id = 0;
-    string strArticleID = "";
+    string strFileslogID = "";
     int Request_typeid = 0;
     public string strsite_url = "";
 
@@ -84,7 +84,7 @@ public class files : System.Web.UI.Page
                 // unlocked per request.
                 string strsql = "select count(*) from sylatec_files_log where fileslog_ispassword='" + FormsAuthentication.HashPasswordForStoringInConfigFile(strPwd, "MD5").ToUpper() + "' and fileslog_id=" + Convert.ToInt32(Request.Form["txtmessid"].ToString()) + "";
                 if (access.ExceExecuteScalar(strsql) > 0)
-                    strArticleID = Request.Form["txtmessid"].ToString();
+                    strFileslogID = Request.Form["txtmessid"].ToString();
             }
             if (!IsPostBack)
             {
@@ -318,10 +318,10 @@ public class files : System.Web.UI.Page
             ds.Tables[0].Rows[i]["file_count"] = access.ExceExecuteScalar2("Select count(*) from sylatec_upfile Where isphoto=2 AND logid=" + ds.Tables[0].Rows[i]["fileslog_id"].ToString());
         }
         // A hidden entry (fileslog_ishide = "1") shows only a password box unless its id equals
-        // strArticleID. Entries that are not hidden are always listed in full.
+        // strFileslogID. Entries that are not hidden are always listed in full.
         for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             if (ds.Tables[0].Rows[i]["fileslog_ishide"].ToString() == "1")
-                if (strArticleID == "" || strArticleID.Length == 0)
+                if (strFileslogID == "" || strFileslogID.Length == 0)
                 {
                     strHtml += "<div class='table_width'>";
                     strHtml += "<img src='" + strsite_url + imgsrc + "img/ico_list.gif' align='absmiddle'>&nbsp;<span class='font11_color'>[</span><span class='typecolor'><a href='#' onclick='typeid(" + ds.Tables[0].Rows[i]["fileslog_type_id"].ToString() + ")'>" + ds.Tables[0].Rows[i]["filelog_type"].ToString() + "</a></span><span class='font11_color'>]</span><a href='javascript:HideDiv(article" + ds.Tables[0].Rows[i]["fileslog_id"].ToString() + ")'>" + Myf.stripHtml(ds.Tables[0].Rows[i]["fileslog_topic"].ToString()) + " &nbsp;<img src='" + strsite_url + imgsrc + "img/ico_lock.gif' align='absmiddle'></a>";
@@ -331,7 +331,7 @@ public class files : System.Web.UI.Page
                     strHtml += "<img id='" + ds.Tables[0].Rows[i]["fileslog_id"].ToString() + "'style='CURSOR: hand' src='" + strsite_url + imgsrc + "img/pass_btn.gif' align='absmiddle' onclick=\"txtKeyPess1(this,'" + ds.Tables[0].Rows[i]["fileslog_id"].ToString() + "')\"></div>";
                 }
                 else
-                    if (ds.Tables[0].Rows[i]["fileslog_ishide"].ToString() == "1" && ds.Tables[0].Rows[i]["fileslog_id"].ToString().Equals(strArticleID))
+                    if (ds.Tables[0].Rows[i]["fileslog_ishide"].ToString() == "1" && ds.Tables[0].Rows[i]["fileslog_id"].ToString().Equals(strFileslogID))
                 {
                     strHtml += " <div class='table_width'>";
                     strHtml += "<img src='" + strsite_url + imgsrc + "img/ico_list.gif' align='absmiddle'>&nbsp;<span class='font11_color'>[</span><span class='typecolor'><a href='#' onclick='typeid(" + ds.Tables[0].Rows[i]["fileslog_type_id"].ToString() + ")'>" + ds.Tables[0].Rows[i]["filelog_type"].ToString() + "</a></span><span class='font11_color'>]</span>" + Myf.stripHtml(ds.Tables[0].Rows[i]["fileslog_topic"].ToString());
@@ -346,7 +346,7 @@ public class files : System.Web.UI.Page
                     strHtml += "</div>";
                     // Clearing this after the match means the later branches treat every other
                     // locked entry as still locked.
-                    strArticleID = "";
+                    strFileslogID = "";
                 }
                 else
                 {
